@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public enum WindowAnchor
+{
+    Left,
+    Center,
+    Right,
+    Fill
+}
+
+public enum WindowForceType
+{
+    Nothing,
+    Normal,
+    One
+}

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+using TItem = System.UInt64;
+
+public class UIGoodsTab
+{
+
+}

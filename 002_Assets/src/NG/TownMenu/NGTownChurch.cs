@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class NGTownChurch : MonoBehaviour
+{    
+    public void funcClose()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,10 @@
+#region 주석
+/// <summary>
+/// Nurture 설명
+/// </summary>
+#endregion
+public class Nurture 
+{
+	// data region /////////////////////////////////////////////////////////////////////////////
+
+}

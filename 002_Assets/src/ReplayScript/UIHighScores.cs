@@ -1,0 +1,8 @@
+using ProtoBuf;
+using HighScore.Models;
+using P31RestKit;
+
+
+public class UIHighScores
+{
+}

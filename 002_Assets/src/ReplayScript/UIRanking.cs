@@ -1,0 +1,9 @@
+using UnityEngine;
+using ProtoBuf;
+using HighScore.Models;
+using P31RestKit;
+
+
+public class UIRanking : UIWindow
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using P31RestKit;
+
+
+public class UISubMenu : UIWindow
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using ProtoBuf;
+using P31RestKit;
+
+
+public class UITownNpc : UIWindow
+{
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class ShopToggleInfo : MonoBehaviour
+{
+	public NGShop.eGroupType 	groupType;
+	public NGShop.eShopTab		tabType;
+	public PanelShopItem		shopItem;
+
+	[HideInInspector]
+		public UIToggle				toggle;
+	
+	public PanelShop			panelShop;		
+
+	void Awake()
+	{
+		toggle = gameObject.GetComponent<UIToggle>();
+		panelShop.AddToggleInfo(this);
+	}
+}
