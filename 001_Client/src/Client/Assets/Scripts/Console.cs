@@ -50,7 +50,7 @@ public class UIConsole
 
     void HandleLog(string message, string stackTrace, LogType type)
     {
-        if (entries.Count > max)
+        if (entries.Count >= max)
         {
             entries.RemoveAt(0);
         }
