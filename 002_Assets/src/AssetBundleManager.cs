@@ -224,7 +224,7 @@ public class AssetBundleManager : MonoBehaviour
                   GetAssetbundlePath(GPUType.eAdreno) + "/";
             }
         }
-
+        webAddr = ConfigMgr.WebAddress(webAddr);
 
         assetBundleMgr = this;
         DontDestroyOnLoad(gameObject);
@@ -578,7 +578,7 @@ public class AssetBundleManager : MonoBehaviour
 
                         if (bUseZipThread)
                         {
-                            yield break;
+                            continue;
                         }
                         else
                         {
@@ -847,7 +847,7 @@ public class AssetBundleManager : MonoBehaviour
             curLoadingPos = 0;
 
             PMLog.Log("[Download] listDownLoadPath = {0}", listDownLoadPath.Count);
-            StartReDownLoadbundle(listDownLoadPath, null);
+            StartReDownLoadbundle(listDownLoadPath, StartDownloadAB);
 
             yield return StartCoroutine(GameData.LoadJSON("Data/Monsters/BattleMonExData.json"));
 

@@ -124,6 +124,7 @@ namespace UnityEngine
 	{
 		public bool isKinematic, useGravity = true;
 		public Vector3 velocity;
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public float mass = 1f;
 		public void AddForce(Vector3 force) { }
 	}
@@ -168,6 +169,7 @@ namespace UnityEngine
 		public static bool Linecast(Vector3 start, Vector3 end) { return false; }
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit) { hit = default(RaycastHit); return false; }
 		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return false; }
+		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit, int layerMask) { hit = default(RaycastHit); return false; }
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 	}
 
@@ -213,6 +215,7 @@ namespace UnityEngine
 		public bool enabled;
 		public int layer;
 		public float length { get { return clip != null ? clip.length : 0f; } }
+		public static implicit operator bool(AnimationState s) { return s != null; }
 	}
 
 	// Plays nothing: it keeps the clips and which one is playing; a clip that doesn't loop ends after its length.

@@ -156,7 +156,28 @@ namespace UnityEngine
 		public static string deviceModel = "Player";
 		public static string operatingSystem = "Android OS";
 	}
-	public static class QualitySettings { public static int vSyncCount; }
+	public static class QualitySettings { public static int vSyncCount, masterTextureLimit; }
+	// The editor's file helper, as the game calls it: deletes a file or a folder.
+	public static class FileUtil
+	{
+		public static bool DeleteFileOrDirectory(string path)
+		{
+			if (File.Exists(path)) { File.Delete(path); return true; }
+			if (Directory.Exists(path)) { Directory.Delete(path, true); return true; }
+			return false;
+		}
+	}
+	public enum LocationServiceStatus { Stopped, Initializing, Running, Failed }
+	public struct LocationInfo { public float latitude, longitude, altitude; }
+	// The device has no location fix here: the service starts and fails, as with location switched off.
+	public class LocationService
+	{
+		public LocationServiceStatus status = LocationServiceStatus.Stopped;
+		public bool isEnabledByUser;
+		public LocationInfo lastData;
+		public void Start() { status = LocationServiceStatus.Failed; }
+		public void Stop() { status = LocationServiceStatus.Stopped; }
+	}
 	public static class Security { public static bool PrefetchSocketPolicy(string ip, int port) { return true; } }
 	public static class Caching
 	{
@@ -194,6 +215,7 @@ namespace UnityEngine
 		public static IMECompositionMode imeCompositionMode;
 		public static bool multiTouchEnabled, anyKeyDown;
 		public static Vector3 acceleration;
+		public static readonly LocationService location = new LocationService();
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 		public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }

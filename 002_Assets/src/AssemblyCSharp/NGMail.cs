@@ -162,7 +162,7 @@ public class NGMail : MonoBehaviour
 				if (EntityMgr.Instance.playerInventory.GetEmptySlotCount() < num)
 				{
 					string msg = string.Format(StringDefine.Get(1119), num - EntityMgr.Instance.playerInventory.GetEmptySlotCount());
-					UIManager.Inst.ngMessageBox.Open(StringDefine.Get(3500), msg, NGMessageBox.eMessageBoxType.okeyCancel, NGMail.OnShopConfirm);
+					UIManager.Inst.ngMessageBox.Open(StringDefine.Get(3500), msg, NGMessageBox.eMessageBoxType.okeycancel, NGMail.OnShopConfirm);
 					return;
 				}
 				UnityEngine.Object.DestroyImmediate(this.listMail[i].gameObject);
@@ -224,7 +224,7 @@ public class NGMail : MonoBehaviour
 		if (EntityMgr.Instance.playerInventory.GetEmptySlotCount() < num)
 		{
 			string msg = string.Format(StringDefine.Get(1119), num - EntityMgr.Instance.playerInventory.GetEmptySlotCount());
-			UIManager.Inst.ngMessageBox.Open(StringDefine.Get(3500), msg, NGMessageBox.eMessageBoxType.okeyCancel, NGMail.OnShopConfirm);
+			UIManager.Inst.ngMessageBox.Open(StringDefine.Get(3500), msg, NGMessageBox.eMessageBoxType.okeycancel, NGMail.OnShopConfirm);
 		}
 		else
 		{

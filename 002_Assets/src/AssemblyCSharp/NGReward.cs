@@ -245,7 +245,7 @@ public class NGReward : MonoBehaviour
 	{
 		this.Add(new RewardInfo(RewardType.eExp, dwValue));
 	}
-	public void ShowReward(string title, OnEndCallback func)
+	public void ShowReward(string title, OnEndCallback func = null)
 	{
 		if (base.gameObject.activeSelf)
 		{

@@ -209,12 +209,18 @@ public class revPacket  {
 		{
 
 		case "Int32":
-		case "UInt32":
 			obj = ReadDWORD();
 			arCount = (int)obj;
 			break;
-		case "Int16":
+		case "UInt32":
+			obj = Readuint32();
+			arCount = (int)(uint)obj;
+			break;
 		case "SByte":
+			obj = (sbyte)ReadBYTE();
+			arCount = (sbyte)obj;
+			break;
+		case "Int16":
 			obj = ReadWORD();
 			arCount = System.Convert.ToInt32((short)obj);
 			break;
@@ -222,9 +228,15 @@ public class revPacket  {
 			obj = ReadBYTE();
 			arCount = System.Convert.ToInt32((byte)obj);
 			break;
+		case "Int64":
+			obj = ReadDINT64();
+			break;
 		case "Single":
-		case "Double":
 			obj = ReadFLOAT();
+			break;
+		case "Double":
+			obj = System.BitConverter.ToDouble(packetBuffer, readPos);
+			readPos += 8;
 			break;
 		case "String":
 			if(pretype == "Byte")

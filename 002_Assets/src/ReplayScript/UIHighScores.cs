@@ -1,6 +1,3 @@
-using ProtoBuf;
-using HighScore.Models;
-using P31RestKit;
 
 
 public class UIHighScores

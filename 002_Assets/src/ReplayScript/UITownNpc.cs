@@ -1,6 +1,4 @@
 using UnityEngine;
-using ProtoBuf;
-using P31RestKit;
 
 
 public class UITownNpc : UIWindow

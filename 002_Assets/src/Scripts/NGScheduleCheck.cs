@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GameTableStruct;
-using GamePersonalSetting;
-using NSFunc;
-using NSFunc.SaveLoad;
 
 public class NGScheduleCheck : MonoBehaviour
 {

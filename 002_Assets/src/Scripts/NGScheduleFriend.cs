@@ -1,8 +1,5 @@
 using UnityEngine;
 using System;
-using GamePersonalSetting;
-using NSFunc;
-using NSFunc.SaveLoad;
 
 public class NGScheduleFriend : MonoBehaviour
 {

@@ -31,7 +31,7 @@ public class UICharacterMgr  {
 	{
 		if (res == null) return;
 
-        cuveGo = Object.Instantiate(res) as GameObject;
+        cuveGo = Object.Instantiate(res as Object) as GameObject;
         cuveGo.transform.position = mCuveInitPos;
 		cuveGo.transform.eulerAngles = Vector3.zero;
 		NGUITools.SetLayer(cuveGo, LayerMask.NameToLayer("Ignore Raycast"));

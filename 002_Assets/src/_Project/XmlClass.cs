@@ -76,6 +76,9 @@ namespace XmlClass
 		[XmlElement("IMAGE")]
 		public string Image { get; set; }
 
+		[XmlIgnore]
+		public string Path { get { return Image; } }	// 배너 이미지 주소
+
 		[XmlElement("MESSAGE")]
 		public string Message { get; set; }
 

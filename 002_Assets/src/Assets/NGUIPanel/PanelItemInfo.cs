@@ -113,7 +113,7 @@ public class PanelItemInfo : MonoBehaviour {
 				if( EntityMgr.Instance.playerInventory.GetEmptySlotCount() < 1 )
 				{
 					string strText = string.Format(StringDefine.Get(1119), 1 - EntityMgr.Instance.playerInventory.GetEmptySlotCount());
-					UIManager.Inst.ngMessageBox.Open(StringDefine.Get(3500), strText, NGMessageBox.eMessageBoxType.yesno, delegate(NGMessageBox.eMessageBoxType param) {
+					UIManager.Inst.ngMessageBox.Open(StringDefine.Get(3500), strText, NGMessageBox.eMessageBoxType.okeycancel, delegate(NGMessageBox.eMessageBoxType param) {
 						if( param == NGMessageBox.eMessageBoxType.okey )
 						{
 							UIManager.Inst.LoadShopPopup(true);
@@ -263,7 +263,7 @@ public class PanelItemInfo : MonoBehaviour {
 		
 		int index = -1;
 		System.Collections.Generic.List<GameTableStruct.STORE_TABLE> list = new System.Collections.Generic.List<GameTableStruct.STORE_TABLE>();
-		list.AddRange(TableHelper.GetStoreTabType((int)NGShop.eShopTab.CashItem));
+		list.AddRange(TableHelper.GetStoreTabType((byte)NGShop.eShopTab.CashItem));
 		foreach( GameTableStruct.STORE_TABLE table in list )
 		{
 			if( table.dwItemIndex == _tblItem.dwID )

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 
-using AssemblyCSharp.Kakao;
-
 using UnityEngine;
 
 public class FriendsData

@@ -323,6 +323,12 @@ public class Managers : MonoBehaviour {
         rsState = RSState.LOADSCENE;
     }
 
+    // 처리할 수 없는 메시지(잘못된 토큰) 뒤: 처음(카카오 로그인)부터 다시 시작한다
+    public static void DisposeMessage()
+    {
+        reStart();
+    }
+
     public void ReCreateResource()
     {
         StartCoroutine(ReCreate());

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using P31RestKit;
-using AssetBundles;
 
 public class _Command
 {

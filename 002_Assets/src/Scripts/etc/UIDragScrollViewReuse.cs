@@ -45,7 +45,7 @@ public class UIDragScrollViewReuse : UIDragScrollView
 		if (gridReuse.CanBeRemove() == false) return;
 		
 		Vector3 pos = myTransform.localPosition + gridReuse.myTransform.localPosition + panelScrollView.localPosition;
-		if (gridReuse.arrangement == UIGridReuse.eArrangement.Horizontal)
+		if (gridReuse.arrangement == UIGridReuse.Arrangement.Horizontal)
 		{
 			if (pos.x < gridReuse.min || pos.x > gridReuse.max)
 			{

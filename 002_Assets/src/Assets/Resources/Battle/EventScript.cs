@@ -208,7 +208,7 @@ public class EventScript
 				ADDITIVE_INDEX ++;
 				s_bUseAdditiveIdx = true;
 				
-				return (short)Managers.FamilyData.child.ability.GetAbility(kAbilityType.Art);
+				return (short)Managers.FamilyData.child.ability.GetAbility(AbilityType.Art);
 			}
         case "Age":
             {

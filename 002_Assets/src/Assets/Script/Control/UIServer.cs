@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using rs = ResultMsg_Def;
 
 public class UIServer : UIWindow
 {

@@ -22,6 +22,8 @@ public class EntityInvitePlayer : EntityMyself
         mLoadState = PlayerLoadState.StartLoad;
 
         base.InviteCharBuild(pck);
+        invitePlayer = gen.gameObject.AddComponent<InvitePlayer>();
+        invitePlayer.entity = this;
 
         m_fSpeed = 5.0f;
 

@@ -362,6 +362,7 @@ public partial class PacketHandler : MonoBehaviour
 		if(reqPck.IsRemainBlockPck())
 			return;
 
+		reqPck.SendPckResponsePck(data[0], data.Length > 1 ? data[1] : (byte)0);
 		socket[ServerType].Send(data);
 	}
 	

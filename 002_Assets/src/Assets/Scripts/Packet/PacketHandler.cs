@@ -1,13 +1,7 @@
 using UnityEngine;
 using System;
 using System.Security.Cryptography;
-using SimpleJSON;
-using Common;
-using P31RestKit;
-using ProtocolBase;
-using ProtocolSTOC;
 using ProtocolCTOS;
-using ProtocolLCTOLS;
 
 public partial class PacketHandler : MonoBehaviour
 {

@@ -7,7 +7,9 @@ public class NGMessageBox : MonoBehaviour {
 		okey = 1,
 		cancel = 2,
 		notice = 4,
-		okeycancel = 3
+		okeycancel = 3,
+		OK = okey,
+		alert_cancel = okeycancel
 	}
 	
 	private Transform myTransform;
@@ -48,6 +50,9 @@ public class NGMessageBox : MonoBehaviour {
 	void OnClickCancel( GameObject o ) {
 		this.btnChoice = eMessageBoxType.cancel;
 	}
+
+	public void Open( string title, string message, eMessageBoxType type = eMessageBoxType.okey ) { Open( title, message, null, type ); }
+	public void Open( string title, string message, System.Action<eMessageBoxType> callback ) { Open( title, message, callback, eMessageBoxType.okeycancel ); }
 
 	public void Open( string title, string message, eMessageBoxType type, System.Action<eMessageBoxType> callback ) {
 		Open( title, message, callback, type, new string[0] );

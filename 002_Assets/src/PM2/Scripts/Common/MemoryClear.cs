@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using P31RestKit;
-using AssetBundles;
 
 public class MemoryClear
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Holoville.HOTween;
-using NSKakao;
 
 public partial class PacketHandler : MonoBehaviour
 {

@@ -98,6 +98,62 @@ public class EntityMgr : MonoBehaviour
 		}
 	}
 
+	public	void	DeleteEntity(int sid)
+	{
+		Entity en;
+		if (Mgr.TryGetValue(sid, out en))
+		{
+			en.Dispose();
+			Mgr.Remove(sid);
+		}
+	}
+
+	/// <summary>
+	/// 씬이 바뀔 때: 오브젝트 NPC와 다른 유저를 지웁니다. (내 캐릭터와 펫은 남김)
+	/// </summary>
+	public	void	RemoveAll()
+	{
+		RemoveObjects();
+		foreach (Entity en in Mgr.Values)
+		{
+			if (en.m_dwSocketID != MySocketID && !(en is EntityPet))
+				en.Dispose();
+		}
+		OtherUserMgrClear();
+	}
+
+	/// <summary>
+	/// 캐릭터 해제, 로그아웃: 모든 엔터티를 지웁니다.
+	/// </summary>
+	public	void	RemoveEntityAll()
+	{
+		RemoveObjects();
+		foreach (Entity en in Mgr.Values)
+			en.Dispose();
+		Mgr.Clear();
+		DelInviteChar();
+		mMouseOverEntity = null;
+		myPlayer = null;
+	}
+
+	void	Update()
+	{
+		foreach (Entity en in new List<Entity>(Mgr.Values))
+			en.Update();
+		foreach (Entity en in new List<Entity>(ObjectMgr.Values))
+			en.Update();
+		foreach (EntityMyself en in new List<EntityMyself>(dicInviteChar.Values))
+			if (en != null) en.Update();
+	}
+
+	void	FixedUpdate()
+	{
+		foreach (Entity en in new List<Entity>(Mgr.Values))
+			en.FixedUpdate();
+		foreach (EntityMyself en in new List<EntityMyself>(dicInviteChar.Values))
+			if (en != null) en.FixedUpdate();
+	}
+
 	public	Entity	FindSocketID(int sid)
 	{
 		if (Mgr.ContainsKey(sid))

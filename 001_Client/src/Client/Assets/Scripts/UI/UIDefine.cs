@@ -5,12 +5,14 @@ public enum WindowAnchor
     Left,
     Center,
     Right,
-    Fill
+    Fill,
+    LowerLeft
 }
 
 public enum WindowForceType
 {
     Nothing,
     Normal,
-    One
+    One,
+    FrameBody	// 강제창이 떠 있어도 그린다
 }

@@ -17,6 +17,7 @@ public class NGShop : MonoBehaviour
 		GiftTiara,
 		GiftRuby,
 		Custom,
+		CashItem,
 	}
 
 	public enum eGroupType

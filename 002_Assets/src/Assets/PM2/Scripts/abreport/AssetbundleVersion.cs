@@ -22,6 +22,7 @@ public class ABVersion
     /// </summary>
     public int nVersion;
     public long size;
+    public List<string> aniFileName = new List<string>();	// 같이 받을 애니메이션 번들 이름
 }
 
 /// <summary>
@@ -167,6 +168,85 @@ public class AssetbundleVersion
         file.Close();
     }
 
+    public int nextVersion;	// 서버 리소스 버전
+
+    // 패치리스트를 받아 바뀐 파일은 다시 받게 하고, 다시 읽을 json 경로를 돌려준다
+    public List<string> GetPathList()
+    {
+        foreach (string url in patchListAddr)
+        {
+            WWW www = new WWW(url);
+            while (!www.isDone)
+                System.Threading.Thread.Sleep(1);
+            if (www.error == null)
+                ParsePatchList(((TextAsset)www.assetBundle.mainAsset).text);
+        }
+        patchListAddr.Clear();
+
+        List<string> list = new List<string>();
+        foreach (string path in patchFileList)
+        {
+            dicABVersion.Remove(GetName(path));
+            if (File.Exists(Application.persistentDataPath + "/" + path))
+                File.Delete(Application.persistentDataPath + "/" + path);
+            if (path.EndsWith(".json"))
+                list.Add(path);
+        }
+        if (patchFileList.Count > 0)
+            WriteVersionInfo();
+        patchFileList.Clear();
+
+        nextVersion = AssetBundleManager.Instance.RESOURCE_VERSION;
+        return list;
+    }
+
+    // 받을 번들이 없으면 서버 버전, 있으면 저장된 버전
+    public int GetCurrentVersion()
+    {
+        foreach (ABVersion v in AssetBundleManager.Instance.GetAssetbundleAllPath())
+        {
+            if (!bIsVaildPath(v.szURL, v.nVersion, true))
+                return ConfigMgr.GetInt("PMMResourceVer");
+        }
+        return nextVersion;
+    }
+
+    // 받아둔 번들인가 (bFileCheck: 기록이 없어도 파일이 있으면 받은 것으로 본다)
+    public bool bIsVaildPath(string path, int nVersion, bool bFileCheck)
+    {
+        ABVersion ab;
+        if (dicABVersion.TryGetValue(GetName(path), out ab))
+            return ab.nVersion >= nVersion;
+
+        return bFileCheck && File.Exists(Application.persistentDataPath + "/" + path);
+    }
+
+    // 압축 파일로 설치된 번들 버전 기록
+    public void PatchVersion(string szName, long size, int nVersion)
+    {
+        ABVersion ab;
+        if (!dicABVersion.TryGetValue(szName, out ab))
+        {
+            ab = new ABVersion();
+            ab.szName = szName;
+            dicABVersion.Add(szName, ab);
+        }
+        ab.nVersion = nVersion;
+        ab.size = size;
+    }
+
+    public void Update()
+    {
+        WriteVersionInfo();
+    }
+
+    static string GetName(string path)
+    {
+        string name = Path.GetFileName(path);
+        int n = name.IndexOf('.');
+        return n < 0 ? name : name.Substring(0, n);
+    }
+
     public void Close()
     {
         try
@@ -253,6 +333,11 @@ public class ConfigMgr
     /// <param name="szKey">옵션키값</param>
     /// <param name="defaultValue">value없을때 기본값</param>
     /// <returns>szKey에 해당하는 옵션정보 없을경우 defaultValue로 반환</returns>
+    public static int GetInt(string szKey)
+    {
+        return GetInt(szKey, 0);
+    }
+
     public static int GetInt(string szKey, int defaultValue)
     {
         Dictionary<string, string> config = GetValues();
@@ -345,6 +430,32 @@ public class ConfigMgr
         file.Close();
 
         return config;
+    }
+
+    static string szServerAddress;	// 서버 주소 설정 (없으면 게임에 적힌 주소를 쓴다)
+    static string szWebAddress;		// 웹(CDN) 주소 설정 "http://host:port"
+
+    public static void ReadConfig()
+    {
+        szServerAddress = GetString("ServerAddress", null);
+        szWebAddress = GetString("WebAddress", null);
+    }
+
+    public static string ServerAddress(string szAddr)
+    {
+        if (szServerAddress == null)
+            ReadConfig();
+        return szServerAddress ?? szAddr;
+    }
+
+    public static string WebAddress(string szURL)
+    {
+        if (szWebAddress == null)
+            ReadConfig();
+        if (szWebAddress == null)
+            return szURL;
+        int n = szURL.IndexOf('/', szURL.IndexOf("//") + 2);
+        return szWebAddress.TrimEnd('/') + (n < 0 ? "" : szURL.Substring(n));
     }
 
     public static void ReadAdminSession()

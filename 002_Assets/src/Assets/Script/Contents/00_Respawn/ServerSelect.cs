@@ -1,10 +1,5 @@
 using UnityEngine;
-using HutongGames.PlayMaker;
 using System;
-using DragonTravel;
-using ProtoData;
-using Shared;
-using rs = ResultMsg_Def;
 
 
 #region 주석

@@ -44,11 +44,11 @@ public class SessionLogin : MonoBehaviour
         {
             if (!ConfigMgr.bAdminSessionPort)
             {
-                Managers.Packet.ServerConnect("203.0.113.10", UnityEngine.Random.Range(15000, 15004), (int)ChannelType.SessionSvrChannel, LoginGuest);
+                Managers.Packet.ServerConnect(ConfigMgr.ServerAddress("203.0.113.10"), UnityEngine.Random.Range(15000, 15004), (int)ChannelType.SessionSvrChannel, LoginGuest);
             }
             else
             {
-                Managers.Packet.ServerConnect("203.0.113.10",
+                Managers.Packet.ServerConnect(ConfigMgr.ServerAddress("203.0.113.10"),
                                               15030,
                                               (int)ChannelType.SessionSvrChannel,
                                               LoginGuest);
@@ -206,11 +206,11 @@ public class SessionLogin : MonoBehaviour
             
             if (!ConfigMgr.bAdminSessionPort)
             {
-                Managers.Packet.ServerConnect("203.0.113.10", UnityEngine.Random.Range(15000, 15004), (int)ChannelType.SessionSvrChannel, LoginUser);
+                Managers.Packet.ServerConnect(ConfigMgr.ServerAddress("203.0.113.10"), UnityEngine.Random.Range(15000, 15004), (int)ChannelType.SessionSvrChannel, LoginUser);
             }
             else
             {
-                Managers.Packet.ServerConnect("203.0.113.10",
+                Managers.Packet.ServerConnect(ConfigMgr.ServerAddress("203.0.113.10"),
                                               15030,
                                               (int)ChannelType.SessionSvrChannel,
                                               LoginUser);
@@ -218,7 +218,7 @@ public class SessionLogin : MonoBehaviour
         }
         else
         {
-            Managers.Packet.ServerConnect("192.168.11.163", 15000, (int)ChannelType.SessionSvrChannel, LoginUser);
+            Managers.Packet.ServerConnect(ConfigMgr.ServerAddress("192.168.11.163"), 15000, (int)ChannelType.SessionSvrChannel, LoginUser);
         }
     }
 

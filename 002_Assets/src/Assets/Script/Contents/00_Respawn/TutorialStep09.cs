@@ -1,8 +1,4 @@
 using UnityEngine;
-using HutongGames.PlayMaker;
-using DragonTravel;
-using ProtoData;
-using rs = ResultMsg_Def;
 
 #region 주석
 /// <summary>

@@ -236,7 +236,7 @@ public class NGGuestBook : MonoBehaviour
 	{
 		if (Managers.Audio != null) Managers.Audio.PushButtonSnd();
 		
-		NGMessageBox.Inst.Open( string.Empty, StringDefine.Get( 20065 ), NGMessageBox.eMessageBoxType.okcancel, rs ?? (rs = OnConfirmDeleteAll ) );
+		NGMessageBox.Inst.Open( string.Empty, StringDefine.Get( 20065 ), NGMessageBox.eMessageBoxType.okeycancel, rs ?? (rs = OnConfirmDeleteAll ) );
 	}
 	
 	

@@ -1,11 +1,24 @@
 using UnityEngine;
 using System.Collections.Generic;
-using rs = ResultMsg_Def;
-using Shared;
 
 public class Ability 
 {
     public int dwAbilityCount;
+
+    public enum Type
+    {
+        eAbilityStamina = AbilityType.Stamina, eAbilityStrength, eAbilityIntelligence, eAbilityGrace, eAbilityCharm,
+        eAbilityMorality, eAbilityFaith, eAbilityDestiny, eAbilitySensitivity, eAbilityStress,
+        eAbilityAttackskill, eAbilityAttackpower, eAbilityDefence, eAbilityMagicskill, eAbilityMagicpower, eAbilityMagicdefence,
+        eAbilityWarriorEstimate, eAbilityMagicEstimate, eAbilitySocialEstimate, eAbilityHouseworkEstimate,
+        eAbilityManner, eAbilityArt, eAbilitySpeech, eAbilityCook, eAbilityCleaning, eAbilityPersonality,
+    }
+
+    public enum eByType
+    {
+        CZ_HEIGHT = AbilityType.Height,
+        CZ_WEIGHT = AbilityType.Weight,
+    }
 
 	public static string GetAbilityString(int type)
 	{

@@ -1,5 +1,4 @@
 using UnityEngine;
-using rs = ResultMsg_Def;
 
 internal static class AbilityType
 {

@@ -148,7 +148,7 @@ public class GameSchedule : MonoBehaviour
 		{
 			fTimer -= Time.deltaTime;
 
-			if (fTimer < nDay * SKIP_DAY_TIME)
+			if (nDay > 0 && fTimer < nDay * SKIP_DAY_TIME)
 			{
 				funcNextDate(0);
 				funcDailyAccrue(0);
@@ -305,9 +305,9 @@ public class GameSchedule : MonoBehaviour
 		{
 			bEndSchedule = true;
 			if (s_bRubySchedule)
-				fSkipTimer = SKIP_RESULT_TIME;
-			else
 				fSkipTimer = SKIP_RESULT_TIME_RUBY;
+			else
+				fSkipTimer = SKIP_RESULT_TIME;
 
 			UIManager.Inst.ngScheduleMiniGame.sendPckMiniGameResult();
 			UIManager.Inst.ngScheduleResult.gameObject.SetActive(true);

@@ -47,7 +47,7 @@ public class NGPetPositionItem : UIDragDropItem
 
 			if( Managers.table.m_tbl_Item.TryGetValue( ngPet.dwIndex, out TItemTable ) )
 			{
-				AssetBundleManager.ObjectLoader.LoadObject( TItemTable.szItemModelName, new LoadCompleted( funcPetLoadCompleted ) );
+				AssetBundleManager.ObjectLoader.LoadObject( TItemTable.szItemModelName, new LoadCompleted( funcPetLoadCompleted ), null );
 			}
 		}
 	}
@@ -183,7 +183,7 @@ public class NGPetPositionItem : UIDragDropItem
 
 			if( anim.clip == null )
 			{
-				AssetBundleManager.ObjectLoader.LoadObject( name, new LoadCompleted( funcClipLoadCompleted ) );
+				AssetBundleManager.ObjectLoader.LoadObject( name, new LoadCompleted( funcClipLoadCompleted ), null );
 			}
 			else
 			{

@@ -37,7 +37,7 @@ public UISprite uiGrade;
 		
 		labelUserName.text 	= Managers.FriendRoomData.szDaughterName;
 
-		labelStar.text 		= Managers.FriendRoomData.dtBirthday.HoroscopeName();
+		labelStar.text 		= TableHelper.HoroscopeName(Managers.FriendRoomData.dtBirthday);
 	}
 
 	///<summary>

@@ -82,7 +82,7 @@ public class EntityMonster : Entity
 				fBodySize = (float)MobTbl.bBodyType / 100.0f;
 			}
 
-			entityGO = Instantiate(asset) as GameObject;
+			entityGO = GameObject.Instantiate(asset) as GameObject;
 			if (entityGO != null)
 			{
 				Managers.ShaderSetting<SkinnedMeshRenderer>(entityGO);
@@ -159,13 +159,13 @@ public class EntityMonster : Entity
 				script.Dispose();
 			}
 			
-			Destroy(entityGO);
+			GameObject.Destroy(entityGO);
 			entityGO = null;
 		}
 
 		if (pShadowBlop)
 		{
-			Destroy (pShadowBlop);
+			GameObject.Destroy (pShadowBlop);
 			pShadowBlop = null;
 		}
 	}

@@ -37,8 +37,7 @@ public class AlbumCardItem : MonoBehaviour
 	[HideInInspector]
 	public EndingInfo[] endingInfos = new EndingInfo[] {new EndingInfo(), new EndingInfo(), new EndingInfo()};
 	private eCardState cardState = eCardState.NoCard;
-	[HideInInspector]
-	public int count
+		public int count
 	{
 		get {return endingInfos[0].count+endingInfos[1].count+endingInfos[2].count;}
 	}

@@ -1,5 +1,4 @@
 using System;
-using PMO.Packet;
 using UnityEngine;
 
 public class stKFGame

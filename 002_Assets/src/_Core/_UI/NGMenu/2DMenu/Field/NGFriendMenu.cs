@@ -91,7 +91,7 @@ public class NGFriendMenu : MonoBehaviour
 
 		if (Managers.Procedure.CurrentStateType == typeof(GameHouse))// if in house
 		{
-            Managers.Procedure.ZoneChange(2);
+            Managers.Procedure.ZoneChange(2, 0);
 			if (friendData != null) 
 			{
 				Managers.Packet.sendFriendVisit(friendData.szUserID);

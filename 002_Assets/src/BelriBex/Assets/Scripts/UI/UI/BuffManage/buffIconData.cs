@@ -9,6 +9,7 @@ public class buffData
 	public int buffType;
     public byte buffUsage;
 	public string szToolTip;
+	public int index { get { return dwBuffID; } }
 	
 	public buffData(int data,int max,BuffIcon buffType)
 	{

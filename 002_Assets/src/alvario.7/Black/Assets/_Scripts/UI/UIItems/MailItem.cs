@@ -245,7 +245,7 @@ public class MailItem : MonoBehaviour
 
 	public void UpdateExpireTime()
 	{
-		this.letter.dwExpireTime = (uint)Mathf.Clamp((int)this.letter.dwExpireTime - 60, 0, (int)this.letter.dwExpireTime);
+		this.letter.dwExpireTime = Mathf.Clamp((int)this.letter.dwExpireTime - 60, 0, (int)this.letter.dwExpireTime);
 		TimeSpan timeSpan = new TimeSpan(0, (int)this.letter.dwExpireTime, 0);
 		this.labelTime.text = string.Concat(new object[]
 		{

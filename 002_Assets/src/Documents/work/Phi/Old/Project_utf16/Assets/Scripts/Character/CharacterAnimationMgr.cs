@@ -33,4 +33,29 @@ public class CharacterAnimationMgr
     void OnSceneChange()
     {
     }
+
+    public void SetEntityHeight(EntityPlayer entity)
+    {
+        SetEntityHeight(entity.entityGO, entity.nHeight, entity.eScaleState, entity.nBreastType);
+    }
+
+    public void SetEntityHeight(GameObject character, int nHeight, int nWeight, int nBrestType)
+    {
+        SetEntityHeight(character, nHeight, EntityPlayer.GetEntityScaleState(nHeight, nWeight), nBrestType);
+    }
+
+    // 모델 크기와 이미 붙은 모든 클립의 뼈 크기를 키/체형에 맞춘다.
+    public void SetEntityHeight(GameObject character, int nHeight, CharacterScale.SCALE_STATE eScaleState, int nBrestType)
+    {
+        if (character == null)
+            return;
+
+        Animation anim = character.GetComponentInChildren<Animation>();
+        boneScaler.SetGameObjectScale(nHeight, anim != null ? anim.gameObject : character, eScaleState);
+        if (anim == null)
+            return;
+
+        foreach (AnimationState state in anim)
+            boneScaler.SetBoneScale(nHeight, state.clip, eScaleState, nBrestType);
+    }
 }

@@ -1,0 +1,31 @@
+// 상점/아이템 공용 분류값
+public class GameMain
+{
+	// ITEM_TABLE.bCostType
+	public enum eCOSTTYPE : byte
+	{
+		GOLD = 1,
+		RUBY = 2,
+		CASH = 3,
+	}
+
+	// ITEM_TABLE.byItemType 중 상점 구매 규칙이 다른 종류 (UIIconType 뒤 번호)
+	public enum eITEM_TYPE : byte
+	{
+		BOOK = 200,
+		ARMOR_BOOK,
+		WEAPON_BOOK,
+		SUPPLY,				// 루비 소모품
+		FOODCOURT,
+		RANDOM_BOX,
+		RANDOM_BOX_LIMIT,
+		RANDOM_BOX_UNLIMIT,
+		CASH,				// 결혼권 (결제 아이템)
+	}
+
+	// 카카오 메시지 종류 (KakaoManager.CallSendMessage 의 type)
+	public enum kakao_url_type
+	{
+		PAYBACK_RESULT = 6,	// 선물 받은 결혼권 감사
+	}
+}

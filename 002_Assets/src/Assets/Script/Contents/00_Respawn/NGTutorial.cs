@@ -1,0 +1,93 @@
+using UnityEngine;
+
+// 튜토리얼 진행: 단계별 대사, 대사의 Tutorial/.. 함수, 안내 커서(TutorialStep09)
+public class NGTutorial : MonoBehaviour
+{
+	// 16:9 보다 긴 화면에서 커서 y 보정 (z 가 보정 배수)
+	public static float heightGap;
+
+	public GameObject objRestGuide;
+	TutorialStep09 step09;
+
+	void Awake()
+	{
+		heightGap = Mathf.Max((float)Screen.height / Screen.width * 16f / 9f - 1f, 0f) * 360f;
+		step09 = GetComponent<TutorialStep09>();
+	}
+
+	public static string GetDialogName(int step)
+	{
+		return string.Format("TutorialStep{0:00}", step);
+	}
+
+	// 현재 튜토리얼 단계의 대사 시작
+	public void DialogSetting()
+	{
+		if (!Managers.FamilyData.IsTutorial(10))
+			return;
+		Managers.uiDialog.SetDialog(GetDialogName(Managers.FamilyData.nTutorialStep), DialogExcuteType.AddExcute);
+	}
+
+	public void ScheduleRestStart()
+	{
+		if (objRestGuide != null)
+			objRestGuide.SetActive(true);
+	}
+
+	public void ScheduleRestEnd()
+	{
+		if (objRestGuide != null)
+			objRestGuide.SetActive(false);
+	}
+
+	// 앨범을 닫은 뒤 펫 장착 안내
+	public void Step09Pet()
+	{
+		if (step09 == null || !Managers.FamilyData.IsTutorial(10))
+			return;
+		step09.objPet.SetActive(true);
+		step09.CursorMove(step09.objPet.transform.localPosition);
+	}
+
+	// Tutorial/Show/<이름>[/x/y/z], Tutorial/Complete ; 안내 대상은 클릭 시 NextData
+	public void SetDialog(string talk)
+	{
+		string[] args = talk.Split('/');
+		string cmd = args.Length > 1 ? args[1] : string.Empty;
+		if (cmd == "Show" && step09 != null && args.Length > 2)
+		{
+			GameObject target = GetTarget(args[2]);
+			if (target != null)
+			{
+				target.SetActive(true);
+				Vector3 pos = target.transform.localPosition;
+				if (args.Length > 5)
+					pos = new Vector3(float.Parse(args[3]), float.Parse(args[4]), float.Parse(args[5]));
+				step09.CursorMove(pos);
+				return;
+			}
+		}
+		else if (cmd == "Complete")
+		{
+			Managers.Packet.CompleteTutorialStep((byte)Managers.FamilyData.nTutorialStep);
+		}
+		Managers.uiDialog.NextData();
+	}
+
+	GameObject GetTarget(string name)
+	{
+		switch (name)
+		{
+		case "HopeGuide": return step09.objHopeGuide;
+		case "Ending": return step09.objEnding;
+		case "Pet": return step09.objPet;
+		case "ClosePetWnd": return step09.objClosePetWnd;
+		case "Result": return step09.objResult;
+		case "Rank": return step09.objRank;
+		case "Card": return step09.objCard;
+		case "Album": return step09.objAlbum;
+		case "OkBtn": return step09.objOkBtn;
+		}
+		return null;
+	}
+}

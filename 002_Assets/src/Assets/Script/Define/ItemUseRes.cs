@@ -1,0 +1,8 @@
+// revPck_ItemUse.byResult
+public class ItemUseRes
+{
+	public enum enum_ItemUseRes
+	{
+		eSUCCESS = 1,
+	}
+}

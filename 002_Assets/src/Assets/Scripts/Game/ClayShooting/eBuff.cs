@@ -1,0 +1,6 @@
+public enum eBuff
+{
+	NONE = 0,
+	CURE,
+	BOMB,
+}

@@ -1,0 +1,8 @@
+using System;
+
+public class StoreSellItem
+{
+	public byte byStorageType;
+	public byte byIndex;
+	public short wCount;
+}

@@ -1,0 +1,6 @@
+// 랜덤 박스 결과를 보여줄 아이템 종류 (ITEM_TABLE.byItemType)
+public enum ITEM_SMALL_TYPE
+{
+	BODY_SKIN = (int)eITEM_TYPE.ACCESSORY_SKINCOLOR,
+	RANDOM_BOX_MODE = 66,
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+// 외형 변경 상태 (PMO_Start 씬): 지금 외형을 받아 두고 꾸미기 창(NGCharCustom)이 쓴다
+public class CharacterCustomizing : MonoBehaviour
+{
+	public CharData charData;
+	public int nHeight;
+	public CharacterScale.SCALE_STATE eScaleState;
+	public int nBreastType;
+
+	public void SetCharacterData(CharData data, int nHeight, CharacterScale.SCALE_STATE eScaleState, int nBreastType)
+	{
+		charData = data;
+		this.nHeight = nHeight;
+		this.eScaleState = eScaleState;
+		this.nBreastType = nBreastType;
+	}
+}

@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+// 다마고치 스케줄 관련 Dialog 연출 (진행 요청, 스케줄 씬 진입, 일자별 대사)
+public class ScheduleDialog
+{
+	public ScheduleType scheduleType;
+	public int nTableIdx;
+	public int nDietCost;
+	public int nDayCount;
+	public int nRealDayCount;
+	public int dwSuccessFlag;
+
+	// 아르바이트/교육 나이 제한
+	public static int GetScheduleAge(byte type, byte subType)
+	{
+		if (type != (byte)ScheduleType.Arbeit)
+			return 10;
+		if (subType >= (byte)AlbaSubType.Hof)
+			return 15;
+		if (subType >= (byte)AlbaSubType.Hunter)
+			return 12;
+		return 10;
+	}
+
+	// 수행 횟수 (능력치 houseworkCount.. / scienceCount..)
+	public static int GetScheduleCount(int index)
+	{
+		int type = index / 10000;
+		int subType = index % 10000 / 100;
+		if (subType < 1)
+			return 0;
+		if (type == (int)ScheduleType.Arbeit)
+			return Convert.ToInt32(Managers.FamilyData.child.ability.GetAbility(AbilityType.houseworkCount + subType - 1));
+		if (type == (int)ScheduleType.Edu)
+			return Convert.ToInt32(Managers.FamilyData.child.ability.GetAbility(AbilityType.scienceCount + subType - 1));
+		return 0;
+	}
+
+	// 가문 랭크별 스케줄 등급: (rank-1)*10 + grade
+	public static byte GetScheduleType(byte byType, byte bySubType)
+	{
+		int grade = byType == (byte)ScheduleType.Arbeit ? Managers.FamilyData.albaRank : Managers.FamilyData.eduRank;
+		return (byte)((Managers.FamilyData.FamilyRank - 1) * 10 + Mathf.Max(1, grade));
+	}
+
+	public void sendPckSchedule(byte byType, byte byKind, byte byKind2)
+	{
+		sendPck_ProgressReq pck = new sendPck_ProgressReq();
+		pck.byType = byType;
+		pck.byKind = byKind;
+		pck.byKind2 = byKind2;
+		Managers.Packet.sendReqSchedule(pck);
+	}
+
+	public static string GetDialogName(int index)
+	{
+		int subType = index % 10000 / 100;
+		switch ((ScheduleType)(index / 10000))
+		{
+		case ScheduleType.Arbeit: return "Alba_" + (AlbaSubType)subType;
+		case ScheduleType.Edu: return "Edu_" + (EduSubType)subType;
+		}
+		return "Schedule_" + index;
+	}
+
+	public void parserScheduleSet(revPck_ScheduleProgress pck)
+	{
+		nTableIdx = pck.byType * 10000 + pck.byKind * 100 + pck.byKind2;
+		scheduleType = (ScheduleType)pck.byType;
+		nDietCost = pck.nDietCost;
+		nDayCount = pck.byDayCount;
+		nRealDayCount = pck.byRealDayCount;
+		dwSuccessFlag = pck.dwSuccessFlag;
+
+		// 휴식 등은 방에서 대사만 진행
+		if (scheduleType != ScheduleType.Arbeit && scheduleType != ScheduleType.Edu)
+		{
+			Managers.uiDialog.SetDialog(GetDialogName(nTableIdx), DialogExcuteType.AddExcute);
+			return;
+		}
+
+		List<Dialog> list = DialogDefine.GetData(GetDialogName(nTableIdx));
+		list.Add(new Dialog(1, DialogDataType.Function, "ScheduleStart", 0f));
+		list.Add(new Dialog(1, DialogDataType.Function, "Schedule/Days", 0f));
+		list.Add(new Dialog(1, DialogDataType.Function, "ScheduleEnd", 0f));
+		list.Add(new Dialog(1, DialogDataType.Function, "Schedule/Result", 0f));
+
+		// 씬 로딩 후 GameSchedule 에서 StartDialog
+		Managers.uiDialog.active = true;
+		Managers.uiDialog.szDialogType = GetDialogName(nTableIdx);
+		Managers.uiDialog.dialog = list;
+		Managers.uiDialog.dialogPause = true;
+
+		AssetBundleManager.Instance.LoadScene(GetSceneName(nTableIdx));
+		GameSchedule gs = Managers.Procedure.CurrentComponent as GameSchedule;
+		if (gs != null && gs.bNextScheduleStart)
+			gs.InitNextSchedule();
+		else
+			gs = (GameSchedule)Managers.Procedure.SetState(typeof(GameSchedule));
+		gs.SetFriendHelp(nDayCount, nRealDayCount);
+	}
+
+	public static string GetSceneName(int index)
+	{
+		int subType = index % 10000 / 100;
+		if (index / 10000 == (int)ScheduleType.Arbeit)
+			return "PMO_AR_" + (AlbaSubType)subType;
+		return "PMO_ED_" + (EduSubType)subType;
+	}
+
+	// 대사의 Schedule/.. 함수 (GameSchedule 에서)
+	public void SetScheduleDialog(string[] args)
+	{
+		GameSchedule gs = Managers.Procedure.CurrentComponent as GameSchedule;
+		if (args.Length > 1 && args[1] == "Days")
+		{
+			List<Dialog> days = new List<Dialog>();
+			DateTime date = Managers.FamilyData.child.curDate;
+			int success = 0;
+			for (int i = 0; i < nRealDayCount; i++)
+			{
+				bool bSuccess = ((dwSuccessFlag >> i) & 1) != 0;
+				string func;
+				if (date.AddDays(i).DayOfWeek == DayOfWeek.Sunday)
+					func = "Sunday";
+				else if (scheduleType == ScheduleType.Arbeit)
+					func = bSuccess ? "Success" : "Failure";
+				else
+					func = "NextEdu";
+				if (bSuccess)
+					success++;
+				days.Add(new Dialog(1, DialogDataType.Function, func, 0f));
+				days.Add(new Dialog(1, DialogDataType.Delay, string.Empty, 0.3f));
+			}
+			if (scheduleType == ScheduleType.Edu)
+				days.Add(new Dialog(1, DialogDataType.Function, success * 2 > nRealDayCount ? "EduSuccess" : "EduFail", 0f));
+			Managers.uiDialog.InsertData(days);
+		}
+		else if (args.Length > 1 && args[1] == "Result" && gs != null)
+		{
+			gs.funcScheduleResult(1);
+		}
+		Managers.uiDialog.NextData();
+	}
+}

@@ -1,0 +1,35 @@
+// 엔딩 딸 능력치 번호 (AbilityType 값)
+public enum eAbility
+{
+	STAMINA = AbilityType.Stamina,
+	STRENGTH = AbilityType.Strength,
+	INTELLIGENCE = AbilityType.Intelligence,
+	GRACE = AbilityType.Grace,
+	CHARM = AbilityType.Charm,
+	MORALITY = AbilityType.Morality,
+	FAITH = AbilityType.Faith,
+	DESTINY_INDEX = AbilityType.Destiny,
+	SENSITIVITY = AbilityType.Sensitivity,
+	STRESS = AbilityType.Stress,
+	ATTACK_SKILL = AbilityType.Attackskill,
+	ATTACK_POWER = AbilityType.Attackpower,
+	DEFENCE = AbilityType.Defence,
+	MAGIC_SKILL = AbilityType.Magicskill,
+	MAGIC_POWER = AbilityType.Magicpower,
+	MAGIC_DEFENCE = AbilityType.Magicdefence,
+	WARRIOR_FORCE = AbilityType.WarriorEstimate,
+	MAGIC_FORCE = AbilityType.MagicEstimate,
+	SOCIAL_FORCE = AbilityType.SocialEstimate,
+	HOUSE_WORK = AbilityType.HouseworkEstimate,
+	MANNER = AbilityType.Manner,
+	ART = AbilityType.Art,
+	SPEECH = AbilityType.Speech,
+	COOK = AbilityType.Cook,
+	CLEANING = AbilityType.Cleaning,
+	PERSONALITY = AbilityType.Personality,
+	BREAST = AbilityType.Breast,
+	HIP = AbilityType.Hip,
+	CURRENT_HEIGHT = AbilityType.Height,
+	HEIGHT = 78,			// 처음 키 (비어 있는 번호)
+	PERSONALITY_TYPE = 79,	// 성격 유형 (비어 있는 번호)
+}

@@ -1,0 +1,4 @@
+public class sendPck_BattleTrainingEnd
+{
+	public byte byType;
+}

@@ -1,0 +1,5 @@
+public class sendPck_BattleTrainingReady
+{
+	public int dwEventID;
+	public int dwNPCID;
+}

@@ -1,0 +1,5 @@
+public class sendPck_BattleTrainingStart
+{
+	public int dwEventID;
+	public int dwNPCID;
+}

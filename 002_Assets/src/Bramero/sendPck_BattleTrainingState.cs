@@ -1,0 +1,4 @@
+public class sendPck_BattleTrainingState
+{
+	public byte byBattleState;
+}

@@ -1,0 +1,4 @@
+public class sendPck_BreakAgeLimit
+{
+	public byte byType;
+}

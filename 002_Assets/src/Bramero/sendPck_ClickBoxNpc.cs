@@ -1,0 +1,5 @@
+public class sendPck_ClickBoxNpc
+{
+	public int dwSID;
+	public int dwNPCID;
+}

@@ -1,0 +1,4 @@
+public class sendPck_Diet
+{
+	public byte byDietType;
+}

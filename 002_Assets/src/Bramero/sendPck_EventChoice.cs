@@ -1,0 +1,6 @@
+public class sendPck_EventChoice
+{
+	public int dwEventID;
+	public int dwNPCID;
+	public byte byChoice;
+}

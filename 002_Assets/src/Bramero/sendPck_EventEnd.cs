@@ -1,0 +1,5 @@
+public class sendPck_EventEnd
+{
+	public int dwEventIndex;
+	public int dwNPCID;
+}

@@ -1,0 +1,5 @@
+public class sendPck_EventStart
+{
+	public int dwEventIndex;
+	public int dwNPCID;
+}

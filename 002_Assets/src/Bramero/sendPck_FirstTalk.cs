@@ -1,0 +1,4 @@
+public class sendPck_FirstTalk
+{
+	public int dwNPCID;
+}

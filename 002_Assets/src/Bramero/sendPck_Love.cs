@@ -1,0 +1,4 @@
+public class sendPck_Love
+{
+	public byte byType;
+}

@@ -1,0 +1,4 @@
+public class sendPck_PetFoodDelete
+{
+	public byte bySlot;
+}

@@ -1,0 +1,5 @@
+public class sendPck_PetFoodGet
+{
+	public byte bySlot;
+	public int dwUseRuby;
+}

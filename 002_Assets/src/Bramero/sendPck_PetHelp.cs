@@ -1,0 +1,6 @@
+public class sendPck_PetHelp
+{
+	public byte byLen;
+	public string szAccount;
+	public byte bySlot;
+}

@@ -1,0 +1,5 @@
+public class sendPck_PetHelpRequest
+{
+	public byte byLen;
+	public string szAccount;
+}

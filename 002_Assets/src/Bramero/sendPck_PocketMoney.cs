@@ -1,0 +1,4 @@
+public class sendPck_PocketMoney
+{
+	public int nMoney;
+}

@@ -1,0 +1,4 @@
+public class sendPck_Preaching
+{
+	public byte byType;
+}

@@ -1,0 +1,4 @@
+// 결제 (보낼 값 없음)
+public class sendPck_PurchaseData
+{
+}

@@ -1,0 +1,4 @@
+public class sendPck_ScheduleLoveResult
+{
+	public byte bySelect;
+}

@@ -1,0 +1,4 @@
+public class sendPck_SchedulePrince
+{
+	public byte byType;
+}

@@ -1,0 +1,4 @@
+public class sendPck_ScheduleRestMenu
+{
+	public byte byMenu;
+}

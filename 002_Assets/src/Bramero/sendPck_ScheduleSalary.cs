@@ -1,0 +1,4 @@
+public class sendPck_ScheduleSalary
+{
+	public byte byType;
+}

@@ -1,0 +1,4 @@
+public class sendPck_ScheduleWarp
+{
+	public int dwIndex;
+}

@@ -1,0 +1,4 @@
+public class sendPck_Talk
+{
+	public byte byTalkType;
+}

@@ -1,0 +1,4 @@
+public class sendPck_TalkManConnection
+{
+	public byte byTalkType;
+}

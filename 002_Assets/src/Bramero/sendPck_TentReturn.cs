@@ -1,0 +1,4 @@
+public class sendPck_TentReturn
+{
+	public short sSlot;
+}

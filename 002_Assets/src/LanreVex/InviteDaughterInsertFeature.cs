@@ -1,0 +1,46 @@
+// 초대 등록 결과: 초대 정보와 딸의 모습
+public class InviteDaughterInsertFeature
+{
+	public byte byResult;
+	public byte byInviteNum;
+	public byte byMyDaughter;
+	public byte bylenAccount;
+	public string strAccount;
+	public byte bylenFamilyName;
+	public string strFamilyName;
+	public byte bylenDaughter;
+	public string strDaughter;
+	public float fPoint1;
+	public float fPoint2;
+	public byte byPlayAni;
+	public byte bylenName;
+	public string strName_second;
+	public byte byHairType;
+	public byte byHairColor;
+	public byte byEyeColor;
+	public byte bySkinColor;
+	public byte byTatoo;
+	public int dwHeight;
+	public int dwWeight;
+	public int dwBreast;
+	public int dwWaist;
+	public int dwHip;
+	public int dress;
+	public int underwear;
+	public int cap;
+	public int glasses;
+	public int nWarrior;
+	public int nMagic;
+	public int nSocial;
+	public int nHousework;
+	public int nCustomEyeShadow;
+	public int nCustomEyelashes;
+	public int nCustomBrush;
+	public int nCustomLib;
+	public int nFaceType;
+	public byte byAniRepeat1;
+	public byte byAniRepeat2;
+	public byte byAniRepeat3;
+	public byte byAniRepeat4;
+	public byte byAniRepeat5;
+}

@@ -1,0 +1,5 @@
+public class revPck_AniRepeatSlot
+{
+	public byte byResult;
+	public byte bySlotCount;
+}

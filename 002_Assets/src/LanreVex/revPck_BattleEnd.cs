@@ -1,0 +1,4 @@
+public class revPck_BattleEnd
+{
+	public byte byResult;
+}

@@ -1,0 +1,5 @@
+public class revPck_BattleRestore
+{
+	public int dwHP;
+	public int dwMP;
+}

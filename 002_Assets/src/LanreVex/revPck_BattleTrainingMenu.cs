@@ -1,0 +1,5 @@
+public class revPck_BattleTrainingMenu
+{
+	public byte byResult;
+	public byte byMenu;
+}

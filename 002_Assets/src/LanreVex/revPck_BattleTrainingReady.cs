@@ -1,0 +1,6 @@
+public class revPck_BattleTrainingReady
+{
+	public byte byResult;
+	public int dwEventID;
+	public int dwNPCID;
+}

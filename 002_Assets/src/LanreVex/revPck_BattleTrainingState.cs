@@ -1,0 +1,4 @@
+public class revPck_BattleTrainingState
+{
+	public byte byBattleState;
+}

@@ -1,0 +1,6 @@
+public class revPck_BreakAgeLimit
+{
+	public byte byResult;
+	public byte byType;
+	public int dwFlagValue;
+}

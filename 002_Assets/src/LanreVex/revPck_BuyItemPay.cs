@@ -1,0 +1,5 @@
+public class revPck_BuyItemPay
+{
+	public byte byResult;
+	public int dwPayIndex;
+}

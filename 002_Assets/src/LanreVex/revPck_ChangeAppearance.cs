@@ -1,0 +1,4 @@
+public class revPck_ChangeAppearance
+{
+	public byte byResult;
+}

@@ -1,0 +1,4 @@
+public class revPck_ChangeAppearanceWall
+{
+	public byte byResult;
+}

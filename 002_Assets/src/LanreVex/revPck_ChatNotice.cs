@@ -1,0 +1,5 @@
+public class revPck_ChatNotice
+{
+	public short wChatLen;
+	public string strChat;
+}

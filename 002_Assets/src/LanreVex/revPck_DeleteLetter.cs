@@ -1,0 +1,5 @@
+public class revPck_DeleteLetter
+{
+	public byte byResult;
+	public short wCount;
+}

@@ -1,0 +1,5 @@
+public class revPck_Diet
+{
+	public byte byResult;
+	public byte byDietType;
+}

@@ -1,0 +1,5 @@
+public class revPck_EventAttendReword
+{
+	public byte byResult;
+	public int dwItemID;
+}

@@ -1,0 +1,5 @@
+public class revPck_EventEnd
+{
+	public int dwEventIndex;
+	public byte byResult;
+}

@@ -1,0 +1,5 @@
+public class revPck_EventFirstLogin
+{
+	public int dwEventIndex;
+	public int dwNPCID;
+}

@@ -1,0 +1,4 @@
+public class revPck_EventPicture
+{
+	public byte byValue;
+}

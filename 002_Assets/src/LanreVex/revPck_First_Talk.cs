@@ -1,0 +1,5 @@
+public class revPck_First_Talk
+{
+	public byte byResult;
+	public int dwNPCID;
+}

@@ -1,0 +1,6 @@
+public class revPck_FriendAccept
+{
+	public byte byChoice;
+	public byte byAccountLen;
+	public string strAccount;
+}

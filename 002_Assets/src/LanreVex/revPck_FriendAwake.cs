@@ -1,0 +1,6 @@
+public class revPck_FriendAwake
+{
+	public byte byResult;
+	public byte byAccountLen;
+	public string szAccount;
+}

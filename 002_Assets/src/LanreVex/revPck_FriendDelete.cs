@@ -1,0 +1,5 @@
+public class revPck_FriendDelete
+{
+	public byte byAccountLen;
+	public string strAccount;
+}

@@ -1,0 +1,5 @@
+public class revPck_FriendDeleteBoard
+{
+	public byte byAccountLen;
+	public string strAccount;
+}

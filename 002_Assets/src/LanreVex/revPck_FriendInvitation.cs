@@ -1,0 +1,4 @@
+public class revPck_FriendInvitation
+{
+	public byte byResult;
+}

@@ -1,0 +1,5 @@
+public class revPck_GuestBookNoticeWrite
+{
+	public byte byNoticeLen;
+	public string szNotice;
+}

@@ -1,0 +1,4 @@
+public class revPck_ItemAddMaxPetSlot
+{
+	public byte byPetSlotCount;
+}

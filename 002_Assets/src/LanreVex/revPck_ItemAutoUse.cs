@@ -1,0 +1,4 @@
+public class revPck_ItemAutoUse
+{
+	public int dwItemID;
+}

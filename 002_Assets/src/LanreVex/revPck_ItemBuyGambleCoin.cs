@@ -1,0 +1,4 @@
+public class revPck_ItemBuyGambleCoin
+{
+	public byte bySuccess;
+}

@@ -1,0 +1,4 @@
+public class revPck_ItemBuyRulletCoin
+{
+	public byte bySuccess;
+}

@@ -1,0 +1,6 @@
+public class revPck_ItemChangeOption
+{
+	public short sSlot;
+	public int dwItemID;
+	public byte bySuccess;
+}

@@ -1,0 +1,5 @@
+public class revPck_ItemEgg
+{
+	public byte byLevel;
+	public int dwExp;
+}

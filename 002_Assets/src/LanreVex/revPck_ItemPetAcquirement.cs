@@ -1,0 +1,4 @@
+public class revPck_ItemPetAcquirement
+{
+	public int dwItemID;
+}

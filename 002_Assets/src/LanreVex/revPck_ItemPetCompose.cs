@@ -1,0 +1,4 @@
+public class revPck_ItemPetCompose
+{
+	public byte byResult;
+}

@@ -1,0 +1,5 @@
+public class revPck_ItemPetSummon
+{
+	public byte byResult;
+	public byte bySlot;
+}

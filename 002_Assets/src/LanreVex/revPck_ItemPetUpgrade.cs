@@ -1,0 +1,5 @@
+public class revPck_ItemPetUpgrade
+{
+	public byte byResult;
+	public byte bySuccess;
+}

@@ -1,0 +1,4 @@
+public class revPck_MonsterKillCount
+{
+	public int dwCount;
+}

@@ -1,0 +1,4 @@
+public class revPck_MonthlyScheduleResult
+{
+	public byte byResult;
+}

@@ -1,0 +1,4 @@
+public class revPck_NpcOut
+{
+	public int dwSid;
+}

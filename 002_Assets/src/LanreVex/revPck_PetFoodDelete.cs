@@ -1,0 +1,5 @@
+public class revPck_PetFoodDelete
+{
+	public byte byResult;
+	public byte bySlot;
+}

@@ -1,0 +1,5 @@
+public class revPck_PetFoodGet
+{
+	public byte byResult;
+	public byte bySlot;
+}

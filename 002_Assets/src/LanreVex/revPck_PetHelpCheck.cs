@@ -1,0 +1,7 @@
+public class revPck_PetHelpCheck
+{
+	public byte byResult;
+	public byte bySlot;
+	public byte byAccountLen;
+	public string szAccount;
+}

@@ -1,0 +1,6 @@
+public class revPck_PetHelpRequest
+{
+	public byte byResult;
+	public byte byAccountLen;
+	public string szAccount;
+}

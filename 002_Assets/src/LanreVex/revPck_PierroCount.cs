@@ -1,0 +1,4 @@
+public class revPck_PierroCount
+{
+	public short sPierroCount;
+}

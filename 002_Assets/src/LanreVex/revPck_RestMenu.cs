@@ -1,0 +1,6 @@
+// 휴식
+public class revPck_RestMenu
+{
+	public byte byResult;
+	public byte byMenu;
+}

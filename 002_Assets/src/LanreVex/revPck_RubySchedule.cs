@@ -1,0 +1,4 @@
+public class revPck_RubySchedule
+{
+	public byte byResult;
+}

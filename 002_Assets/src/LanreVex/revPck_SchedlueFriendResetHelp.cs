@@ -1,0 +1,5 @@
+public class revPck_SchedlueFriendResetHelp
+{
+	public byte byAccountLen;
+	public string szAccount;
+}

@@ -1,0 +1,5 @@
+// 교회 기부 결과 (contributionRes)
+public class revPck_ScheduleContribution
+{
+	public byte byResult;
+}

@@ -1,0 +1,4 @@
+public class revPck_ScheduleFamilyRank
+{
+	public byte byRank;
+}

@@ -1,0 +1,4 @@
+public class revPck_ScheduleLoveResult
+{
+	public byte byResult;
+}

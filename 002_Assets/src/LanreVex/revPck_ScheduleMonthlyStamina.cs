@@ -1,0 +1,4 @@
+public class revPck_ScheduleMonthlyStamina
+{
+	public int nValue;
+}

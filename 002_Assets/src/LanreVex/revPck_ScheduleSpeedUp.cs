@@ -1,0 +1,4 @@
+public class revPck_ScheduleSpeedUp
+{
+	public byte byResult;
+}

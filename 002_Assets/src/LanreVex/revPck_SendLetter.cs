@@ -1,0 +1,4 @@
+public class revPck_SendLetter
+{
+	public byte byResult;
+}

@@ -1,0 +1,4 @@
+public class revPck_Sociality
+{
+	public int dwEventSociality;
+}

@@ -1,0 +1,4 @@
+public class revPck_SystemEventComplete
+{
+	public int dwIndex;
+}

@@ -1,0 +1,4 @@
+public class revPck_SystemEventEnd
+{
+	public int dwIndex;
+}

@@ -1,0 +1,4 @@
+public class revPck_SystemEventNew
+{
+	public int dwIndex;
+}

@@ -1,0 +1,6 @@
+// 대화
+public class revPck_Talk
+{
+	public byte byResult;
+	public byte byTalkType;
+}

@@ -1,0 +1,5 @@
+public class revPck_Tent
+{
+	public byte byResult;
+	public short sSlot;
+}

@@ -1,0 +1,5 @@
+public class revPck_TutorialStepResult
+{
+	public byte byResult;
+	public byte byIndex;
+}

@@ -1,0 +1,4 @@
+public class revPck_UseRuby1
+{
+	public int dwRuby1;
+}

@@ -1,0 +1,4 @@
+public class revPck_UseRuby2
+{
+	public int dwRuby2;
+}

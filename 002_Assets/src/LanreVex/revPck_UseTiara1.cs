@@ -1,0 +1,4 @@
+public class revPck_UseTiara1
+{
+	public int dwTiara1;
+}

@@ -1,0 +1,4 @@
+public class revPck_UseTiara2
+{
+	public int dwTiara2;
+}

@@ -1,0 +1,4 @@
+public class revdPck_StoreBuyResult
+{
+	public byte byResult;
+}

@@ -1,0 +1,4 @@
+// 상점 목록 (GameRoom.ParserSetItemList)
+public class revdPck_StoreOpen
+{
+}

@@ -1,0 +1,4 @@
+public class revdPck_StoreTranPresent
+{
+	public byte byResult;
+}

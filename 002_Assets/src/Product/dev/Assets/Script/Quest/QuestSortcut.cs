@@ -1,0 +1,4 @@
+// 퀘스트 바로가기 (QuestManager.questSortcut)
+public class QuestSortcut
+{
+}

@@ -1,0 +1,9 @@
+// ePROTOCOL.C2W_ENDING / W2C_ENDING 의 Sub ID (엔딩 literal 1~5 와 겹치지 않는다)
+public enum ENDING_TYPE : byte
+{
+	READ_ALBUM = 0x10,
+	READ_SINGLE,
+	UPDATE_READ_FLAG,
+	CLOSE_SLOT,
+	READ_COUNT,
+}

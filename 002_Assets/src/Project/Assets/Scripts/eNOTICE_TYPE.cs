@@ -1,0 +1,8 @@
+// revPck_MsgBroadcasting.byType (그 밖의 값은 편지 도착)
+public enum eNOTICE_TYPE : byte
+{
+	REGIST_BF = 1,
+	REMOVE_BF,
+	NOTICE_CRAFT,
+	NOTICE_ENDING,
+}

@@ -1,0 +1,6 @@
+public enum PlayerLoadState
+{
+	None,
+	StartLoad,
+	LoadComplete,
+}

@@ -1,0 +1,47 @@
+// 아이템 종류(ITEM_TABLE.byItemType) 이자 장착 슬롯 번호
+public enum UIIconType
+{
+	Dress = 2,
+	Cap = 3,
+	Glasses = 4,
+	Underwear = 7,
+
+	// 가구 (11 ~ 28)
+	WallSlot = 11,
+	FloorSlot,
+	BedSlot,
+	BedsidSlot,
+	DressingTableSlot,
+	ChairSlot,
+	FireplaceSlot,
+	TeaTableSlot,
+	EntranceSlot,
+	CarpetSlot,
+	SofaSlot,
+	BookshelfSlot,
+	Bedsid2Slot,
+	FlowerpotSlot,
+	TableSlot,
+	Window01Slot,
+	SinkSlot,
+	Window02Slot,
+	FurnitureBuff1,		// 29, 30 : 가구 버프 슬롯
+	FurnitureBuff2,
+
+	// 사용 아이템
+	OptionChange = 31,
+	Status = 33,
+	BodyChangeAll,
+	HairChange,
+	HairColorChange,
+	EyeColorChange,
+	SkinColorChange,
+	Gacha,
+	BrestUp,
+	Package,
+	Bomb,
+	Potion,
+	AutoSchedule,
+	MDWall,
+	GuardianCardBook,
+}

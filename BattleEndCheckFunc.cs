@@ -1,0 +1,1 @@
+public delegate bool BattleEndCheckFunc(EntityFSM fsm);
