@@ -7,7 +7,7 @@ public class NGPetHelpList : MonoBehaviour
 	public GameObject ItemHelp;
 	public UIEventListener listenerClose;
 
-	private List<PetHelpRequest> listPetHelpRequest;
+	private List<PetHelpRequest> listPetHelpRequest = new List<PetHelpRequest>();
 	private List<GameObject> listHelpGO;
 
 	private void Awake()

@@ -17,6 +17,7 @@ public static class Player
 		EngineLoop.Reset();
 		Directory.CreateDirectory(dataDir);
 		Application.persistentDataPath = Path.GetFullPath(dataDir);
+		KakaoJavaSide.Register();
 		LoadSceneTable(Path.Combine(AppContext.BaseDirectory, "scenes.txt"));
 		Application.LoadLevel(firstScene);
 		EngineLoop.Frame();

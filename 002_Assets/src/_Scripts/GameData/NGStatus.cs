@@ -600,7 +600,7 @@ public class NGStatus : MonoBehaviour
 		// 엔딩상태인지 체크
 		if (Managers.FamilyData.bEndingMode)
 		{
-			NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(1404), NGMessageBox.eMessageBoxType.okey);
+			NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(1404), NGMessageBox.eMessageBoxType.okey, null);
 			return;
 		}
 
@@ -741,7 +741,7 @@ public class NGStatus : MonoBehaviour
 		// 엔딩상태인지 체크
 		if( Managers.FamilyData.bEndingMode )
 		{
-			NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(1404), NGMessageBox.eMessageBoxType.okey);
+			NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(1404), NGMessageBox.eMessageBoxType.okey, null);
 			return;
 		}
 
@@ -749,7 +749,7 @@ public class NGStatus : MonoBehaviour
 		{
 			if (KakaoManager.Instance.myProfile.familyName == string.Empty)
 			{
-				NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(16000), NGMessageBox.eMessageBoxType.okey);
+				NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(16000), NGMessageBox.eMessageBoxType.okey, null);
 			}
 			return;
 		}

@@ -45,6 +45,10 @@ public class GameRoom : MonoBehaviour
 		public int subIdx;
 	};
 	
+	// revPck_Cure / revPck_ScheduleContribution 의 byResult
+	public class cureRes { public enum enum_cureRes { eSUCCESS = 1, eFAIL, eMADNESS } }
+	public class contributionRes { public enum enum_contribution { eSUCCESS = 1, eNOT_ENOUGH_GOLD, eMAX_ABILITY, eWOMAN } }
+
 	private static GameRoom instance;
 
 	private PMOMemCheck memCheck = null;
@@ -928,9 +932,9 @@ public class GameRoom : MonoBehaviour
 		if (data.byResult == (byte)ItemUseRes.enum_ItemUseRes.eSUCCESS
 		&& data.nItemID == (int)eITEMCODE.ITEM_LEVEL_UP_LICENCE)
 		{
-			string txt = string.Format(StringDefine.Get(15057), Managers.FamilyData.tempString, (Managers.FamilyData.child.ability.GetAbility((byte)AbilType.King_Aptitude) / 1000).ToString());
+			string txt = string.Format(StringDefine.Get(15057), Managers.FamilyData.tempString, ((int)Managers.FamilyData.child.ability.GetAbility((byte)AbilType.King_Aptitude) / 1000).ToString());
 
-			NGMessageBox.Inst.Open(StringDefine.Get(15058), txt);
+			NGMessageBox.Inst.Open(StringDefine.Get(15058), txt, NGMessageBox.eMessageBoxType.okey, null);
 			Managers.FamilyData.tempString = string.Empty;
 		}
 	}
@@ -1174,7 +1178,7 @@ public class GameRoom : MonoBehaviour
 		
 		UIManager.Inst.ngChatting.SysMessage("축하합니다. 가문 등급이 상승하였습니다.");
 		
-		AssetBundleManager.ObjectLoader.LoadObject( "FX_RankUP", funcRankUpFXLoad );
+		AssetBundleManager.ObjectLoader.LoadObject( "FX_RankUP", funcRankUpFXLoad, null );
 	}
 	
 	private void RankupReward()

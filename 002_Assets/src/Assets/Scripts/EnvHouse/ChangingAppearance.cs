@@ -150,7 +150,7 @@ public class ChangingAppearance : MonoBehaviour
                     }
                 }
 
-                if (Managers.table.m_tbl_FurnitureInfoPos.TryGetValue(EnvHouseCommon.ConvertIconSlot(i), out tblData))
+                if (Managers.table.m_tbl_FurnitureInfoPos.TryGetValue((int)EnvHouseCommon.ConvertIconSlot(i), out tblData))
                 {
                     // Rank Check
                     if (tblData.byFamilyRank > Managers.FamilyData.FamilyRank)
@@ -321,7 +321,7 @@ public class ChangingAppearance : MonoBehaviour
         {
             ChangeCloth.GetComponent<ChangeCloth>().SetCAWindowObj(this.ChangeWnd);
             SetFurniture();
-            NGMessageBox.Inst.Open(StringDefine.Get(9002), StringDefine.Get(1077), NGMessageBox.eMessageBoxType.okey);
+            NGMessageBox.Inst.Open(StringDefine.Get(9002), StringDefine.Get(1077), NGMessageBox.eMessageBoxType.okey, null);
         }       
     }
 
@@ -404,7 +404,7 @@ public class ChangingAppearance : MonoBehaviour
             {
                 str = StringDefine.Get(2004029);
             }
-            NGMessageBox.Inst.Open(string.Empty, str, NGMessageBox.eMessageBoxType.okey);
+            NGMessageBox.Inst.Open(string.Empty, str, NGMessageBox.eMessageBoxType.okey, null);
             return;
         }
 
@@ -446,13 +446,13 @@ public class ChangingAppearance : MonoBehaviour
         if(fd.bySlot == TableHelper.GetItemType(EntityMgr.Instance.playerInventory.FBuffList[0].dwItemID) ||
             fd.bySlot == TableHelper.GetItemType(EntityMgr.Instance.playerInventory.FBuffList[1].dwItemID))
         {
-            NGMessageBox.Inst.Open(StringDefine.Get(3500), string.Format(StringDefine.Get(33011),furnitureName), NGMessageBox.eMessageBoxType.okey);
+            NGMessageBox.Inst.Open(StringDefine.Get(3500), string.Format(StringDefine.Get(33011),furnitureName), NGMessageBox.eMessageBoxType.okey, null);
             return ;
         }
 
         if(EntityMgr.Instance.playerInventory.FBuffList[0].dwItemID != 0 && EntityMgr.Instance.playerInventory.FBuffList[1].dwItemID != 0)
         {
-            NGMessageBox.Inst.Open(StringDefine.Get(3500), string.Format(StringDefine.Get(33012), furnitureName), NGMessageBox.eMessageBoxType.okey);
+            NGMessageBox.Inst.Open(StringDefine.Get(3500), string.Format(StringDefine.Get(33012), furnitureName), NGMessageBox.eMessageBoxType.okey, null);
             return;
         }
 

@@ -45,7 +45,7 @@ public class FamilyData
 	public string Url = string.Empty;			// 카카오 프로필 그림
 	public string FamilyName = string.Empty;
 	public int ufid;
-	public byte Sex;						// 1 아빠, 2 엄마
+	public byte Sex;						// 1 남자, 2 여자
 	public byte byPrefer;
 	public byte byAdmin;
 	public int nChannel;

@@ -8,6 +8,7 @@ public class KingdomFestival : MonoBehaviour
     public delegate void delegate_GameReq(byte byResult, int gameType);
     public delegate void delegate_GameTotalRank(revPck_KFGameTotalRank recv);
     public delegate void delegate_KFFriendFeature(revPck_KFFriendFeature recv);
+    public enum eSchIndex { FESTIVAL_START = 1 }   // 로비에 들어간 동안의 스케줄 번호
 
     public eKFGAME ePlayGame = eKFGAME.MYROOM;
 

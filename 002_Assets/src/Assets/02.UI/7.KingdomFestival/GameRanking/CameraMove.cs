@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // 순위표 정렬 때 카메라가 내 항목을 따라간다 (항목이 많을수록 빨리).
-public class CameraMove : MonoBehaviour
+public class CameraMove : UITopOnChild
 {
 	public Transform target;
 	public float fSpeedPerItem = 0.5f;

@@ -1,8 +1,6 @@
-using UnityEngine.EventSystems;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using P31RestKit;
 
 public class ClayShooting : MonoBehaviour
 {
@@ -143,7 +141,7 @@ public class ClayShooting : MonoBehaviour
         if (GUI.Button(new Rect(330, 120, 150, 100), "LoadXml5"))
         {
             ClayPP_TableManager.Inst.ReloadAll_Debug();
-            GetComponent<ClayPMMBene>().ReLoad();
+            GetComponent<ClayPMMBene>().ReLoad(GetComponent<ClayPMMBene>().txt_PMMBeneTable);
             InitReward(Managers.kingdomFestival.game[0].rewordIndex);
             clayReward.SetRewardIcon();
             clayReward.ActivePerfect(true, false);

@@ -1015,7 +1015,7 @@ public class NGStorage : MonoBehaviour
 		{
 			if (curItem.bBasicOptionType01 == (int)eABILITY.CONCENTRATION)
 			{
-				if (Managers.FamilyData.child.ability.GetAbility((int)eABILITY.CONCENTRATION) <= 0)
+				if ((short)Managers.FamilyData.child.ability.GetAbility((int)eABILITY.CONCENTRATION) <= 0)
 				{
 					NGMessageBox.Inst.Open(StringDefine.Get(9002), string.Format(StringDefine.Get(1090), Ability.GetAbilityString(10), 0), NGMessageBox.eMessageBoxType.okey, null);
 					return false;

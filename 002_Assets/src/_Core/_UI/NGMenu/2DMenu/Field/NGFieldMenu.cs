@@ -2,6 +2,7 @@ using UnityEngine;
 
 public class NGFieldMenu : MonoBehaviour
 {
+	public enum eHideMenus { MOVE = 4, AUTO_CANCEL = 5 }
 	public GameObject[] goMenus = new GameObject[6];
 
 	void Start()

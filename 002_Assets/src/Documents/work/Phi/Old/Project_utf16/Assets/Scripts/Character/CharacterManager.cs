@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using EventType = TR_SceneManager.EventType;
-using SceneType = TR_SceneManager.SceneType;
 
 public class CharacterManager : MonoBehaviour
 {
