@@ -10,13 +10,19 @@ using UnityEngine;
 public static class Player
 {
 	public const string FirstScene = "PM_Kakao";
+	public static GameServer server;
 
-	// Prepares a fresh player on a data folder and loads the first scene.
-	public static void Boot(string dataDir, string firstScene = FirstScene)
+	// Prepares a player on a data folder (the server stand-ins started in this process unless told not to), points the
+	// game's server-address setting at them, and loads the first scene.
+	public static void Boot(string dataDir, bool startServers = true, string firstScene = FirstScene)
 	{
 		EngineLoop.Reset();
 		Directory.CreateDirectory(dataDir);
 		Application.persistentDataPath = Path.GetFullPath(dataDir);
+		if (startServers && server == null) server = GameServer.Start(Application.dataPath);
+		ConfigMgr.SetString("ServerAddress", "127.0.0.1");
+		if (server != null) ConfigMgr.SetString("WebAddress", "http://127.0.0.1:" + server.WebPort);
+		ConfigMgr.ReadConfig();
 		KakaoJavaSide.Register();
 		LoadSceneTable(Path.Combine(AppContext.BaseDirectory, "scenes.txt"));
 		Application.LoadLevel(firstScene);
@@ -102,9 +108,11 @@ public static class Player
 	public static int Main(string[] args)
 	{
 		string data = Path.Combine(Path.GetTempPath(), "player-data");
+		bool servers = true;
 		for (int i = 0; i < args.Length; i++)
 			if (args[i] == "--data") data = args[++i];
-		Boot(data);
+			else if (args[i] == "--no-servers") servers = false;
+		Boot(data, servers);
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
