@@ -25,6 +25,7 @@ public partial class Account
 {
 	public string id, password;
 	public string otp = Guid.NewGuid().ToString("N");
-	public revPck_MyInfoCharacter info;
+	public revPck_MyInfoCharacter info;		// its EquipList is the inventory and equipment, dwRuby the ruby
 	public revPck_MyInfoState state = new revPck_MyInfoState();
+	public int gold;
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Small UI parts other screens use: stretch helpers (3:46), the reusable scroll list (3:47).
+// Small UI parts other screens use: stretch helpers (3:46), the reusable scroll list (3:47), small components (1:35).
 public class UILeafTests : GameTest
 {
 	[Fact]
@@ -43,5 +43,40 @@ public class UILeafTests : GameTest
 		EngineLoop.Frames(3);
 		Assert.Contains(0, outside);
 		Assert.Contains(20, inside);
+	}
+
+	[Fact]
+	public void ToggledObjectsFollowTheirToggle()
+	{
+		var on = new GameObject("Shown");
+		var off = new GameObject("Hidden");
+		var toggleGo = new GameObject("Tab");
+		toggleGo.SetActive(false);
+		UIToggle toggle = toggleGo.AddComponent<UIToggle>();
+		var self = toggleGo.AddComponent<UIToggledObjectsSelf>();
+		self.activate = new List<GameObject> { on };
+		self.deactivate = new List<GameObject> { off };
+		toggleGo.SetActive(true);
+		EngineLoop.Frame();
+		toggle.value = true;
+		Assert.True(on.activeSelf);
+		Assert.False(off.activeSelf);
+		toggle.value = false;
+		Assert.False(on.activeSelf);
+		Assert.True(off.activeSelf);
+	}
+
+	[Fact]
+	public void ZipExtractsIntoItsFolderAndDeletesTheArchive()
+	{
+		string zip = System.IO.Path.Combine(dataDir, "patch.zip");
+		using (var archive = System.IO.Compression.ZipFile.Open(zip, System.IO.Compression.ZipArchiveMode.Create))
+		using (var w = new System.IO.StreamWriter(archive.CreateEntry("Bundles/a.txt").Open()))
+			w.Write("hello");
+		string target = System.IO.Path.Combine(dataDir, "out") + "/";
+		Assert.True(ZIP.UnZipFiles(zip, target, null, true));
+		Assert.Equal("hello", System.IO.File.ReadAllText(System.IO.Path.Combine(target, "Bundles", "a.txt")));
+		Assert.False(System.IO.File.Exists(zip));
+		Assert.False(ZIP.UnZipFiles(zip, target, null, false));
 	}
 }
