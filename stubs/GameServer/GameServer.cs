@@ -30,8 +30,11 @@ public class Conn
 
 public partial class GameServer
 {
+	// Run alone, it listens where the game's code connects (its session ports, web port 15080); in a player or a test
+	// process it takes free ports, which the player writes into the game's server-address setting.
 	public static readonly int[] SessionPorts = { 15000, 15001, 15002, 15003, 15030 };
-	public int GamePort, WebPort;
+	public const int FixedWebPort = 15080;
+	public int SessionPort, GamePort, WebPort;
 	public readonly World world = new World();
 	readonly List<TcpListener> listeners = new List<TcpListener>();
 	readonly List<Conn> conns = new List<Conn>();
@@ -39,23 +42,24 @@ public partial class GameServer
 	volatile bool running = true;
 	Web web;
 
-	public static GameServer Start(string gameDir)
+	public static GameServer Start(string gameDir, bool fixedPorts = false)
 	{
 		var server = new GameServer();
-		server.Run(gameDir);
+		server.Run(gameDir, fixedPorts);
 		return server;
 	}
 
-	void Run(string gameDir)
+	void Run(string gameDir, bool fixedPorts)
 	{
 		CEncrypt.ASEInitKey();
 		foreach (MethodInfo m in GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
 			foreach (PacketAttribute a in m.GetCustomAttributes<PacketAttribute>())
 				handlers.Add((a.Session, a.ID, a.SubID), m);
 		world.Load(gameDir);
-		foreach (int port in SessionPorts) Listen(port, true);
+		if (fixedPorts) foreach (int port in SessionPorts) SessionPort = Listen(port, true);
+		else SessionPort = Listen(0, true);
 		GamePort = Listen(0, false);
-		web = new Web(gameDir);
+		web = new Web(gameDir, fixedPorts ? FixedWebPort : 0);
 		WebPort = web.port;
 		new Thread(Loop) { IsBackground = true, Name = "GameServer" }.Start();
 	}
@@ -138,7 +142,7 @@ public partial class GameServer
 	public static int Main(string[] args)
 	{
 		string dir = args.Length > 0 ? args[0] : UnityEngine.Application.dataPath;
-		GameServer server = Start(dir);
+		GameServer server = Start(dir, true);
 		Console.WriteLine("session 127.0.0.1:" + string.Join(",", SessionPorts) + "  game 127.0.0.1:" + server.GamePort + "  web http://127.0.0.1:" + server.WebPort);
 		Thread.Sleep(Timeout.Infinite);
 		return 0;

@@ -12,13 +12,17 @@ public class Web
 	readonly HttpListener listener = new HttpListener();
 	readonly string root;
 
-	public Web(string gameDir)
+	public Web(string gameDir, int fixedPort)
 	{
 		root = Path.Combine(gameDir, "Data", "Web");
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		port = fixedPort;
+		if (port == 0)
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+		}
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		listener.Start();
 		new Thread(Serve) { IsBackground = true, Name = "Web" }.Start();

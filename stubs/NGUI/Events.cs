@@ -187,6 +187,7 @@ public class UICamera : MonoBehaviour
 		currentTouch = new MouseOrTouch { pos = screen, current = go, pressed = go };
 		lastHit = new RaycastHit { collider = col, point = go.transform.position };
 		hoveredObject = go;
+		Physics.pointerTarget = col;	// the tapped object is under the pointer: the game's own raycasts hit it
 		Notify(go, "OnPress", true);
 		if (selectedObject != go)
 		{

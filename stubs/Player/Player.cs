@@ -1,5 +1,6 @@
 // Stand-in for the Unity player: the host program. It builds the first scene from the scene table, runs frames, and
-// takes a player's commands on standard input, one a line: frames N, wait SECONDS, click PATH, type PATH TEXT, show, quit.
+// takes a player's commands on standard input, one a line: frames N, wait SECONDS, click PATH, type PATH TEXT, show, restart (the
+// app launched again on the same data folder, the servers kept running), quit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,11 +18,15 @@ public static class Player
 	public static void Boot(string dataDir, bool startServers = true, string firstScene = FirstScene)
 	{
 		EngineLoop.Reset();
+		foreach (var a in typeof(Player).Assembly.GetReferencedAssemblies()) System.Reflection.Assembly.Load(a);	// the scene table and views name their types
+		Managers.FamilyData = new FamilyData();		// a launch starts without the last run's family (tests share one process)
+		Managers.FriendsData = new FriendsData();
 		Directory.CreateDirectory(dataDir);
 		Application.persistentDataPath = Path.GetFullPath(dataDir);
 		if (startServers && server == null) server = GameServer.Start(Application.dataPath);
 		ConfigMgr.SetString("ServerAddress", "127.0.0.1");
-		if (server != null) ConfigMgr.SetString("WebAddress", "http://127.0.0.1:" + server.WebPort);
+		ConfigMgr.SetString("ServerPort", server != null ? server.SessionPort.ToString() : "");
+		ConfigMgr.SetString("WebAddress", "http://127.0.0.1:" + (server != null ? server.WebPort : GameServer.FixedWebPort));
 		ConfigMgr.ReadConfig();
 		KakaoJavaSide.Register();
 		LoadSceneTable(Path.Combine(AppContext.BaseDirectory, "scenes.txt"));
@@ -29,44 +34,59 @@ public static class Player
 		EngineLoop.Frame();
 	}
 
+	// The scene table: a scene name on a line of its own, then its objects, indented, as view lines (stubs/UnityEngine/Views.cs):
+	// each root and its children are built as a prefab would be and placed in the scene.
 	public static void LoadSceneTable(string file)
 	{
 		EngineLoop.Scenes.Clear();
+		List<string> lines = null;
 		foreach (string line in File.ReadAllLines(file))
 		{
 			if (line.Trim().Length == 0 || line.StartsWith("#")) continue;
-			string[] cols = line.Split('\t');
-			string[] objects = cols.Skip(1).ToArray();
-			EngineLoop.Scenes[cols[0]] = () => Build(objects);
+			if (char.IsWhiteSpace(line[0])) { lines.Add(line.Trim()); continue; }
+			var scene = lines = new List<string>();
+			EngineLoop.Scenes[line.Trim()] = () => Build(scene);
 		}
 	}
 
-	static void Build(string[] objects)
+	// An object's path may end in "#Tag" (MainCamera#MainCamera): its tag.
+	static void Build(List<string> lines)
 	{
-		foreach (string spec in objects)
+		foreach (var root in lines.GroupBy(l => l.Split(' ')[0].Split('/')[0].Split('#')[0]))
 		{
-			string[] parts = spec.Split(':');
-			string[] nameTag = parts[0].Split('#');
-			GameObject parent = null;
-			string[] path = nameTag[0].Split('/');
-			for (int i = 0; i < path.Length - 1; i++) parent = Find(string.Join("/", path.Take(i + 1)));
-			var go = new GameObject(path.Last());
-			if (parent != null) go.transform.parent = parent.transform;
-			if (nameTag.Length > 1) go.tag = nameTag[1];
-			if (parts.Length > 1)
-				foreach (string comp in parts[1].Split(','))
-					go.AddComponent(EngineLoop.FindType(comp) ?? throw new Exception("scene table: no component " + comp));
+			var tags = new Dictionary<string, string>();
+			var view = root.Select(l =>
+			{
+				string path = l.Split(' ')[0];
+				if (!path.Contains('#')) return l;
+				tags[path.Split('#')[0]] = path.Split('#')[1];
+				return path.Split('#')[0] + l.Substring(path.Length);
+			}).ToList();
+			var go = (GameObject)UnityEngine.Object.Instantiate(Views.Parse(view, root.Key, false));
+			go.name = root.Key;
+			foreach (var tag in tags)
+				(tag.Key.Contains('/') ? go.transform.Find(tag.Key.Substring(tag.Key.IndexOf('/') + 1)).gameObject : go).tag = tag.Value;
 		}
 	}
 
-	// An object by its path from a root ("Root/Child") or by its name when only one active object has it.
+	// Runs frames as a device does, giving the servers and downloads a little real time each frame (2 ms): a wait of a
+	// few seconds of game time lets a reply or a download arrive.
+	public static void Frames(int n)
+	{
+		for (int i = 0; i < n; i++) { EngineLoop.Frame(); System.Threading.Thread.Sleep(2); }
+	}
+	public static void Wait(float seconds) { Frames((int)Math.Ceiling(seconds / EngineLoop.FrameTime)); }
+
+	// An object by its path from a root ("Root/Child"), by its name, or by the end of its path ("Window(Clone)/OK") when
+	// only one active object has it.
 	public static GameObject Find(string pathOrName)
 	{
 		GameObject go = GameObject.Find(pathOrName);
-		if (go != null || pathOrName.Contains('/')) return go;
-		var all = EngineLoop.AllObjects().Where(g => g.activeInHierarchy && g.name == pathOrName).ToArray();
+		if (go != null) return go;
+		var all = EngineLoop.AllObjects().Where(g => g.activeInHierarchy && ("/" + PathOf(g.transform)).EndsWith("/" + pathOrName)).ToArray();
 		return all.Length == 1 ? all[0] : null;
 	}
+	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
 	public static void Click(string pathOrName)
 	{
@@ -122,13 +142,14 @@ public static class Player
 			{
 				switch (w[0])
 				{
-					case "frames": EngineLoop.Frames(int.Parse(w[1])); break;
-					case "wait": EngineLoop.Wait(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+					case "frames": Frames(int.Parse(w[1])); break;
+					case "wait": Wait(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
 					case "click": Click(line.Trim().Substring(6)); break;
 					case "type": Type(w[1], w.Length > 2 ? w[2] : ""); break;
 					case "show": Console.Write(Show()); Console.WriteLine("."); break;
+					case "restart": Boot(data = w.Length > 1 ? w[1] : data, servers); break;	// restart DIR: another device (a fresh folder: another account)
 					case "quit": return 0;
-					default: Console.WriteLine("? frames N | wait SECONDS | click PATH | type PATH TEXT | show | quit"); break;
+					default: Console.WriteLine("? frames N | wait SECONDS | click PATH | type PATH TEXT | show | restart [DIR] | quit"); break;
 				}
 			}
 			catch (Exception ex) { Console.WriteLine("! " + ex.Message); }

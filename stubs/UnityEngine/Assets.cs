@@ -237,6 +237,7 @@ namespace UnityEngine
 			o.name = name;
 			return o;
 		}
+		public static Type ArtType(string name) { string t; return Art().TryGetValue(name, out t) ? EngineLoop.FindType(t) : null; }
 		static Dictionary<string, string> Art()
 		{
 			if (s_art != null) return s_art;
@@ -252,7 +253,8 @@ namespace UnityEngine
 		}
 	}
 
-	// An asset bundle here is a text file: one asset a line, "name<TAB>path of the asset under the game folder".
+	// An asset bundle here is a text file: one asset a line, "name<TAB>path of the asset under the game folder"; a path with
+// no file is missing art, of the type Data/Resources/art.txt gives its name.
 	public class AssetBundle : Object
 	{
 		internal readonly List<KeyValuePair<string, string>> entries = new List<KeyValuePair<string, string>>();
@@ -284,7 +286,7 @@ namespace UnityEngine
 		static Object LoadEntry(KeyValuePair<string, string> e, Type type)
 		{
 			string full = Path.Combine(Application.dataPath, e.Value);
-			Object o = File.Exists(full) ? AssetStore.FromFile(full, type) : AssetStore.Blank(type, e.Key);
+			Object o = File.Exists(full) ? AssetStore.FromFile(full, type) : AssetStore.Blank(type ?? AssetStore.ArtType(e.Key), e.Key);
 			if (o != null) o.name = e.Key;
 			return o;
 		}

@@ -75,7 +75,9 @@ namespace UnityEngine
 				if (type == typeof(GameObject)) list.Add(go);
 				else list.AddRange(go.components.Where(c => type.IsInstanceOfType(c)));
 			}
-			return list.ToArray();
+			var typed = (Object[])Array.CreateInstance(type, list.Count);	// typed as Unity's is: (MeshRenderer[])FindObjectsOfType(...)
+			list.CopyTo(typed);
+			return typed;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 	}

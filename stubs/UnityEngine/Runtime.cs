@@ -86,7 +86,8 @@ namespace UnityEngine
 		}
 		public static void CaptureScreenshot(string filename)
 		{
-			File.WriteAllBytes(Path.IsPathRooted(filename) ? filename : Path.Combine(persistentDataPath, filename), new Texture2D(1, 1).EncodeToPNG());
+			bool mobile = platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;	// on a device the name is under the data folder
+			File.WriteAllBytes(Path.IsPathRooted(filename) && !mobile ? filename : Path.Combine(persistentDataPath, filename.TrimStart('/')), new Texture2D(1, 1).EncodeToPNG());
 		}
 
 		// The folder the game ships its Data/ from: the nearest one above this program holding Data/.

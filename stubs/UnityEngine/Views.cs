@@ -1,10 +1,11 @@
 // Stand-in for the Unity engine (UnityEngine): prefabs. The game's views ship under Data/ as *.view text files, one line
 // per object:   <path from the root> [!] [| <Component> [field=value ...]] ...
 // "!" makes the object inactive. Values: 12, 1.5, true, "text", EnumMember, (x,y[,z[,w]]) for vectors, colours and rects,
+// ((t,v),...) for an animation curve's keys, a Resources path (Data/Resources/<path>.<ext>) for a TextAsset,
 // @path for an object of the view (as the field's type: GameObject, Transform or that component), [v,v,...] for arrays
-// and lists, #N for an array of N empty elements. As Unity leaves no serialized field null, null arrays, lists, strings
+// and lists, {field=value,...} for a serializable class, #N for an array of N empty elements. As Unity leaves no serialized field null, null arrays, lists, strings
 // and serializable classes are filled with empty ones, and a null single reference field of an engine or NGUI type is
-// filled with a blank child of that type (as if wired to an empty one).
+// filled with a blank child of that type (as if wired to an empty one) unless hidden from the inspector (never wired).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,7 +21,8 @@ namespace UnityEngine
 	{
 		public static GameObject Load(string file) { return Parse(File.ReadAllLines(file), Path.GetFileNameWithoutExtension(file)); }
 
-		public static GameObject Parse(IEnumerable<string> lines, string name)
+		// fillDefaults false: objects of a scene, whose unset fields stay null as Unity leaves them.
+		public static GameObject Parse(IEnumerable<string> lines, string name, bool fillDefaults = true)
 		{
 			GameObject root = null;
 			var byPath = new Dictionary<string, GameObject>();
@@ -50,8 +52,9 @@ namespace UnityEngine
 			}
 			if (root == null) root = new GameObject(name, true);
 			foreach (Action set in sets) set();
-			foreach (Transform t in GameObject.AllTransforms(root.transform).ToArray())
-				foreach (Component c in t.gameObject.components.ToArray()) FillDefaults(c, 0);
+			if (fillDefaults)
+				foreach (Transform t in GameObject.AllTransforms(root.transform).ToArray())
+					foreach (Component c in t.gameObject.components.ToArray()) FillDefaults(c, 0);
 			return root;
 		}
 
@@ -84,8 +87,8 @@ namespace UnityEngine
 			foreach (char ch in line)
 			{
 				if (ch == '"') quoted = !quoted;
-				if (!quoted && (ch == '(' || ch == '[')) depth++;
-				if (!quoted && (ch == ')' || ch == ']')) depth--;
+				if (!quoted && (ch == '(' || ch == '[' || ch == '{')) depth++;
+				if (!quoted && (ch == ')' || ch == ']' || ch == '}')) depth--;
 				if (ch == ' ' && !quoted && depth == 0) { if (sb.Length > 0) list.Add(sb.ToString()); sb.Clear(); }
 				else sb.Append(ch);
 			}
@@ -128,8 +131,22 @@ namespace UnityEngine
 				for (int i = 0; i < items.Count; i++) { if (type.IsArray) list[i] = items[i]; else list.Add(items[i]); }
 				return list;
 			}
+			if (v.StartsWith("{"))
+			{
+				object o = Activator.CreateInstance(type);
+				foreach (string pair in Split(v.Substring(1, v.Length - 2)))
+				{
+					int eq = pair.IndexOf('=');
+					FieldInfo f = type.GetField(pair.Substring(0, eq), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					f.SetValue(o, Convert(pair.Substring(eq + 1), f.FieldType, byPath, owner));
+				}
+				return o;
+			}
 			if (type == typeof(string)) return v.StartsWith("\"") ? v.Substring(1, v.Length - 2).Replace("\\n", "\n") : v;
+			if (typeof(TextAsset).IsAssignableFrom(type)) return Resources.Load(v, type);	// a text asset of the game's Resources (Data/Resources/<path>.<ext>)
 			if (type.IsEnum) return Enum.Parse(type, v);
+			if (type == typeof(AnimationCurve))	// ((time,value),...): the curve's keys
+				return new AnimationCurve(Split(v.Substring(1, v.Length - 2)).Select(k => (Vector2)Convert(k, typeof(Vector2), byPath, owner)).Select(k => new Keyframe(k.x, k.y)).ToArray());
 			if (v.StartsWith("("))
 			{
 				float[] n = Split(v.Substring(1, v.Length - 2)).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
@@ -154,8 +171,8 @@ namespace UnityEngine
 					start = i + 1;
 				}
 				else if (s[i] == '"') quoted = !quoted;
-				else if (!quoted && (s[i] == '(' || s[i] == '[')) depth++;
-				else if (!quoted && (s[i] == ')' || s[i] == ']')) depth--;
+				else if (!quoted && (s[i] == '(' || s[i] == '[' || s[i] == '{')) depth++;
+				else if (!quoted && (s[i] == ')' || s[i] == ']' || s[i] == '}')) depth--;
 			}
 		}
 
@@ -177,7 +194,7 @@ namespace UnityEngine
 				if (t == typeof(string)) f.SetValue(c, "");
 				else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
-				else if (t == typeof(GameObject) || t == typeof(Transform) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && IsEngineType(t))
+				else if ((t == typeof(GameObject) || t == typeof(Transform) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && IsEngineType(t)) && !f.IsDefined(typeof(HideInInspector), false))
 				{
 					if (depth > 2) continue;
 					var child = new GameObject(f.Name, true);

@@ -4,13 +4,13 @@ using UnityEngine;
 using Xunit;
 
 // The game's data model over the shipped tables: dialogs (1:32), abilities (1:33), friends and ranks (1:34),
-// pet records (3:23), notice/popup XML (3:70) and the local config (0:15).
+// pet records (3:23), notice/popup XML (3:70), the local config (0:15) and the legacy menu names (3:48).
 public class DataModelTests : GameTest
 {
 	public DataModelTests()
 	{
 		new GameObject("Manager").AddComponent<Managers>();
-		Managers.table.InitTableData(AssetBundle.CreateFromFile(Path.Combine(Application.dataPath, "Data", "AssetBundles", "TblData.assetbundle")));
+		Managers.table.InitTableData(AssetBundle.CreateFromFile(Path.Combine(Application.dataPath, "Data", "Web", "PrincessMakerAndroid", "adreno", "AssetBundles", "TblData.assetbundle")));
 		for (int level = 0; level < Managers.table.MaxLevelCount; level++)
 			Managers.table.TBL_LOAD(level);
 	}
@@ -101,5 +101,13 @@ public class DataModelTests : GameTest
 		File.Delete(Path.Combine(dataDir, "AdminLogin.config"));
 		ConfigMgr.ReadAdminSession();
 		Assert.False(ConfigMgr.bAdminSessionPort);
+	}
+
+	[Fact]
+	public void LegacyMainMenuNamesEverySubMenu()
+	{
+		Assert.Equal(System.Enum.GetValues(typeof(UIMainMenu.eSubMenu)).Length, UIMainMenu.aSubMenuName.Length);
+		Assert.Equal("쿠폰입력", UIMainMenu.aSubMenuName[(int)UIMainMenu.eSubMenu.Coupon]);
+		Assert.Equal("Facebook", UIMainMenu.aSubMenuName[(int)UIMainMenu.eSubMenu.Facebook]);
 	}
 }

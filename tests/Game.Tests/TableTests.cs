@@ -2,13 +2,13 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 2:3: the game's tables, read from the shipped table bundle (Data/AssetBundles/TblData) as the loader reads them.
+// Job 2:3: the game's tables, read from the shipped table bundle (Data/Web/.../AssetBundles/TblData) as the loader reads them.
 public class TableTests : GameTest
 {
 	public TableTests()
 	{
 		new GameObject("Manager").AddComponent<Managers>();
-		Managers.table.InitTableData(AssetBundle.CreateFromFile(Path.Combine(Application.dataPath, "Data", "AssetBundles", "TblData.assetbundle")));
+		Managers.table.InitTableData(AssetBundle.CreateFromFile(Path.Combine(Application.dataPath, "Data", "Web", "PrincessMakerAndroid", "adreno", "AssetBundles", "TblData.assetbundle")));
 		for (int level = 0; level < Managers.table.MaxLevelCount; level++)
 			Managers.table.TBL_LOAD(level);
 	}

@@ -20,7 +20,7 @@ public class GameMain
 		RANDOM_BOX,
 		RANDOM_BOX_LIMIT,
 		RANDOM_BOX_UNLIMIT,
-		CASH,				// 결혼권 (결제 아이템)
+		CASH = 78,			// 결혼권 (결제 아이템, ITEM_TABLE.byItemType 78)
 	}
 
 	// 카카오 메시지 종류 (KakaoManager.CallSendMessage 의 type)

@@ -162,6 +162,9 @@ public class FriendsData
 
     public void ParserFriendList(revPck_FriendList pck)
     {
+        myData.szUserID = Managers.FamilyData.Userid;
+        myData.familyName = Managers.FamilyData.FamilyName;
+        myData.bySex = Managers.FamilyData.Sex;
         for (int i = 0; i < pck.FriendInfoList.Count; i++)
         {
             FriendData fd = null;

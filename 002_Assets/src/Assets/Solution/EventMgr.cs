@@ -15,7 +15,7 @@ public class EventMgr : MonoBehaviour
 
 	void Update()
 	{
-		if (Managers.uiDialog == null)
+		if (Managers.uiDialog == null || !UIManager.Inst.bUIResourceLoaded)	// UI 를 다 읽은 뒤부터
 			return;
 
 		m_QusetMgr.Update();

@@ -23,7 +23,10 @@ public class StartTask : MonoBehaviour
             StartCoroutine(ChangeResolution());
         }
         else
+        {
             GameStart();
+            KakaoManager.Instance.CallAppStart();
+        }
     }
 
     IEnumerator ChangeResolution()

@@ -16,4 +16,10 @@ public class ShopToggleInfo : MonoBehaviour
 		toggle = gameObject.GetComponent<UIToggle>();
 		panelShop.AddToggleInfo(this);
 	}
+
+	// 탭을 누르면 그 탭을 연다
+	void OnClick()
+	{
+		panelShop.SetTab(tabType);
+	}
 }

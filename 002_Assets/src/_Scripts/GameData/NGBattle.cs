@@ -20,10 +20,25 @@ public class NGBattle : MonoBehaviour
 	public UILabel[] labelHP = new UILabel[2];
 	public UILabel[] labelMP = new UILabel[2];
 	public UISlider[] sliderHP = new UISlider[2];
+	public UILabel labelResult;			// 전투 결과 (승리/패배, 보상)
+	public GameObject btnClose;
 
 	void Awake()
 	{
 		Inst = this;
+		if (btnClose != null)
+			UIEventListener.Get(btnClose).onClick = delegate { gameObject.SetActive(false); };
+	}
+
+	public void ShowResult(string text)
+	{
+		if (labelResult != null)
+		{
+			labelResult.text = text;
+			labelResult.gameObject.SetActive(text != string.Empty);
+		}
+		if (btnClose != null)
+			btnClose.SetActive(text != string.Empty);
 	}
 
 	// 전투 패킷의 유닛 상태(BattleInfo)를 화면에 넣는다.

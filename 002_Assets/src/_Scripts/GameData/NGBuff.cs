@@ -26,7 +26,7 @@ public class NGBuff : MonoBehaviour
 		AddState(Managers.FamilyData.child.Disease, BuffIcon.eDiseaseState);
 		AddState(Managers.FamilyData.child.Misdeed, BuffIcon.eDegradationState);
 		AddState(Managers.FamilyData.child.Love, BuffIcon.eLoveState);
-		AddState((int?)Managers.FamilyData.child.ability.GetAbility(AbilityType.Stress) ?? 0, BuffIcon.eStressState);
+		AddState((short?)Managers.FamilyData.child.ability.GetAbility(AbilityType.Stress) ?? 0, BuffIcon.eStressState);
 		listBuff.AddRange(Managers.FamilyData.child.buffList);
 		listBuff.Sort(new BuffIconComparer());
 

@@ -280,18 +280,18 @@ public class NGStatus : MonoBehaviour
 				{
 					short	shAmount;
 					
-					shAmount = (short)( (int?)Managers.FamilyData.child.ability.GetAbility( (int)PACKETDEFINE.ABIL.ABIL_STRESS ) ?? 0 );
+					shAmount = (short)( (short?)Managers.FamilyData.child.ability.GetAbility( (int)PACKETDEFINE.ABIL.ABIL_STRESS ) ?? 0 );
 					AddOtherAbilityData( ref i, "스트레스", shAmount, (int)PACKETDEFINE.ABIL.ABIL_STRESS, UICommon.Color( 255, 139, 82, 255 ) );
 
-					shAmount = (short)( (int?)Managers.FamilyData.child.ability.GetAbility ((int)PACKETDEFINE.ABIL.ABIL_HP) ?? 0 );
+					shAmount = (short)( (short?)Managers.FamilyData.child.ability.GetAbility ((int)PACKETDEFINE.ABIL.ABIL_HP) ?? 0 );
 					AddOtherData( ref i, "체력", shAmount, shAmount * 0.001f, UICommon.Color( 255, 139, 82, 255 ) );
 
 					if (Managers.FamilyData.child.curDate.Day == 1)
 					{
-						shAmount = (short)((int?)Managers.FamilyData.child.ability.GetAbility((int)PACKETDEFINE.ABIL.ABIL_COUNT_SOCIALIZE_SOCIALSCORE) ?? 0);
+						shAmount = (short)((short?)Managers.FamilyData.child.ability.GetAbility((int)PACKETDEFINE.ABIL.ABIL_COUNT_SOCIALIZE_SOCIALSCORE) ?? 0);
 						AddOtherData(ref i, "인맥", shAmount, shAmount * 0.001f, UICommon.Color(255, 139, 82, 255));
 
-						shAmount = (short)((int?)Managers.FamilyData.child.ability.GetAbility((int)PACKETDEFINE.ABIL.ABIL_COUNT_SERVICE_ENTERTAIN) ?? 0);
+						shAmount = (short)((short?)Managers.FamilyData.child.ability.GetAbility((int)PACKETDEFINE.ABIL.ABIL_COUNT_SERVICE_ENTERTAIN) ?? 0);
 						AddOtherData(ref i, "대화", shAmount, shAmount * 0.001f, UICommon.Color(255, 139, 82, 255));
 					}
 				}
@@ -330,7 +330,7 @@ public class NGStatus : MonoBehaviour
 			AddOtherData( ref i, string.Format( StringDefine.Get( 142 ), Managers.evnMgr.RemainDate ), string.Empty, (float)Managers.evnMgr._curRemainTime / (float)Managers.evnMgr.MxaTime, UICommon.Color( 255, 139, 82, 255 ) );
 			if( Managers.FamilyData.child.ability.GetAbility( (int)PACKETDEFINE.ABIL.ABIL_KARMA ) != null )
 			{
-				int shAmount = (short)( (int?)Managers.FamilyData.child.ability.GetAbility( (int)PACKETDEFINE.ABIL.ABIL_KARMA ) ?? 0 );
+				int shAmount = (short)( (short?)Managers.FamilyData.child.ability.GetAbility( (int)PACKETDEFINE.ABIL.ABIL_KARMA ) ?? 0 );
 				AddOtherData( ref i, "업보", shAmount, shAmount * 0.001f, UICommon.Color( 255, 139, 82, 255 ) );
 			}
 			break;
@@ -586,7 +586,7 @@ public class NGStatus : MonoBehaviour
 
 		if (KakaoManager.bGuest)
 		{
-			NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(200214), NGMessageBox.eMessageBoxType.okey, null);
+			NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(200214), NGMessageBox.eMessageBoxType.okey);
 			return;
 		}
 
@@ -600,7 +600,7 @@ public class NGStatus : MonoBehaviour
 		// 엔딩상태인지 체크
 		if (Managers.FamilyData.bEndingMode)
 		{
-			NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(1404), NGMessageBox.eMessageBoxType.okey, null);
+			NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(1404), NGMessageBox.eMessageBoxType.okey);
 			return;
 		}
 
@@ -741,7 +741,7 @@ public class NGStatus : MonoBehaviour
 		// 엔딩상태인지 체크
 		if( Managers.FamilyData.bEndingMode )
 		{
-			NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(1404), NGMessageBox.eMessageBoxType.okey, null);
+			NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(1404), NGMessageBox.eMessageBoxType.okey);
 			return;
 		}
 
@@ -749,7 +749,7 @@ public class NGStatus : MonoBehaviour
 		{
 			if (KakaoManager.Instance.myProfile.familyName == string.Empty)
 			{
-				NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(16000), NGMessageBox.eMessageBoxType.okey, null);
+				NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(16000), NGMessageBox.eMessageBoxType.okey);
 			}
 			return;
 		}

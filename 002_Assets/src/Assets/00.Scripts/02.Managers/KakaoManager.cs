@@ -927,21 +927,21 @@ public class KakaoManager : MonoBehaviour
 
 		if (data != string.Empty)
 		{
-			XmlSerializer serializer = new XmlSerializer(typeof(Dictionary<string, int>));
+			XmlSerializer serializer = new XmlSerializer(typeof(string[]));
 			using (StringReader reader = new StringReader(data))
 			{
-                dicKakaoMsg = (Dictionary<string, int>)serializer.Deserialize(reader);
+                foreach (string item in (string[])serializer.Deserialize(reader)) dicKakaoMsg[item.Split(',')[0]] = int.Parse(item.Split(',')[1]);
 			}		
 		}
 	}
 	
 	public void SaveSendMsg()
 	{
-		XmlSerializer serializer = new XmlSerializer(typeof(Dictionary<string, int>));
+		XmlSerializer serializer = new XmlSerializer(typeof(string[]));
 		StringBuilder sb = new StringBuilder();
 		using (XmlWriter writer = new XmlTextWriter(new StringWriter(sb)))
 		{
-			serializer.Serialize(writer, this);
+			serializer.Serialize(writer, Array.ConvertAll(new List<string>(dicKakaoMsg.Keys).ToArray(), k => k + "," + dicKakaoMsg[k]));
 
 			PlayerPrefs.SetString("KakaoMsg", sb.ToString());
 			PlayerPrefs.Save();
@@ -1321,6 +1321,7 @@ public class KakaoManager : MonoBehaviour
 			{
 				Managers.Packet.sendKakaoAppFriend(pak);
 				pak.dwCount = 0;
+				pak.KakaoFriendList.Clear();
 			}
 		}
 

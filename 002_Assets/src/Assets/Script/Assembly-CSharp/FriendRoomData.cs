@@ -303,7 +303,7 @@ public class FriendRoomData
         this.byDietType = this.data.byDietType;
         this.byBodyType = this.data.byBodyType;
         this.byDisease = this.data.byDisease;
-        if (!DateTime.TryParse("1200-" + this.data.byMonth + "-" + this.data.byDay, out this.dtBirthday))
+        if (!DateTime.TryParse("1200-" + this.data.byCMonth + "-" + this.data.byCDay, out this.dtBirthday))
         {
             this.dtBirthday = new DateTime(1200, 1, 1);
         }

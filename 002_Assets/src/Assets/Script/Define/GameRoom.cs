@@ -934,7 +934,7 @@ public class GameRoom : MonoBehaviour
 		{
 			string txt = string.Format(StringDefine.Get(15057), Managers.FamilyData.tempString, ((int)Managers.FamilyData.child.ability.GetAbility((byte)AbilType.King_Aptitude) / 1000).ToString());
 
-			NGMessageBox.Inst.Open(StringDefine.Get(15058), txt, NGMessageBox.eMessageBoxType.okey, null);
+			NGMessageBox.Inst.Open(StringDefine.Get(15058), txt);
 			Managers.FamilyData.tempString = string.Empty;
 		}
 	}

@@ -26,8 +26,8 @@ public class VisitTextItem : MonoBehaviour
 		if (Managers.Audio != null)	Managers.Audio.PushButtonSnd();
 
 		sendPck_GuestBookTextDelete body = new sendPck_GuestBookTextDelete();
-		body.byTargetAccountLen = (byte)Managers.StrLength(Managers.FriendsData.myData.szUserID);
-		body.szTargetAccount = Managers.FriendsData.myData.szUserID;
+		body.szTargetAccount = Managers.FriendRoomData.bIsFrienRoom ? Managers.FriendRoomData.szUserSid : Managers.FriendsData.myData.szUserID;
+		body.byTargetAccountLen = (byte)Managers.StrLength(body.szTargetAccount);
 		body.dwID = dwID;
 
 		Managers.Packet.SendGuestBookTextDelete(body);

@@ -62,7 +62,7 @@ public class ChangeCloth : MonoBehaviour
 
             if (false == EntityMgr.Instance.playerInventory.EquipItemList.ContainsKey(bySlot))
             {
-                NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(33005 + type), NGMessageBox.eMessageBoxType.okey, null);
+                NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(33005 + type), NGMessageBox.eMessageBoxType.okey);
                 return ;
             }
 
@@ -87,7 +87,7 @@ public class ChangeCloth : MonoBehaviour
                 {
                     str = StringDefine.Get(2004029);
                 }
-                NGMessageBox.Inst.Open(string.Empty, str, NGMessageBox.eMessageBoxType.okey, null);
+                NGMessageBox.Inst.Open(string.Empty, str, NGMessageBox.eMessageBoxType.okey);
                 return;
             }
 

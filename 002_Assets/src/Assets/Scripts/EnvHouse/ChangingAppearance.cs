@@ -321,7 +321,7 @@ public class ChangingAppearance : MonoBehaviour
         {
             ChangeCloth.GetComponent<ChangeCloth>().SetCAWindowObj(this.ChangeWnd);
             SetFurniture();
-            NGMessageBox.Inst.Open(StringDefine.Get(9002), StringDefine.Get(1077), NGMessageBox.eMessageBoxType.okey, null);
+            NGMessageBox.Inst.Open(StringDefine.Get(9002), StringDefine.Get(1077), NGMessageBox.eMessageBoxType.okey);
         }       
     }
 
@@ -404,7 +404,7 @@ public class ChangingAppearance : MonoBehaviour
             {
                 str = StringDefine.Get(2004029);
             }
-            NGMessageBox.Inst.Open(string.Empty, str, NGMessageBox.eMessageBoxType.okey, null);
+            NGMessageBox.Inst.Open(string.Empty, str, NGMessageBox.eMessageBoxType.okey);
             return;
         }
 
@@ -446,13 +446,13 @@ public class ChangingAppearance : MonoBehaviour
         if(fd.bySlot == TableHelper.GetItemType(EntityMgr.Instance.playerInventory.FBuffList[0].dwItemID) ||
             fd.bySlot == TableHelper.GetItemType(EntityMgr.Instance.playerInventory.FBuffList[1].dwItemID))
         {
-            NGMessageBox.Inst.Open(StringDefine.Get(3500), string.Format(StringDefine.Get(33011),furnitureName), NGMessageBox.eMessageBoxType.okey, null);
+            NGMessageBox.Inst.Open(StringDefine.Get(3500), string.Format(StringDefine.Get(33011),furnitureName), NGMessageBox.eMessageBoxType.okey);
             return ;
         }
 
         if(EntityMgr.Instance.playerInventory.FBuffList[0].dwItemID != 0 && EntityMgr.Instance.playerInventory.FBuffList[1].dwItemID != 0)
         {
-            NGMessageBox.Inst.Open(StringDefine.Get(3500), string.Format(StringDefine.Get(33012), furnitureName), NGMessageBox.eMessageBoxType.okey, null);
+            NGMessageBox.Inst.Open(StringDefine.Get(3500), string.Format(StringDefine.Get(33012), furnitureName), NGMessageBox.eMessageBoxType.okey);
             return;
         }
 

@@ -130,7 +130,7 @@ public class FamilyData
 	// 접속, 튜토리얼 상태
 	public bool bFirstLogin = true;
 	public bool bFirstGameConnect = true;
-	public bool bFirstCharLoad;
+	public bool bFirstCharLoad = true;
 	public bool bCreateChild;
 	public bool bSkipCharacterCreate;
 	public bool bSwapChar;

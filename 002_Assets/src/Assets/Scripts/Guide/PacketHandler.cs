@@ -609,6 +609,14 @@ public partial class PacketHandler : MonoBehaviour {
 
     public void parserUserWarp(revPacket packet) {
         Managers.DebugLog("parserUserWarp");
+        revPck_UserIn pck = new revPck_UserIn();
+        packet.makeClass(pck);
+        foreach (UserIn user in pck.UserInList) {
+            if (EntityMgr.Instance.FindSocketID(user.sid) != null) continue;
+            EntityPlayer player = user.sid == EntityMgr.Instance.MySocketID ? new EntityMyself() : new EntityPlayer();
+            player.EntityCharBuild(user);
+            EntityMgr.Instance.InsertEntity(player);
+        }
     }
 
     public void sendUserWarp() {

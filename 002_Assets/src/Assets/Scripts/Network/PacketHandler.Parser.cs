@@ -174,15 +174,18 @@ public partial class PacketHandler
 		(0x57, 17, nameof(ParserEventReview)),
 
 		// 아이템 (0x59)
+		(0x59, 1, nameof(ParserItemMove)),
 		(0x59, 2, nameof(ParserItemUse)),
 		(0x59, 3, nameof(parserMyInfoInventory)),
 		(0x59, 5, nameof(ParserItemDropResult)),
 		(0x59, 6, nameof(ParserItemAutoUse)),
+		(0x59, 23, nameof(ParserItemRullet)),
 		(0x59, 27, nameof(ParserItemChangeFace)),
 		(0x59, 28, nameof(ParserItemChangeOption)),
 		(0x59, 29, nameof(ParserItemBuyGambleCoin)),
 		(0x59, 32, nameof(ParserItemBuyRulletCoin)),
 		(0x59, 33, nameof(ParserChestUp)),
+		(0x59, 36, nameof(ParserItemAddMaxInvenSlot)),
 		(0x59, 38, nameof(ParserBuyItemPay)),
 		(0x59, 39, nameof(ParserItemGacha)),
 		(0x59, 49, nameof(ParserAutoSchedule)),
@@ -204,6 +207,7 @@ public partial class PacketHandler
 		(0x59, 0x50, nameof(ParserAniRepeatSet)),
 		(0x59, 0x52, nameof(ParserAniRepeatPlay)),
 		(0x59, 0x5C, nameof(ParserChangeStress)),
+		(0x59, 91, nameof(ParserItemMoney)),
 
 		// 랭킹 (0x5E)
 		(0x5E, 0x12, nameof(ParserRankScore)),

@@ -183,6 +183,7 @@ public partial class PacketHandler : MonoBehaviour
 	public void ServerConnect(string szIP, int port, int serverType, APISocket.FunctionConnect funConnect)
 	{
 		ServerType = serverType;
+		if (serverType == SESSION) port = ConfigMgr.ServerPort(port);
 
 		if(serverType == GAME)
 		{

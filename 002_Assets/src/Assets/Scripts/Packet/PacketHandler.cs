@@ -876,7 +876,7 @@ public partial class PacketHandler : MonoBehaviour
         byte gametype = packet.ReadBYTE();
         int score = packet.ReadDWORD();
 
-        Managers.kingdomFestival.recvGameRecord(gametype, dwtime, dwrank, score);
+        Managers.kingdomFestival.recvGameRecord(1, gametype, score, dwrank);
     }
 
     public void send_KFGameTotalRank(int dwLow, int dwHigh)

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// 외형 변경 상태 (PMO_Start 씬): 지금 외형을 받아 두고 꾸미기 창(NGCharCustom)이 쓴다
+// 외형 변경 상태 (PMO_Start 씬): 지금 외형을 받아 두고 딸의 모델로 꾸미기 창(NGCharCustom)을 연다
 public class CharacterCustomizing : MonoBehaviour
 {
 	public CharData charData;
@@ -14,5 +14,6 @@ public class CharacterCustomizing : MonoBehaviour
 		this.nHeight = nHeight;
 		this.eScaleState = eScaleState;
 		this.nBreastType = nBreastType;
+		UIManager.Inst.ngCustomizing.SetCharacterGenerator(EntityMgr.Instance.GetEntityMySelf().gen);
 	}
 }

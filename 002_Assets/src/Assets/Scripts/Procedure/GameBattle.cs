@@ -26,6 +26,80 @@ public class GameBattle : MonoBehaviour
 	public revPck_BattleNewState newStatePck;
 	public revPck_ItemDropResult dropItemPck;
 
+	// 턴 진행: 상태 컴포넌트일 때 서버에 자동 행동을 요청한다 (축제는 축제 흐름이 진행)
+	public const float TURN_DELAY = 1.0f;
+	byte byTurn;
+	bool bWaitAction;
+	float fNextTurn;
+	EntityFSM myFSM;
+
+	bool IsStateComponent { get { return Managers.Procedure.CurrentComponent == this; } }
+
+	void Update()
+	{
+		if (battleState != BattleState.Battle || bWaitAction || Time.time < fNextTurn || !IsStateComponent)
+			return;
+		bWaitAction = true;
+		Managers.Packet.sendBattleAutoAct(++byTurn, newStatePck != null ? newStatePck.byBattleType : (byte)0);
+	}
+
+	// 상대 엔티티: 필드 몬스터(NPC_POS 키 = dwSid) 또는 소켓 ID 의 엔티티
+	Entity FindMonster(BattleInfo info)
+	{
+		Entity en;
+		if (EntityMgr.Instance.ObjectMgr.TryGetValue(info.dwSid, out en))
+			return en;
+		return EntityMgr.Instance.FindSocketID(info.dwSid);
+	}
+
+	// 내 캐릭터와 상대의 전투 상태 머신을 서로 겨누게 한다
+	void InitFSM(BattleInfo[] units)
+	{
+		EntityMyself myself = EntityMgr.Instance.GetEntityMySelf();
+		if (myself != null && myself.entityGO != null)
+		{
+			if (myself.m_OwnerFSM == null)
+				myself.m_OwnerFSM = myself.entityGO.AddComponent<EntityFSM>();
+			myself.m_OwnerFSM.InitFSM(myself);
+			myFSM = myself.m_OwnerFSM;
+		}
+		if (Monster != null && Monster.m_OwnerFSM != null)
+			Monster.m_OwnerFSM.ChangeState(MonsterIdle.Instance);
+		SetUnits(units);
+		if (myFSM != null && Monster != null && Monster.m_OwnerFSM != null)
+		{
+			myFSM.TargetFSM = Monster.m_OwnerFSM;
+			Monster.m_OwnerFSM.TargetFSM = myFSM;
+		}
+	}
+
+	// 전투 화면과 상태 머신에 두 유닛의 HP/MP 를 넣는다
+	void SetUnits(BattleInfo[] units)
+	{
+		if (UIManager.Inst.ngBattle != null)
+		{
+			UIManager.Inst.ngBattle.gameObject.SetActive(true);
+			UIManager.Inst.ngBattle.SetUnit(NGBattle.PLAYER, units[0]);
+			UIManager.Inst.ngBattle.SetUnit(NGBattle.MONSTER, units[1]);
+		}
+		Managers.FamilyData.child.dwHP = units[0].dwCurHP;
+		Managers.FamilyData.child.dwMP = units[0].dwCurMP;
+		Managers.FamilyData.child.dwMaxHP = units[0].dwMaxHP;
+		Managers.FamilyData.child.dwMaxMP = units[0].dwMaxMP;
+		SetFSM(myFSM, units[0]);
+		SetFSM(Monster != null ? Monster.m_OwnerFSM : null, units[1]);
+	}
+
+	static void SetFSM(EntityFSM fsm, BattleInfo info)
+	{
+		if (fsm == null)
+			return;
+		fsm.HP = info.dwCurHP;
+		fsm.MaxHP = info.dwMaxHP;
+		fsm.MP = info.dwCurMP;
+		fsm.nFighting = info.dwFighting;
+	}
+
 	public void statInit()
 	{
 		battleState = BattleState.None;
@@ -44,16 +118,39 @@ public class GameBattle : MonoBehaviour
 	{
 		newStatePck = pck;
 		battleState = pck.byBattleState == 1 ? BattleState.RevInfoDone : BattleState.End;
+		if (battleState != BattleState.RevInfoDone || !IsStateComponent)
+			return;
+		Monster = FindMonster(pck.battleArr[1]);
+		InitFSM(pck.battleArr);
+		if (UIManager.Inst.ngBattle != null)
+			UIManager.Inst.ngBattle.ShowResult(string.Empty);
+		Managers.Packet.sendBattleStartReq(pck.byBattleType);
 	}
 
 	public void ParserBattleStart(revPck_BattleStart pck)
 	{
 		battleState = BattleState.Battle;
+		byTurn = 0;
+		bWaitAction = false;
+		fNextTurn = Time.time + TURN_DELAY;
+		SetUnits(pck.battleArr);
 	}
 
+	// byTurnActionType 0: 내 공격 (상대가 맞는다), 1: 상대의 공격. byResult 1 이면 맞았다.
 	public void ParserBattleAction(revPck_BattleAction pck, byte AttackType)
 	{
 		byLastAttackType = AttackType;
+		bWaitAction = false;
+		fNextTurn = Time.time + TURN_DELAY;
+		SetUnits(pck.battleArr);
+
+		EntityFSM target = pck.byTurnActionType == 0 ? (Monster != null ? Monster.m_OwnerFSM : null) : myFSM;
+		if (target == null)
+			return;
+		target.byHit = pck.byResult;
+		target.ReActionDamageOrDodge();
+		if (Camera.main != null)
+			Damage.Add(target.OwnerEntity.entityGO.transform.position, pck.nDamage.ToString(), pck.byTurnActionType == 0 ? Color.white : Color.red);
 	}
 
 	public void ParserBattleItemUse(revPck_BattleItemUse pck)
@@ -68,15 +165,19 @@ public class GameBattle : MonoBehaviour
 		Managers.FamilyData.child.dwMP = dwMP;
 	}
 
+	// 1: 승리, 2: 패배. 받은 보상(골드)을 전투 화면에 보인다.
 	public virtual void ParserBattleEnd(byte byResult)
 	{
 		byBattleResult = byResult;
 		battleState = BattleState.End;
+		if (UIManager.Inst.ngBattle != null && IsStateComponent)
+			UIManager.Inst.ngBattle.ShowResult(byResult == 1 ? string.Format("승리! 골드 +{0}", dropItemPck != null ? dropItemPck.nMoney : 0) : "패배...");
 	}
 
 	public void parserItemDropResult(revPck_ItemDropResult pck)
 	{
 		dropItemPck = pck;
+		Managers.FamilyData.gold += pck.nMoney;
 	}
 
 	// 전투 중 쓴 아이템 (HP/MP 는 ParserBattleItemUse 가 갱신)

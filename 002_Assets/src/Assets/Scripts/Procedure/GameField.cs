@@ -15,11 +15,69 @@ public class GameField : MonoBehaviour
 	public static bool IsTentActive;
 
 	public revPck_ItemDropResult dropItemPck;
+	bool bEntityIn;
+	Entity meetMonster;		// 눌러서 다가가는 몬스터: 닿으면 만남을 서버에 알린다
 
 	public void Awake()
 	{
 		bGameBattleSceneChange = false;
 		bObjEvent = false;
+	}
+
+	void Start()
+	{
+		UICamera.genericEventHandler = gameObject;
+	}
+
+	void OnDestroy()
+	{
+		if (UICamera.genericEventHandler == gameObject)
+			UICamera.genericEventHandler = null;
+	}
+
+	// 내 캐릭터를 서버 위치에 세우고 존의 몬스터를 만든다 (전투에서 돌아올 때는 그 자리 그대로). 받은 NPC 를 만든다.
+	void Update()
+	{
+		EntityMyself myself = EntityMgr.Instance.GetEntityMySelf();
+		if (myself == null && Managers.FamilyData.bFirstCharLoad)	// 필드에서 접속했을 때: 유저 정보를 받는다
+		{
+			Managers.FamilyData.bFirstCharLoad = false;
+			Managers.Packet.sendUserWarp();
+		}
+		if (myself == null || !myself.IsShapeLoad)
+			return;
+		if (!bEntityIn)
+		{
+			bEntityIn = true;
+			if (!GameFieldBattle.bGameBattleReturn)
+				myself.UserIn();
+			GameFieldBattle.bGameBattleReturn = false;
+			EntityMgr.Instance.CreateFieldMonster();
+		}
+		EntityMgr.Instance.CreateReadyNpcObject();
+
+		if (meetMonster != null && !myself.m_bRun)
+		{
+			Managers.Packet.sendScheduleMeetMonster(meetMonster.m_dwNpcTblID);
+			meetMonster = null;
+		}
+	}
+
+	// 화면을 누르면 (NGUI 가 모든 이벤트를 넘겨 준다): 누른 엔터티를 강조하고, 몬스터면 다가가서 만나고, NPC 면 옆으로 걸어간다.
+	void OnClick()
+	{
+		EntityMyself myself = EntityMgr.Instance.GetEntityMySelf();
+		if (myself == null || myself.MySelfState != EntityMyself.ControllerState.none)
+			return;
+		EntityMgr.Instance.MouseOverEntity();
+		Entity en = EntityMgr.Instance.GetPickingEntity();
+		if (en is EntityMonster && en.entityGO != null && en.entityGO.activeSelf)
+		{
+			myself.MoveToPos(en.m_vPos - (en.m_vPos - myself.m_vPos).normalized);
+			meetMonster = en;
+		}
+		else
+			EntityMgr.Instance.PickingEvent();
 	}
 
 	public State GetState()

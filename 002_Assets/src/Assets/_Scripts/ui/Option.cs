@@ -15,7 +15,7 @@ public class Option
 		musicVolume = PlayerPrefs.GetFloat("OptMusicVolume", 1f);
 		effectVolume = PlayerPrefs.GetFloat("OptEffectVolume", 1f);
 		texQuality = PlayerPrefs.GetInt("OptTexQuality", 1) == 1;
-		privateProfile = PlayerPrefs.GetInt("OptPrivateProfile", 0) == 1;
+		privateProfile = PlayerPrefs.GetInt("OptPrivateProfile", 1) == 1;	// Kakao messages from friends: on until the player turns them off
 		privateQuest = PlayerPrefs.GetInt("OptPrivateQuest", 0) == 1;
 		haloEffect = PlayerPrefs.GetInt("OptHaloEffect", 1) == 1;
 	}

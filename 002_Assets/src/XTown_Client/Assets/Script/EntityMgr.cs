@@ -402,7 +402,9 @@ public class EntityMgr : MonoBehaviour
 			myPlayer.clickEntity = null;
 			// 피킹된 콜라이더와 전체 엔터티의 콜라이더들을 비교하여 현재 특정 동작(특정 상태에서는 마우스 피킹과 선택없이 특정 동작이 유도될수 있다.)을
 			// 명령해야 하는 캐릭터라고 명령받은 엔터티를 해당 엔터티로 처리한다.
-			foreach (Entity en in Mgr.Values)
+			List<Entity> entities = new List<Entity>(Mgr.Values);
+			entities.AddRange(ObjectMgr.Values);	// 필드 NPC 는 ObjectMgr 에 있다
+			foreach (Entity en in entities)
 			{
 				if (hit.collider == en.m_Collider)
 				{
@@ -565,7 +567,9 @@ public class EntityMgr : MonoBehaviour
 				if( myPlayer != null )
 					myPlayer.clickEntity = null;
 				
-				foreach (Entity en in Mgr.Values)
+				List<Entity> entities = new List<Entity>(Mgr.Values);
+				entities.AddRange(ObjectMgr.Values);	// 필드 NPC, 몬스터
+				foreach (Entity en in entities)
 				{
 					if( en is EntityMyself ) continue;
 					

@@ -49,6 +49,7 @@ public class UIKFVS1 : NUIBase
 
 	override public void OnOpenEvent()
 	{
+		Managers.kingdomFestival.OnRecv_GameFriendFeature = FriendFeature;
 		if( uiRanking.select != null)
 		if( uiRanking.select.bMyGirl)
 		{

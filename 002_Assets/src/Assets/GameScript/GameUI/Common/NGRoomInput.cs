@@ -62,6 +62,12 @@ public class NGRoomInput : MonoBehaviour
 	{
 		gameObject.SetActive(bShow);	
 	}
+
+	// 딸을 누르면 사진/감정 메뉴를 연다 (다시 누르면 닫는다)
+	void OnClick()
+	{
+		UIManager.Inst.ngEmotion.SetActive(true);
+	}
 	
 	void OnLeftPress(GameObject o, bool state)
 	{

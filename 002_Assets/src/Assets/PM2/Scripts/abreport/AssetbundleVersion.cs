@@ -448,6 +448,12 @@ public class ConfigMgr
         return szServerAddress ?? szAddr;
     }
 
+    // 세션 서버 포트 설정 (없으면 게임에 적힌 포트)
+    public static int ServerPort(int port)
+    {
+        return GetInt("ServerPort", port);
+    }
+
     public static string WebAddress(string szURL)
     {
         if (szWebAddress == null)

@@ -74,10 +74,13 @@ public class ScheduleDialog
 		nRealDayCount = pck.byRealDayCount;
 		dwSuccessFlag = pck.dwSuccessFlag;
 
-		// 휴식 등은 방에서 대사만 진행
+		// 휴식 등은 방에서 대사만 진행하고, 그 날들이 지나면 다음 스케줄
 		if (scheduleType != ScheduleType.Arbeit && scheduleType != ScheduleType.Edu)
 		{
+			for (int i = 1; i < nRealDayCount; i++)
+				Managers.FamilyData.child.AddDate();
 			Managers.uiDialog.SetDialog(GetDialogName(nTableIdx), DialogExcuteType.AddExcute);
+			Managers.uiDialog.SetDialogEndFunc(GameSchedule.funcScheduleEnd);
 			return;
 		}
 

@@ -119,7 +119,7 @@ public class AniRepeatAnimationPlay : MonoBehaviour
 				{
 					mState = eChangeState.eDel;
 
-					StartCoroutine("DestroyAnimationGO", 1);
+					StartCoroutine("DestroyAnimationGO", 1f);
 				}break;
 		}
 	}

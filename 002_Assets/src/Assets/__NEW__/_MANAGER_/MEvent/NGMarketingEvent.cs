@@ -41,9 +41,9 @@ public class NGMarketingEvent : MonoBehaviour
 	
 	void Update()
 	{
-		if(state == MarketingEventState.Attendance)
+		if(state == MarketingEventState.Attendance && !eventAttendance.gameObject.activeSelf)
 		{
-			Next();
+			SetState(state);
 		}
 	}
 	

@@ -93,13 +93,19 @@ public class EntityMyself : EntityPlayer
 	protected override bool IsSick() { return m_nInviteNum > -1 ? base.IsSick() : Managers.FamilyData.child.Disease != 0; }
 	protected override bool IsBad() { return m_nInviteNum > -1 ? base.IsBad() : Managers.FamilyData.child.Misdeed != 0; }
 	protected override bool IsLove() { return m_nInviteNum > -1 ? base.IsLove() : Managers.FamilyData.child.Love != 0; }
-	protected override int GetStress() { return m_nInviteNum > -1 ? base.GetStress() : (int)Managers.FamilyData.child.ability.GetAbility(10); }
+	protected override int GetStress() { return m_nInviteNum > -1 ? base.GetStress() : System.Convert.ToInt32(Managers.FamilyData.child.ability.GetAbility(10)); }
 
 	public override bool EntityCharBuild(UserIn userinfo)
 	{
 		base.EntityCharBuild(userinfo);
 		szCharName = m_strName;
 		m_strFamilyName = userinfo.strName;
+		// 반복 재생 슬롯의 동작 (재생 중이면 1)
+		byte[] slots = { userinfo.byAniRepeat1, userinfo.byAniRepeat2, userinfo.byAniRepeat3, userinfo.byAniRepeat4, userinfo.byAniRepeat5 };
+		for (int i = 0; i < userinfo.byAniRepeatSlotCnt && i < slots.Length; i++)
+			if (slots[i] > 0)
+				AddAniRepeat(slots[i]);
+		AniRepeat = userinfo.byAniRepeatPlayFlag == 1;
 		mouseFx = entityGO.AddComponent<MouseRClickFx>();
 		Object.DontDestroyOnLoad(entityGO);
 		return true;
@@ -150,6 +156,12 @@ public class EntityMyself : EntityPlayer
 	{
 		mLoadState = PlayerLoadState.LoadComplete;
 		base.OnShapeLoaded();
+		if (m_nInviteNum == -1)
+		{
+			if (entityPet == null)
+				entityPet = new EntityPet(this);
+			entityPet.EntityBuildPet();	// 장착한 펫이 딸을 따라다닌다
+		}
 	}
 
 	// 서버가 준 위치에 캐릭터를 세우고 상태 동작을 재생한다.

@@ -90,7 +90,7 @@ public class UIKFLoading : MonoBehaviour
         {
             int temp = UnityEngine.Random.Range(0, 2);
 
-            if (texture[temp] != null)
+            if (texture != null && texture[temp] != null)
             {
                 uiTexture.mainTexture = texture[temp];
             }

@@ -1,0 +1,51 @@
+// 아이템 (0x59) 응답 중 창고, 재화, 룰렛
+public partial class PacketHandler
+{
+	// 0x59/1: 바뀐 두 칸을 내 아이템에 넣고 창고 창을 고친다
+	public void ParserItemMove(revPacket packet)
+	{
+		revPck_ItemMove pck = new revPck_ItemMove();
+		packet.makeClass(pck);
+		EntityMgr.Instance.playerInventory.AddSlot(pck.fromType, pck.fromItem);
+		EntityMgr.Instance.playerInventory.AddSlot(pck.toType, pck.toItem);
+		if (UIManager.Inst.ngStorage != null)
+		{
+			UIManager.Inst.ngStorage.UpdateInventorySlot(pck.fromType, pck.fromItem.sSlot, pck.toType, pck.toItem.sSlot);
+			UIManager.Inst.ngStorage.UpdateInfo();
+		}
+	}
+
+	// 0x59/91: 골드, 루비, 룰렛 코인
+	public void ParserItemMoney(revPacket packet)
+	{
+		revPck_ItemMoney pck = new revPck_ItemMoney();
+		packet.makeClass(pck);
+		Managers.FamilyData.gold = pck.dwMoney;
+		Managers.FamilyData.ruby = pck.dwRuby;
+		Managers.FamilyData.rulletCoin = pck.byRulletCoin;
+		if (UIManager.Inst.ngShop != null && UIManager.Inst.ngShop.gameObject.activeSelf)
+			UIManager.Inst.ngShop.UpdateInfo();
+		if (UIManager.Inst.ngStorage != null)
+			UIManager.Inst.ngStorage.UpdateInfo();
+	}
+
+	// 0x59/36: 늘어난 가방
+	public void ParserItemAddMaxInvenSlot(revPacket packet)
+	{
+		revPck_ItemAddMaxInvenSlot pck = new revPck_ItemAddMaxInvenSlot();
+		packet.makeClass(pck);
+		Managers.FamilyData.maxInvenSlot = pck.byMaxInvenSlot;
+		if (UIManager.Inst.ngStorage != null)
+			UIManager.Inst.ngStorage.UpdateMaxInven();
+	}
+
+	// 0x59/23: 룰렛이 멈출 칸 (보상은 판이 멈출 때 NGRoulette 가 더한다)
+	public void ParserItemRullet(revPacket packet)
+	{
+		revPck_ItemRullet pck = new revPck_ItemRullet();
+		packet.makeClass(pck);
+		Managers.FamilyData.rulletCoin = pck.byRulletCoin;
+		if (UIManager.Inst.ngRoulette != null)
+			UIManager.Inst.ngRoulette.SetResult(pck.byResult);
+	}
+}

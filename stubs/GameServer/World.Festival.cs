@@ -1,0 +1,45 @@
+// Stand-in for the game's servers: what each account keeps of the harvest festival (subject, rival) and of the Kingdom
+// Festival mini-games (this week's best scores, last week's, the reward taken, Sesese replays).
+using System;
+using System.Collections.Generic;
+
+public partial class Account
+{
+	public short actingPower = 10, maxActingPower = 10;	// 티아라 (행동력)
+	public byte festivalType, festivalRival;			// 수확제에 고른 종목, 라이벌의 종목
+	public int festivalYear = -1;						// 수확제에 나간 해 (딸 나이)
+	public bool rubySchedule;							// 이번 달 스케줄을 루비로 돌린다
+
+	// 킹덤 페스티벌: [1] 팡팡, [2] 세세세 (eKFGameType)
+	public int kfWeek;
+	public int[] kfScore = new int[3], kfLastScore = new int[3];
+	public string[] kfGirl = { "", "", "" }, kfLastGirl = { "", "", "" };
+	public bool kfRewardTaken;
+	public int kfRankRewards;
+	public readonly List<byte[]> seseseLogs = new List<byte[]>();
+
+	// 주가 바뀌었으면 이번 주 기록이 지난주 기록이 된다
+	public void KFWeekCheck()
+	{
+		int week = World.Week;
+		if (kfWeek == week) return;
+		bool lastWeek = kfWeek == week - 1;
+		for (int i = 1; i < 3; i++)
+		{
+			kfLastScore[i] = lastWeek ? kfScore[i] : 0;
+			kfLastGirl[i] = lastWeek ? kfGirl[i] : "";
+			kfScore[i] = 0;
+			kfGirl[i] = "";
+		}
+		kfRewardTaken = false;
+		kfWeek = week;
+	}
+
+	public int KFSum { get { KFWeekCheck(); return kfScore[1] + kfScore[2]; } }
+	public int KFLastSum { get { KFWeekCheck(); return kfLastScore[1] + kfLastScore[2]; } }
+}
+
+public partial class World
+{
+	public static int Week { get { return (int)((DateTime.Now - new DateTime(2000, 1, 3)).TotalDays / 7); } }
+}
