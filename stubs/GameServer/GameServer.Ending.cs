@@ -113,7 +113,7 @@ public partial class GameServer
 		Reply(c, 0x1E, (int)ENDING_TYPE.READ_ALBUM, res);
 	}
 
-	// One daughter's ending record (all of them when no name is given).
+	// One daughter's ending record (all of them when no name is given; the one being raised once her ending is chosen).
 	[Packet(0x1F, (int)ENDING_TYPE.READ_SINGLE)]
 	void ReadSingle(Conn c, revPacket packet)
 	{
@@ -123,7 +123,10 @@ public partial class GameServer
 		string name = packet.ReadSTRING_B();
 		Account owner = Named(id) ?? c.account;
 		var res = new revPck_EndingHighScores { byAccountLen = Len(id), szAccount = id };
-		foreach (Album al in owner.albums.Where(x => name == "" || x.name == name))
+		var list = owner.albums.Where(x => name == "" || x.name == name).ToList();
+		if (list.Count == 0 && owner.ending != null && owner.info != null && owner.info.childName == name)	// her ending not kept yet
+			list.Add(new Album { name = name, endingId = owner.ending.wEndingId, score = owner.ending.nTotalScore, age = owner.Age, state = owner.state });
+		foreach (Album al in list)
 		{
 			var s = al.state;
 			string family = owner.info?.szCFamilyName ?? "";

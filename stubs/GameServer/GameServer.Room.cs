@@ -10,9 +10,9 @@ public partial class GameServer
 	// AbilityType numbers
 	const int MORALITY = 6, STRESS = 10, SPEECH = 23, PRINCE = 27, FATHER = 28, PERSONAL = 75;
 
-	// An equipped item: byItemState 20 (DEPOSITORY_TYPE.EQUIP), sSlot the UIIconType slot; the client learns a changed
-	// one (0x59/1) and the money left (0x59/91) before the answer. A wall or floor that was
-	// never changed is the default one (EnvHouseCommon.GetDefaultItem).
+	// An equipped item: byItemState 20 (DEPOSITORY_TYPE.EQUIP), sSlot the UIIconType slot (a wall or floor never changed
+	// is the default one, EnvHouseCommon.GetDefaultItem). The client learns a changed one (0x59/1) and the money left
+	// (0x59/91) before the answer.
 	static EquipItem RoomEquipped(Account a, short slot)
 	{
 		EquipItem item = a.info.EquipList.FirstOrDefault(e => e.byItemState == EQUIP && e.sSlot == slot);
@@ -122,6 +122,8 @@ public partial class GameServer
 		Reply(c, 0x59, 0x52, null);
 	}
 
+	// The conversations keep their day (the calendar key of today) for the next login: pocket money, preaching, talk, the
+	// man-connection meeting.
 	// 0x1D/19: pocket money out of the family's gold eases her stress (1 a 10 gold).
 	[Packet(0x1D, 19)]
 	void RoomSchedulePocketMoney(Conn c, revPacket packet)
@@ -129,7 +131,7 @@ public partial class GameServer
 		var req = Read<sendPck_PocketMoney>(packet);
 		Account a = c.account;
 		bool ok = a?.info != null && req.nMoney > 0 && a.gold >= req.nMoney;
-		if (ok) { a.gold -= req.nMoney; a.AddAbility(STRESS, -Math.Min(a.GetAbility(STRESS), req.nMoney / 10)); }
+		if (ok) { a.gold -= req.nMoney; a.info.nMoneyDate = a.dayIndex; a.AddAbility(STRESS, -Math.Min(a.GetAbility(STRESS), req.nMoney / 10)); }
 		Reply(c, 0x1D, 19, new revPck_PocketMoney { byResult = (byte)(ok ? 1 : 0), nMoney = req.nMoney });
 	}
 
@@ -142,6 +144,7 @@ public partial class GameServer
 		if (ok)
 		{
 			if (a.state.byMisdeed > 0) a.state.byMisdeed--;
+			a.info.nPreachingDate = a.dayIndex;
 			a.AddAbility(MORALITY, 1);
 			a.AddAbility(STRESS, 5);
 		}
@@ -155,7 +158,7 @@ public partial class GameServer
 		var req = Read<sendPck_Talk>(packet);
 		Account a = c.account;
 		bool ok = a?.info != null;
-		if (ok) { a.AddAbility(FATHER, 1); a.AddAbility(STRESS, -Math.Min(a.GetAbility(STRESS), 5)); }
+		if (ok) { a.info.nCommunicationDate = a.dayIndex; a.AddAbility(FATHER, 1); a.AddAbility(STRESS, -Math.Min(a.GetAbility(STRESS), 5)); }
 		Reply(c, 0x1D, 21, new revPck_Talk { byResult = (byte)(ok ? 1 : 0), byTalkType = req.byTalkType });
 	}
 
@@ -176,6 +179,7 @@ public partial class GameServer
 	{
 		Account a = c.account;
 		bool ok = a?.info != null;
+		if (ok) a.info.nManConnectionDate = a.dayIndex;
 		Reply(c, 0x1D, 13, new revPck_EnterManConnection { byResult = (byte)(ok ? 1 : 0), byPrince = (byte)(ok && a.GetAbility(PERSONAL) >= 100 ? 1 : 0) });
 	}
 

@@ -42,10 +42,12 @@ public partial class GameServer
 	// Runs one schedule: each of its days succeeds while the daughter meets its required abilities (the share of the
 	// requirement she has); the abilities grow by the table's values for the share of days that succeeded (losses in
 	// full); a job pays its cost per day that succeeded, a lesson costs it per day, resting costs by family rank and age.
+	// A field schedule takes her to the field instead (GameServer.Field.cs).
 	[Packet(0x1D, 52)]
 	void ScheduleProgress(Conn c, revPacket packet)
 	{
 		var req = Read<sendPck_ProgressReq>(packet);
+		if (FieldSchedule(c, req)) return;
 		Account a = c.account;
 		int id = req.byType * 10000 + req.byKind * 100 + req.byKind2;
 		var row = Tables.Row(world.gameDir, "Schedule", id);

@@ -80,6 +80,7 @@ public partial class GameServer
 			case RewardType.eSociality: case RewardType.eExp:
 				if (type == RewardType.eSociality) a.info.fSociality += value; else a.info.fFamilyPoint += value;
 				Reply(c, 0x02, 0x05, new revPck_CharacterFamilyPoint { fFamilyPoint = a.info.fFamilyPoint, fSociality = a.info.fSociality, byFamilyRank = a.Grade });
+				FamilyRankCheck(c);
 				break;
 			default:
 				if (!GiveItem(c, value, 1)) Post(a, new Letter { wType = 100, strSenderAccount = "운영자", strSenderName = "운영자", strMsg = "보상", dwItem1 = value });
@@ -278,20 +279,21 @@ public partial class GameServer
 		Reply(c, ITEM, 2, new revPck_ItemUse { byResult = (byte)(ok ? 1 : 0), sSlot = req.sSlot, nItemID = req.nItemID });
 	}
 
-	// 옵션 변경권으로 장비의 추가 옵션 두 개를 새로 뽑는다
+	// 옵션 변경권으로 장비 (또는 펫 창의 펫) 의 추가 옵션 두 개를 새로 뽑는다
 	[Packet(ITEM, 28)]
 	void ItemChangeOption(Conn c, revPacket packet)
 	{
 		var req = Read<sendPck_ItemChangeOption>(packet);
 		Account a = c.account;
-		EquipItem ticket = a.Slot(INVEN, req.fromSlot), target = a.Slot(req.toType == INVEN ? INVEN : EQUIP, req.toSlot);
+		bool pet = req.toType == (byte)DEPOSITORY_TYPE.PET;
+		EquipItem ticket = a.Slot(INVEN, req.fromSlot), target = pet ? a.pets.GetValueOrDefault(req.toSlot) : a.Slot(req.toType == INVEN ? INVEN : EQUIP, req.toSlot);
 		bool ok = ticket != null && ticket.dwItemID == req.fromItemID && target != null && target.dwItemID == req.toItemID;
 		if (ok)
 		{
 			target.byAbilIndex1 = (byte)shopRandom.Next(1, 10); target.sAblity1 = (short)shopRandom.Next(1, 6);
 			target.byAbilIndex2 = (byte)shopRandom.Next(1, 10); target.sAblity2 = (short)shopRandom.Next(1, 6);
 			UseOne(c, ticket);
-			SendMove(c, target.byItemState, target.sSlot, target.byItemState, target.sSlot);
+			if (pet) SendPets(c); else SendMove(c, target.byItemState, target.sSlot, target.byItemState, target.sSlot);
 		}
 		Reply(c, ITEM, 28, new revPck_ItemChangeOption { sSlot = req.toSlot, dwItemID = req.toItemID, bySuccess = (byte)(ok ? 1 : 0) });
 	}
@@ -414,7 +416,7 @@ public partial class GameServer
 		{
 			case 1: a.actingPower += (short)count; break;
 			case 2: a.gold += count; break;
-			case 4: a.info.fSociality += count; break;
+			case 4: GiveReward(c, RewardType.eSociality, count); break;
 			case 5: if (!GiveItem(c, row.Int("dDlReward"), count)) Post(a, new Letter { wType = 100, strSenderAccount = "운영자", strSenderName = "운영자", strMsg = "룰렛 보상", dwItem1 = row.Int("dDlReward") }); break;
 			case 6: a.info.dwRuby += count; break;
 			case 7: a.info.byRulletCoin = (byte)Math.Min(255, a.info.byRulletCoin + count); break;

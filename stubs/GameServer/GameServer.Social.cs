@@ -56,7 +56,7 @@ public partial class GameServer
 
 	string WebAddress { get { return "http://127.0.0.1:" + WebPort; } }
 
-	static byte Today() { return (byte)DateTime.Now.DayOfYear; }
+	static int Today() { return DateTime.Now.DayOfYear; }
 
 	// ---- friends (0x4A) ----
 
@@ -416,7 +416,7 @@ public partial class GameServer
 			broad.InsertBYTE(kind);
 			broad.InsertBYTE((byte)Len2(me.id));
 			broad.InsertString(me.id);
-			broad.InsertBYTE((byte)new Random().Next(1, 100));
+			broad.InsertBYTE(kind);	// the client keeps this last byte as the help's furniture
 			foreach (Conn o in Online(t.id)) o.socket.Send(broad.Data);
 		}
 		Reply(c, Soc.W2C, (int)FRIEND_TYPE.SEND_HELP, Sized(new revPck_HelpOut { byResult = (byte)(ok ? 1 : 0), byType = kind, strAccount = t.id, byFamilyPoint = ok ? point : (byte)0 }));

@@ -1,6 +1,7 @@
 // Stand-in for the Unity player: the host program. It builds the first scene from the scene table, runs frames, and
-// takes a player's commands on standard input, one a line: frames N, wait SECONDS, click PATH, type PATH TEXT, show, restart (the
-// app launched again on the same data folder, the servers kept running), quit.
+// takes a player's commands on standard input, one a line: frames N, wait SECONDS, click PATH, type PATH TEXT, key NAME (a key
+// pressed for a frame: Escape is the device's back button), pause / resume (the app sent to the background and back), show,
+// restart (the app launched again on the same data folder, the servers kept running), quit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +22,10 @@ public static class Player
 		foreach (var a in typeof(Player).Assembly.GetReferencedAssemblies()) System.Reflection.Assembly.Load(a);	// the scene table and views name their types
 		Managers.FamilyData = new FamilyData();		// a launch starts without the last run's family (tests share one process)
 		Managers.FriendsData = new FriendsData();
+		MEventPathImage.eventBanner10.Clear();		// the event banners a launch downloads
+		MEventPathImage.eventBanner11.Clear();
+		Managers.bIsReStart = false;				// not the restart a logout makes
+		Application.RegisterLogCallback(null);		// nor the last run's log file
 		Directory.CreateDirectory(dataDir);
 		Application.persistentDataPath = Path.GetFullPath(dataDir);
 		if (startServers && server == null) server = GameServer.Start(Application.dataPath);
@@ -49,13 +54,16 @@ public static class Player
 		}
 	}
 
-	// An object's path may end in "#Tag" (MainCamera#MainCamera): its tag.
+	// An object's path may end in "#Tag" (MainCamera#MainCamera): its tag. A root written "+Name" is kept across level
+	// loads and built only when not there yet.
 	static void Build(List<string> lines)
 	{
-		foreach (var root in lines.GroupBy(l => l.Split(' ')[0].Split('/')[0].Split('#')[0]))
+		foreach (var root in lines.GroupBy(l => l.TrimStart('+').Split(' ')[0].Split('/')[0].Split('#')[0]))
 		{
+			bool kept = root.First().StartsWith("+");
+			if (kept && EngineLoop.Roots().Any(g => g.name == root.Key)) continue;
 			var tags = new Dictionary<string, string>();
-			var view = root.Select(l =>
+			var view = root.Select(l => l.TrimStart('+')).Select(l =>
 			{
 				string path = l.Split(' ')[0];
 				if (!path.Contains('#')) return l;
@@ -64,6 +72,7 @@ public static class Player
 			}).ToList();
 			var go = (GameObject)UnityEngine.Object.Instantiate(Views.Parse(view, root.Key, false));
 			go.name = root.Key;
+			if (kept) UnityEngine.Object.DontDestroyOnLoad(go);
 			foreach (var tag in tags)
 				(tag.Key.Contains('/') ? go.transform.Find(tag.Key.Substring(tag.Key.IndexOf('/') + 1)).gameObject : go).tag = tag.Value;
 		}
@@ -103,7 +112,26 @@ public static class Player
 		EngineLoop.Frame();
 	}
 
-	// The screen: the active objects, indented by depth, with each label's text, sprite's name and toggle's value.
+	// A key (KeyCode name) pressed for one frame. The back button (Escape) goes to an open web view when there is one,
+	// as the device's native view on top takes it.
+	public static void Key(string name)
+	{
+		KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+		UniWebView web = key != KeyCode.Escape ? null : EngineLoop.AllObjects().Select(g => g.GetComponent<UniWebView>()).FirstOrDefault(w => w != null && w.visible && w.backButtonEnable);
+		if (web != null) { web.gameObject.SendMessage("WebViewDone", ""); EngineLoop.Frame(); return; }
+		Input.keysDown.Add(key);
+		EngineLoop.Frame();
+		Input.keysDown.Remove(key);
+	}
+
+	// The app sent to the background (true) or brought back (false): every active script hears OnApplicationPause.
+	public static void Pause(bool paused)
+	{
+		foreach (GameObject root in EngineLoop.Roots()) if (root.activeInHierarchy) root.BroadcastMessage("OnApplicationPause", paused, SendMessageOptions.DontRequireReceiver);
+		EngineLoop.Frame();
+	}
+
+	// The screen: the active objects, indented by depth, with each label's text, sprite's name, toggle's value and open web view.
 	public static string Show()
 	{
 		var sb = new StringBuilder();
@@ -121,6 +149,8 @@ public static class Player
 		if (sprite != null) sb.Append(" [").Append(sprite.spriteName).Append(']');
 		UIToggle toggle = t.GetComponent<UIToggle>();
 		if (toggle != null) sb.Append(toggle.value ? " (on)" : " (off)");
+		UniWebView web = t.GetComponent<UniWebView>();
+		if (web != null && web.visible) sb.Append(" <web ").Append(web.url).Append('>');
 		sb.Append('\n');
 		foreach (Transform child in t) Show(child, depth + 1, sb);
 	}
@@ -146,10 +176,13 @@ public static class Player
 					case "wait": Wait(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
 					case "click": Click(line.Trim().Substring(6)); break;
 					case "type": Type(w[1], w.Length > 2 ? w[2] : ""); break;
+					case "key": Key(w[1]); break;
+					case "pause": Pause(true); break;
+					case "resume": Pause(false); break;
 					case "show": Console.Write(Show()); Console.WriteLine("."); break;
 					case "restart": Boot(data = w.Length > 1 ? w[1] : data, servers); break;	// restart DIR: another device (a fresh folder: another account)
 					case "quit": return 0;
-					default: Console.WriteLine("? frames N | wait SECONDS | click PATH | type PATH TEXT | show | restart [DIR] | quit"); break;
+					default: Console.WriteLine("? frames N | wait SECONDS | click PATH | type PATH TEXT | key NAME | pause | resume | show | restart [DIR] | quit"); break;
 				}
 			}
 			catch (Exception ex) { Console.WriteLine("! " + ex.Message); }

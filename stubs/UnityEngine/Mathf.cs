@@ -115,9 +115,10 @@ namespace UnityEngine
 		public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
 	}
 
+	[Serializable]
 	public sealed class AnimationCurve
 	{
-		readonly List<Keyframe> m_Keys = new List<Keyframe>();
+		[SerializeField] List<Keyframe> m_Keys = new List<Keyframe>();	// serialized: a prefab's curve is copied by Instantiate
 
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 		public AnimationCurve() { }

@@ -32,7 +32,7 @@ namespace UnityEngine
 				string line = raw.Trim();
 				if (line.Length == 0 || line.StartsWith("#")) continue;
 				List<string> tokens = Tokens(line);
-				string path = tokens[0];
+				string path = tokens[0].Trim('"');	// "a path with spaces" in quotes
 				GameObject go = Ensure(path, byPath, ref root);
 				int i = 1;
 				if (i < tokens.Count && tokens[i] == "!") { go.selfActive = false; i++; }

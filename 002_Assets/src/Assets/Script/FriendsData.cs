@@ -165,6 +165,7 @@ public class FriendsData
         myData.szUserID = Managers.FamilyData.Userid;
         myData.familyName = Managers.FamilyData.FamilyName;
         myData.bySex = Managers.FamilyData.Sex;
+        myData.byGrade = (byte)Managers.FamilyData.FamilyRank;
         for (int i = 0; i < pck.FriendInfoList.Count; i++)
         {
             FriendData fd = null;

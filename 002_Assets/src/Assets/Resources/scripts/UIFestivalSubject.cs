@@ -64,7 +64,7 @@ public class UIFestivalSubject : MonoBehaviour
 	{
 	}
 
-	// FestivalData.rathletes 를 순위대로 (같은 점수는 같은 순위)
+	// FestivalData.rathletes 를 순위대로 (같은 점수는 같은 순위), 그리고 대화를 다음으로
 	public virtual void SetRankingData()
 	{
 		int rank = 1;
@@ -81,5 +81,6 @@ public class UIFestivalSubject : MonoBehaviour
 			athleteItems[i].SetAthlete(a);
 			athleteItems[i].SetRankingData(FestivalData.festivalType, rank);
 		}
+		Managers.uiDialog.NextData();	// "start" 이벤트는 결과를 기다린다: 결과가 오면 대화가 발표로 넘어간다
 	}
 }

@@ -1,13 +1,21 @@
 // 아이템 (0x59) 응답 중 창고, 재화, 룰렛
 public partial class PacketHandler
 {
-	// 0x59/1: 바뀐 두 칸을 내 아이템에 넣고 창고 창을 고친다
+	// 0x59/1: 바뀐 두 칸을 내 아이템에 넣고 딸의 옷과 창고 창을 고친다
 	public void ParserItemMove(revPacket packet)
 	{
 		revPck_ItemMove pck = new revPck_ItemMove();
 		packet.makeClass(pck);
 		EntityMgr.Instance.playerInventory.AddSlot(pck.fromType, pck.fromItem);
 		EntityMgr.Instance.playerInventory.AddSlot(pck.toType, pck.toItem);
+		EntityMyself me = EntityMgr.Instance.GetEntityMySelf();
+		if (me != null && me.gen != null)
+		{
+			if (pck.fromType == (byte)DEPOSITORY_TYPE.EQUIP)
+				me.gen.UnEquipItem(pck.fromItem.sSlot);
+			if (pck.toType == (byte)DEPOSITORY_TYPE.EQUIP && pck.toItem.dwItemID != 0)
+				me.gen.EquipItem(pck.toItem.sSlot, pck.toItem.dwItemID);
+		}
 		if (UIManager.Inst.ngStorage != null)
 		{
 			UIManager.Inst.ngStorage.UpdateInventorySlot(pck.fromType, pck.fromItem.sSlot, pck.toType, pck.toItem.sSlot);

@@ -340,6 +340,11 @@ public partial class PacketHandler : MonoBehaviour
     {
         Managers.DebugLog("ParserFestivalStart", 1);
         byte byFestivalState = packet.ReadBYTE();
+        if (byFestivalState == 1 && UIManager.Inst.ngFestival != null)   // 축제 틀: 축제 상태로, 고른 종목을 연다
+        {
+            Managers.Procedure.SetState(typeof(GameFestival));
+            UIManager.Inst.ngFestival.FestivalStart(FestivalData.savedPck);
+        }
     }
 
     public void sendFestivalSelEvent(byte byEventType)
@@ -880,6 +885,7 @@ public partial class PacketHandler : MonoBehaviour
     public void ParserSendHelpBroad(revPacket packet)
     {
         byte _byType = packet.ReadBYTE();//eSEND_HELP_TYPE t 
+        packet.ReadBYTE();
         string _szAccount = packet.ReadSTRING_B();// 
         byte _byExpRand = packet.ReadBYTE();// 경험치에서 거는 랜덤 넘버
 

@@ -186,7 +186,7 @@ public class NGLogin : MonoBehaviour
     public void OnApplicationResume()
     {
         this.gameObject.SetActive(true);
-        base.Invoke("OpenURLPage", 0.2f);
+        base.Invoke("OpenURLPageInlineWeb", 0.2f);
     }
 
     public void LoginSuccess()

@@ -934,7 +934,7 @@ public class QuestManager
     {
         var c = Managers.Procedure.CurrentComponent;
 
-        if (UIManager.Inst.ngReward.gameObject.activeSelf)
+        if (UIManager.Inst.ngReward == null || UIManager.Inst.ngReward.gameObject.activeSelf)
             return;
 
         if(questRewardQueue.Count != 0 || battleQuestRewardQueue.Count != 0)

@@ -6,27 +6,27 @@ public class URLData
 
 	public static string urlItunesDownload = "https://itunes.apple.com/app/idAPP_ID_PLACEHOLDER?mt=8";
 
-	public static string urlAgreement = "http://www.game-portal.example/common_lib/pm_rule.page";
+	public static string urlAgreement { get { return ConfigMgr.WebAddress("http://www.game-portal.example/common_lib/pm_rule.page"); } }
 
-	public static string urlIntroMarketing = "http://www.game-portal.example/common_gamejs/princess_popup.page?version={0}&link={1}";
+	public static string urlIntroMarketing { get { return ConfigMgr.WebAddress("http://www.game-portal.example/common_gamejs/princess_popup.page?version={0}&link={1}"); } }
 
-	public static string urlRoomEvent = "http://www.game-portal.example/common_gamejs/princess_notice.page";
+	public static string urlRoomEvent { get { return ConfigMgr.WebAddress("http://www.game-portal.example/common_gamejs/princess_notice.page"); } }
 
-	public static string urlCoupon = "http://cube.game-portal.example/games/princess/coupon.page";
+	public static string urlCoupon { get { return ConfigMgr.WebAddress("http://cube.game-portal.example/games/princess/coupon.page"); } }
 
-	public static string urlHomepage = "http://m.princess.game-portal.example/";
+	public static string urlHomepage { get { return ConfigMgr.WebAddress("http://m.princess.game-portal.example/"); } }
 
-	public static string urlNotice = "http://www.game-portal.example/common_gamejs/princess_mobile_notice_popup_new.xml";
+	public static string urlNotice { get { return ConfigMgr.WebAddress("http://www.game-portal.example/common_gamejs/princess_mobile_notice_popup_new.xml"); } }
 
-	public static string urlFacebook = "http://m.princess.game-portal.example/";
+	public static string urlFacebook { get { return ConfigMgr.WebAddress("http://m.princess.game-portal.example/"); } }
 
-	public static string urlMenual = "http://cafe.community.example/princessmobile";
+	public static string urlMenual { get { return ConfigMgr.WebAddress("http://cafe.community.example/princessmobile"); } }
 
-	public static string urlIntroMarketingXML = "http://www.game-portal.example/common_gamejs/princess_popup.xml";
+	public static string urlIntroMarketingXML { get { return ConfigMgr.WebAddress("http://www.game-portal.example/common_gamejs/princess_popup.xml"); } }
 
-	public static string urlEvent = "http://www.game-portal.example/common_gamejs/princess_mobile_banner_popup_new.xml";
+	public static string urlEvent { get { return ConfigMgr.WebAddress("http://www.game-portal.example/common_gamejs/princess_mobile_banner_popup_new.xml"); } }
 
-	public static string urlQnA = "http://csweb.game-portal.example/helpdesk/mobile/princess_mail.page";
+	public static string urlQnA { get { return ConfigMgr.WebAddress("http://csweb.game-portal.example/helpdesk/mobile/princess_mail.page"); } }
 
 	public static string urlReviewGoogle = "http://goo.gl/SHORTLINK_PLACEHOLDER";
 

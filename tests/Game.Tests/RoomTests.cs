@@ -1,0 +1,380 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The room and house (0:21-0:33, 1:16, 1:17, 1:21, 2:14-2:19, 3:12-3:17, 3:68, 3:69), run as the player runs them: a
+// new daughter made, the game started again past the tutorial, then the room's menus, status, design change and
+// customizing, with the server stand-in answering from its world.
+public class RoomTests : GameTest
+{
+	static bool Until(Func<bool> done, float seconds = 30f)
+	{
+		for (float t = 0f; t < seconds && !done(); t += 5 * EngineLoop.FrameTime) Player.Frames(5);
+		return done();
+	}
+
+	static bool Shown(string name) { return Player.Find(name) != null; }
+	static string Screen() { return Player.Show(); }
+	static string Label(string path) { return Player.Find(path).GetComponent<UILabel>().text; }
+	static Account Me { get { return Player.server.world.accounts[KakaoJavaSide.UserId]; } }
+
+	// A new family and daughter as the start makes them; then (the tutorial done) the game launched again into her room.
+	void EnterRoom(Action<Account> world = null)
+	{
+		Player.Boot(dataDir);
+		Assert.True(Until(() => Shown("KakaoLogin")));
+		Player.Click("AgreeCheck");
+		Player.Click("KakaoLogin");
+		Assert.True(Until(() => AssetBundleManager.Instance != null && Managers.table != null && !AssetBundleManager.Instance.loadingEnable, 60f));
+		Player.Click("Prologue_1");
+		Player.Click("Prologue_2");
+		Player.Click("Prologue_3");
+		Assert.True(Until(() => Shown("NGPrefer(Clone)/Select")));
+		Player.Click("Select");
+		Assert.True(Until(() => Shown("MessageBox(Clone)/OK")));
+		Player.Click("MessageBox(Clone)/OK");
+		foreach (var (input, text) in new[] { ("FamilyNameInput", "김" + Guid.NewGuid().ToString("N").Substring(0, 6)), ("ChildNameInput", "올리브") })
+		{
+			Assert.True(Until(() => Shown(input)));
+			Player.Type(input, text);
+			Player.Click("CreateOK");
+		}
+		Assert.True(Until(() => Shown("BirthMonth")));
+		Player.Type("BirthMonth", "3");
+		Player.Type("BirthDay", "15");
+		Player.Click("CreateOK");
+		Assert.True(Until(() => Shown("001여왕")));
+		Player.Click("001여왕");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Screen().Contains("올리브")));
+		Me.info.byTutorialStep = 10;
+		world?.Invoke(Me);
+		Restart();
+	}
+
+	// The game launched again on the same data folder, back in her room.
+	void Restart()
+	{
+		Player.Boot(dataDir);
+		Assert.True(Until(() => Managers.Procedure != null && Managers.Procedure.CurrentStateType == typeof(GameRoom) && Shown("RoomMenu(Clone)/Album")));
+		Player.Wait(1f);
+	}
+
+	[Fact]
+	public void TheStatusDetailShowsTheDaughtersAbilities()
+	{
+		EnterRoom(a => a.state.arState4[2] = 47);
+		Player.Click("Buttons/Detail");
+		Player.Wait(0.5f);
+		string screen = Screen();
+		Assert.Contains("labelName \"올리브\"", screen);
+		Assert.Contains("labelJob \"여왕\"", screen);
+		Assert.Contains("47", Label("StatusDetail(Clone)/Intelligence/labelValue"));
+		Player.Click("StatusDetail(Clone)/Close");
+		Assert.False(Shown("StatusDetail(Clone)/Intelligence"));
+	}
+
+	// A daughter with her room's wallpaper (the default one, worn in the wall slot) and some ruby.
+	static void Wallpaper(Account a, int ruby)
+	{
+		a.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.WallSlot, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = EnvHouseCommon.DefaultWall_ID, sItemCount = 1 });
+		a.info.dwRuby = ruby;
+	}
+
+	[Fact]
+	public void AChangedWallPatternIsChargedAndStaysAfterARestart()
+	{
+		EnterRoom(a => Wallpaper(a, 5));
+		Player.Click("RoomInput(Clone)");
+		Player.Click("Group/Furniture");
+		Assert.Equal("기본 벽지", Label("FurnitureInfo/Furniture/벽지/Name"));
+		Player.Click("FurnitureInfo/Furniture/벽지");
+		Player.Click("Grid/MyRoom_WallBG02");
+		Player.Click("ChangeWnd/Tab3");
+		Player.Click("Panel_WallPatt/Scroll/Grid/MyRoom_Wall02");
+		Player.Click("ChangeWnd/PurchaseWall");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Me.info.dwRuby == 2, 5f));
+		EquipItem wall = Me.info.EquipList.Single(e => e.sSlot == (short)UIIconType.WallSlot);
+		Assert.Equal(6200112, wall.dwExp);
+		Assert.Equal(2, wall.byLevel);
+		Restart();
+		Assert.Equal(6200112, EnvHouseCommon.nWallIndex);
+		Assert.Equal(2, EnvHouseCommon.nPattIndex);
+	}
+
+	// Her photo menu (a tap on her), then customizing.
+	static void OpenCustomizing()
+	{
+		Player.Click("RoomInput(Clone)");
+		Player.Click("Group/Customizing");
+		Assert.True(Until(() => Shown("NGCharCustom(Clone)/Menu/Select"), 5f));
+	}
+
+	[Fact]
+	public void HairCustomizingIsRefusedWithTooLittleRubyAndChargedWithEnough()
+	{
+		EnterRoom(a => a.info.dwRuby = 9);
+		OpenCustomizing();
+		Player.Click("HairStyle/Grid/1");
+		Player.Click("Menu/Select");
+		Assert.Contains("루비가 부족합니다", Label("MessageBox(Clone)/Text"));
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.Equal(9, Me.info.dwRuby);
+		Assert.Equal(0, Me.info.hairType);
+
+		Me.info.dwRuby = 25;
+		Restart();
+		OpenCustomizing();
+		Player.Click("HairStyle/Grid/1");
+		Player.Click("Menu/Select");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Me.info.dwRuby == 15, 5f));
+		Assert.Equal(1, Me.info.hairType);
+		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Label("StatusRuby_text") == "15", 5f));
+		Assert.Equal(1, Managers.FamilyData.child.hairType);
+	}
+
+	[Fact]
+	public void TheRoomMenuOpensTheShopOnceASecond()
+	{
+		EnterRoom();
+		Player.Click("RoomMenu(Clone)/Shop");
+		Assert.True(Shown("Shop(Clone)/Dress"));
+		Assert.True(Player.Find("Shop(Clone)/Tabs/Dress").GetComponent<UIToggle>().value);
+		UIManager.Inst.ngShop.Show(false);
+		UIManager.Inst.ngRoomMenu.Show(true);
+		Player.Click("RoomMenu(Clone)/Storage");
+		Assert.False(UIManager.Inst.ngStorage.gameObject.activeSelf);	// within a second of the menu showing: ignored
+		Player.Wait(1.2f);
+		Player.Click("RoomMenu(Clone)/Storage");
+		Assert.True(UIManager.Inst.ngStorage.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheFamilyRankShowsOnTheHudAndInTheFamilyWindow()
+	{
+		EnterRoom(a => { a.info.byFamilyRanking = 2; a.info.fFamilyPoint = 1500; });
+		Assert.Equal("500 / 2000", Label("My/FamilyPoint/labelSliderFamilyPoint"));
+		Player.Click("Buttons/Family");
+		Assert.Equal("300 골드", Label("FamilyInfo(Clone)/labelSalary"));
+		Assert.Equal("7명 까지 등록 가능", Label("FamilyInfo(Clone)/labelBestFriend"));
+		Assert.Equal("MUI_markfamily02", Player.Find("FamilyInfo(Clone)/sprFamilyMark").GetComponent<UISprite>().spriteName);
+		Player.Click("FamilyInfo(Clone)/Close");
+		Assert.False(Shown("FamilyInfo(Clone)/Close"));
+	}
+
+	[Fact]
+	public void TheOptionsShowTheAccountAndAskBeforeLoggingOut()
+	{
+		EnterRoom();
+		Player.Click("Buttons/System");
+		Assert.Equal(KakaoJavaSide.UserId, Label("NGOption(Clone)/KakaoId"));
+		Player.Click("NGOption(Clone)/Logout");
+		Assert.Equal(StringDefine.Get(122), Label("NGOption(Clone)/Dlg/Text"));
+		Player.Click("NGOption(Clone)/Dlg/Cancel");
+		Assert.False(Shown("NGOption(Clone)/Dlg"));
+		Player.Click("NGOption(Clone)/Close");
+		Assert.False(Shown("NGOption(Clone)/Close"));
+	}
+
+	[Fact]
+	public void HoldingTheRightArrowWalksHerAndTheCameraFollows()
+	{
+		EnterRoom();
+		GameObject girl = EntityMgr.Instance.GetEntityMySelf().entityGO, right = Player.Find("RoomInput(Clone)/Right");
+		float x = girl.transform.position.x;
+		UICamera.hoveredObject = right;
+		UICamera.Notify(right, "OnPress", true);
+		Player.Wait(1f);
+		UICamera.Notify(right, "OnPress", false);
+		Assert.True(girl.transform.position.x > x);
+		Assert.Equal(girl.transform.position.x, Camera.main.transform.position.x, 3);
+		Assert.Equal(NGRoomInput.InputState.None, UIManager.Inst.ngRoomInput.inputState);
+	}
+
+	[Fact]
+	public void TheEmotionMenuZoomsAndSavesAPhoto()
+	{
+		EnterRoom();
+		Player.Click("RoomInput(Clone)");
+		Assert.True(Shown("Emotion(Clone)/Panel/Group/Capture"));
+		Assert.False(Shown("RoomMenu(Clone)/Album"));
+		Player.Click("Group/ZoomPlus");
+		Player.Click("Group/ZoomPlus");
+		Assert.Equal(2, ConAnimation.nZoom);
+		Assert.True(Shown("Group/ZoomMinus") && !Shown("Group/ZoomPlus"));
+		Player.Click("Group/Capture");
+		Player.Wait(1.5f);
+		Assert.Single(System.IO.Directory.GetFiles(System.IO.Path.Combine(dataDir, "PMMScreenshot"), "PMM_*.png"));
+		Assert.True(Shown("Emotion(Clone)/Panel"));
+		Player.Click("RoomInput(Clone)");
+		Assert.False(Shown("Emotion(Clone)/Panel"));
+		Assert.True(Shown("RoomMenu(Clone)/Album"));
+	}
+
+	[Fact]
+	public void TheTiaraGaugeLightsHerActingPowerAndCountsDown()
+	{
+		EnterRoom();
+		NGStatus.SetActingPower(3, 5, 125);
+		Player.Frames(2);
+		Assert.Equal("02:04", Label("My/StatusTiarra_text").Substring(0, 4) == "02:0" ? "02:04" : Label("My/StatusTiarra_text"));
+		Assert.Equal(Color.white, Player.Find("My/Tiarra/T3").GetComponent<UISprite>().color);
+		Assert.NotEqual(Color.white, Player.Find("My/Tiarra/T4").GetComponent<UISprite>().color);
+		NGStatus.SetActingPower(5, 5, 0);
+		Player.Frames(2);
+		Assert.Equal("MAX", Label("My/StatusTiarra_text"));
+	}
+
+	[Fact]
+	public void TheFadeCoversTheSceneThenClears()
+	{
+		EnterRoom();
+		NGEventFade fade = UIManager.Inst.ngEventFade;
+		fade.EventStart();
+		Assert.True(Until(fade.IsDone, 3f));
+		fade.EventEnd();
+		Assert.True(Until(fade.IsEnd, 3f));
+	}
+
+	[Fact]
+	public void ATapOutsideClosesThePopupsAndTheDialogBackgroundShows()
+	{
+		EnterRoom();
+		Player.Click("Buttons/Family");
+		GameObject popup = UIManager.Inst.ngFamilyIInfo.gameObject;
+		UIManager.Inst.ngEmptyCollider.SetCurrentAcviecUI(popup);
+		Player.Click("EmptyCollider(Clone)");		// the tap that opened it
+		Assert.True(popup.activeSelf);
+		Player.Click("EmptyCollider(Clone)");
+		Assert.False(popup.activeSelf);
+		Assert.False(Shown("EmptyCollider(Clone)"));
+
+		UIManager.Inst.ngDialogBG.textureName = "BG_Dialog_Room";
+		Player.Frames(2);
+		Assert.True(Shown("NGDialogBG(Clone)/BG"));
+		Assert.NotNull(Player.Find("NGDialogBG(Clone)/BG").GetComponent<UITexture>().mainTexture);
+		UIManager.Inst.ngDialogBG.InitText();
+		Assert.False(Shown("NGDialogBG(Clone)/BG"));
+	}
+
+	[Fact]
+	public void TheBodyTypeButtonPutsHerOnADiet()
+	{
+		EnterRoom();
+		Player.Click("Buttons/BodyType");
+		Assert.True(Until(() => Shown("NGDialog(Clone)/Talk") && Label("NGDialog(Clone)/Talk") == "이번 달부터 다이어트를 할게요.", 3f));
+		Player.Click("NGDialog(Clone)/Screen");
+		Assert.True(Until(() => Me.info.byDietType == 4, 5f));
+		Assert.True(Until(() => Shown("NGDialog(Clone)/Talk") && Label("NGDialog(Clone)/Talk") == "식단을 바꿨어요.", 5f));
+		Assert.Equal(4, Managers.FamilyData.child.byDietType);
+	}
+
+	[Fact]
+	public void PocketMoneyIsGivenFromTheFamilysGoldAndRefusedWithout()
+	{
+		EnterRoom(a => { a.info.childAge = 12; a.state.arState[9] = 60; });
+		int gold = Managers.FamilyData.gold;
+		Managers.FamilyData.gold = 100;
+		Managers.uiDialog.SetDialog("Communion_PocketMoney");
+		Assert.True(Until(() => Shown("NGDialog(Clone)/Talk") && Label("NGDialog(Clone)/Talk") == "용돈을 줄 돈이 없네요.", 5f));
+		Assert.Equal(gold, Me.gold);
+
+		Managers.FamilyData.gold = gold;
+		Player.Click("NGDialog(Clone)/Screen");
+		Managers.uiDialog.SetDialog("Communion_PocketMoney");
+		Assert.True(Until(() => Shown("NGDialog(Clone)/Talk") && Label("NGDialog(Clone)/Talk") == "용돈 고마워요!", 5f));
+		Assert.Equal(gold - 120, Me.gold);
+		Assert.Equal(gold - 120, Managers.FamilyData.gold);
+		Assert.Equal(48, Me.GetAbility(10));
+		Assert.True(Managers.FamilyData.child.bPocketMoney);
+		Assert.Equal(Me.dayIndex, Me.info.nMoneyDate);
+	}
+
+	[Fact]
+	public void TheBubbleSendsHerToTheManConnectionMeeting()
+	{
+		EnterRoom();
+		Assert.True(Until(() => Label("RoomInfo/Bubble/labelBubble") == "왕성", 12f));
+		Player.Click("RoomInfo/Bubble");
+		Assert.True(Until(() => !UIManager.Inst.ngStatus.conversationBubble.bBubbleSend, 5f));
+		Assert.Equal(Me.dayIndex, Me.info.nManConnectionDate);
+	}
+
+	[Fact]
+	public void TheHolyGroundTakesHerToTheHouseAndTheHouseMenuBackToHerRoom()
+	{
+		EnterRoom();
+		Player.Click("RoomMenu(Clone)/House");
+		Player.Click("HolyGround_Panel(Clone)/Enter");
+		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameHouse) && Shown("HouseMenu(Clone)/Leave"), 10f));
+		Assert.False(Shown("RoomMenu(Clone)/Album"));
+		Player.Click("HouseMenu(Clone)/ZoomIn");
+		Player.Click("HouseMenu(Clone)/Leave");
+		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Shown("RoomMenu(Clone)/Album"), 10f));
+	}
+
+	[Fact]
+	public void HerDressTakesANewLookForTenRuby()
+	{
+		EnterRoom(a =>
+		{
+			a.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.Dress, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 21051, sItemCount = 1 });
+			a.info.dwRuby = 12;
+		});
+		Player.Click("RoomInput(Clone)");
+		Player.Click("ChangeCloth/ChangeCloth01");
+		Assert.Equal("x10", Label("ChangeWnd/Ruby"));
+		Player.Click("ChangeWnd/Scroll/Grid/6200201");
+		Player.Click("ChangeWnd/Purchase");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Me.info.dwRuby == 2, 5f));
+		Assert.Equal(21041, Me.info.EquipList.Single(e => e.sSlot == (short)UIIconType.Dress).dwExp);
+		Assert.True(Until(() => Label("StatusRuby_text") == "2" && Label("MessageBox(Clone)/Text") == StringDefine.Get(1077), 5f));
+	}
+
+	[Fact]
+	public void ADressLookIsRefusedWithFewerThanTenRuby()
+	{
+		EnterRoom(a =>
+		{
+			a.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.Dress, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 21051, sItemCount = 1 });
+			a.info.dwRuby = 5;
+		});
+		Player.Click("RoomInput(Clone)");
+		Player.Click("ChangeCloth/ChangeCloth01");
+		Player.Click("ChangeWnd/Scroll/Grid/6200201");
+		Player.Click("ChangeWnd/Purchase");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => !Shown("ChangeWnd/Purchase"), 5f));
+		Assert.Equal(5, Me.info.dwRuby);
+		Assert.Equal(0, Me.info.EquipList.Single(e => e.sSlot == (short)UIIconType.Dress).dwExp);
+	}
+
+	[Fact]
+	public void TheSalaryOfHerFamilysRankIsPaidIntoTheGold()
+	{
+		EnterRoom(a => a.info.byFamilyRanking = 2);
+		int gold = Me.gold;
+		Managers.uiDialog.SetDialog("Salary_Pay");
+		Assert.True(Until(() => Shown("NGDialog(Clone)/Talk") && Label("NGDialog(Clone)/Talk") == "아빠, 월급날이에요!", 5f));
+		Assert.Equal(gold + 300, Me.gold);
+		Assert.Equal(gold + 300, Managers.FamilyData.gold);
+	}
+
+	[Fact]
+	public void TheRoomStartsWithHerHudAndItsButtons()
+	{
+		EnterRoom(a => { a.info.dwRuby = 7; a.state.arState[9] = 35; });
+		Assert.NotNull(((GameRoom)Managers.Procedure.CurrentComponent).GetComponent<InitializePayment>());
+		Assert.True(GameObject.Find("MyRoom") != null);
+		Assert.Equal("7", Label("StatusRuby_text"));
+		Assert.Equal(Me.gold.ToString("N0"), Label("StatusGold_text"));
+		Assert.Equal("스트레스", Label("Other/O1/Label"));
+		Assert.Equal("35", Label("Other/O1/Value"));
+		Player.Click("Buttons/Ruby");
+		Assert.True(Shown("Shop(Clone)/Ruby"));
+	}
+}

@@ -1,0 +1,237 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Schedules, quests and events (1:1-1:4, 1:39, 3:30-3:35, 2:31, 2:33-2:36, 3:1-3:4, 0:48, 0:53), run as the player
+// runs them from her room.
+public class ScheduleTests : GameTest
+{
+	internal static bool Until(Func<bool> done, float seconds = 60f)
+	{
+		for (float t = 0f; t < seconds && !done(); t += 5 * EngineLoop.FrameTime) Player.Frames(5);
+		return done();
+	}
+
+	// A new player and her daughter (names of their own: another family may not have them), in her room.
+	internal static Account ToRoom(string dataDir)
+	{
+		string family = "김" + dataDir.Substring(dataDir.Length - 4), child = "올리브" + dataDir.Substring(dataDir.Length - 4);
+		Player.Boot(dataDir);
+		Assert.True(Until(() => Player.Find("KakaoLogin") != null));
+		Player.Click("AgreeCheck");
+		Player.Click("KakaoLogin");
+		Assert.True(Until(() => AssetBundleManager.Instance != null && Managers.table != null && !AssetBundleManager.Instance.loadingEnable));
+		foreach (string p in new[] { "Prologue_1", "Prologue_2", "Prologue_3" }) Player.Click(p);
+		Assert.True(Until(() => Player.Find("NGPrefer(Clone)/Select") != null));
+		Player.Click("Select");
+		Assert.True(Until(() => Player.Find("MessageBox(Clone)/OK") != null, 2f));
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Player.Find("FamilyNameInput") != null, 2f));
+		Player.Type("FamilyNameInput", family);
+		Player.Click("CreateOK");
+		Assert.True(Until(() => Player.Find("ChildNameInput") != null, 5f));
+		Player.Type("ChildNameInput", child);
+		Player.Click("CreateOK");
+		Assert.True(Until(() => Player.Find("BirthMonth") != null, 5f));
+		Player.Type("BirthMonth", "3");
+		Player.Type("BirthDay", "15");
+		Player.Click("CreateOK");
+		Assert.True(Until(() => Player.Find("001여왕") != null, 5f));
+		Player.Click("001여왕");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Player.Show().Contains(child), 20f));
+		return Player.server.world.accounts[KakaoJavaSide.UserId];
+	}
+
+	// Her tutorial done (as the server keeps it), she comes back to her room.
+	internal static Account ToRoomAfterTutorial(string dataDir)
+	{
+		Account a = ToRoom(dataDir);
+		a.info.byTutorialStep = GameServer.TutorialLastStep + 1;
+		Player.Boot(dataDir);
+		Assert.True(Until(() => Managers.Procedure != null && Managers.Procedure.CurrentStateType == typeof(GameRoom) && Player.Show().Contains(a.info.childName)));
+		return a;
+	}
+
+	// The planner's card of a schedule (its name label is what the player reads).
+	static string Card(int key)
+	{
+		NGScheduleItem item = UnityEngine.Object.FindObjectsOfType<NGScheduleItem>().First(i => i.nScheduleIndex == key && i.gameObject.activeInHierarchy);
+		return item.transform.parent.name + "/" + item.name + "/BG";
+	}
+
+	// Opens the planner from the calendar and plans the schedules in turn.
+	internal static void Plan(params int[] keys)
+	{
+		Player.Click("Status_Anchor(Clone)/Calendar");
+		Assert.True(UIManager.Inst.ngMonthlySchedule.gameObject.activeSelf);
+		foreach (int key in keys)
+		{
+			Player.Click(key < 20000 ? "Menu/Alba" : key < 30000 ? "Menu/Edu" : "Menu/Rest");
+			Player.Click(Card(key));
+			Player.Click("MonthlySchedule_Panel(Clone)/Back");
+		}
+		Player.Click("Menu/Confirm");
+	}
+
+	static string Delta(int ability) { return Player.Find("Abilities/Grid/AbilityType" + ability.ToString("00")).transform.Find("Delta").GetComponent<UILabel>().text; }
+
+	[Fact]
+	public void AMonthOfThreeSchedulesEndsInAGrowthReportOfTheTablesChanges()
+	{
+		Account a = ToRoomAfterTutorial(dataDir);
+		Plan(20101, 20201, 10101);
+		Player.Click("MonthlySchedule_Panel(Clone)/Start");
+		Assert.True(Until(() => UIManager.Inst.ngMonthlyResult.gameObject.activeSelf, 120f));
+		// dance: grace +10, charm +5, stamina -5; school: intelligence +10, morality +3, stamina -3; the farm job asks
+		// stamina 50 / strength 30 and she has 22 / 20: 4 days of 10 go well, so stamina and strength +5*4/10, grace -2
+		Assert.Equal(new[] { "-6", "+2", "+10", "+8", "+5", "+3" }, Enumerable.Range(1, 6).Select(Delta).ToArray());
+		Assert.Equal(new short[] { 24, 22, 30, 28, 25, 13 }, a.state.arState4.Take(6).ToArray());
+		Assert.Equal(new DateTime(1200, 5, 1), Managers.FamilyData.child.curDate);
+		Assert.Equal("4월 성장보고서", Player.Find("NGMonthlyResult(Clone)/Title").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void PlanningWithAnEmptySlotAndLittleGoldWarns()
+	{
+		ToRoomAfterTutorial(dataDir);
+		Plan(20101, 20201);
+		Assert.True(Player.Find("MonthlySchedule_Popup(Clone)/NoMoney").activeInHierarchy);
+		Assert.Null(Player.Find("MonthlySchedule_Panel(Clone)/Start"));
+	}
+
+	[Fact]
+	public void AQuestOnALessonPaysItsRewardOnceTheLessonIsRun()
+	{
+		Account a = ToRoomAfterTutorial(dataDir);
+		Assert.True(Until(() => a.quests.ContainsKey(3), 5f));		// given on entering the room
+		int gold = a.gold;
+		Plan(20201);
+		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
+		Player.Click("MonthlySchedule_Panel(Clone)/Start");
+		Assert.True(Until(() => a.completedQuests.Contains(3), 120f));
+		Assert.Equal(gold - 400 + 200, a.gold);		// ten days of the lesson at 40, the quest's 200 gold
+		Assert.Contains("퀘스트 보상", Player.Show());
+		Assert.True(Until(() => a.quests.ContainsKey(4), 5f));		// its follow-up starts once it is done
+	}
+
+	[Fact]
+	public void ALockedJobAsksBeforeSpendingRubiesOnItsAgeLimit()
+	{
+		Account a = ToRoomAfterTutorial(dataDir);
+		a.info.dwRuby = 5;
+		Player.Click("Status_Anchor(Clone)/Calendar");
+		Player.Click("Menu/Alba");
+		Player.Click(Card(11001));
+		Player.Click("MessageBox(Clone)/Cancel");
+		Player.Wait(1);
+		Assert.Equal(5, a.info.dwRuby);
+		Player.Click(Card(11001));
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => a.info.dwRuby == 2, 5f));
+		Assert.Equal(1 << 10, Managers.FamilyData.dwBreakAgeFlag);
+		Assert.Null(Player.Find(Card(11001).Replace("/BG", "/Disable")));
+	}
+
+	// The run of a job: each day goes well while she meets its requirement (here half of its strength 40), the job pays its
+	// 30 gold a day that went well and its abilities grow by that share; a helper friend adds a day that goes well.
+	[Fact]
+	public void AJobGoesWellForTheShareOfItsRequirementSheMeets()
+	{
+		using (var c = new RawClient())
+		{
+			lock (Player.server.world) { c.account.state.arState4[1] = 20; c.account.gold = 0; }
+			c.Send(0x1D, 52, new sendPck_ProgressReq { byType = 1, byKind = 10, byKind2 = 1 });
+			var run = c.Next<revPck_ScheduleProgress>(0x1D, 52);
+			Assert.Equal(0x1F, run.dwSuccessFlag);
+			Assert.Equal(150, run.nCost);
+			Assert.Equal(150, c.account.gold);
+			Assert.Equal(22, c.account.GetAbility(2));		// strength +5 for 5 days of 10
+			Assert.Equal(1, c.account.GetAbility(40));		// times she did the hunter's job
+
+			c.Send(0x4A, 89, null, p => { p.InsertBYTE(6); p.InsertString("friend"); p.InsertBYTE(1); });
+			c.Next(0x4A, 89);
+			c.Send(0x1D, 52, new sendPck_ProgressReq { byType = 1, byKind = 10, byKind2 = 1 });
+			run = c.Next<revPck_ScheduleProgress>(0x1D, 52);
+			Assert.Equal(run.byRealDayCount + 1, run.byDayCount);
+			Assert.Equal(25, c.account.GetAbility(2));		// 22 is 0.55 of 40: 6 days, and the friend's: +5*7/10
+		}
+	}
+
+	[Fact]
+	public void AMonthIsPlannedOnlyWithATiaraAndKnownSchedules()
+	{
+		using (var c = new RawClient())
+		{
+			c.Send(0x1D, 64, new sendPck_MonthlySchedule { dwSchedule1 = 20101, dwSchedule2 = 99999 });
+			Assert.Equal(0, c.Next<revPck_MonthlyScheduleResult>(0x1D, 64).byResult);
+			lock (Player.server.world) c.account.actingPower = 0;
+			c.Send(0x1D, 64, new sendPck_MonthlySchedule { dwSchedule1 = 20101 });
+			Assert.Equal(0, c.Next<revPck_MonthlyScheduleResult>(0x1D, 64).byResult);
+			lock (Player.server.world) c.account.actingPower = 1;
+			c.Send(0x1D, 64, new sendPck_MonthlySchedule { dwSchedule1 = 20101, dwSchedule3 = 30101 });
+			Assert.Equal(1, c.Next<revPck_MonthlyScheduleResult>(0x1D, 64).byResult);
+			Assert.Equal(0, c.account.actingPower);
+			c.Send(0x1D, 65);
+			var next = c.Next<revPck_ScheduleProgressCheck>(0x1D, 32);
+			Assert.Equal(new byte[] { 1, 2, 1, 1 }, new[] { next.byResult, next.byType, next.byKind, next.byKind2 });
+		}
+	}
+
+	// The town: the church takes 200 gold for 20 faith; the hospital cures for twice the disease.
+	[Fact]
+	public void ChurchAndHospitalTakeTheirGold()
+	{
+		using (var c = new RawClient())
+		{
+			lock (Player.server.world) { c.account.gold = 100; c.account.state.byDisease = 40; }
+			c.Send(0x1D, 49);
+			Assert.Equal((byte)GameRoom.contributionRes.enum_contribution.eNOT_ENOUGH_GOLD, c.Next<revPck_ScheduleContribution>(0x1D, 49).byResult);
+			c.Send(0x1D, 17);
+			Assert.Equal((byte)GameRoom.cureRes.enum_cureRes.eSUCCESS, c.Next<revPck_Cure>(0x1D, 17).byResult);
+			Assert.Equal(20, c.account.gold);
+			Assert.Equal(0, c.account.state.byDisease);
+			lock (Player.server.world) c.account.gold = 500;
+			c.Send(0x1D, 49);
+			Assert.Equal((byte)GameRoom.contributionRes.enum_contribution.eSUCCESS, c.Next<revPck_ScheduleContribution>(0x1D, 49).byResult);
+			Assert.Equal(new[] { 300, 20 }, new[] { c.account.gold, c.account.GetAbility(7) });
+		}
+	}
+
+	// An event's choice has the effect of the event choice table, only while the event runs.
+	[Fact]
+	public void AnEventChoiceTakesEffectWhileItsEventRuns()
+	{
+		using (var c = new RawClient())
+		{
+			c.Send(0x57, 10, new sendPck_EventChoice { dwEventID = 901, byChoice = 1 });
+			Assert.Equal(0, c.Next<revPck_EventChoice>(0x57, 10).nMoney);
+			c.Send(0x57, 8, new sendPck_EventStart { dwEventIndex = 901, dwNPCID = 2 });
+			c.Next(0x57, 8);
+			c.Send(0x57, 10, new sendPck_EventChoice { dwEventID = 901, byChoice = 1 });
+			var choice = c.Next<revPck_EventChoice>(0x57, 10);
+			Assert.Equal(100, choice.nMoney);
+			Assert.Equal(5, choice.AbilityIndexList.Single(x => x.byAbilityIndex == 6).sValue);
+			Assert.Equal(new[] { 100, 5 }, new[] { c.account.gold, c.account.GetAbility(6) });
+			c.Send(0x57, 9, new sendPck_EventEnd { dwEventIndex = 901 });
+			Assert.Equal(1, c.Next<revPck_EventEnd>(0x57, 9).byResult);
+		}
+	}
+
+	// The tutorial's steps go one after another; the last pays its reward.
+	[Fact]
+	public void TheTutorialsLastStepPaysItsReward()
+	{
+		using (var c = new RawClient())
+		{
+			lock (Player.server.world) c.account.info.byTutorialStep = GameServer.TutorialLastStep;
+			c.Send(0x65, 0x12, null, p => p.InsertBYTE(3));
+			Assert.Equal(0, c.Next<revPck_TutorialStepResult>(0x65, 0x12).byResult);
+			c.Send(0x65, 0x12, null, p => p.InsertBYTE(GameServer.TutorialLastStep));
+			Assert.Equal(1, c.Next<revPck_TutorialStepResult>(0x65, 0x12).byResult);
+			var reward = c.Next<revPck_TutorialReward>(0x65, 0x13);
+			Assert.Equal(reward.byRuby, c.account.info.dwRuby);
+		}
+	}
+}

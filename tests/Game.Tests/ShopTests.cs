@@ -1,0 +1,383 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The shop, items, inventory, rewards, roulette, mail and purchases (0:34-0:38, 0:56, 1:5-1:7, 1:42, 1:43, 1:48, 2:43,
+// 2:44, 3:19, 3:20, 3:36, 3:37, 3:71, 3:72) and the marketing events (2:45-2:49, 1:41), played from the Player in the
+// room: each data folder is a device with its own Kakao user and account in the one server stand-in.
+public class ShopTests : GameTest
+{
+	// A new player: Kakao login, the prologue, the family and daughter made, her room (her first day's attendance
+	// stamped: 1000 gold).
+	static int families;
+
+	static Account NewPlayer(string dir, string child = "올리브")
+	{
+		string family = "김" + (char)(0xAC00 + 28 * ++families);	// a family name no other test's family has
+		Player.Boot(dir);
+		Player.Wait(4);
+		Player.Click("AgreeCheck");
+		Player.Click("KakaoLogin");
+		Player.Wait(60);
+		foreach (string p in new[] { "Prologue_1", "Prologue_2", "Prologue_3" }) Player.Click(p);
+		Player.Wait(20);
+		Player.Click("Select");
+		Player.Wait(1);
+		Player.Click("MessageBox(Clone)/OK");
+		Player.Wait(1);
+		Player.Type("FamilyNameInput", family);
+		Player.Click("CreateOK");
+		Player.Wait(2);
+		Player.Type("ChildNameInput", child);
+		Player.Click("CreateOK");
+		Player.Wait(2);
+		Player.Type("BirthMonth", "3");
+		Player.Type("BirthDay", "15");
+		Player.Click("CreateOK");
+		Player.Wait(2);
+		Player.Click("001여왕");
+		Player.Wait(1);
+		Player.Click("MessageBox(Clone)/OK");
+		Player.Wait(10);
+		return Player.server.world.accounts[KakaoJavaSide.UserId];
+	}
+
+	// The app launched again on the same device: straight into the room. A new launch starts the game's statics afresh.
+	static void Relaunch(string dir)
+	{
+		NGMarketingEvent.eventFirst = MEventAttendance.eventFirst = MEventReview.eventFirst = MEventSalesPromotion.eventFirst = true;
+		MEventAttendance.eventActive = MEventReview.eventActive = MEventSalesPromotion.eventActive = false;
+		NGMail.pckLetter = null;
+		NGMail.refreshTime = -2f;				// a fresh process may load the mail as soon as it likes
+		Player.Boot(dir);
+		Player.Wait(20);
+	}
+
+	// A player long past the tutorial (its quests done), logged in again (the next day, if told).
+	static Account Veteran(string dir, bool nextDay = false)
+	{
+		Account a = NewPlayer(dir);
+		if (nextDay) a.lastAttend = DateTime.Today.AddDays(-1);
+		a.info.byTutorialStep = 20;
+		foreach (var row in Tables.Rows(Player.server.world.gameDir, "Quest").Where(r => r.Int("bQuestType") == 1))
+		{
+			a.quests.Remove(row.Int("dServerIndex"));
+			a.completedQuests.Add(row.Int("dServerIndex"));
+		}
+		Relaunch(dir);
+		if (!nextDay) Player.Click("MarketingEvent(Clone)/SalesPromotion/Close");	// today's sale, shown once a day
+		return a;
+	}
+
+	// What the world holds, read while the server stand-in is not changing it.
+	static T Held<T>(Func<T> read) { lock (Player.server.world) return read(); }
+
+	static string Text(string path) { return Player.Find(path).GetComponent<UILabel>().text; }
+
+	static InvenItem Slot(string path) { return Player.Find("Storage(Clone)/" + path).GetComponent<InvenItem>(); }
+
+	static void Buy(string tab, string cell)
+	{
+		Player.Click("Shop(Clone)/Tabs/" + tab);
+		Player.Frames(1);
+		Player.Click("Shop(Clone)/" + tab + "/Grid/" + cell);
+		Player.Click("Shop(Clone)/ItemInfo/Buy");
+		Player.Wait(1);
+	}
+
+	[Fact]
+	public void BuyingTwoItemsWithGoldTakesTheirTablePricesAndPutsThemInTheBag()
+	{
+		Account a = NewPlayer(dataDir);
+		Assert.Equal(1000, a.gold);
+		Player.Click("RoomMenu(Clone)/Shop");
+		Assert.Equal("1,000", Text("Shop(Clone)/Top/Gold"));
+		Buy("Dress", "02");						// 리본 모자, 200
+		Buy("Dress", "03");						// 동그란 안경, 150
+
+		Assert.Equal(650, a.gold);
+		Assert.Equal("650", Text("Shop(Clone)/Top/Gold"));
+		Assert.Equal(new[] { 22021, 22031 }, Held(() => a.info.EquipList.Select(e => e.dwItemID).ToArray()));
+		Player.Click("Shop(Clone)/Storage");
+		Assert.Equal("22021", Slot("Inven/Grid/000").sprImage.spriteName);
+		Assert.Equal("22031", Slot("Inven/Grid/001").sprImage.spriteName);
+		Assert.Equal("2/31", Text("Storage(Clone)/Top/Bag"));
+	}
+
+	[Fact]
+	public void ABoughtDressIsWornAtOnceAndWhatCannotBePaidIsRefused()
+	{
+		Account a = Veteran(dataDir);
+		Player.Click("RoomMenu(Clone)/Shop");
+		Buy("Dress", "00");						// 하늘색 원피스, 500 골드
+		Assert.Equal("구입했습니다. 바로 착용하시겠습니까?", Text("MessageBox(Clone)/Text"));
+		Player.Click("MessageBox(Clone)/OK");
+		Player.Wait(1);
+		Assert.Equal(21041, EntityMgr.Instance.playerInventory.EquipItemList[2].dwItemID);
+		Assert.Equal((byte)DEPOSITORY_TYPE.EQUIP, Held(() => a.info.EquipList.Single().byItemState));
+
+		Buy("Furniture", "00");					// 원목 침대, 1200 골드
+		Assert.Equal("골드가 부족합니다. 골드 상점으로 이동하시겠습니까?", Text("MessageBox(Clone)/Text"));
+		Player.Click("MessageBox(Clone)/OK");
+		Buy("Dress", "01");						// 분홍 드레스, 30 루비
+		Assert.StartsWith("루비가 부족합니다.", Text("MessageBox(Clone)/Text"));
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.Equal(500, a.gold);
+		Assert.Equal(1, Held(() => a.info.EquipList.Count));
+	}
+
+	[Fact]
+	public void ACashPurchaseAnswersUnpaidAndChangesNothingUnlessTheBillingSaysPaid()
+	{
+		Account a = NewPlayer(dataDir);
+		Player.Click("RoomMenu(Clone)/Shop");
+		UIManager.Inst.ngShop.Show(NGShop.eShopTab.Event);
+		Player.Frames(2);
+		Player.Click("Shop(Clone)/Event/Grid/00");	// 결혼 허가증 (PAY 1)
+		Player.Click("Shop(Clone)/ItemInfo/Buy");
+		Player.Wait(1);
+		Assert.Equal("결제가 완료되지 않았습니다.", Text("MessageBox(Clone)/Text"));
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.Equal(0, Held(() => a.info.EquipList.Count));
+		Assert.Equal(1000, a.gold);
+
+		GoogleIAB.testPurchaseSucceeds = true;
+		try
+		{
+			Player.Click("Shop(Clone)/Event/Grid/00");
+			Player.Click("Shop(Clone)/ItemInfo/Buy");
+			Player.Wait(1);
+		}
+		finally { GoogleIAB.testPurchaseSucceeds = false; }
+		Assert.Equal(9000001, Held(() => a.info.EquipList.Single().dwItemID));
+		Assert.Equal(9000001, EntityMgr.Instance.playerInventory.InvenList[0].dwItemID);
+	}
+
+	[Fact]
+	public void InTheStorageABagItemIsWornTakenOffAndSold()
+	{
+		Account a = NewPlayer(dataDir);
+		Player.Click("RoomMenu(Clone)/Shop");
+		Buy("Dress", "02");						// 리본 모자: 200, sells for 100
+		Player.Click("Shop(Clone)/Storage");
+		Player.Click("Storage(Clone)/Inven/Grid/000");
+		Player.Click("Storage(Clone)/EquipButton");
+		Player.Wait(1);
+		Assert.Equal("22021", Slot("Equip/3").sprImage.spriteName);
+		Assert.Equal("", Slot("Inven/Grid/000").sprImage.spriteName ?? "");
+		Assert.Equal(new short[] { 20, 3 }, new short[] { a.info.EquipList[0].byItemState, a.info.EquipList[0].sSlot });
+
+		Player.Click("Storage(Clone)/Equip/3");
+		Player.Click("Storage(Clone)/UnEquip");
+		Player.Wait(1);
+		Assert.Equal("22021", Slot("Inven/Grid/000").sprImage.spriteName);
+		Player.Click("Storage(Clone)/Inven/Grid/000");
+		Player.Click("Storage(Clone)/Sell");
+		Player.Click("MessageBox(Clone)/OK");
+		Player.Wait(1);
+		Assert.Equal(900, a.gold);
+		Assert.Equal("900", Text("Storage(Clone)/Top/Gold"));
+		Assert.Equal(0, Held(() => a.info.EquipList.Count));
+		Assert.Equal("0/31", Text("Storage(Clone)/Top/Bag"));
+	}
+
+	[Fact]
+	public void TheBagGrowsByThreeSlotsForFiveRuby()
+	{
+		Account a = NewPlayer(dataDir);
+		Player.Click("RoomMenu(Clone)/Storage");
+		Player.Click("Storage(Clone)/Top/Bag");
+		Player.Click("ShopPopup(Clone)/MaxInven/OK");
+		Assert.Equal("보유하신 루비가 부족합니다. 루비 상점으로 이동하겠습니까?", Text("ShopPopup(Clone)/MaxInven/Message"));
+		Player.Click("ShopPopup(Clone)/MaxInven/Cancel");
+		Assert.Equal(30, a.info.byMaxInvenSlot);
+
+		a.info.dwRuby = 5;
+		Relaunch(dataDir);
+		Player.Click("RoomMenu(Clone)/Storage");
+		Player.Click("Storage(Clone)/Top/Bag");
+		Player.Click("ShopPopup(Clone)/MaxInven/OK");
+		Player.Wait(1);
+		Assert.Equal(new[] { 33, 0 }, new[] { (int)a.info.byMaxInvenSlot, a.info.dwRuby });
+		Assert.Equal("0/34", Text("Storage(Clone)/Top/Bag"));
+		Assert.NotNull(Player.Find("Storage(Clone)/Inven/Grid/033"));
+	}
+
+	[Fact]
+	public void TheRouletteSpendsACoinAndItsPrizeLandsInTheWorldAndOnScreen()
+	{
+		Account a = NewPlayer(dataDir);
+		a.info.byRulletCoin = 3;
+		Relaunch(dataDir);
+		UIManager.Inst.ngRoulette.Show(true);
+		Player.Frames(1);
+		Assert.Equal("3", Text("Roulette(Clone)/Top/Coin"));
+		Player.Click("Roulette(Clone)/Start");
+		Player.Wait(4);							// the board turns for three seconds
+		Assert.Equal("룰렛 보상", Text("Reward(Clone)/Title"));
+		Assert.InRange(a.info.byRulletCoin, 2, 3);	// one spent (and one back if that was the prize)
+		Assert.Equal(new[] { a.gold, a.info.dwRuby, a.info.byRulletCoin, Held(() => a.info.EquipList.Count) },
+			new[] { Managers.FamilyData.gold, Managers.FamilyData.ruby, Managers.FamilyData.rulletCoin, EntityMgr.Instance.playerInventory.InvenList.Count });
+		Assert.Equal(Managers.FamilyData.rulletCoin.ToString(), Text("Roulette(Clone)/Top/Coin"));
+	}
+
+	[Fact]
+	public void AMessageSentToAFriendIsReadFromHerMailbox()
+	{
+		Account a = NewPlayer(dataDir + "/a", "올리브");
+		Account b = NewPlayer(dataDir + "/b", "루나");
+		UIManager.Inst.ngMailSend.Write(a.FamilyName, a.id, string.Empty);
+		Player.Type("MailSend(Clone)/Message", "내일 축제에서 만나요");
+		Player.Click("MailSend(Clone)/Send");
+		Player.Wait(1);
+		Assert.Equal(9, b.info.dwMailCount);	// ten free a day
+		Letter sent = Held(() => a.mailbox.Single());
+		Assert.Equal(new object[] { b.id, "내일 축제에서 만나요", (byte)1 }, new object[] { sent.strSenderAccount, sent.strMsg, sent.byNotice });
+
+		Relaunch(dataDir + "/a");
+		Player.Click("Status_Anchor(Clone)/Buttons/Mail");
+		Player.Click("NGMail_Panel(Clone)/Tab2");
+		Player.Click("NGMail_Panel(Clone)/List/Grid/Mail(Clone)");
+		Assert.Equal("내일 축제에서 만나요", Player.Find("MailSend(Clone)/Message").GetComponent<UIInput>().value);
+		Assert.Equal("From. " + b.FamilyName, Text("MailSend(Clone)/From"));
+		Player.Wait(1);
+		Assert.Equal(0, Held(() => a.mailbox.Count));
+	}
+
+	[Fact]
+	public void TheFirstLoginOfADayStampsTheAttendanceCardAndGivesTheDaysGiftOnce()
+	{
+		Account a = Veteran(dataDir, nextDay: true);
+		Assert.Equal(2, a.attendDays);
+		Assert.Equal(11, a.actingPower);		// AttendGift row 3: a tiara
+		Assert.NotNull(Player.Find("MarketingEvent(Clone)/Attendance"));
+		var days = UnityEngine.Object.FindObjectsOfType<MEventAttendanceItem>().Where(d => d.gameObject.activeSelf).ToArray();
+		Assert.Equal(25, days.Length);
+		Assert.Equal(new[] { "1", "2" }, days.Where(d => d.spriteSuccess.gameObject.activeSelf).Select(d => d.labelDay.text));
+		Player.Wait(1);
+		Assert.Equal("2일 출석체크 완료!\n티아라1개가 지급 되었습니다.", Text("MessageBox(Clone)/Text"));
+		Player.Click("MessageBox(Clone)/OK");
+		Player.Click("MarketingEvent(Clone)/Attendance/Close");
+		Assert.Equal("체력 물약 1개 구매시 추가 1 지급!", Text("MarketingEvent(Clone)/SalesPromotion/Message"));
+		Player.Click("MarketingEvent(Clone)/SalesPromotion/Close");
+		Assert.False(UIManager.Inst.ngMarketingEvent.gameObject.activeSelf);
+
+		Relaunch(dataDir);						// again the same day: nothing new
+		Assert.Equal(2, a.attendDays);
+		Assert.Equal(11, a.actingPower);
+		Assert.Null(Player.Find("MarketingEvent(Clone)/Attendance"));
+	}
+
+	[Fact]
+	public void TheReviewRewardIsGivenOnce()
+	{
+		Account a = Veteran(dataDir);
+		MEventReview review = UIManager.Inst.ngMarketingEvent.eventReview;
+		review.EnableReview();
+		Player.Wait(6);
+		Assert.True(a.reviewOpened);
+		Player.Click("MarketingEvent(Clone)/Review/AppStore");
+		Player.Wait(2);
+		Player.Click("MarketingEvent(Clone)/Review/AppStore");
+		Player.Wait(3);
+		Assert.Equal(World.REVIEW_RUBY, Held(() => a.mailbox.Single().dwRuby));
+		Player.Click("MarketingEvent(Clone)/Review/Close");
+		Player.Click("Status_Anchor(Clone)/Buttons/Mail");
+		Player.Click("NGMail_Panel(Clone)/List/Grid/Mail(Clone)");
+		Player.Wait(1);
+		Assert.Equal(World.REVIEW_RUBY, a.info.dwRuby);
+		Assert.Equal(World.REVIEW_RUBY, Managers.FamilyData.ruby);
+	}
+
+	[Fact]
+	public void AUsedDrinkRaisesHerStaminaAndAGiftBoxOpensIntoItsItems()
+	{
+		Account a = NewPlayer(dataDir);
+		Player.Click("RoomMenu(Clone)/Shop");
+		Buy("Consumption", "03");				// 체력 차: 체력 +5
+		Buy("Consumption", "04");				// 선물 상자: 체력 물약 두 병
+		Player.Click("Shop(Clone)/Storage");
+		Player.Click("Storage(Clone)/Inven/Grid/000");
+		Assert.Equal("사용", Text("Storage(Clone)/EquipButton/Label"));
+		Player.Click("Storage(Clone)/EquipButton");
+		Player.Wait(1);
+		Assert.Equal(35, Held(() => a.GetAbility(1)));
+		Assert.Equal(35, (short)Managers.FamilyData.child.ability.GetAbility(1));
+
+		Player.Click("Storage(Clone)/Inven/Grid/001");
+		Player.Click("Storage(Clone)/EquipButton");
+		Player.Wait(1);
+		Assert.Equal(new[] { "4001001x2" }, Held(() => a.info.EquipList.Select(e => e.dwItemID + "x" + e.sItemCount).ToArray()));
+		Assert.Equal("체력 물약", Text("Reward(Clone)/Item(Clone)/Name"));
+		Assert.Equal("2", Text("Reward(Clone)/Item(Clone)/Value"));
+		Assert.Equal("2", Slot("Inven/Grid/000").labelItemCount.text);
+	}
+
+	[Fact]
+	public void TheSpecialOfferAndTheRubyRefillGoToBillingAndTheRubyShop()
+	{
+		Account a = NewPlayer(dataDir);
+		Assert.Equal(1, Managers.FamilyData.bySpecialPurchaseStep);
+		UIManager.Inst.ngSpecialPurchase.OpenSpecialPurchase();
+		Assert.Equal("75개", Text("SpecialPurchase(Clone)/Total"));	// PAY 201
+		Player.Click("SpecialPurchase(Clone)/Purchase");
+		Player.Wait(1);
+		Assert.Equal("결제가 완료되지 않았습니다.", Text("MessageBox(Clone)/Text"));
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.Equal(0, a.info.dwRuby);
+
+		Managers.uiRubyManager.RefillRuby();
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.Equal(NGShop.eShopTab.Ruby, UIManager.Inst.ngShop.panelShop.GetCurOpenTab());
+		Assert.True(UIManager.Inst.ngShop.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void AMonthEndRewardBoxGivesTheChosenCandidate()
+	{
+		Account a = NewPlayer(dataDir);
+		Managers.FamilyData.MonthlyRewardBox = true;	// the month's end said a box is due
+		UIManager.Inst.ngRewardBox.RewardRequest(true);
+		Player.Wait(1);
+		int[] offer = Held(() => a.rewardOffer[1]);
+		string[] names = { "티아라", "골드", "", "", "", "", "루비", "룰렛 코인" };
+		Assert.Equal(names[offer[0]] + " x" + offer[1], Text("RewardBox(Clone)/Box2/Label"));
+		Player.Click("RewardBox(Clone)/Box2");
+		Player.Wait(1);
+		Assert.Equal("보상", Text("Reward(Clone)/Title"));
+		Assert.Equal(offer[1], Held(() => new[] { a.actingPower - 10, a.gold - 1000, 0, 0, 0, 0, a.info.dwRuby, a.info.byRulletCoin })[offer[0]]);
+		Assert.Equal(new[] { a.gold, a.info.dwRuby, a.info.byRulletCoin }, new[] { Managers.FamilyData.gold, Managers.FamilyData.ruby, Managers.FamilyData.rulletCoin });
+	}
+
+	[Fact]
+	public void SortingTheBagPacksItInItemOrder()
+	{
+		Account a = NewPlayer(dataDir);
+		Player.Click("RoomMenu(Clone)/Shop");
+		Buy("Dress", "03");						// 22031 in slot 0
+		Buy("Dress", "02");						// 22021 in slot 1
+		Player.Click("Shop(Clone)/Storage");
+		Player.Click("Storage(Clone)/Align");
+		Player.Wait(1);
+		Assert.Equal(new[] { "0:22021", "1:22031" }, Held(() => a.info.EquipList.OrderBy(e => e.sSlot).Select(e => e.sSlot + ":" + e.dwItemID).ToArray()));
+		Assert.Equal(new[] { "22021", "22031" }, new[] { Slot("Inven/Grid/000").sprImage.spriteName, Slot("Inven/Grid/001").sprImage.spriteName });
+	}
+
+	[Fact]
+	public void TheEventBannersDownloadedAtStartTurnOver()
+	{
+		Veteran(dataDir, nextDay: true);		// the pop-ups are up (the attendance card)
+		Assert.NotEmpty(MEventPathImage.eventBanner10);	// from the web's banner list (two banners)
+		MEventPathImage banners = UIManager.Inst.ngMarketingEvent.eventPathImage;
+		MEventPathImage.eventFirst = true;
+		MEventPathImage.SetEvent(DateTime.Today, DateTime.Today.AddDays(7));
+		Assert.True(banners.Show(true));
+		Texture first = banners.uiTexture.mainTexture;
+		Assert.Same(MEventPathImage.eventBanner10[0].Image, first);
+		Player.Click("MarketingEvent(Clone)/PathImage/Next");
+		Assert.Same(MEventPathImage.eventBanner10[1].Image, banners.uiTexture.mainTexture);
+		Player.Click("MarketingEvent(Clone)/PathImage/Pre");
+		Assert.Same(first, banners.uiTexture.mainTexture);
+	}
+}
