@@ -77,6 +77,12 @@ public partial class GameServer
 		return ((IPEndPoint)l.LocalEndpoint).Port;
 	}
 
+	// A dropped network: the account's connections closed from the server's side.
+	public void Drop(Account a)
+	{
+		lock (conns) foreach (Conn c in conns.Where(c => c.account == a)) c.socket.Close();
+	}
+
 	public void Stop()
 	{
 		running = false;

@@ -40,6 +40,18 @@ public class DataModelTests : GameTest
 	}
 
 	[Fact]
+	public void TheEquippedPetsOptionRaisesAnAbilityLimit()
+	{
+		var entities = new GameObject("EntityMgr").AddComponent<EntityMgr>();
+		Assert.Equal(0, Ability.GetAbilityLimit(11));
+		Managers.FamilyData.byEquipPetSlot = 2;
+		entities.playerInventory.PetItemList[2] = new EquipItem { sSlot = 2, dwItemID = 7000001, byLevel = 1 };
+		Assert.Equal(5, Ability.GetAbilityLimit(11));		// pet level 1: option 1, attack-skill limit +5
+		Assert.Equal(0, Ability.GetAbilityLimit(12));
+		Assert.Equal(0, Ability.GetAbilityLimit(1));		// not a limited ability
+	}
+
+	[Fact]
 	public void FriendListAndMyWeeklyRank()
 	{
 		new GameObject("UIManager").AddComponent<UIManager>();
@@ -109,5 +121,21 @@ public class DataModelTests : GameTest
 		Assert.Equal(System.Enum.GetValues(typeof(UIMainMenu.eSubMenu)).Length, UIMainMenu.aSubMenuName.Length);
 		Assert.Equal("쿠폰입력", UIMainMenu.aSubMenuName[(int)UIMainMenu.eSubMenu.Coupon]);
 		Assert.Equal("Facebook", UIMainMenu.aSubMenuName[(int)UIMainMenu.eSubMenu.Facebook]);
+	}
+}
+
+// 2:56: the buff icons' data and their sort (condition icons first, by type; table buffs after them).
+public class BuffIconTests : GameTest
+{
+	[Fact]
+	public void BuffIconsSortByTypeAndNameTheConditions()
+	{
+		var list = new System.Collections.Generic.List<buffData>
+		{
+			new buffData(1, 1, BuffIcon.eStressState), new buffData(1, 1, BuffIcon.eDiseaseState), new buffData(1, 1, BuffIcon.eLoveState),
+		};
+		list.Sort(new BuffIconComparer());
+		Assert.Equal(new[] { "질병", "연애", "스트레스" }, list.ConvertAll(b => b.name));
+		Assert.True(list.TrueForAll(b => b.index == -1));
 	}
 }

@@ -192,3 +192,19 @@ public class NetworkTests : GameTest
 		finally { listener.Stop(); }
 	}
 }
+
+// 1:36: a game connection dropped in the room comes back by itself (reconnect, character version, back to the room).
+public class ReconnectTests : GameTest
+{
+	[Fact]
+	public void ADroppedGameConnectionReconnectsAndStaysInTheRoom()
+	{
+		Account a = ScheduleTests.ToRoom(dataDir);
+		Player.server.Drop(a);
+		Assert.True(ScheduleTests.Until(() => !Managers.Packet.ConnectedSocket(PacketHandler.GAME), 5f));
+		Assert.True(ScheduleTests.Until(() => Managers.Packet.ConnectedSocket(PacketHandler.GAME) && !Managers.Packet.IsDisConnect, 20f));
+		Player.Wait(3f);
+		Assert.Equal(typeof(GameRoom), Managers.Procedure.CurrentStateType);
+		Assert.Contains(a.info.childName, Player.Show());
+	}
+}
