@@ -1,1 +1,0 @@
-public delegate bool BattleEndCheckFunc(EntityFSM fsm);
