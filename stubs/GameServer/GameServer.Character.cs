@@ -71,7 +71,7 @@ public partial class GameServer
 				hairColor = req.hairColor, skinColor = req.skinColor, eyeColor = req.eyeColor, byTatooType = req.tatooType,
 				nTargetEnding = req.TEndIndex, zoneid = 2, byFamilyRanking = 1,
 				byMaxInvenSlot = 30, byPetInvenSlot = 4, byEquipPetSlot = 100, bySex = req.bySex, byPrefer = req.byPrefer,
-				byCFamilyNameLen = Len(req.fname), szCFamilyName = req.fname, byTutorialStep = (byte)(req.byTutoSkip != 0 ? 10 : 0),
+				byCFamilyNameLen = Len(req.fname), szCFamilyName = req.fname, byTutorialStep = (byte)(req.byTutoSkip != 0 ? 10 : 0), sEndingSlotCount = AlbumSlots,
 			};
 			a.state = new revPck_MyInfoState();
 			short[] first = { 30, 20, 20, 20, 20, 10, 10, 10, 10 };	// 체력 근력 지능 기품 매력 도덕 신앙 업보 감수성

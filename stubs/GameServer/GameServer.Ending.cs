@@ -6,7 +6,7 @@ using System.Linq;
 
 public partial class GameServer
 {
-	public const int EndingAge = 18, ImmediateEndingRuby = 10;
+	public const int EndingAge = 18, ImmediateEndingRuby = 10, AlbumSlots = 5;
 
 	// The ending ability table's 25 ability columns, in order, and the ability each is.
 	static readonly string[] EndingColumns = { "wStamina", "wStrength", "wIntelligence", "wGrace", "wCharm", "wMorality", "wFaith", "wDestiny",
@@ -83,8 +83,17 @@ public partial class GameServer
 		Reply(c, 0x1E, 1, null);
 	}
 
+	// The ending's last scene: her reward by the ending's grade (grade 1: every ability +2, grades 2 and 3: +1), then
+	// the client loads her again.
 	[Packet(0x1E, 2)]
-	void EndingScene(Conn c, revPacket packet) { Reply(c, 0x1E, 2, null); }
+	void EndingScene(Conn c, revPacket packet)
+	{
+		Account a = c.account;
+		var row = a.info == null ? null : Tables.Row(world.gameDir, "Ending", a.info.endingid);
+		int grade = row == null ? 0 : row.Int("bEndingGradeType"), reward = grade == 1 ? 2 : grade == 2 || grade == 3 ? 1 : 0;
+		for (int i = 1; i <= 9 && reward > 0; i++) a.AddAbility(i, reward);
+		Reply(c, 0x1E, 2, null);
+	}
 
 	// An immediate ending costs ImmediateEndingRuby rubies; then the ending begins.
 	[Packet(0x1E, 4)]
@@ -107,7 +116,7 @@ public partial class GameServer
 		packet.ReadBYTE();
 		string id = packet.ReadSTRING_B();
 		var res = new revPck_EndingReadAlbum { byAccountLen = Len(id), szAccount = id };
-		foreach (Album al in (Named(id) ?? c.account).albums)
+		foreach (Album al in (Named(id) ?? c.account).albums.Where(x => x.endingId != 0))
 			res.albumList.Add(new revPck_EndingReadAlbum.AlbumInfo { endingId = al.endingId, byNameLen = Len(al.name), daughterName = al.name });
 		res.albumCount = (byte)res.albumList.Count;
 		Reply(c, 0x1E, (int)ENDING_TYPE.READ_ALBUM, res);
@@ -175,7 +184,7 @@ public partial class GameServer
 	void AlbumCount(Conn c, revPacket packet)
 	{
 		var p = new sendPacket(0x1E, (byte)ENDING_TYPE.READ_COUNT);
-		p.InsertBYTE((byte)c.account.albums.Count);
+		p.InsertBYTE((byte)c.account.albums.Count(x => x.endingId != 0));
 		c.socket.Send(p.Data);
 	}
 
@@ -186,18 +195,27 @@ public partial class GameServer
 		packet.ReadBYTE();
 		Account owner = Named(packet.ReadSTRING_B()) ?? c.account;
 		var res = new revPck_ReadCollection();
-		foreach (var g in owner.albums.GroupBy(x => x.endingId))
+		foreach (var g in owner.albums.Where(x => x.endingId != 0).GroupBy(x => x.endingId))
 			res.listCollection.Add(new CollectionItem { dwEndingIndex = g.Key, byNameLen = Len(g.First().name), szName = g.First().name });
 		res.dwCount = res.listCollection.Count;
 		Reply(c, 0x20, 0x08, res);
 	}
 
-	// Bringing an album daughter back as the one being raised: her abilities and ending come back.
+	// Bringing an album daughter back as the one being raised: her abilities and ending come back; the one raised until
+	// now goes into the album (a daughter still growing, ending 0, is kept aside there until she is swapped back).
 	[Packet(0x20, 0x09)]
 	void SwapAlbumCharacter(Conn c, revPacket packet)
 	{
 		packet.ReadBYTE();
-		string name = packet.ReadSTRING_B();
+		Swap(c, packet.ReadSTRING_B());
+	}
+
+	// Back to the daughter still growing (the status' back button while an album daughter is in the room).
+	[Packet(0x20, 0x0A)]
+	void SwapGrowing(Conn c, revPacket packet) { Swap(c, c.account.albums.Find(x => x.endingId == 0)?.name); }
+
+	void Swap(Conn c, string name)
+	{
 		Account a = c.account;
 		Album album = a.albums.Find(x => x.name == name);
 		if (album != null && a.info != null)
@@ -207,7 +225,7 @@ public partial class GameServer
 			if (!a.albums.Exists(x => x.name == now.name)) a.albums.Add(now);
 			a.info.childName = album.name;
 			a.info.byChildNameLen = Len(album.name);
-			a.info.endingid = album.endingId;
+			a.info.endingid = a.info.dwEndingIndex = album.endingId;
 			a.Age = album.age;
 			a.state = album.state;
 		}
@@ -215,6 +233,10 @@ public partial class GameServer
 		p.InsertDWORD(album != null ? 1 : 0);
 		c.socket.Send(p.Data);
 	}
+
+	// After the swap the client starts her game again: her my-info, as at the game start.
+	[Packet(11)]
+	void SwapStart(Conn c, revPacket packet) { GameStart(c, packet); }
 
 	// The best ending score of each family with an ending of the group (my own among them).
 	[Packet(0x5E, 0x25)]

@@ -210,6 +210,7 @@ public partial class GameServer
 		c.account.helper = null;
 		Reply(c, 0x1D, 3, new revPck_DayIndex { dwDayIndex = c.account.dayIndex });
 		AgeUp(c);
+		MonthlyStatsKept(c);
 		c.account.events.Add(MonthEndEvent);
 		Reply(c, 0x57, 8, new revPck_EventStart { dwEventIndex = MonthEndEvent, dwNPCID = 0, byEventNPCType = 0 });
 	}
@@ -252,20 +253,23 @@ public partial class GameServer
 		m.byState = 2;
 	}
 
-	// Tutorial: each step done is kept; the last one pays the tutorial reward.
+	// Tutorial: byTutorialStep counts the steps done (the client plays step byTutorialStep + 1); each step is done in
+	// turn, and the last one (TutorialLastStep: the tutorial is over) pays the tutorial reward.
 	[Packet(0x65, 0x12)]
 	void TutorialStep(Conn c, revPacket packet)
 	{
 		byte step = packet.ReadBYTE();
 		Account a = c.account;
-		bool ok = a.info != null && step >= a.info.byTutorialStep;
-		if (ok) a.info.byTutorialStep = (byte)(step + 1);
+		bool ok = a.info != null && step == a.info.byTutorialStep + 1;
+		if (ok) a.info.byTutorialStep = step;
 		Reply(c, 0x65, 0x12, new revPck_TutorialStepResult { byResult = (byte)(ok ? 1 : 0), byIndex = step });
 		if (ok && step == TutorialLastStep)
 		{
 			var reward = new revPck_TutorialReward { byRuby = 5, byTiara = 5, dwMoney = 1000 };
 			a.info.dwRuby += reward.byRuby;
+			a.actingPower += reward.byTiara;
 			a.gold += reward.dwMoney;
+			SendMoney(c);
 			Reply(c, 0x65, 0x13, reward);
 		}
 	}
@@ -273,7 +277,7 @@ public partial class GameServer
 	[Packet(0x65, 0x0D)]
 	void SkipTutorial(Conn c, revPacket packet)
 	{
-		if (c.account.info != null) c.account.info.byTutorialStep = TutorialLastStep + 1;
+		if (c.account.info != null) c.account.info.byTutorialStep = TutorialLastStep;
 		Reply(c, 0x65, 0x0D, null);
 	}
 

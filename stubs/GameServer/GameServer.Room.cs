@@ -1,12 +1,13 @@
 // Stand-in for the game server: the room's requests. Design changes (the look of a furniture or clothing slot, the
-// wallpaper), face and hair customizing, charged in ruby and refused with too little; the repeat-animation slots; and
-// the daughter's conversations (pocket money, preaching, talk, diet, the man-connection meeting, love, salary).
+// wallpaper), face and hair customizing, charged in ruby and refused with too little; a friend's furniture rented as a
+// family buff; the month's diet and blood-type changes; the repeat-animation slots; and the daughter's conversations
+// (pocket money, preaching, talk, diet, the man-connection meeting, love, salary).
 using System;
 using System.Linq;
 
 public partial class GameServer
 {
-	const int FACE_RUBY = 10, DRESS_RUBY = 10, DESIGN_RUBY = 3;
+	const int FACE_RUBY = 10, DRESS_RUBY = 10, DESIGN_RUBY = 3, FBUFF_SCHEDULES = 3;
 	// AbilityType numbers
 	const int MORALITY = 6, STRESS = 10, SPEECH = 23, PRINCE = 27, FATHER = 28, PERSONAL = 75;
 
@@ -54,6 +55,52 @@ public partial class GameServer
 		bool ok = item != null && itemID != 0 && RoomPayRuby(a, slot == (short)UIIconType.Dress ? DRESS_RUBY : DESIGN_RUBY);
 		if (ok) { item.dwExp = itemID; item.byValue = 0; SendMove(c, EQUIP, slot, EQUIP, slot); SendMoney(c); }
 		Reply(c, 0x59, 0x48, new revPck_ChangeAppearance { byResult = (byte)(ok ? 1 : 0) });
+	}
+
+	// 0x59/0x46: renting the furniture of the friend whose room she visits (slot bySlot + 1): its look and options fill
+	// a free family buff slot (worn 29, 30) for a month's schedules; one furniture kind once, two at most.
+	[Packet(0x59, 0x46)]
+	void RoomFBuffAdd(Conn c, revPacket packet)
+	{
+		short slot = (short)(packet.ReadBYTE() + 1);
+		Account a = c.account, t = world.Find(a?.visiting);
+		EquipItem src = t?.info?.EquipList.LastOrDefault(e => e.byItemState == EQUIP && e.sSlot == slot);
+		short buff = (short)(a?.info == null ? 0 : a.Slot(EQUIP, 29) == null ? 29 : a.Slot(EQUIP, 30) == null ? 30 : 0);
+		bool ok = src != null && buff != 0 && !a.info.EquipList.Any(e => e.byItemState == EQUIP && (e.sSlot == 29 || e.sSlot == 30)
+			&& Tables.Row(world.gameDir, "Item", e.dwItemID)?.Int("byItemType") == slot);
+		if (ok)
+		{
+			a.info.EquipList.Add(new EquipItem { sSlot = buff, byItemState = EQUIP, dwItemID = src.dwItemID, sItemCount = FBUFF_SCHEDULES, byAbilIndex1 = src.byAbilIndex1,
+				sAblity1 = src.sAblity1, byAbilIndex2 = src.byAbilIndex2, sAblity2 = src.sAblity2, byAbilIndex3 = src.byAbilIndex3, sAblity3 = src.sAblity3,
+				byAbilIndex4 = src.byAbilIndex4, sAblity4 = src.sAblity4 });
+			SendFBuffList(c);
+		}
+		ReplyBytes(c, 0x59, 0x46, (byte)(ok ? 1 : 0));
+	}
+
+	// The month's last schedule: her stamina changes by her diet (robust +2, modest -1, diet -2) and one ability grows by
+	// her blood type (A morality, B sensitivity, O strength, AB intelligence). The client keeps both changes and tells
+	// them in the chat once she is home (GameRoom.funcMonthlyStat); her abilities with them go out at the month's end.
+	static readonly int[] DIET_STAMINA = { 0, 0, 2, -1, -2 }, BLOOD_ABILITY = { 0, MORALITY, 9, 2, 3 };
+
+	void MonthlyStats(Conn c)
+	{
+		Account a = c.account;
+		int stamina = a.info.byDietType < DIET_STAMINA.Length ? DIET_STAMINA[a.info.byDietType] : 0;
+		int ability = a.info.blood < BLOOD_ABILITY.Length ? BLOOD_ABILITY[a.info.blood] : 0;
+		if (stamina != 0) Reply(c, 0x1D, 12, new revPck_ScheduleMonthlyStamina { nValue = stamina });
+		if (ability != 0)
+			Reply(c, 0x1D, 6, new revPck_UpdateAbility { byType = 1, byCount = 1, UpdateAbilityList = { new UpdateAbility { byAbilityIndex = (byte)ability, sValue = 1 } } });
+		a.AddAbility(1, stamina);
+		if (ability != 0) a.AddAbility(ability, 1);
+		a.monthlyStats = stamina != 0 || ability != 0;
+	}
+
+	void MonthlyStatsKept(Conn c)
+	{
+		if (!c.account.monthlyStats) return;
+		c.account.monthlyStats = false;
+		Reply(c, 0x08, 0x04, c.account.state);
 	}
 
 	// 0x59/0x4C: the wallpaper (design table row), its pattern and their colours, 3 ruby.

@@ -6,7 +6,7 @@ using System.Linq;
 
 public partial class GameServer
 {
-	public const int ScheduleDays = 10, Faith = 7;
+	public const int ScheduleDays = 10, Faith = 7, SickSchedule = 60002, EmployerEvent = 901, Employer = 6;
 
 	[Packet(0x1D, 64)]
 	void MonthlySchedule(Conn c, revPacket packet)
@@ -26,22 +26,26 @@ public partial class GameServer
 		Reply(c, 0x1D, 64, new revPck_MonthlyScheduleResult { byResult = (byte)(ok ? 1 : 0) });
 	}
 
-	// The next planned schedule of the month: which slot it was in, then the check that lets the client ask for its run.
+	// The next planned schedule of the month: which slot it was in (a sick daughter spends its days ill at home instead:
+	// the condition schedule SickSchedule), then the check that lets the client ask for its run.
 	[Packet(0x1D, 65)]
 	void DoNextSchedule(Conn c, revPacket packet)
 	{
 		Account a = c.account;
 		int slot = Array.FindIndex(a.schedules, s => s != 0);
 		if (slot < 0) return;
+		int planned = a.schedules[slot];
+		if (a.state.byDisease > 0) a.schedules[slot] = SickSchedule;
 		a.curSchedule = a.schedules[slot];
 		Reply(c, 0x1D, 3, new revPck_DayIndex { dwDayIndex = a.dayIndex });
-		Reply(c, 0x1D, 65, new revPck_DoNextSchedule { byIndex = (byte)(slot + 1), dwScheduleBefore = a.curSchedule, dwScheduleAfter = a.curSchedule });
+		Reply(c, 0x1D, 65, new revPck_DoNextSchedule { byIndex = (byte)(slot + 1), dwScheduleBefore = planned, dwScheduleAfter = a.curSchedule });
 		Reply(c, 0x1D, 32, new revPck_ScheduleProgressCheck { byResult = 1, byType = (byte)(a.curSchedule / 10000), byKind = (byte)(a.curSchedule % 10000 / 100), byKind2 = (byte)(a.curSchedule % 100) });
 	}
 
 	// Runs one schedule: each of its days succeeds while the daughter meets its required abilities (the share of the
-	// requirement she has); the abilities grow by the table's values for the share of days that succeeded (losses in
-	// full); a job pays its cost per day that succeeded, a lesson costs it per day, resting costs by family rank and age.
+	// requirement she has), and a helper friend's day (after them) succeeds; the abilities grow by the table's values for
+	// the share of days that succeeded (losses in full); a job pays its cost per day that succeeded, a lesson costs it per
+	// day, resting costs by family rank and age.
 	// A field schedule takes her to the field instead (GameServer.Field.cs).
 	[Packet(0x1D, 52)]
 	void ScheduleProgress(Conn c, revPacket packet)
@@ -73,12 +77,19 @@ public partial class GameServer
 		else cost *= -ScheduleDays;
 		a.gold += cost;
 		a.scheduleRuns[type] = a.scheduleRuns.GetValueOrDefault(type) + 1;
+		if (id == SickSchedule) a.state.byDisease = 0;		// the days ill at home heal her
 		a.dayIndex += ScheduleDays;
 		int slot = Array.IndexOf(a.schedules, id);
 		if (slot >= 0) a.schedules[slot] = 0;
 		Reply(c, 0x1D, 52, new revPck_ScheduleProgress { byType = req.byType, byKind = req.byKind, byKind2 = req.byKind2, nCost = cost,
-			byDayCount = (byte)(ScheduleDays + help), byRealDayCount = ScheduleDays, dwSuccessFlag = (1 << success) - 1 });
+			byDayCount = (byte)(ScheduleDays + help), byRealDayCount = ScheduleDays, dwSuccessFlag = (1 << success) - 1 | help << ScheduleDays });
 		a.monthEnded = a.schedules.All(s => s == 0);
+		if (a.monthEnded) MonthlyStats(c);
+		if (type == 1 && success == ScheduleDays)		// a job done well every day: its employer's event follows it
+		{
+			a.events.Add(EmployerEvent);
+			Reply(c, 0x57, 8, new revPck_EventStart { dwEventIndex = EmployerEvent, dwNPCID = Employer, byEventNPCType = 1 });
+		}
 		ScheduleDone(c, type, id);
 	}
 
@@ -131,6 +142,7 @@ public partial class GameServer
 			a.gold -= NGTownMenu.CHURCH_MONEY;
 			a.AddAbility(Faith, NGTownMenu.CHURCH_STAT);
 			result = (byte)GameRoom.contributionRes.enum_contribution.eSUCCESS;
+			SendMoney(c);
 		}
 		Reply(c, 0x1D, 49, new revPck_ScheduleContribution { byResult = result });
 	}
@@ -147,8 +159,17 @@ public partial class GameServer
 			a.gold -= cost;
 			a.state.byDisease = 0;
 			result = (byte)GameRoom.cureRes.enum_cureRes.eSUCCESS;
+			SendMoney(c);
 		}
 		Reply(c, 0x1D, 17, new revPck_Cure { byResult = result });
+	}
+
+	// A field's warp gate (the Warp table: the zone it leads to and where she stands there) takes her to that zone.
+	[Packet(0x1D, 48)]
+	void ScheduleWarp(Conn c, revPacket packet)
+	{
+		var warp = Tables.Row(world.gameDir, "Warp", Read<sendPck_ScheduleWarp>(packet).dwIndex);
+		if (warp != null && warp.Int("byGoHomeType") == 0) EnterZone(c, (short)warp.Int("wZoneID"), warp.Int("fX"), warp.Int("fZ"));
 	}
 
 	// The helper friend chosen for this month's schedules: each schedule gets one more day that succeeds.

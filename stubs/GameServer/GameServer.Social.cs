@@ -136,6 +136,7 @@ public partial class GameServer
 	{
 		Account me = c.account, t = world.Find(ReadB(packet));
 		if (me == null || t == null || t.info == null) return;
+		me.visiting = t == me ? null : t.id;
 		if (t != me)
 		{
 			if (t.visitDay != Today()) { t.visitDay = Today(); t.visitFriendToday = t.visitGuestToday = 0; }

@@ -21,6 +21,7 @@ public partial class Account
 	public readonly Dictionary<int, InviteDaughterInfo> roomInvites = new Dictionary<int, InviteDaughterInfo>();
 	public string guestBookNotice = "";
 	public int visitTotal, visitFriendToday, visitGuestToday, visitDay;
+	public string visiting;	// the friend whose room she is in (her furniture can be rented)
 	public byte tiaraFlag, gpsFlag, kakaoMsgBlock, privateProfile;	// tiaraFlag 1: takes no tiaras; gpsFlag 0: shown to all
 	public float gpsX, gpsY;
 	public int chatChannel, lastPlayTime, lastRewardWeek;

@@ -67,6 +67,16 @@ public class EventDelegate
 		return call.Target == (object)mTarget && call.Method.Name == mMethodName;
 	}
 
+	// As NGUI: the same target and method (or the same raw delegate) is the same delegate, so a list holds it once.
+	public override bool Equals(object obj)
+	{
+		EventDelegate del = obj as EventDelegate;
+		if (del == null) return obj is Callback && Equals((Callback)obj);
+		return mRawDelegate ? mCachedCallback == del.mCachedCallback : mTarget == del.mTarget && mMethodName == del.mMethodName;
+	}
+
+	public override int GetHashCode() { return 0; }
+
 	public static void Execute(List<EventDelegate> list)
 	{
 		if (list == null) return;

@@ -54,11 +54,11 @@ public static class Player
 		}
 	}
 
-	// An object's path may end in "#Tag" (MainCamera#MainCamera): its tag. A root written "+Name" is kept across level
-	// loads and built only when not there yet.
+	// An object's path may end in "#Tag" (MainCamera#MainCamera): its tag; a path with spaces is written in quotes. A root
+	// written "+Name" is kept across level loads and built only when not there yet.
 	static void Build(List<string> lines)
 	{
-		foreach (var root in lines.GroupBy(l => l.TrimStart('+').Split(' ')[0].Split('/')[0].Split('#')[0]))
+		foreach (var root in lines.GroupBy(l => (l.StartsWith("\"") ? l.Split('"')[1] : l.TrimStart('+').Split(' ')[0]).Split('/')[0].Split('#')[0]))
 		{
 			bool kept = root.First().StartsWith("+");
 			if (kept && EngineLoop.Roots().Any(g => g.name == root.Key)) continue;
@@ -136,6 +136,7 @@ public static class Player
 	{
 		var sb = new StringBuilder();
 		foreach (GameObject root in EngineLoop.Roots()) Show(root.transform, 0, sb);
+		foreach (UIMessageBox box in UIMessageBox.sDatas) if (box.active) sb.Append("UIMessageBox \"").Append(box.text).Append("\"\n");	// IMGUI boxes and notices
 		return sb.ToString();
 	}
 

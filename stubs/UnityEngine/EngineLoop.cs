@@ -34,6 +34,7 @@ namespace UnityEngine
 			Time.Advance(FrameTime);
 			foreach (MonoBehaviour mb in Live()) if (!mb.started && mb.enabled) { mb.started = true; Call(mb, "Start"); }
 			foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "FixedUpdate");
+			Triggers();
 			foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "Update");
 			RunInvokes();
 			RunDelayed();
@@ -46,6 +47,25 @@ namespace UnityEngine
 			if (s_pendingLevel != null) LoadLevelNow();
 		}
 
+		// Physics' trigger messages: a box trigger (BoxCollider.isTrigger) whose box holds another collider's position hears
+		// OnTriggerEnter(that collider) when it comes in, OnTriggerStay while it stays and OnTriggerExit when it leaves.
+		static HashSet<KeyValuePair<Collider, Collider>> s_inside = new HashSet<KeyValuePair<Collider, Collider>>();
+		static void Triggers()
+		{
+			var colliders = AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled).ToList();
+			var now = new HashSet<KeyValuePair<Collider, Collider>>();
+			foreach (BoxCollider box in colliders.OfType<BoxCollider>().Where(b => b.isTrigger))
+				foreach (Collider other in colliders)
+				{
+					Vector3 p = box.transform.InverseTransformPoint(other.transform.position) - box.center;
+					if (!other.isTrigger && Mathf.Abs(p.x) <= box.size.x / 2 && Mathf.Abs(p.y) <= box.size.y / 2 && Mathf.Abs(p.z) <= box.size.z / 2)
+						now.Add(new KeyValuePair<Collider, Collider>(box, other));
+				}
+			foreach (var pair in now) Messenger.Send(pair.Key.gameObject, s_inside.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter", pair.Value);
+			foreach (var pair in s_inside) if (!now.Contains(pair) && pair.Key.gameObject != null) Messenger.Send(pair.Key.gameObject, "OnTriggerExit", pair.Value);
+			s_inside = now;
+		}
+
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 		public static void Wait(float seconds) { for (float t = 0f; t < seconds; t += FrameTime) Frame(); }
 
@@ -54,7 +74,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in s_roots.ToArray()) go.DestroyNow();
 			s_roots.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_delayed.Clear(); s_destroyQueue.Clear();
-			s_pendingLevel = null; s_pendingOp = null;
+			s_pendingLevel = null; s_pendingOp = null; s_inside.Clear();
 			Application.loadedLevelName = "";
 			Time.Reset();
 		}

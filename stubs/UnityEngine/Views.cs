@@ -138,7 +138,9 @@ namespace UnityEngine
 				{
 					int eq = pair.IndexOf('=');
 					FieldInfo f = type.GetField(pair.Substring(0, eq), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-					f.SetValue(o, Convert(pair.Substring(eq + 1), f.FieldType, byPath, owner));
+					PropertyInfo p = f == null ? type.GetProperty(pair.Substring(0, eq)) : null;	// a property, e.g. an asset's name
+					if (p != null) p.SetValue(o, Convert(pair.Substring(eq + 1), p.PropertyType, byPath, owner));
+					else f.SetValue(o, Convert(pair.Substring(eq + 1), f.FieldType, byPath, owner));
 				}
 				return o;
 			}

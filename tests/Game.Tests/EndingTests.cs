@@ -1,9 +1,147 @@
+using System;
+using System.IO;
 using System.Linq;
 using Xunit;
 
-// Endings and the album (1:40, 0:49, 0:54, 0:55, 3:7, 2:24): the server's rules the ending screens rest on.
+// Endings, the album, credits, dialogs and message boxes (0:49, 0:50, 0:54, 0:55, 1:8, 1:9, 1:12, 1:13, 1:40, 2:8,
+// 2:23, 2:24, 3:7, 3:49-3:52), run as the player runs them from her room; then the server's rules they rest on.
 public class EndingTests : GameTest
 {
+	static bool Until(Func<bool> done, float seconds = 30f) { return ScheduleTests.Until(done, seconds); }
+	static bool Shown(string path) { return Player.Find(path) != null; }
+	static string Label(string path) { return Player.Find(path)?.GetComponent<UILabel>().text; }
+
+	// A month past her seventeenth year (stamina and strength 500: a knight) her ending begins; an app friend's
+	// daughter became a knight too, with 9000 points.
+	[Fact]
+	public void AtEighteenHerEndingIsChosenReportedRankedKeptAndRewarded()
+	{
+		Account friend;
+		lock (Player.server.world)
+		{
+			friend = Player.server.world.GetOrCreate("77" + dataDir.Substring(dataDir.Length - 7));
+			friend.info = new revPck_MyInfoCharacter { szCFamilyName = "박" + dataDir.Substring(dataDir.Length - 4), childName = "소피아", childAge = 18, byFamilyRanking = 1 };
+			friend.albums.Add(new Album { name = "소피아", endingId = 2, score = 9000, age = 18, state = new revPck_MyInfoState() });
+		}
+		var kakaoFriend = new KakaoJavaSide.Friend { userId = friend.id, nickname = friend.info.szCFamilyName };
+		try
+		{
+			PetPlay.EnterRoom(dataDir, me => { lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Add(kakaoFriend); });
+			Account a = PetPlay.Me;
+			lock (Player.server.world) { a.Age = 17; a.months = 11; a.state.arState4[0] = a.state.arState4[1] = 500; }
+			ScheduleTests.Plan(20101, 20201, 10101);
+			Player.Click("MonthlySchedule_Panel(Clone)/Start");
+			Assert.True(Until(() => Player.Show().Contains("UIMessageBox \"퀘스트가 완료 되었습니다.\""), 120f));	// 2:8, the IMGUI notice
+			Assert.True(Until(() => Shown("NGEndingSeq(Clone)/EndingButton"), 60f));		// 0:49, after its message
+			Assert.DoesNotContain("UIMessageBox", Player.Show());
+			Player.Click("NGMonthlyResult(Clone)/Close");
+			Player.Click("NGEndingSeq(Clone)/EndingButton");
+
+			// 1:40, 3:52, 2:23: her ending dialog, then the report counts her scores up, the job from the ending table
+			Assert.True(Until(() => Shown("EndingResult_Panel(Clone)/Total") && Label("EndingResult_Panel(Clone)/Total/Score") == a.ending.nTotalScore.ToString("N0"), 20f));
+			Assert.Equal("기사", Label("EndingResult_Panel(Clone)/Job/Estimate"));
+			Assert.False(Shown("Status_Anchor(Clone)"));		// hidden while the ending runs
+			Assert.Equal(a.ending.nJobScore.ToString("N0"), Label("EndingResult_Panel(Clone)/Job/Score"));
+			Assert.True(File.Exists(Path.Combine(dataDir, "capture_for_post_story.png")));		// 0:50, her card for a story post
+
+			// 1:12: boasting to a Kakao friend
+			Player.Click("EndingResult_Panel(Clone)/Boast");
+			UICamera.Click(UnityEngine.Object.FindObjectsOfType<BoastItem>().Single(b => b.friendData.szUserID == friend.id).gameObject);
+			Player.Click("MessageBox(Clone)/OK");
+			Assert.True(Until(() => KakaoJavaSide.sentMessages.Any(m => m.Key == friend.id), 5f));
+			Player.Click("EndingRank(Clone)/BoastClose");
+
+			// closing the report keeps her ending: the job collection and the knights' ranking (2:24, 1:13, 3:7, 3:49)
+			Player.Click("EndingResult_Panel(Clone)/Close");
+			Func<string, ERCardItem> card = id => UnityEngine.Object.FindObjectsOfType<ERCardItem>().SingleOrDefault(c => c.friendData.szUserID == id);
+			Assert.True(Until(() => card(a.id) != null && card(a.id).name == "Item 0000002", 10f));
+			Assert.Equal("Item 0000001", card(friend.id).name);
+			Assert.Equal(a.ending.nTotalScore.ToString("N0"), card(a.id).labelXP.text);
+			Assert.Equal("기사", Label("NGAlbum(Clone)/Collection/JobRank/Wheel/3/Group/Title"));
+			Assert.Equal(2, a.albums.Single(x => x.name == a.info.childName).endingId);
+			Player.Click("EndingRank(Clone)/Close");
+			Assert.Equal("새 컬렉션 기사 카드를 얻었습니다!", Label("MessageBox(Clone)/Text"));
+			Player.Click("MessageBox(Clone)/OK");
+			Player.Click("NGAlbum(Clone)/Close");
+			Assert.Equal("앨범 정보가 저장 되었습니다.", Label("MessageBox(Clone)/Text"));
+			Assert.Equal(a.info.childName, Label("NGAlbum(Clone)/DaughterName"));
+			Player.Click("MessageBox(Clone)/OK");
+
+			// 1:9: her score hatches the family's egg; closing the pets gives the ending's reward, and she comes back
+			Player.Click("NGAlbum(Clone)/Close");
+			Assert.True(Until(() => Shown("Pet_Panel(Clone)/Menu"), 15f));
+			Player.Click("Pet_Panel(Clone)/Close");
+			Assert.Equal("모든 능력치 +1", Label("NGEndDirect(Clone)/Reward/Ability"));	// a knight's grade 3
+			int stamina = a.GetAbility(1);
+			Player.Click("NGEndDirect(Clone)/Reward/OK");
+			Assert.True(Until(() => !Managers.FamilyData.bEndingMode && Shown("RoomMenu(Clone)/Album") && Shown("Status_Anchor(Clone)"), 20f));
+			Assert.Equal(stamina + 1, a.GetAbility(1));
+		}
+		finally { lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Remove(kakaoFriend); }
+	}
+
+	// 0:54, 1:8, 3:49, 3:7, 2:8: the album from the room menu: the job collection, a job rank's card opening its
+	// daughter's card, letting one go (asked first: Cancel keeps her), bringing another into her room and back again.
+	[Fact]
+	public void TheAlbumShowsItsDaughtersByTheirCollectionAndSwapsOneIn()
+	{
+		PetPlay.EnterRoom(dataDir, me =>
+		{
+			me.albums.Add(new Album { name = "하나", endingId = 1, score = 3000, age = 18, state = new revPck_MyInfoState() });
+			me.albums.Add(new Album { name = "두리", endingId = 3, score = 1000, age = 18, state = new revPck_MyInfoState() });
+		});
+		Account a = PetPlay.Me;
+		string raised = a.info.childName;
+		Player.Click("RoomMenu(Clone)/Album");
+		Assert.True(Until(() => Shown("Collection/Cards/Grid/0_001001/Group"), 5f));		// the queen's group: taken
+		Assert.True(Shown("Collection/Cards/Grid/1_002002/NoCard"));						// the knight's: not yet
+		Player.Click("Collection/Cards/Grid/0_001001");
+		Player.Click("JobRank/Wheel/3");
+		Assert.Equal("하나", Label("NGAlbum(Clone)/DaughterName"));
+		Assert.Equal("여왕", Label("NGAlbum(Clone)/Card/Group/Title"));
+		Assert.Equal("2 / " + GameServer.AlbumSlots, Label("NGAlbum(Clone)/Slot/Count"));
+		Player.Click("NGAlbum(Clone)/Next");
+		Assert.Equal("요리사", Label("NGAlbum(Clone)/Card/Group/Title"));
+
+		Player.Click("NGAlbum(Clone)/Sell");
+		Assert.Equal("두리의 카드를 앨범에서 정리하시겠습니까?", Label("MessageBox(Clone)/Text"));
+		Player.Click("MessageBox(Clone)/Cancel");
+		Player.Wait(1f);
+		Assert.Equal(2, a.albums.Count);
+		Player.Click("NGAlbum(Clone)/Sell");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => a.albums.Count == 1 && Label("NGAlbum(Clone)/DaughterName") == "하나", 5f));
+
+		Player.Click("NGAlbum(Clone)/Select");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Shown("Status_Anchor(Clone)/My/StatusRank_userName") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == "하나", 20f));
+		Assert.Equal(new[] { raised }, a.albums.Select(x => x.name));
+		Player.Boot(dataDir);		// the game launched again: an album daughter's room has the way back to the growing one
+		Assert.True(Until(() => Shown("Status_Anchor(Clone)/Back"), 20f));
+		Player.Click("Status_Anchor(Clone)/Back");
+		Assert.True(Until(() => Shown("Status_Anchor(Clone)/My/StatusRank_userName") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == raised, 20f));
+		Assert.Equal(new[] { "하나" }, a.albums.Select(x => x.name));
+	}
+
+	// 3:51, 3:52: her bubble asks for pocket money (a dialog it starts at once); the question shows its answers, and
+	// the one clicked runs the dialog it names.
+	[Fact]
+	public void HerPocketMoneyQuestionTakesTheAnswerClicked()
+	{
+		PetPlay.EnterRoom(dataDir, a => { a.info.childAge = 12; a.state.arState[9] = 60; a.dayIndex = 5; a.info.byDietType = 4; });
+		int gold = PetPlay.Me.gold;
+		Assert.True(Until(() => Label("RoomInfo/Bubble/labelBubble") == "용돈", 25f));
+		Player.Click("RoomInfo/Bubble");
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "아빠, 용돈 조금만 주시면 안 돼요?", 5f));
+		Player.Click("NGDialog(Clone)/Screen");
+		Assert.True(Until(() => Shown("NGDialog(Clone)/Answer/Grid/1"), 5f));
+		Assert.Equal("용돈 주실 거죠?", Label("NGDialog(Clone)/Talk"));
+		Assert.Equal("다음에 준다", Label("NGDialog(Clone)/Answer/Grid/1/Text"));
+		Player.Click("NGDialog(Clone)/Answer/Grid/0");
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "용돈 고마워요!", 5f));
+		Assert.Equal(gold - 120, PetPlay.Me.gold);
+	}
+
 	static revPck_Ending EndingFor(RawClient c, short stamina, short strength, short intelligence)
 	{
 		lock (Player.server.world)
@@ -31,19 +169,6 @@ public class EndingTests : GameTest
 		}
 	}
 
-	// A month past her seventeenth year makes her eighteen, and her ending begins.
-	[Fact]
-	public void AtEighteenHerEndingBegins()
-	{
-		using (var c = new RawClient())
-		{
-			lock (Player.server.world) { c.account.Age = 17; c.account.months = 11; c.account.monthEnded = true; }
-			c.Send(0x1D, 42);
-			Assert.Equal(18, c.Next(0x1D, 7).ReadBYTE());
-			Assert.NotNull(c.Next(0x1E, 3));
-		}
-	}
-
 	[Fact]
 	public void AnImmediateEndingCostsTenRubies()
 	{
@@ -60,44 +185,15 @@ public class EndingTests : GameTest
 		}
 	}
 
-	static void SendName(sendPacket p, string s) { p.InsertBYTE((byte)System.Text.Encoding.UTF8.GetByteCount(s)); p.InsertString(s); }
-
-	// Her ending kept: the album and the job collection show her, her score ranks in her ending's group, she can go.
-	[Fact]
-	public void AKeptEndingFillsTheAlbumCollectionAndRanking()
-	{
-		using (var c = new RawClient())
-		{
-			string me = c.account.id, daughter = c.account.info.childName;
-			EndingFor(c, 500, 500, 100);
-			c.Send(0x1F, (int)ENDING_TYPE.READ_SINGLE, null, p => { SendName(p, me); SendName(p, daughter); });
-			Assert.Equal(2, c.Next<revPck_EndingHighScores>(0x1E, (int)ENDING_TYPE.READ_SINGLE).topRankList.Single().endingIdex);	// chosen, not kept
-			c.Send(0x1E, 1);
-			c.Next(0x1E, 1);
-
-			c.Send(0x1F, (int)ENDING_TYPE.READ_ALBUM, null, p => SendName(p, me));
-			var album = c.Next<revPck_EndingReadAlbum>(0x1E, (int)ENDING_TYPE.READ_ALBUM);
-			Assert.Equal(daughter + ":2", string.Join(",", album.albumList.Select(x => x.daughterName + ":" + x.endingId)));
-			c.Send(0x20, 0x08, null, p => SendName(p, me));
-			Assert.Equal(2, c.Next<revPck_ReadCollection>(0x20, 0x08).listCollection.Single().dwEndingIndex);
-			c.Send(0x5E, 0x25, null, p => p.InsertBYTE(2));
-			EndingRank mine = c.Next<revPck_EndingRank>(0x5E, 0x25).listEndingRank.Single(r => r.szAccount == me);
-			Assert.Equal(c.account.albums[0].score, mine.dwScore);
-			c.Send(0x1F, (int)ENDING_TYPE.READ_SINGLE, null, p => { SendName(p, me); SendName(p, daughter); });
-			Assert.Equal(500, c.Next<revPck_EndingHighScores>(0x1E, (int)ENDING_TYPE.READ_SINGLE).topRankList.Single().stamina);
-
-			c.Send(0x1F, (int)ENDING_TYPE.CLOSE_SLOT, null, p => SendName(p, daughter));
-			c.Next(0x1E, (int)ENDING_TYPE.CLOSE_SLOT);
-			Assert.Empty(c.account.albums);
-		}
-	}
-
-	// The credits roll (from the option menu or an ending): the lines of the credit file scroll by, and close at the end.
+	// 3:50: the credits roll (the option menu's staff button): the lines of the credit file scroll by, and close at the end.
 	[Fact]
 	public void TheCreditsRollTheirLinesAndCloseAtTheEnd()
 	{
-		ScheduleTests.ToRoom(dataDir);
-		UIManager.Inst.LoadCredit(true);
+		ScheduleTests.ToRoomAfterTutorial(dataDir);
+		Player.Wait(1f);
+		Player.Click("Buttons/System");
+		Assert.True(Until(() => Shown("NGOption(Clone)/Staff"), 5f));
+		Player.Click("NGOption(Clone)/Staff");
 		Assert.True(ScheduleTests.Until(() => UIManager.Inst.ngCredit != null && UIManager.Inst.ngCredit.gameObject.activeSelf, 5f));
 		string screen = Player.Show();
 		Assert.Contains("Line(Clone) \"프린세스 메이커\"", screen);

@@ -377,4 +377,86 @@ public class RoomTests : GameTest
 		Player.Click("Buttons/Ruby");
 		Assert.True(Shown("Shop(Clone)/Ruby"));
 	}
+
+	// In a friend's room her furniture's tag offers its design for 3 ruby, or to rent it as a family buff (once).
+	[Fact]
+	public void AFriendsFurnitureIsCopiedForRubyOrRentedAsAFamilyBuff()
+	{
+		Func<EquipItem> bed = () => new EquipItem { sSlot = 13, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 3001001, sItemCount = 1, byAbilIndex1 = 1, sAblity1 = 2 };
+		if (Player.server != null)	// the two of them alone in the world (her friend list shows every account)
+		{
+			lock (Player.server.world) Player.server.world.accounts.Clear();
+			lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Clear();
+		}
+		Account friend = PetPlay.NewFamily(dataDir + "/a", "한가");
+		friend.info.EquipList.Add(bed());
+		PetPlay.EnterRoom(dataDir + "/b", a => { a.info.EquipList.Add(bed()); a.info.dwRuby = 5; }, "두가");
+		Player.Click("RoomMenu(Clone)/Friend");
+		Assert.True(Until(() => Shown("Item " + friend.id + "/Visit"), 5f));
+		Player.Click("Item " + friend.id + "/Visit");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Shown("FriendMenu(Clone)/GoHome")));
+		Player.Click("RoomInput(Clone)");
+		Player.Click("Group/Furniture");
+		Player.Click("FurnitureInfo/Furniture/침대");
+		Player.Click("FriendMenu/Buy");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Me.info.dwRuby == 2, 5f));
+		Assert.Equal(3001001, Me.Slot((byte)DEPOSITORY_TYPE.EQUIP, 13).dwExp);
+		Player.Click("MessageBox(Clone)/OK");
+
+		Player.Click("RoomInput(Clone)");	// the tags again (the design change closed them)
+		Player.Click("Group/Furniture");
+		Player.Click("FurnitureInfo/Furniture/침대");
+		Player.Click("FriendMenu/Rent");
+		Assert.Equal("친구의 침대를 빌려 가문 능력으로 쓰시겠습니까?", Label("MessageBox(Clone)/Text"));
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => EntityMgr.Instance.playerInventory.FBuffList[0].dwItemID == 3001001, 5f));
+		Assert.Equal(2, Me.Slot((byte)DEPOSITORY_TYPE.EQUIP, 29).sAblity1);
+		Player.Click("FurnitureInfo/Furniture/침대");
+		Player.Click("FriendMenu/Rent");
+		Assert.Equal("침대는 이미 빌려 쓰고 있습니다.", Label("MessageBox(Clone)/Text"));
+	}
+
+	// The month's food and her blood type change her (robust food: stamina +2; blood type B: sensitivity +1); home
+	// again, the chat tells it.
+	[Fact]
+	public void TheMonthsFoodAndBloodTypeChangesAreToldInTheChatAtHome()
+	{
+		Account a = ScheduleTests.ToRoomAfterTutorial(dataDir, me => { me.info.byDietType = 2; me.info.blood = 2; });
+		ScheduleTests.Plan(20101, 20201, 10101);
+		Player.Click("MonthlySchedule_Panel(Clone)/Start");
+		Assert.True(Until(() => UIManager.Inst.ngMonthlyResult.gameObject.activeSelf, 120f));
+		string chat = string.Join("\n", Player.Find("Chat_Panel(Clone)").GetComponentsInChildren<UILabel>(true).Select(l => l.text));
+		Assert.Contains("체력 2 상승", chat);
+		Assert.Contains("감수성 1 상승", chat);
+		Assert.Equal((short)a.GetAbility(9), Managers.FamilyData.child.ability.GetAbility(9));
+	}
+
+	// While she works the status adds each day's share of the schedule's changes, and shows a job's required abilities.
+	[Fact]
+	public void TheStatusAddsEachDaysShareOfTheScheduleAndShowsAJobsRequirements()
+	{
+		ScheduleTests.ToRoomAfterTutorial(dataDir);
+		ScheduleTests.Plan(20101, 20201, 10101);
+		Player.Click("MonthlySchedule_Panel(Clone)/Start");
+		Func<string, int> bar = name => Enumerable.Range(1, 7).Select(k => Player.Find("Status_Anchor(Clone)/Other/O" + k))
+			.Where(o => o != null && o.transform.Find("Label").GetComponent<UILabel>().text == name)
+			.Select(o => int.Parse(o.transform.Find("Value").GetComponent<UILabel>().text)).DefaultIfEmpty(-1).First();
+		Assert.True(Until(() => bar("기품") > 20 && bar("기품") < 30, 60f));	// the dance lesson: grace 20, +10 over its days
+		Assert.True(Until(() => bar("기품") == 30, 60f));
+		Assert.True(Until(() => Shown("Status_Anchor(Clone)/Req1"), 60f));	// the farm job asks stamina and strength
+		Assert.Equal("체력", Label("Status_Anchor(Clone)/Req1/labelName"));
+		Assert.True(Until(() => bar("근력") == 22, 60f));	// strength +5 for 4 days of 10 that went well
+	}
+
+	// Her room as the season has it: April's flowers and spring music; a precious bed (rate above 3) sparkles.
+	[Fact]
+	public void TheRoomHasTheSeasonsFlowersAndMusicAndAPreciousBedSparkles()
+	{
+		EnterRoom(a => a.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.BedSlot, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 3001002, sItemCount = 1 }));
+		Assert.True(Until(() => Shown("MyRoom/Slot_0/FX_Room_00_Bed(Clone)"), 10f));
+		Assert.Equal("Flower_01_tga", Player.Find("MyRoom/Flower_01").GetComponent<MeshRenderer>().material.mainTexture.name);
+		Assert.Equal("BG_Room_Spring", Managers.Audio._strCurSceneBGM);
+	}
 }

@@ -44,11 +44,12 @@ public class ScheduleTests : GameTest
 		return Player.server.world.accounts[KakaoJavaSide.UserId];
 	}
 
-	// Her tutorial done (as the server keeps it), she comes back to her room.
-	internal static Account ToRoomAfterTutorial(string dataDir)
+	// Her tutorial done (as the server keeps it, with what else the world has of her), she comes back to her room.
+	internal static Account ToRoomAfterTutorial(string dataDir, Action<Account> world = null)
 	{
 		Account a = ToRoom(dataDir);
-		a.info.byTutorialStep = GameServer.TutorialLastStep + 1;
+		a.info.byTutorialStep = GameServer.TutorialLastStep;
+		world?.Invoke(a);
 		Player.Boot(dataDir);
 		Assert.True(Until(() => Managers.Procedure != null && Managers.Procedure.CurrentStateType == typeof(GameRoom) && Player.Show().Contains(a.info.childName)));
 		return a;
@@ -225,7 +226,7 @@ public class ScheduleTests : GameTest
 	{
 		using (var c = new RawClient())
 		{
-			lock (Player.server.world) c.account.info.byTutorialStep = GameServer.TutorialLastStep;
+			lock (Player.server.world) c.account.info.byTutorialStep = GameServer.TutorialLastStep - 1;
 			c.Send(0x65, 0x12, null, p => p.InsertBYTE(3));
 			Assert.Equal(0, c.Next<revPck_TutorialStepResult>(0x65, 0x12).byResult);
 			c.Send(0x65, 0x12, null, p => p.InsertBYTE(GameServer.TutorialLastStep));

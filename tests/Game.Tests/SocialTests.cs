@@ -176,12 +176,15 @@ public class SocialTests : GameTest
 		Assert.False(Shown("RoomMenu(Clone)/Friend"));
 		Assert.Equal("소피아", Label("Status_Anchor(Clone)/Friend/labelUserName"));
 		Assert.Equal(TableHelper.HoroscopeName(new DateTime(1200, 5, 20)), Label("Status_Anchor(Clone)/Friend/labelStar"));	// her birthday
+		Player.Wait(1f);
+		Assert.False(Shown("Status_Anchor(Clone)/My"));	// her header instead of mine
 		Assert.Equal(1, a.visitTotal);
 		Assert.Equal(1, a.visitFriendToday);
 
 		Player.Click("FriendMenu(Clone)/GoHome");
 		Assert.True(Until(() => Shown("RoomMenu(Clone)/Friend") && !Shown("FriendMenu(Clone)/GoHome")));
 		Assert.False(Managers.FriendRoomData.bIsFrienRoom);
+		Assert.True(Shown("Status_Anchor(Clone)/My") && !Shown("Status_Anchor(Clone)/Friend"));
 	}
 
 	[Fact]
@@ -348,6 +351,22 @@ public class SocialTests : GameTest
 		Assert.Contains(b.id, c.friendRequests);
 		Assert.Contains(Received(other), p => p.ID == 0x4A && p.SubID == 97);	// she is told at once
 		Assert.DoesNotContain("labelFamilyName \"" + c.FamilyName + "\"", Player.Show());	// no longer recommended
+	}
+
+	// A player who shares no place is not nearby, but is found by her family name.
+	[Fact]
+	public void APlayerIsFoundByHerFamilyName()
+	{
+		Account c = null;
+		NewPlayer(dataDir, me => { c = Other(Unique("박"), kakao: false); c.gpsFlag = 1; });
+		OpenFriends();
+		Player.Click("FriendInfo(Clone)/TabRecommend");
+		Player.Wait(1f);
+		Assert.DoesNotContain("labelFamilyName \"" + c.FamilyName + "\"", Player.Show());
+		Player.Type("FriendInfo(Clone)/Recommend/Find", c.FamilyName);
+		Player.Click("FriendInfo(Clone)/Recommend/Search");
+		Assert.True(Until(() => Player.Show().Contains("labelFamilyName \"" + c.FamilyName + "\""), 5f));
+		Assert.Equal("", Player.Find("FriendInfo(Clone)/Recommend/Find").GetComponent<UIInput>().value);
 	}
 
 	[Fact]

@@ -142,6 +142,7 @@ public class StartTests : GameTest
 		Assert.True(Until(() => Managers.Procedure != null && Managers.Procedure.CurrentStateType == typeof(GameRoom) && Player.Show().Contains(Her)));
 		Assert.False(Managers.Procedure.PreStateType == typeof(GameCreate));
 		Assert.Equal(Daughter, Player.server.world.accounts[KakaoJavaSide.UserId].info.childName);
+		Assert.True(Until(() => !AssetBundleManager.Instance.loadingEnable, 10f));	// the relaunch's loading ends once its movie is over
 	}
 
 	[Fact]

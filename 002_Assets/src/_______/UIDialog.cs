@@ -182,6 +182,10 @@ public class UIDialog : MonoBehaviour
 				SetDialog(type);
 			}
 			break;
+		case DialogExcuteType.ForceExcute:
+			active = false;
+			SetDialog(type);
+			break;
 		}
 	}
 

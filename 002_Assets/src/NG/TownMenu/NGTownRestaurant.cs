@@ -11,6 +11,7 @@ public class NGTownRestaurant : MonoBehaviour
 	public UILabel labelPrice;
 	public UILabel labelInfo;
 	public UIEventListener listenerOrder;
+	public ShopItem[] foodItems;		// 요리 목록 칸
 
 	GameTableStruct.ITEM_TABLE tblFood;
 
@@ -31,6 +32,10 @@ public class NGTownRestaurant : MonoBehaviour
 	public void SetReatauranStart()
 	{
 		goMenu.SetActive(true);
+		int n = 0;
+		foreach (GameTableStruct.STORE_TABLE store in Managers.table.m_tbl_Store.Values)
+			if (store.bItemTapType == COOK_TAB && n < foodItems.Length)
+				foodItems[n++].SetItem(store);
 	}
 
 	public void SetTexFace(Texture tex)

@@ -78,7 +78,7 @@ public class AssetBundleLoader : MonoBehaviour
         //인트로 영상 플레이 중이면 끝날때까지 기다린다..
         if (UIManager.Inst.moviePlayer != null)
         {
-            while (UIManager.Inst.moviePlayer.isPlaying)
+            while (UIManager.Inst.moviePlayer != null && UIManager.Inst.moviePlayer.isPlaying)
                 yield return null;
         }
 

@@ -11,6 +11,8 @@ public class EndingDialog
 		string name = GetDialogName(Managers.FamilyData.child.endingid);
 		if (DialogDefine.GetData(name).Count == 0)
 			name = "Ending_Common";
+		if (UIManager.Inst.ngEndingCollider)
+			UIManager.Inst.ngEndingCollider.SetEndingMode(true);	// 엔딩 동안 방 메뉴와 상태창을 가린다 (NGEndDirect.funcEnd 가 되돌린다)
 		Managers.uiDialog.SetDialog(name, DialogExcuteType.AddExcute);
 	}
 

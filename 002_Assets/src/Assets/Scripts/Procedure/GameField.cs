@@ -64,6 +64,7 @@ public class GameField : MonoBehaviour
 	}
 
 	// 화면을 누르면 (NGUI 가 모든 이벤트를 넘겨 준다): 누른 엔터티를 강조하고, 몬스터면 다가가서 만나고, NPC 면 옆으로 걸어간다.
+	// UI 가 아닌 땅(워프 문, 어두운 숲 ..)을 누르면 그곳으로 걸어간다.
 	void OnClick()
 	{
 		EntityMyself myself = EntityMgr.Instance.GetEntityMySelf();
@@ -77,7 +78,12 @@ public class GameField : MonoBehaviour
 			meetMonster = en;
 		}
 		else
+		{
 			EntityMgr.Instance.PickingEvent();
+			RaycastHit hit;
+			if (myself.clickEntity == null && Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit) && NGUITools.FindInParents<UIPanel>(hit.collider.gameObject) == null)
+				myself.MoveToPos(hit.point);
+		}
 	}
 
 	public State GetState()

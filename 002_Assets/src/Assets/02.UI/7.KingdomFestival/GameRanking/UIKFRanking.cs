@@ -15,6 +15,7 @@ public class UIKFRanking : NUIBase
 	public UIButton bt_VS;
 	public UIKFVS1 uiVs1;
 	public NUIMessagePopup nuiMessagePopup;
+	public UICharacterInfo uiCharacterInfo;	// 딸의 평가 능력치와 게임별 보상 단계 (순위판 옆)
 
 	[HideInInspector] public KFScoreItem select;
 	[HideInInspector] public eKFGAME oldScene = eKFGAME.MYROOM;
@@ -40,6 +41,7 @@ public class UIKFRanking : NUIBase
 			MakeItems(sorterSum);
 			MakeItems(sorterPangPang);
 			MakeItems(sorterSesese);
+			uiCharacterInfo.StartInit();
 		}
 
 		sorterSum.Sort(UIKFRankingSorter.eSortType.SUM);
@@ -90,6 +92,10 @@ public class UIKFRanking : NUIBase
 		sorterSum.uiScrollControler.gameObject.SetActive(nSelectIndex == 1);
 		sorterPangPang.uiScrollControler.gameObject.SetActive(nSelectIndex == 2);
 		sorterSesese.uiScrollControler.gameObject.SetActive(nSelectIndex == 3);
+		if (nSelectIndex == 1)
+			uiCharacterInfo.HideLevel();
+		else
+			uiCharacterInfo.ShowLevel();
 	}
 
 	public int GetSelectIndex()

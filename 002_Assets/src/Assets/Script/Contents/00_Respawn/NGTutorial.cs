@@ -1,8 +1,11 @@
 using UnityEngine;
 
 // 튜토리얼 진행: 단계별 대사, 대사의 Tutorial/.. 함수, 안내 커서(TutorialStep09)
+// 단계: nTutorialStep 은 진행 중인 단계(1..LAST_STEP), 서버의 byTutorialStep 은 끝낸 단계 수 (LAST_STEP 이면 튜토리얼 끝)
 public class NGTutorial : MonoBehaviour
 {
+	public const int LAST_STEP = 10;
+
 	// 16:9 보다 긴 화면에서 커서 y 보정 (z 가 보정 배수)
 	public static float heightGap;
 
@@ -50,6 +53,7 @@ public class NGTutorial : MonoBehaviour
 	}
 
 	// Tutorial/Show/<이름>[/x/y/z], Tutorial/Complete ; 안내 대상은 클릭 시 NextData
+	// Complete: 단계를 끝내고 다음 단계 대사를 잇는다; 마지막 단계는 보상 창(ParserTutorialReward)을 닫으면 이어지고 알림이 시작된다
 	public void SetDialog(string talk)
 	{
 		string[] args = talk.Split('/');
@@ -69,7 +73,14 @@ public class NGTutorial : MonoBehaviour
 		}
 		else if (cmd == "Complete")
 		{
-			Managers.Packet.CompleteTutorialStep((byte)Managers.FamilyData.nTutorialStep);
+			int step = Managers.FamilyData.nTutorialStep++;
+			Managers.Packet.CompleteTutorialStep((byte)step);
+			if (step == LAST_STEP)
+			{
+				NoticeMgr.Instance.ExcuteNotice(gameObject);
+				return;
+			}
+			DialogSetting();
 		}
 		Managers.uiDialog.NextData();
 	}

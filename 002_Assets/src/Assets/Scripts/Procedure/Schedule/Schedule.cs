@@ -44,10 +44,14 @@ public class Schedule
 			fx.transform.position = MySelf.entityGO.transform.position;
 	}
 
+	// 상태창에 이 스케줄의 요구 능력치 표시
 	public virtual void ScheduleStart()
 	{
 		bEventMode = false;
 		PlayAni("Work", true);
+		GameTableStruct.SCHEDULE_TABLE tbl;
+		if (UIManager.Inst.ngStatus != null && Managers.table.m_tbl_Schedule.TryGetValue(Managers.scheduleDialog.nTableIdx, out tbl))
+			UIManager.Inst.ngStatus.SetReqability(tbl.byreqability1, tbl.wreqvalue1, tbl.byreqability2, tbl.wreqvalue2);
 	}
 
 	public virtual void ScheduleNextDay()

@@ -74,8 +74,8 @@ public class ScheduleDialog
 		nRealDayCount = pck.byRealDayCount;
 		dwSuccessFlag = pck.dwSuccessFlag;
 
-		// 휴식 등은 방에서 대사만 진행하고, 그 날들이 지나면 다음 스케줄
-		if (scheduleType != ScheduleType.Arbeit && scheduleType != ScheduleType.Edu)
+		// 휴식 등은 방에서 대사만 진행하고, 그 날들이 지나면 다음 스케줄 (컨디션 스케줄 60002.. 은 GameSchedule 에서 AddDays 로 날을 보낸다)
+		if (scheduleType != ScheduleType.Arbeit && scheduleType != ScheduleType.Edu && nTableIdx <= 60001)
 		{
 			for (int i = 1; i < nRealDayCount; i++)
 				Managers.FamilyData.child.AddDate();
@@ -85,9 +85,13 @@ public class ScheduleDialog
 		}
 
 		List<Dialog> list = DialogDefine.GetData(GetDialogName(nTableIdx));
-		list.Add(new Dialog(1, DialogDataType.Function, "ScheduleStart", 0f));
-		list.Add(new Dialog(1, DialogDataType.Function, "Schedule/Days", 0f));
-		list.Add(new Dialog(1, DialogDataType.Function, "ScheduleEnd", 0f));
+		if (nTableIdx <= 60001)
+		{
+			SetStatusAccrual();
+			list.Add(new Dialog(1, DialogDataType.Function, "ScheduleStart", 0f));
+			list.Add(new Dialog(1, DialogDataType.Function, "Schedule/Days", 0f));
+			list.Add(new Dialog(1, DialogDataType.Function, "ScheduleEnd", 0f));
+		}
 		list.Add(new Dialog(1, DialogDataType.Function, "Schedule/Result", 0f));
 
 		// 씬 로딩 후 GameSchedule 에서 StartDialog
@@ -105,8 +109,40 @@ public class ScheduleDialog
 		gs.SetFriendHelp(nDayCount, nRealDayCount);
 	}
 
+	// 상태창이 일한 날(일요일 말고)마다 나눠 올려 보여 줄 능력치 변화: 표의 최대치를 성공한 날(도우미 날 포함) 만큼, 잃는 것은
+	// 다 (서버가 셈하는 대로). 시작 값은 지금 값 (새 능력치를 받기 전), 반올림해 보이도록 0.5 를 더해 둔다
+	void SetStatusAccrual()
+	{
+		GameTableStruct.SCHEDULE_TABLE tbl;
+		if (UIManager.Inst.ngStatus == null || !Managers.table.m_tbl_Schedule.TryGetValue(nTableIdx, out tbl))
+			return;
+		int success = nDayCount - nRealDayCount, days = 0;
+		for (int i = 0; i < nDayCount; i++)
+		{
+			if (i < nRealDayCount && ((dwSuccessFlag >> i) & 1) != 0)
+				success++;
+			if (i >= nRealDayCount || Managers.FamilyData.child.curDate.AddDays(i).DayOfWeek != DayOfWeek.Sunday)
+				days++;
+		}
+		byte[] types = { tbl.byability1, tbl.byability2, tbl.byability3, tbl.byability4, tbl.byability5, tbl.byability6 };
+		int[] values = { tbl.nmaxvalue1, tbl.nmaxvalue2, tbl.nmaxvalue3, tbl.nmaxvalue4, tbl.nmaxvalue5, tbl.nmaxvalue6 };
+		List<UIAbility> list = new List<UIAbility>();
+		for (int n = 0; n < types.Length; n++)
+		{
+			if (types[n] == 0)
+				continue;
+			int total = values[n] < 0 ? values[n] : values[n] * success / Mathf.Max(1, nRealDayCount);
+			list.Add(new UIAbility { name = Ability.GetAbilityString(types[n]), byAbilityType = types[n], value = Convert.ToInt32(Managers.FamilyData.child.ability.GetAbility(types[n])) + 0.5f,
+				dailyDelta = days > 0 ? (float)total / days : 0f });
+		}
+		UIManager.Inst.ngStatus.SetScheduleData(list, null);
+	}
+
+	// 컨디션 스케줄(아프거나 지쳐서 쉬는 날들)은 배경 없이 날만 보낸다
 	public static string GetSceneName(int index)
 	{
+		if (index > 60001)
+			return "Empty";
 		int subType = index % 10000 / 100;
 		if (index / 10000 == (int)ScheduleType.Arbeit)
 			return "PMO_AR_" + (AlbaSubType)subType;
@@ -122,11 +158,11 @@ public class ScheduleDialog
 			List<Dialog> days = new List<Dialog>();
 			DateTime date = Managers.FamilyData.child.curDate;
 			int success = 0;
-			for (int i = 0; i < nRealDayCount; i++)
+			for (int i = 0; i < nDayCount; i++)		// 도우미 친구가 더한 날(nRealDayCount 부터)은 달력의 날이 아니다
 			{
 				bool bSuccess = ((dwSuccessFlag >> i) & 1) != 0;
 				string func;
-				if (date.AddDays(i).DayOfWeek == DayOfWeek.Sunday)
+				if (i < nRealDayCount && date.AddDays(i).DayOfWeek == DayOfWeek.Sunday)
 					func = "Sunday";
 				else if (scheduleType == ScheduleType.Arbeit)
 					func = bSuccess ? "Success" : "Failure";

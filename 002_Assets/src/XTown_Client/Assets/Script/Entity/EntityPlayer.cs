@@ -58,7 +58,7 @@ public class EntityPlayer : Entity
 
 		entityGO = new GameObject(m_strName);
 		entityGO.transform.position = m_vPos;
-		Rigidbody body = entityGO.AddComponent<Rigidbody>();
+		Rigidbody body = target = entityGO.AddComponent<Rigidbody>();
 		body.useGravity = false;
 		m_Collider = entityGO.AddComponent<CapsuleCollider>();
 		m_Collider.height = m_fHeight;

@@ -288,6 +288,8 @@ public class NGPetPanel : MonoBehaviour
 	{
 		ngPetSelect = null;
 		gameObject.SetActive(false);
+		if (Managers.FamilyData.bIsEndDirect)	// 엔딩 중 부화를 보고 닫으면: 엔딩 보상
+			UIManager.Inst.ngEndDirect.RewardWnd();
 	}
 	#endregion
 

@@ -1,0 +1,193 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The tutorial, the town, the field and the hope guide (0:51, 2:4, 2:35-2:38, 3:61, 3:64, 3:65), run as the player runs
+// them from her room.
+public class TownTests : GameTest
+{
+	static bool Until(System.Func<bool> done, float seconds = 60f) { return ScheduleTests.Until(done, seconds); }
+	static string Text(string path) { return Player.Find(path).GetComponent<UILabel>().text; }
+	static bool Shown(string path) { GameObject go = Player.Find(path); return go != null && go.activeInHierarchy; }
+
+	// Her room after the tutorial, its menus ready for a tap.
+	static Account InRoom(string dataDir, System.Action<Account> world = null)
+	{
+		Account a = ScheduleTests.ToRoomAfterTutorial(dataDir, world);
+		Player.Wait(1f);
+		return a;
+	}
+
+	// 0:51, 2:4: a new daughter's tutorial talks her through its steps one after another (the status buttons wait), the
+	// guide's hand points to the hope guide, the last step pays the tutorial reward, and the first notices follow it.
+	[Fact]
+	public void ANewDaughtersTutorialRunsItsStepsToItsReward()
+	{
+		Account a = ScheduleTests.ToRoom(dataDir);
+		Player.Click("Buttons/Detail");
+		Assert.False(Shown("StatusDetail(Clone)/Close"));
+		Assert.True(Until(() => Shown("NGTutorial(Clone)/HopeGuide")));
+		Assert.Equal(8, a.info.byTutorialStep);
+		Player.Click("NGTutorial(Clone)/HopeGuide");
+		Assert.Contains("Desc \"지능 100 이상\"", Player.Show());
+		int gold = a.gold;
+		Assert.True(Until(() => Player.Show().Contains("튜토리얼보상")));
+		Assert.Equal(GameServer.TutorialLastStep, a.info.byTutorialStep);
+		Assert.Equal(new[] { gold + 1000, 5 }, new[] { a.gold, a.info.dwRuby });
+		Assert.True(Until(() => Player.Show().Contains("Talk \"안녕하세요, 저는 집사입니다.\"")));
+		Player.Click("Buttons/Detail");
+		Assert.True(Shown("StatusDetail(Clone)/Close"));
+	}
+
+	// 2:36: in town the church takes her donation for faith, the hospital cures her for twice her disease, and the
+	// restaurant serves a dish of its menu for its price.
+	[Fact]
+	public void TheTownsChurchHospitalAndRestaurantServeHer()
+	{
+		Account a = InRoom(dataDir);
+		a.state.byDisease = 10;
+		int gold = a.gold, faith = a.GetAbility(7);
+		Player.Click("RoomMenu(Clone)/Town");
+		Player.Click("NGTownMenu_Panel(Clone)/Cathedral");
+		Assert.True(Shown("Panel_Town_Church(Clone)"));
+		Assert.True(Until(() => !Shown("Panel_Town_Church(Clone)")));
+		Assert.Equal(new[] { gold - 200, faith + 20 }, new[] { a.gold, a.GetAbility(7) });
+		Player.Click("NGTownMenu_Panel(Clone)/Hospital");
+		Assert.True(Until(() => !Shown("Panel_Town_Hospital(Clone)")));
+		Assert.Equal(new[] { gold - 220, 0 }, new[] { a.gold, (int)a.state.byDisease });
+		Player.Click("NGTownMenu_Panel(Clone)/Restaurant");
+		Assert.True(Until(() => Shown("Panel_Town_Restaurant(Clone)/Menu")));
+		Player.Frames(1);		// its dishes start
+		Player.Click("Menu/Food1");
+		Assert.Equal("버섯 수프", Text("Panel_Town_Restaurant(Clone)/Menu/Name"));
+		Player.Click("Menu/Order");
+		Assert.True(Until(() => !Shown("Panel_Town_Restaurant(Clone)")));
+		Assert.Equal(gold - 250, a.gold);
+		Assert.Contains(a.info.EquipList, e => e.dwItemID == 3300002);
+		Assert.Equal((gold - 250).ToString("N0"), Text("StatusGold_text"));
+	}
+
+	// 2:35, 2:37, 2:38, 3:61: the planner's card of the east forest's first stage (the one open to her) takes her there;
+	// its dark wood dims the sun while she is in it, its gate to the west takes her to the west field (her tutorial
+	// quests done: gates stay shut during them), and the field menu takes her home.
+	[Fact]
+	public void AFieldCardTakesHerToAFieldWhoseGateLeadsOn()
+	{
+		Account a = InRoom(dataDir, w => w.completedQuests.UnionWith(new[] { 3, 4 }));
+		Player.Click("Status_Anchor(Clone)/Calendar");
+		Player.Click("Menu/Field");
+		Assert.True(Shown("Field2/StageLock"));
+		Player.Click("Field1/Stage");
+		Player.Click("MonthlySchedule_Panel(Clone)/Back");
+		Player.Click("Menu/Confirm");
+		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
+		Player.Click("MonthlySchedule_Panel(Clone)/Start");
+		Assert.True(Until(() => GameObject.Find("PMO_Field_East") != null && EntityMgr.Instance.GetEntityMySelf() != null && EntityMgr.Instance.GetEntityMySelf().IsShapeLoad));
+		Assert.Equal(10, a.zone);
+		Light sun = GameObject.Find("Directional light").GetComponent<Light>();
+		Player.Click("PMO_Field_East/DarkForest");
+		Assert.True(Until(() => sun.intensity < 0.31f));
+		Player.Click("PMO_Field_East/WarpWest");
+		Assert.True(Until(() => sun.intensity > 0.49f));
+		Assert.True(Until(() => a.zone == 11 && Managers.Procedure.sCurZoneID == 11 && GameObject.Find("PMO_Field_West") != null));
+		Player.Click("FieldMenu(Clone)/Home");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom)));
+	}
+
+	KakaoJavaSide.Friend helper;
+
+	public override void Dispose()
+	{
+		if (helper != null) lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Remove(helper);
+		base.Dispose();
+	}
+
+	// 3:32: the friend chosen to help this month shows her face while the job runs, and on the day she adds (one more
+	// that goes well) her helping picture and effect play.
+	[Fact]
+	public void AHelperFriendShowsWhileTheJobRunsAndCheersTheDaySheAdds()
+	{
+		InRoom(dataDir, me =>
+		{
+			Account f = Player.server.world.GetOrCreate("7" + dataDir.Substring(dataDir.Length - 8));
+			f.info = new revPck_MyInfoCharacter { szCFamilyName = "도우미" + f.id, parentName = "도우미", childName = "소피아", childAge = 12, bySex = 2, byFamilyRanking = 1 };
+			lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Add(helper = new KakaoJavaSide.Friend { userId = f.id, nickname = f.info.szCFamilyName });
+		});
+		ScheduleTests.Plan(10101);
+		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
+		Assert.True(Until(() => Shown("Friend/Friend0"), 5f));
+		Player.Click("Friend/Friend0");
+		Player.Click("MonthlySchedule_Panel(Clone)/Start");
+		Assert.True(Until(() => Shown("ScheduleFriendAction(Clone)/Friend")));
+		Assert.False(Shown("ScheduleFriendAction(Clone)/Action"));
+		Assert.True(Until(() => Shown("ScheduleFriendAction(Clone)/Action") && Shown("ScheduleFriendAction(Clone)/Action/FX(Clone)")));
+		Assert.True(Until(() => !Shown("ScheduleFriendAction(Clone)/Action") && Shown("ScheduleFriendAction(Clone)/Friend"), 3f));
+	}
+
+	// 3:33: each day a job goes well its mini-game draws twice the job's one-time reward (ten times on a jackpot), and the
+	// server pays the mini-game's gold, up to ten times that reward, as the schedule's result shows.
+	[Fact]
+	public void AJobsMiniGamePaysItsRewardForTheDaysThatWentWell()
+	{
+		Account a = InRoom(dataDir);
+		int gold = a.gold;
+		ScheduleTests.Plan(10101);
+		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
+		Player.Click("MonthlySchedule_Panel(Clone)/Start");
+		Assert.True(Until(() => Shown("NGScheduleMiniGame(Clone)")));
+		Assert.True(Until(() => Shown("Result(Clone)/Money") && Text("Result(Clone)/Money") != "0"));
+		// her stamina 30 of the farm's 50 makes 6 days of 10 go well: 12 draws of its reward 60 at least, paid up to 600
+		Assert.Equal("600", Text("Result(Clone)/Money"));
+		Assert.Equal(gold + 600, a.gold);
+	}
+
+	// 3:34: a sick daughter spends the days of what was planned ill at home (the server's condition schedule) under the
+	// notice that she is ill, which leaves as those days end; they heal her.
+	[Fact]
+	public void ASickDaughterStaysHomeUnderItsNotice()
+	{
+		Account a = InRoom(dataDir, w => w.state.byDisease = 10);
+		ScheduleTests.Plan(20101);
+		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
+		Player.Click("MonthlySchedule_Panel(Clone)/Start");
+		Assert.True(Until(() => Shown("ScheduleNotice(Clone)/Notice") && Text("ScheduleNotice(Clone)/Notice") == StringDefine.Get(5007)));
+		Assert.Equal(GameServer.SickSchedule, Managers.scheduleDialog.nTableIdx);
+		Assert.True(Until(() => !Shown("ScheduleNotice(Clone)")));
+		Assert.Equal(0, a.state.byDisease);
+	}
+
+	// 0:48: a job that went well every day brings its employer's event after it: his script weighs her gold for what he
+	// says, her choice takes the event table's effect (100 gold, morality +5), and the event's reward shows it.
+	[Fact]
+	public void AJobDoneWellEveryDayEndsInItsEmployersRewardEvent()
+	{
+		Account a = InRoom(dataDir, w => { w.state.arState4[0] = 50; w.state.arState4[1] = 30; });	// the farm's stamina and strength
+		int gold = a.gold, morality = a.GetAbility(6);
+		ScheduleTests.Plan(10101);
+		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
+		Player.Click("MonthlySchedule_Panel(Clone)/Start");
+		Assert.True(Until(() => Player.Show().Contains("Name \"농장 주인\"")));
+		Assert.True(Until(() => Player.Show().Contains("Talk \"자, 수고비다. 살림에 보태렴.\"")));		// 1,600 gold after the mini-game: under 2,000
+		Assert.True(Until(() => Player.Show().Contains("Title \"이벤트 보상\"")));
+		Assert.Equal(new[] { gold + 600 + 100, morality + 5 }, new[] { a.gold, a.GetAbility(6) });
+		Assert.True(Until(() => !a.events.Contains(GameServer.EmployerEvent)));
+	}
+
+	// 3:64, 3:65: the hope guide shows the abilities and conditions of the job she hopes for, met or not; an immediate
+	// ending asks first, then wants ten rubies and every condition met.
+	[Fact]
+	public void TheHopeGuideShowsWhatHerHopeAsksAndGuardsTheImmediateEnding()
+	{
+		Account a = InRoom(dataDir);
+		Player.Click("RoomMenu(Clone)/HopeGuide");
+		Assert.Equal("[ffff00]여왕 [ffffff]가이드", Text("StatusDetail_HopeGuide(Clone)/Title"));
+		string screen = Player.Show();
+		Assert.Contains("Desc \"지능 100 이상\"\n          Status \"현재 보유 수치 [ff0000]20[ffffff]\"", screen);
+		Assert.Contains("Desc \"운명 50 미만\"", screen);
+		Player.Click("StatusDetail_HopeGuide(Clone)/ImmEnding");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Shown("MessageBox(Clone)") && Text("MessageBox(Clone)/Text").StartsWith("루비가 부족합니다"), 2f));
+		Player.Click("MessageBox(Clone)/Cancel");
+	}
+}
