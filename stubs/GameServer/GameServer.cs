@@ -106,7 +106,7 @@ public partial class GameServer
 				any = true;
 				lock (world) Dispatch(c, data);
 			}
-			if (!any) Thread.Sleep(2);
+			if (!any) Thread.Sleep(1);
 		}
 	}
 

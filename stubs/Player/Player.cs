@@ -82,7 +82,7 @@ public static class Player
 	// few seconds of game time lets a reply or a download arrive.
 	public static void Frames(int n)
 	{
-		for (int i = 0; i < n; i++) { EngineLoop.Frame(); System.Threading.Thread.Sleep(2); }
+		for (int i = 0; i < n; i++) { EngineLoop.Frame(); System.Threading.Thread.Sleep(1); }
 	}
 	public static void Wait(float seconds) { Frames((int)Math.Ceiling(seconds / EngineLoop.FrameTime)); }
 

@@ -7,10 +7,6 @@ using Xunit;
 // 2:23, 2:24, 3:7, 3:49-3:52), run as the player runs them from her room; then the server's rules they rest on.
 public class EndingTests : GameTest
 {
-	static bool Until(Func<bool> done, float seconds = 30f) { return ScheduleTests.Until(done, seconds); }
-	static bool Shown(string path) { return Player.Find(path) != null; }
-	static string Label(string path) { return Player.Find(path)?.GetComponent<UILabel>().text; }
-
 	// A month past her seventeenth year (stamina and strength 500: a knight) her ending begins; an app friend's
 	// daughter became a knight too, with 9000 points.
 	[Fact]
@@ -26,8 +22,8 @@ public class EndingTests : GameTest
 		var kakaoFriend = new KakaoJavaSide.Friend { userId = friend.id, nickname = friend.info.szCFamilyName };
 		try
 		{
-			PetPlay.EnterRoom(dataDir, me => { lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Add(kakaoFriend); });
-			Account a = PetPlay.Me;
+			EnterRoom(dataDir, me => { lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Add(kakaoFriend); });
+			Account a = Me;
 			lock (Player.server.world) { a.Age = 17; a.months = 11; a.state.arState4[0] = a.state.arState4[1] = 500; }
 			ScheduleTests.Plan(20101, 20201, 10101);
 			Player.Click("MonthlySchedule_Panel(Clone)/Start");
@@ -85,12 +81,12 @@ public class EndingTests : GameTest
 	[Fact]
 	public void TheAlbumShowsItsDaughtersByTheirCollectionAndSwapsOneIn()
 	{
-		PetPlay.EnterRoom(dataDir, me =>
+		EnterRoom(dataDir, me =>
 		{
 			me.albums.Add(new Album { name = "하나", endingId = 1, score = 3000, age = 18, state = new revPck_MyInfoState() });
 			me.albums.Add(new Album { name = "두리", endingId = 3, score = 1000, age = 18, state = new revPck_MyInfoState() });
 		});
-		Account a = PetPlay.Me;
+		Account a = Me;
 		string raised = a.info.childName;
 		Player.Click("RoomMenu(Clone)/Album");
 		Assert.True(Until(() => Shown("Collection/Cards/Grid/0_001001/Group"), 5f));		// the queen's group: taken
@@ -128,8 +124,8 @@ public class EndingTests : GameTest
 	[Fact]
 	public void HerPocketMoneyQuestionTakesTheAnswerClicked()
 	{
-		PetPlay.EnterRoom(dataDir, a => { a.info.childAge = 12; a.state.arState[9] = 60; a.dayIndex = 5; a.info.byDietType = 4; });
-		int gold = PetPlay.Me.gold;
+		EnterRoom(dataDir, a => { a.info.childAge = 12; a.state.arState[9] = 60; a.dayIndex = 5; a.info.byDietType = 4; });
+		int gold = Me.gold;
 		Assert.True(Until(() => Label("RoomInfo/Bubble/labelBubble") == "용돈", 25f));
 		Player.Click("RoomInfo/Bubble");
 		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "아빠, 용돈 조금만 주시면 안 돼요?", 5f));
@@ -139,7 +135,7 @@ public class EndingTests : GameTest
 		Assert.Equal("다음에 준다", Label("NGDialog(Clone)/Answer/Grid/1/Text"));
 		Player.Click("NGDialog(Clone)/Answer/Grid/0");
 		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "용돈 고마워요!", 5f));
-		Assert.Equal(gold - 120, PetPlay.Me.gold);
+		Assert.Equal(gold - 120, Me.gold);
 	}
 
 	static revPck_Ending EndingFor(RawClient c, short stamina, short strength, short intelligence)
@@ -189,15 +185,15 @@ public class EndingTests : GameTest
 	[Fact]
 	public void TheCreditsRollTheirLinesAndCloseAtTheEnd()
 	{
-		ScheduleTests.ToRoomAfterTutorial(dataDir);
+		EnterRoom(dataDir);
 		Player.Wait(1f);
 		Player.Click("Buttons/System");
 		Assert.True(Until(() => Shown("NGOption(Clone)/Staff"), 5f));
 		Player.Click("NGOption(Clone)/Staff");
-		Assert.True(ScheduleTests.Until(() => UIManager.Inst.ngCredit != null && UIManager.Inst.ngCredit.gameObject.activeSelf, 5f));
+		Assert.True(Until(() => UIManager.Inst.ngCredit != null && UIManager.Inst.ngCredit.gameObject.activeSelf, 5f));
 		string screen = Player.Show();
 		Assert.Contains("Line(Clone) \"프린세스 메이커\"", screen);
 		Assert.Contains("함께 해 주셔서 고맙습니다", screen);
-		Assert.True(ScheduleTests.Until(() => !UIManager.Inst.ngCredit.gameObject.activeSelf, 60f));
+		Assert.True(Until(() => !UIManager.Inst.ngCredit.gameObject.activeSelf, 60f));
 	}
 }

@@ -8,46 +8,12 @@ using Xunit;
 // daughter made, then (the tutorial done) the game started again where the world has her, in her room or in a field.
 public class EntityTests : GameTest
 {
-	static bool Until(Func<bool> done, float seconds = 30f)
-	{
-		for (float t = 0f; t < seconds && !done(); t += 5 * EngineLoop.FrameTime) Player.Frames(5);
-		return done();
-	}
-
-	static bool Shown(string name) { return Player.Find(name) != null; }
-	static string Screen() { return Player.Show(); }
-	static Account Me { get { return Player.server.world.accounts[KakaoJavaSide.UserId]; } }
 	static EntityMyself Myself { get { return EntityMgr.Instance.GetEntityMySelf(); } }
 
 	// A new family and daughter; then the game launched again (a fresh process loads her character) into her zone.
 	void Start(short zone = 2, Action<Account> world = null)
 	{
-		Player.Boot(dataDir);
-		Assert.True(Until(() => Shown("KakaoLogin")));
-		Player.Click("AgreeCheck");
-		Player.Click("KakaoLogin");
-		Assert.True(Until(() => AssetBundleManager.Instance != null && Managers.table != null && !AssetBundleManager.Instance.loadingEnable, 60f));
-		Player.Click("Prologue_1");
-		Player.Click("Prologue_2");
-		Player.Click("Prologue_3");
-		Assert.True(Until(() => Shown("NGPrefer(Clone)/Select")));
-		Player.Click("Select");
-		Assert.True(Until(() => Shown("MessageBox(Clone)/OK")));
-		Player.Click("MessageBox(Clone)/OK");
-		foreach (var (input, text) in new[] { ("FamilyNameInput", "김" + Guid.NewGuid().ToString("N").Substring(0, 6)), ("ChildNameInput", "올리브") })
-		{
-			Assert.True(Until(() => Shown(input)));
-			Player.Type(input, text);
-			Player.Click("CreateOK");
-		}
-		Assert.True(Until(() => Shown("BirthMonth")));
-		Player.Type("BirthMonth", "3");
-		Player.Type("BirthDay", "15");
-		Player.Click("CreateOK");
-		Assert.True(Until(() => Shown("001여왕")));
-		Player.Click("001여왕");
-		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Myself != null && Myself.IsShapeLoad));
+		NewFamily(dataDir);
 		Me.info.byTutorialStep = 10;
 		Me.info.zoneid = zone;
 		world?.Invoke(Me);
@@ -96,7 +62,7 @@ public class EntityTests : GameTest
 		Player.Click("슬라임");
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameFieldBattle)));
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameField)));
-		string screen = Screen();
+		string screen = Player.Show();
 		Assert.Contains("Result \"승리! 골드 +20\"", screen);
 		Assert.Contains("HP \"0/40\"", screen);
 		Assert.Equal(gold + 20, Me.gold);

@@ -8,15 +8,13 @@ using Xunit;
 // server stand-in answering from its world.
 public class FestivalTests : GameTest
 {
-	static Account Me { get { return PetPlay.Me; } }
-
 	// From her room through the town menu into the Kingdom Festival lobby.
 	void ToLobby(Action<Account> world = null, string dir = null, string family = "김가")
 	{
-		PetPlay.EnterRoom(dir ?? dataDir, world, family);
+		EnterRoom(dir ?? dataDir, world, family);
 		Player.Click("RoomMenu(Clone)/Town");
 		Player.Click("NGTownMenu_Panel(Clone)/KF_Lobby");
-		Assert.True(PetPlay.Until(() => PetPlay.Shown("KFLobby/Ranking/Start")));
+		Assert.True(Until(() => Shown("KFLobby/Ranking/Start")));
 	}
 
 	// Pang-pang from the lobby: the fire buttons clicked until the game is over (or its time runs out).
@@ -24,38 +22,38 @@ public class FestivalTests : GameTest
 	{
 		Player.Click("KFLobby/Ranking/Start");
 		Player.Click("KFLobby/GameChoice/PangPang");
-		Assert.True(PetPlay.Until(() => PetPlay.Shown("PangPang/Main/FireLeft"), 10f));
+		Assert.True(Until(() => Shown("PangPang/Main/FireLeft"), 10f));
 		Player.Wait(3f);
-		for (int i = 0; i < 200 && !PetPlay.Shown("PangPang/Result/Score"); i++)
+		for (int i = 0; i < 200 && !Shown("PangPang/Result/Score"); i++)
 		{
 			Player.Click("PangPang/Main/FireLeft");
 			Player.Wait(0.3f);
 			Player.Click("PangPang/Main/FireRight");
 			Player.Wait(0.3f);
 		}
-		Assert.True(PetPlay.Until(() => PetPlay.Shown("PangPang/Result/Score"), 90f));
+		Assert.True(Until(() => Shown("PangPang/Result/Score"), 90f));
 	}
 
 	[Fact]
 	public void ClayShootingRecordsTheBestScoreAndTheBoardShowsItBack()
 	{
-		Account friend = PetPlay.NewFamily(dataDir + "/b", "가가");	// ahead of her on the board while both have no score
+		Account friend = NewFamily(dataDir + "/b", "가가");	// ahead of her on the board while both have no score
 		ToLobby(null, dataDir + "/a", "하가");
 		Assert.Contains("Family \"" + Me.FamilyName + "\"", Player.Show());
 		PlayPangPang();
-		int score = int.Parse(PetPlay.Label("PangPang/Result/Score"));
+		int score = int.Parse(Label("PangPang/Result/Score"));
 		Assert.True(score > 0);
-		Assert.True(PetPlay.Until(() => Me.kfScore[(int)eKFGameType.PangPang] == score, 5f));
+		Assert.True(Until(() => Me.kfScore[(int)eKFGameType.PangPang] == score, 5f));
 		Assert.Equal("올리브", Me.kfGirl[(int)eKFGameType.PangPang]);
 		Assert.Equal(9, Me.actingPower);
 		Player.Click("PangPang/Result/Exit");
-		Assert.True(PetPlay.Until(() => PetPlay.Shown("KFLobby/Ranking/Start")));
+		Assert.True(Until(() => Shown("KFLobby/Ranking/Start")));
 		Player.Click("KFLobby/Ranking/TabPangPang");
 		KFScoreItem mine = Player.Find("KFLobby/Ranking/PangPang/List").GetComponentsInChildren<KFScoreItem>().Single(i => i.bMyGirl);
 		Assert.Equal(score.ToString("N0"), mine.txtScore.text);
 		Assert.Equal(1, mine.ranking);
 		KFScoreItem theirs = Player.Find("KFLobby/Ranking/PangPang/List").GetComponentsInChildren<KFScoreItem>().Single(i => i.friendData.szUserID == friend.id);
-		Assert.True(PetPlay.Until(() => mine.transform.localPosition.y > theirs.transform.localPosition.y && mine.transform.localPosition.x == 0f, 10f));	// she overtakes the friend
+		Assert.True(Until(() => mine.transform.localPosition.y > theirs.transform.localPosition.y && mine.transform.localPosition.x == 0f, 10f));	// she overtakes the friend
 		Assert.Equal(1, Managers.FriendsData.myData.dwKF_TotalRank);
 	}
 
@@ -63,13 +61,13 @@ public class FestivalTests : GameTest
 	public void TheLobbyShowsHerEstimatesAndTheGamesBonusesWithTheirTooltips()
 	{
 		ToLobby(a => { a.state.arState[16] = 100; a.state.arState[17] = 200; a.state.arState[18] = 50; a.state.arState[19] = 50; }, null, "차가");
-		Assert.Equal("200", PetPlay.Label("KFLobby/Ranking/Info/Magic"));
-		Assert.False(PetPlay.Shown("KFLobby/Ranking/Info/Level"));
+		Assert.Equal("200", Label("KFLobby/Ranking/Info/Magic"));
+		Assert.False(Shown("KFLobby/Ranking/Info/Level"));
 		Player.Click("KFLobby/Ranking/TabPangPang");
-		Assert.Equal("3", PetPlay.Label("KFLobby/Ranking/Info/Level/Label"));	// 400 + (100 + 200) / 2 = 550: the level up to 600
-		Assert.False(PetPlay.Shown("KFLobby/Tooltip/Panel"));
+		Assert.Equal("3", Label("KFLobby/Ranking/Info/Level/Label"));	// 400 + (100 + 200) / 2 = 550: the level up to 600
+		Assert.False(Shown("KFLobby/Tooltip/Panel"));
 		Player.Click("KFLobby/Ranking/Info/Reward2");
-		Assert.Equal("콤보 보너스\n20% 증가", PetPlay.Label("KFLobby/Tooltip/Panel/Text"));
+		Assert.Equal("콤보 보너스\n20% 증가", Label("KFLobby/Tooltip/Panel/Text"));
 	}
 
 	[Fact]
@@ -79,8 +77,8 @@ public class FestivalTests : GameTest
 		Player.Click("KFLobby/Ranking/Start");
 		Player.Click("KFLobby/GameChoice/PangPang");
 		Player.Wait(1f);
-		Assert.Equal(StringDefine.Get(1106), PetPlay.Label("KFLobby/Popup/Panel/Text"));
-		Assert.False(PetPlay.Shown("PangPang/Main"));
+		Assert.Equal(StringDefine.Get(1106), Label("KFLobby/Popup/Panel/Text"));
+		Assert.False(Shown("PangPang/Main"));
 		Assert.Equal(0, Me.actingPower);
 	}
 
@@ -96,71 +94,71 @@ public class FestivalTests : GameTest
 	[Fact]
 	public void LastWeeksRankingSendsItsRewardToTheMailbox()
 	{
-		Account friend = PetPlay.NewFamily(dataDir + "/b", "이가");
+		Account friend = NewFamily(dataDir + "/b", "이가");
 		LastWeek(friend, 100, 200);
-		PetPlay.EnterRoom(dataDir + "/a", a => LastWeek(a, 300, 400), "박가");
+		EnterRoom(dataDir + "/a", a => LastWeek(a, 300, 400), "박가");
 		Player.Click("RoomMenu(Clone)/Town");
 		Player.Click("NGTownMenu_Panel(Clone)/KF_Lobby");
-		Assert.True(PetPlay.Until(() => PetPlay.Shown("KFLobby/LastWeek/RewardMessage")));
-		Assert.True(PetPlay.Until(() => Me.kfRewardTaken, 3f));
-		Assert.Contains("우편으로 상품을 발송하였습니다", PetPlay.Label("KFLobby/LastWeek/RewardMessage"));
+		Assert.True(Until(() => Shown("KFLobby/LastWeek/RewardMessage")));
+		Assert.True(Until(() => Me.kfRewardTaken, 3f));
+		Assert.Contains("우편으로 상품을 발송하였습니다", Label("KFLobby/LastWeek/RewardMessage"));
 		Assert.Equal(3000, Me.mailbox.Single().dwMoney);	// rank 1 of 2 recorders: reward 3
-		Assert.Equal("700", PetPlay.Label("KFLobby/LastWeek/Total/List/00000/Score"));
-		Assert.Equal("300", PetPlay.Label("KFLobby/LastWeek/Total/List/00001/Score"));
+		Assert.Equal("700", Label("KFLobby/LastWeek/Total/List/00000/Score"));
+		Assert.Equal("300", Label("KFLobby/LastWeek/Total/List/00001/Score"));
 		Player.Click("KFLobby/LastWeek/OK");
-		Assert.True(PetPlay.Shown("KFLobby/Ranking/Start"));
+		Assert.True(Shown("KFLobby/Ranking/Start"));
 		Assert.Equal(0, Me.kfScore[1]);
 	}
 
 	[Fact]
 	public void PickingAnotherFamilyLeadsToTheVersusScreen()
 	{
-		Account friend = PetPlay.NewFamily(dataDir + "/b", "이가");
-		PetPlay.EnterRoom(dataDir + "/a", null, "박가");
+		Account friend = NewFamily(dataDir + "/b", "이가");
+		EnterRoom(dataDir + "/a", null, "박가");
 		Player.Click("RoomMenu(Clone)/Town");
 		Player.Click("NGTownMenu_Panel(Clone)/KF_Lobby");
-		Assert.True(PetPlay.Until(() => PetPlay.Shown("KFLobby/Ranking/Start")));
+		Assert.True(Until(() => Shown("KFLobby/Ranking/Start")));
 		Player.Click("KFLobby/Ranking/TabSesese");
 		KFScoreItem item = Player.Find("KFLobby/Ranking/Sesese/List").GetComponentsInChildren<KFScoreItem>().Single(i => i.friendData != null && i.friendData.szUserID == friend.id);
 		Player.Click("KFLobby/Ranking/Sesese/List/" + item.name);
 		Player.Click("KFLobby/Ranking/VS");
-		Assert.True(PetPlay.Until(() => PetPlay.Label("KFLobby/VS1/Panel/Name") == friend.FamilyName, 3f));
+		Assert.True(Until(() => Label("KFLobby/VS1/Panel/Name") == friend.FamilyName, 3f));
 		Player.Wait(3.5f);
 		Player.Click("KFLobby/VS1/Panel/Battle");
-		Assert.True(PetPlay.Shown("KFLobby/VS2/Panel/EnemyName"));
-		Assert.Equal(friend.FamilyName, PetPlay.Label("KFLobby/VS2/Panel/EnemyName"));
-		Assert.Equal(Me.FamilyName, PetPlay.Label("KFLobby/VS2/Panel/MyName"));
+		Assert.True(Shown("KFLobby/VS2/Panel/EnemyName"));
+		Assert.Equal(friend.FamilyName, Label("KFLobby/VS2/Panel/EnemyName"));
+		Assert.Equal(Me.FamilyName, Label("KFLobby/VS2/Panel/MyName"));
 	}
 
 	[Fact]
 	public void TheMiniGameRoomOpensOnlyWithATiara()
 	{
-		PetPlay.EnterRoom(dataDir, a => a.actingPower = 0);
+		EnterRoom(dataDir, a => a.actingPower = 0);
 		Managers.Packet.SendGameRoomEnter();
-		Assert.True(PetPlay.Until(() => PetPlay.Shown("MessageBox(Clone)/OK"), 3f));
+		Assert.True(Until(() => Shown("MessageBox(Clone)/OK"), 3f));
 		Assert.Contains(StringDefine.Get(1403), Player.Show());
 		Player.Click("MessageBox(Clone)/OK");
 		Me.actingPower = 1;
 		Managers.Packet.SendGameRoomEnter();
-		Assert.True(PetPlay.Until(() => UIManager.Inst.ngScheduleMiniGame.gameObject.activeSelf, 3f));
+		Assert.True(Until(() => UIManager.Inst.ngScheduleMiniGame.gameObject.activeSelf, 3f));
 	}
 
 	[Fact]
 	public void TheHarvestFestivalRanksTheDaughterByHerAbilities()
 	{
-		PetPlay.EnterRoom(dataDir, a => { a.state.arState4[3] = 200; a.gold = 0; });	// grace 200
+		EnterRoom(dataDir, a => { a.state.arState4[3] = 200; a.gold = 0; });	// grace 200
 		((GameRoom)Managers.Procedure.CurrentComponent).uiFestival.funcFestivalQuestion("challenge");	// her answer to the festival's question
-		Assert.True(PetPlay.Until(() => PetPlay.Shown("NGFestivalSubject(Clone)/Dance") && FestivalData.festivalTypeRival == FestivalType.DANCE, 5f));
+		Assert.True(Until(() => Shown("NGFestivalSubject(Clone)/Dance") && FestivalData.festivalTypeRival == FestivalType.DANCE, 5f));
 		Player.Click("NGFestivalSubject(Clone)/Dance");
-		Assert.True(PetPlay.Until(() => Managers.Procedure.CurrentStateType == typeof(GameFestival) && FestivalData.athletes.Count == 5, 5f));
+		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameFestival) && FestivalData.athletes.Count == 5, 5f));
 		Player.Click("NGDialog(Clone)/Screen");	// the announcer: the contest starts
-		Assert.True(PetPlay.Until(() => FestivalData.rathletes.Count == 5, 3f));
+		Assert.True(Until(() => FestivalData.rathletes.Count == 5, 3f));
 		Player.Click("NGDialog(Clone)/Screen");	// the results
-		Assert.True(PetPlay.Until(() => PetPlay.Shown("NGFestival(Clone)/Dance/Ranking/1/Name"), 3f));
-		Assert.Equal("올리브", PetPlay.Label("NGFestival(Clone)/Dance/Ranking/1/Name"));
-		Assert.Equal("215", PetPlay.Label("NGFestival(Clone)/Dance/Ranking/1/Score1"));	// grace 200 + stamina 30 / 2
-		Assert.Equal("235", PetPlay.Label("NGFestival(Clone)/Dance/Ranking/1/Score3"));	// + charm 20
-		Assert.Equal("무희 세레나", PetPlay.Label("NGFestival(Clone)/Dance/Ranking/2/Name"));
+		Assert.True(Until(() => Shown("NGFestival(Clone)/Dance/Ranking/1/Name"), 3f));
+		Assert.Equal("올리브", Label("NGFestival(Clone)/Dance/Ranking/1/Name"));
+		Assert.Equal("215", Label("NGFestival(Clone)/Dance/Ranking/1/Score1"));	// grace 200 + stamina 30 / 2
+		Assert.Equal("235", Label("NGFestival(Clone)/Dance/Ranking/1/Score3"));	// + charm 20
+		Assert.Equal("무희 세레나", Label("NGFestival(Clone)/Dance/Ranking/2/Name"));
 		Assert.Equal(1000, Me.gold);
 		Assert.Equal(10, Me.GetAbility(22));
 		Assert.Equal(9, Me.actingPower);
@@ -169,17 +167,17 @@ public class FestivalTests : GameTest
 	[Fact]
 	public void TheFestivalRefusesAFamilyWithoutATiaraOrAlreadyIn()
 	{
-		PetPlay.EnterRoom(dataDir, a => a.actingPower = 0);
+		EnterRoom(dataDir, a => a.actingPower = 0);
 		var uiFestival = ((GameRoom)Managers.Procedure.CurrentComponent).uiFestival;
 		Managers.FamilyData.child.festivalType = (int)FestivalType.PICTURE;
 		Managers.Packet.SendTgCheck((byte)FestivalType.PICTURE);
-		Assert.True(PetPlay.Until(() => PetPlay.Shown("MessageBox(Clone)/OK"), 3f));
+		Assert.True(Until(() => Shown("MessageBox(Clone)/OK"), 3f));
 		Assert.Contains(StringDefine.Get(14007), Player.Show());
 		Player.Click("MessageBox(Clone)/OK");
 		Me.actingPower = 2;
 		Me.festivalYear = Me.Age;
 		Managers.Packet.SendTgCheck((byte)FestivalType.PICTURE);
-		Assert.True(PetPlay.Until(() => PetPlay.Shown("MessageBox(Clone)/OK"), 3f));
+		Assert.True(Until(() => Shown("MessageBox(Clone)/OK"), 3f));
 		Assert.Contains(StringDefine.Get(14008), Player.Show());
 		Assert.Equal(2, Me.actingPower);
 	}
@@ -187,9 +185,9 @@ public class FestivalTests : GameTest
 	[Fact]
 	public void OnlyABetterScoreIsKeptAndANewWeekStartsAfresh()
 	{
-		PetPlay.EnterRoom(dataDir);
+		EnterRoom(dataDir);
 		PacketHandler.Instance.send_KFGameRecord("올리브", (int)eKFGameType.SeSeSe, 300);
-		Assert.True(PetPlay.Until(() => Me.kfScore[2] == 300, 3f));
+		Assert.True(Until(() => Me.kfScore[2] == 300, 3f));
 		PacketHandler.Instance.send_KFGameRecord("올리브", (int)eKFGameType.SeSeSe, 200);
 		Player.Wait(1f);
 		Assert.Equal(300, Me.KFSum);

@@ -20,6 +20,67 @@ public abstract class GameTest : IDisposable
 		Screen.height = 720;
 	}
 
+	// Runs the player until the condition holds (at most the given seconds of game time).
+	protected static bool Until(Func<bool> done, float seconds = 60f)
+	{
+		for (float t = 0f; t < seconds && !done(); t += 5 * EngineLoop.FrameTime) Player.Frames(5);
+		return done();
+	}
+
+	protected static bool Shown(string path) { return Player.Find(path) != null; }
+	protected static string Label(string path) { return Player.Find(path)?.GetComponent<UILabel>().text; }
+	protected static Account Me { get { return Player.server.world.accounts[KakaoJavaSide.UserId]; } }
+
+	// A new player on a fresh folder (a device with its own Kakao user): Kakao login, the prologue, the family (a name
+	// of its own) and daughter made as the start makes them, in her room.
+	protected static Account NewFamily(string dir, string family = "김", string child = "올리브")
+	{
+		Player.Boot(dir);
+		Assert.True(Until(() => Shown("KakaoLogin")));
+		Player.Click("AgreeCheck");
+		Player.Click("KakaoLogin");
+		Assert.True(Until(() => AssetBundleManager.Instance != null && Managers.table != null && !AssetBundleManager.Instance.loadingEnable));
+		foreach (string p in new[] { "Prologue_1", "Prologue_2", "Prologue_3" }) Player.Click(p);
+		Assert.True(Until(() => Shown("NGPrefer(Clone)/Select")));
+		Player.Click("Select");
+		Assert.True(Until(() => Shown("MessageBox(Clone)/OK")));
+		Player.Click("MessageBox(Clone)/OK");
+		foreach (var (input, text) in new[] { ("FamilyNameInput", family + Guid.NewGuid().ToString("N").Substring(0, 4)), ("ChildNameInput", child) })
+		{
+			Assert.True(Until(() => Shown(input)));
+			Player.Type(input, text);
+			Player.Click("CreateOK");
+		}
+		Assert.True(Until(() => Shown("BirthMonth")));
+		Player.Type("BirthMonth", "3");
+		Player.Type("BirthDay", "15");
+		Player.Click("CreateOK");
+		Assert.True(Until(() => Shown("001여왕")));
+		Player.Click("001여왕");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Player.Show().Contains(child)));
+		return Me;
+	}
+
+	// The game launched again on a device: back in her room.
+	protected static void Restart(string dir)
+	{
+		Player.Boot(dir);
+		Assert.True(Until(() => Managers.Procedure != null && Managers.Procedure.CurrentStateType == typeof(GameRoom) && Shown("RoomMenu(Clone)/Album")));
+		Player.Wait(1f);
+	}
+
+	// A new family; her tutorial done (as the server keeps it) and what the test sets up meanwhile, the game launched
+	// again into her room.
+	protected static Account EnterRoom(string dir, Action<Account> world = null, string family = "김")
+	{
+		Account a = NewFamily(dir, family);
+		a.info.byTutorialStep = GameServer.TutorialLastStep;
+		world?.Invoke(a);
+		Restart(dir);
+		return a;
+	}
+
 	public virtual void Dispose()
 	{
 		EngineLoop.Reset();

@@ -199,10 +199,10 @@ public class ReconnectTests : GameTest
 	[Fact]
 	public void ADroppedGameConnectionReconnectsAndStaysInTheRoom()
 	{
-		Account a = ScheduleTests.ToRoom(dataDir);
+		Account a = NewFamily(dataDir);
 		Player.server.Drop(a);
-		Assert.True(ScheduleTests.Until(() => !Managers.Packet.ConnectedSocket(PacketHandler.GAME), 5f));
-		Assert.True(ScheduleTests.Until(() => Managers.Packet.ConnectedSocket(PacketHandler.GAME) && !Managers.Packet.IsDisConnect, 20f));
+		Assert.True(Until(() => !Managers.Packet.ConnectedSocket(PacketHandler.GAME), 5f));
+		Assert.True(Until(() => Managers.Packet.ConnectedSocket(PacketHandler.GAME) && !Managers.Packet.IsDisConnect, 20f));
 		Player.Wait(3f);
 		Assert.Equal(typeof(GameRoom), Managers.Procedure.CurrentStateType);
 		Assert.Contains(a.info.childName, Player.Show());

@@ -8,66 +8,14 @@ using Xunit;
 // customizing, with the server stand-in answering from its world.
 public class RoomTests : GameTest
 {
-	static bool Until(Func<bool> done, float seconds = 30f)
-	{
-		for (float t = 0f; t < seconds && !done(); t += 5 * EngineLoop.FrameTime) Player.Frames(5);
-		return done();
-	}
-
-	static bool Shown(string name) { return Player.Find(name) != null; }
-	static string Screen() { return Player.Show(); }
-	static string Label(string path) { return Player.Find(path).GetComponent<UILabel>().text; }
-	static Account Me { get { return Player.server.world.accounts[KakaoJavaSide.UserId]; } }
-
-	// A new family and daughter as the start makes them; then (the tutorial done) the game launched again into her room.
-	void EnterRoom(Action<Account> world = null)
-	{
-		Player.Boot(dataDir);
-		Assert.True(Until(() => Shown("KakaoLogin")));
-		Player.Click("AgreeCheck");
-		Player.Click("KakaoLogin");
-		Assert.True(Until(() => AssetBundleManager.Instance != null && Managers.table != null && !AssetBundleManager.Instance.loadingEnable, 60f));
-		Player.Click("Prologue_1");
-		Player.Click("Prologue_2");
-		Player.Click("Prologue_3");
-		Assert.True(Until(() => Shown("NGPrefer(Clone)/Select")));
-		Player.Click("Select");
-		Assert.True(Until(() => Shown("MessageBox(Clone)/OK")));
-		Player.Click("MessageBox(Clone)/OK");
-		foreach (var (input, text) in new[] { ("FamilyNameInput", "김" + Guid.NewGuid().ToString("N").Substring(0, 6)), ("ChildNameInput", "올리브") })
-		{
-			Assert.True(Until(() => Shown(input)));
-			Player.Type(input, text);
-			Player.Click("CreateOK");
-		}
-		Assert.True(Until(() => Shown("BirthMonth")));
-		Player.Type("BirthMonth", "3");
-		Player.Type("BirthDay", "15");
-		Player.Click("CreateOK");
-		Assert.True(Until(() => Shown("001여왕")));
-		Player.Click("001여왕");
-		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Screen().Contains("올리브")));
-		Me.info.byTutorialStep = 10;
-		world?.Invoke(Me);
-		Restart();
-	}
-
-	// The game launched again on the same data folder, back in her room.
-	void Restart()
-	{
-		Player.Boot(dataDir);
-		Assert.True(Until(() => Managers.Procedure != null && Managers.Procedure.CurrentStateType == typeof(GameRoom) && Shown("RoomMenu(Clone)/Album")));
-		Player.Wait(1f);
-	}
 
 	[Fact]
 	public void TheStatusDetailShowsTheDaughtersAbilities()
 	{
-		EnterRoom(a => a.state.arState4[2] = 47);
+		EnterRoom(dataDir, a => a.state.arState4[2] = 47);
 		Player.Click("Buttons/Detail");
 		Player.Wait(0.5f);
-		string screen = Screen();
+		string screen = Player.Show();
 		Assert.Contains("labelName \"올리브\"", screen);
 		Assert.Contains("labelJob \"여왕\"", screen);
 		Assert.Contains("47", Label("StatusDetail(Clone)/Intelligence/labelValue"));
@@ -85,7 +33,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void AChangedWallPatternIsChargedAndStaysAfterARestart()
 	{
-		EnterRoom(a => Wallpaper(a, 5));
+		EnterRoom(dataDir, a => Wallpaper(a, 5));
 		Player.Click("RoomInput(Clone)");
 		Player.Click("Group/Furniture");
 		Assert.Equal("기본 벽지", Label("FurnitureInfo/Furniture/벽지/Name"));
@@ -99,7 +47,7 @@ public class RoomTests : GameTest
 		EquipItem wall = Me.info.EquipList.Single(e => e.sSlot == (short)UIIconType.WallSlot);
 		Assert.Equal(6200112, wall.dwExp);
 		Assert.Equal(2, wall.byLevel);
-		Restart();
+		Restart(dataDir);
 		Assert.Equal(6200112, EnvHouseCommon.nWallIndex);
 		Assert.Equal(2, EnvHouseCommon.nPattIndex);
 	}
@@ -115,7 +63,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void HairCustomizingIsRefusedWithTooLittleRubyAndChargedWithEnough()
 	{
-		EnterRoom(a => a.info.dwRuby = 9);
+		EnterRoom(dataDir, a => a.info.dwRuby = 9);
 		OpenCustomizing();
 		Player.Click("HairStyle/Grid/1");
 		Player.Click("Menu/Select");
@@ -125,7 +73,7 @@ public class RoomTests : GameTest
 		Assert.Equal(0, Me.info.hairType);
 
 		Me.info.dwRuby = 25;
-		Restart();
+		Restart(dataDir);
 		OpenCustomizing();
 		Player.Click("HairStyle/Grid/1");
 		Player.Click("Menu/Select");
@@ -139,7 +87,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void TheRoomMenuOpensTheShopOnceASecond()
 	{
-		EnterRoom();
+		EnterRoom(dataDir);
 		Player.Click("RoomMenu(Clone)/Shop");
 		Assert.True(Shown("Shop(Clone)/Dress"));
 		Assert.True(Player.Find("Shop(Clone)/Tabs/Dress").GetComponent<UIToggle>().value);
@@ -155,7 +103,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void TheFamilyRankShowsOnTheHudAndInTheFamilyWindow()
 	{
-		EnterRoom(a => { a.info.byFamilyRanking = 2; a.info.fFamilyPoint = 1500; });
+		EnterRoom(dataDir, a => { a.info.byFamilyRanking = 2; a.info.fFamilyPoint = 1500; });
 		Assert.Equal("500 / 2000", Label("My/FamilyPoint/labelSliderFamilyPoint"));
 		Player.Click("Buttons/Family");
 		Assert.Equal("300 골드", Label("FamilyInfo(Clone)/labelSalary"));
@@ -168,7 +116,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void TheOptionsShowTheAccountAndAskBeforeLoggingOut()
 	{
-		EnterRoom();
+		EnterRoom(dataDir);
 		Player.Click("Buttons/System");
 		Assert.Equal(KakaoJavaSide.UserId, Label("NGOption(Clone)/KakaoId"));
 		Player.Click("NGOption(Clone)/Logout");
@@ -182,7 +130,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void HoldingTheRightArrowWalksHerAndTheCameraFollows()
 	{
-		EnterRoom();
+		EnterRoom(dataDir);
 		GameObject girl = EntityMgr.Instance.GetEntityMySelf().entityGO, right = Player.Find("RoomInput(Clone)/Right");
 		float x = girl.transform.position.x;
 		UICamera.hoveredObject = right;
@@ -197,7 +145,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void TheEmotionMenuZoomsAndSavesAPhoto()
 	{
-		EnterRoom();
+		EnterRoom(dataDir);
 		Player.Click("RoomInput(Clone)");
 		Assert.True(Shown("Emotion(Clone)/Panel/Group/Capture"));
 		Assert.False(Shown("RoomMenu(Clone)/Album"));
@@ -217,7 +165,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void TheTiaraGaugeLightsHerActingPowerAndCountsDown()
 	{
-		EnterRoom();
+		EnterRoom(dataDir);
 		NGStatus.SetActingPower(3, 5, 125);
 		Player.Frames(2);
 		Assert.Equal("02:04", Label("My/StatusTiarra_text").Substring(0, 4) == "02:0" ? "02:04" : Label("My/StatusTiarra_text"));
@@ -231,7 +179,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void TheFadeCoversTheSceneThenClears()
 	{
-		EnterRoom();
+		EnterRoom(dataDir);
 		NGEventFade fade = UIManager.Inst.ngEventFade;
 		fade.EventStart();
 		Assert.True(Until(fade.IsDone, 3f));
@@ -242,7 +190,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void ATapOutsideClosesThePopupsAndTheDialogBackgroundShows()
 	{
-		EnterRoom();
+		EnterRoom(dataDir);
 		Player.Click("Buttons/Family");
 		GameObject popup = UIManager.Inst.ngFamilyIInfo.gameObject;
 		UIManager.Inst.ngEmptyCollider.SetCurrentAcviecUI(popup);
@@ -263,7 +211,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void TheBodyTypeButtonPutsHerOnADiet()
 	{
-		EnterRoom();
+		EnterRoom(dataDir);
 		Player.Click("Buttons/BodyType");
 		Assert.True(Until(() => Shown("NGDialog(Clone)/Talk") && Label("NGDialog(Clone)/Talk") == "이번 달부터 다이어트를 할게요.", 3f));
 		Player.Click("NGDialog(Clone)/Screen");
@@ -275,7 +223,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void PocketMoneyIsGivenFromTheFamilysGoldAndRefusedWithout()
 	{
-		EnterRoom(a => { a.info.childAge = 12; a.state.arState[9] = 60; });
+		EnterRoom(dataDir, a => { a.info.childAge = 12; a.state.arState[9] = 60; });
 		int gold = Managers.FamilyData.gold;
 		Managers.FamilyData.gold = 100;
 		Managers.uiDialog.SetDialog("Communion_PocketMoney");
@@ -296,7 +244,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void TheBubbleSendsHerToTheManConnectionMeeting()
 	{
-		EnterRoom();
+		EnterRoom(dataDir);
 		Assert.True(Until(() => Label("RoomInfo/Bubble/labelBubble") == "왕성", 12f));
 		Player.Click("RoomInfo/Bubble");
 		Assert.True(Until(() => !UIManager.Inst.ngStatus.conversationBubble.bBubbleSend, 5f));
@@ -306,7 +254,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void TheHolyGroundTakesHerToTheHouseAndTheHouseMenuBackToHerRoom()
 	{
-		EnterRoom();
+		EnterRoom(dataDir);
 		Player.Click("RoomMenu(Clone)/House");
 		Player.Click("HolyGround_Panel(Clone)/Enter");
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameHouse) && Shown("HouseMenu(Clone)/Leave"), 10f));
@@ -319,7 +267,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void HerDressTakesANewLookForTenRuby()
 	{
-		EnterRoom(a =>
+		EnterRoom(dataDir, a =>
 		{
 			a.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.Dress, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 21051, sItemCount = 1 });
 			a.info.dwRuby = 12;
@@ -338,7 +286,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void ADressLookIsRefusedWithFewerThanTenRuby()
 	{
-		EnterRoom(a =>
+		EnterRoom(dataDir, a =>
 		{
 			a.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.Dress, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 21051, sItemCount = 1 });
 			a.info.dwRuby = 5;
@@ -356,7 +304,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void TheSalaryOfHerFamilysRankIsPaidIntoTheGold()
 	{
-		EnterRoom(a => a.info.byFamilyRanking = 2);
+		EnterRoom(dataDir, a => a.info.byFamilyRanking = 2);
 		int gold = Me.gold;
 		Managers.uiDialog.SetDialog("Salary_Pay");
 		Assert.True(Until(() => Shown("NGDialog(Clone)/Talk") && Label("NGDialog(Clone)/Talk") == "아빠, 월급날이에요!", 5f));
@@ -367,7 +315,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void TheRoomStartsWithHerHudAndItsButtons()
 	{
-		EnterRoom(a => { a.info.dwRuby = 7; a.state.arState[9] = 35; });
+		EnterRoom(dataDir, a => { a.info.dwRuby = 7; a.state.arState[9] = 35; });
 		Assert.NotNull(((GameRoom)Managers.Procedure.CurrentComponent).GetComponent<InitializePayment>());
 		Assert.True(GameObject.Find("MyRoom") != null);
 		Assert.Equal("7", Label("StatusRuby_text"));
@@ -388,9 +336,9 @@ public class RoomTests : GameTest
 			lock (Player.server.world) Player.server.world.accounts.Clear();
 			lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Clear();
 		}
-		Account friend = PetPlay.NewFamily(dataDir + "/a", "한가");
+		Account friend = NewFamily(dataDir + "/a", "한가");
 		friend.info.EquipList.Add(bed());
-		PetPlay.EnterRoom(dataDir + "/b", a => { a.info.EquipList.Add(bed()); a.info.dwRuby = 5; }, "두가");
+		EnterRoom(dataDir + "/b", a => { a.info.EquipList.Add(bed()); a.info.dwRuby = 5; }, "두가");
 		Player.Click("RoomMenu(Clone)/Friend");
 		Assert.True(Until(() => Shown("Item " + friend.id + "/Visit"), 5f));
 		Player.Click("Item " + friend.id + "/Visit");
@@ -423,7 +371,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void TheMonthsFoodAndBloodTypeChangesAreToldInTheChatAtHome()
 	{
-		Account a = ScheduleTests.ToRoomAfterTutorial(dataDir, me => { me.info.byDietType = 2; me.info.blood = 2; });
+		Account a = EnterRoom(dataDir, me => { me.info.byDietType = 2; me.info.blood = 2; });
 		ScheduleTests.Plan(20101, 20201, 10101);
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Assert.True(Until(() => UIManager.Inst.ngMonthlyResult.gameObject.activeSelf, 120f));
@@ -437,7 +385,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void TheStatusAddsEachDaysShareOfTheScheduleAndShowsAJobsRequirements()
 	{
-		ScheduleTests.ToRoomAfterTutorial(dataDir);
+		EnterRoom(dataDir);
 		ScheduleTests.Plan(20101, 20201, 10101);
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Func<string, int> bar = name => Enumerable.Range(1, 7).Select(k => Player.Find("Status_Anchor(Clone)/Other/O" + k))
@@ -454,7 +402,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void TheRoomHasTheSeasonsFlowersAndMusicAndAPreciousBedSparkles()
 	{
-		EnterRoom(a => a.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.BedSlot, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 3001002, sItemCount = 1 }));
+		EnterRoom(dataDir, a => a.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.BedSlot, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 3001002, sItemCount = 1 }));
 		Assert.True(Until(() => Shown("MyRoom/Slot_0/FX_Room_00_Bed(Clone)"), 10f));
 		Assert.Equal("Flower_01_tga", Player.Find("MyRoom/Flower_01").GetComponent<MeshRenderer>().material.mainTexture.name);
 		Assert.Equal("BG_Room_Spring", Managers.Audio._strCurSceneBGM);

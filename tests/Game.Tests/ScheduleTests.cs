@@ -7,54 +7,6 @@ using Xunit;
 // runs them from her room.
 public class ScheduleTests : GameTest
 {
-	internal static bool Until(Func<bool> done, float seconds = 60f)
-	{
-		for (float t = 0f; t < seconds && !done(); t += 5 * EngineLoop.FrameTime) Player.Frames(5);
-		return done();
-	}
-
-	// A new player and her daughter (names of their own: another family may not have them), in her room.
-	internal static Account ToRoom(string dataDir)
-	{
-		string family = "김" + dataDir.Substring(dataDir.Length - 4), child = "올리브" + dataDir.Substring(dataDir.Length - 4);
-		Player.Boot(dataDir);
-		Assert.True(Until(() => Player.Find("KakaoLogin") != null));
-		Player.Click("AgreeCheck");
-		Player.Click("KakaoLogin");
-		Assert.True(Until(() => AssetBundleManager.Instance != null && Managers.table != null && !AssetBundleManager.Instance.loadingEnable));
-		foreach (string p in new[] { "Prologue_1", "Prologue_2", "Prologue_3" }) Player.Click(p);
-		Assert.True(Until(() => Player.Find("NGPrefer(Clone)/Select") != null));
-		Player.Click("Select");
-		Assert.True(Until(() => Player.Find("MessageBox(Clone)/OK") != null, 2f));
-		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => Player.Find("FamilyNameInput") != null, 2f));
-		Player.Type("FamilyNameInput", family);
-		Player.Click("CreateOK");
-		Assert.True(Until(() => Player.Find("ChildNameInput") != null, 5f));
-		Player.Type("ChildNameInput", child);
-		Player.Click("CreateOK");
-		Assert.True(Until(() => Player.Find("BirthMonth") != null, 5f));
-		Player.Type("BirthMonth", "3");
-		Player.Type("BirthDay", "15");
-		Player.Click("CreateOK");
-		Assert.True(Until(() => Player.Find("001여왕") != null, 5f));
-		Player.Click("001여왕");
-		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Player.Show().Contains(child), 20f));
-		return Player.server.world.accounts[KakaoJavaSide.UserId];
-	}
-
-	// Her tutorial done (as the server keeps it, with what else the world has of her), she comes back to her room.
-	internal static Account ToRoomAfterTutorial(string dataDir, Action<Account> world = null)
-	{
-		Account a = ToRoom(dataDir);
-		a.info.byTutorialStep = GameServer.TutorialLastStep;
-		world?.Invoke(a);
-		Player.Boot(dataDir);
-		Assert.True(Until(() => Managers.Procedure != null && Managers.Procedure.CurrentStateType == typeof(GameRoom) && Player.Show().Contains(a.info.childName)));
-		return a;
-	}
-
 	// The planner's card of a schedule (its name label is what the player reads).
 	static string Card(int key)
 	{
@@ -81,7 +33,7 @@ public class ScheduleTests : GameTest
 	[Fact]
 	public void AMonthOfThreeSchedulesEndsInAGrowthReportOfTheTablesChanges()
 	{
-		Account a = ToRoomAfterTutorial(dataDir);
+		Account a = EnterRoom(dataDir);
 		Plan(20101, 20201, 10101);
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Assert.True(Until(() => UIManager.Inst.ngMonthlyResult.gameObject.activeSelf, 120f));
@@ -96,7 +48,7 @@ public class ScheduleTests : GameTest
 	[Fact]
 	public void PlanningWithAnEmptySlotAndLittleGoldWarns()
 	{
-		ToRoomAfterTutorial(dataDir);
+		EnterRoom(dataDir);
 		Plan(20101, 20201);
 		Assert.True(Player.Find("MonthlySchedule_Popup(Clone)/NoMoney").activeInHierarchy);
 		Assert.Null(Player.Find("MonthlySchedule_Panel(Clone)/Start"));
@@ -105,7 +57,7 @@ public class ScheduleTests : GameTest
 	[Fact]
 	public void AQuestOnALessonPaysItsRewardOnceTheLessonIsRun()
 	{
-		Account a = ToRoomAfterTutorial(dataDir);
+		Account a = EnterRoom(dataDir);
 		Assert.True(Until(() => a.quests.ContainsKey(3), 5f));		// given on entering the room
 		int gold = a.gold;
 		Plan(20201);
@@ -120,7 +72,7 @@ public class ScheduleTests : GameTest
 	[Fact]
 	public void ALockedJobAsksBeforeSpendingRubiesOnItsAgeLimit()
 	{
-		Account a = ToRoomAfterTutorial(dataDir);
+		Account a = EnterRoom(dataDir);
 		a.info.dwRuby = 5;
 		Player.Click("Status_Anchor(Clone)/Calendar");
 		Player.Click("Menu/Alba");

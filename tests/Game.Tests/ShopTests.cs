@@ -8,39 +8,12 @@ using Xunit;
 // room: each data folder is a device with its own Kakao user and account in the one server stand-in.
 public class ShopTests : GameTest
 {
-	// A new player: Kakao login, the prologue, the family and daughter made, her room (her first day's attendance
-	// stamped: 1000 gold).
-	static int families;
-
+	// A new player, in her room (her first day's attendance stamped: 1000 gold).
 	static Account NewPlayer(string dir, string child = "올리브")
 	{
-		string family = "김" + (char)(0xAC00 + 28 * ++families);	// a family name no other test's family has
-		Player.Boot(dir);
-		Player.Wait(4);
-		Player.Click("AgreeCheck");
-		Player.Click("KakaoLogin");
-		Player.Wait(60);
-		foreach (string p in new[] { "Prologue_1", "Prologue_2", "Prologue_3" }) Player.Click(p);
-		Player.Wait(20);
-		Player.Click("Select");
-		Player.Wait(1);
-		Player.Click("MessageBox(Clone)/OK");
-		Player.Wait(1);
-		Player.Type("FamilyNameInput", family);
-		Player.Click("CreateOK");
-		Player.Wait(2);
-		Player.Type("ChildNameInput", child);
-		Player.Click("CreateOK");
-		Player.Wait(2);
-		Player.Type("BirthMonth", "3");
-		Player.Type("BirthDay", "15");
-		Player.Click("CreateOK");
-		Player.Wait(2);
-		Player.Click("001여왕");
-		Player.Wait(1);
-		Player.Click("MessageBox(Clone)/OK");
-		Player.Wait(10);
-		return Player.server.world.accounts[KakaoJavaSide.UserId];
+		Account a = NewFamily(dir, "김", child);
+		Player.Wait(5);
+		return a;
 	}
 
 	// The app launched again on the same device: straight into the room. A new launch starts the game's statics afresh.

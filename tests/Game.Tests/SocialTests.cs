@@ -19,61 +19,11 @@ public class SocialTests : GameTest
 		lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Clear();
 	}
 
-	static bool Until(Func<bool> done, float seconds = 30f)
-	{
-		for (float t = 0f; t < seconds && !done(); t += 5 * EngineLoop.FrameTime) Player.Frames(5);
-		return done();
-	}
-
-	static bool Shown(string name) { return Player.Find(name) != null; }
-	static string Label(string path) { return Player.Find(path).GetComponent<UILabel>().text; }
 	static World World { get { return Player.server.world; } }
 	static string Unique(string family) { return family + Guid.NewGuid().ToString("N").Substring(0, 4); }
 
-	// A new player on a fresh folder: Kakao login, the family and daughter made as the start makes them, then (the
-	// tutorial done, and what the test sets up meanwhile) the game launched again into her room.
-	Account NewPlayer(string dir, Action<Account> meanwhile = null)
-	{
-		Player.Boot(dir);
-		Assert.True(Until(() => Shown("KakaoLogin")));
-		Player.Click("AgreeCheck");
-		Player.Click("KakaoLogin");
-		Assert.True(Until(() => AssetBundleManager.Instance != null && Managers.table != null && !AssetBundleManager.Instance.loadingEnable, 60f));
-		foreach (string p in new[] { "Prologue_1", "Prologue_2", "Prologue_3" }) Player.Click(p);
-		Assert.True(Until(() => Shown("NGPrefer(Clone)/Select")));
-		Player.Click("Select");
-		Assert.True(Until(() => Shown("MessageBox(Clone)/OK")));
-		Player.Click("MessageBox(Clone)/OK");
-		string family = Unique("이");
-		foreach (var (input, text) in new[] { ("FamilyNameInput", family), ("ChildNameInput", "루나") })
-		{
-			Assert.True(Until(() => Shown(input)));
-			Player.Type(input, text);
-			Player.Click("CreateOK");
-		}
-		Assert.True(Until(() => Shown("BirthMonth")));
-		Player.Type("BirthMonth", "3");
-		Player.Type("BirthDay", "15");
-		Player.Click("CreateOK");
-		Func<GameObject> queen = () => EngineLoop.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.name.EndsWith("여왕"));
-		Assert.True(Until(() => queen() != null));
-		UICamera.Click(queen());
-		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom)));
-		Account me = World.accounts[KakaoJavaSide.UserId];
-		me.info.byTutorialStep = 10;
-		meanwhile?.Invoke(me);
-		Launch(dir);
-		return me;
-	}
-
-	// The game launched again on a device: back in her room.
-	static void Launch(string dir)
-	{
-		Player.Boot(dir);
-		Assert.True(Until(() => Managers.Procedure != null && Managers.Procedure.CurrentStateType == typeof(GameRoom) && Shown("RoomMenu(Clone)/Friend")));
-		Player.Wait(1f);
-	}
+	// A new player on a fresh folder, in her room (the tutorial done, and what the test sets up meanwhile).
+	static Account NewPlayer(string dir, Action<Account> meanwhile = null) { return EnterRoom(dir, meanwhile, "이"); }
 
 	// Another player as the world holds her (the family and daughter her own device made); on Kakao she is every
 	// device's friend (the device's friend list is filled from the world), else a stranger.
@@ -137,7 +87,7 @@ public class SocialTests : GameTest
 		Assert.True(Until(() => KakaoManager.Instance.dicProfileImg.ContainsKey(a.id)));
 		Assert.True(File.Exists(Path.Combine(dataDir, "b", "temp", ".profile.png")));
 
-		Launch(dataDir + "/a");
+		Restart(dataDir + "/a");
 		OpenFriends();
 		Assert.Equal(b.FamilyName, Label("Item " + b.id + "/labelFamilyName"));
 	}
@@ -427,7 +377,7 @@ public class SocialTests : GameTest
 		Assert.Equal("루나", b.roomInvites[0].strDaughter);
 		Assert.True(EntityMgr.Instance.dicInviteChar.ContainsKey(0));
 
-		Launch(dataDir);
+		Restart(dataDir);
 		Assert.True(Until(() => EntityMgr.Instance.dicInviteChar.ContainsKey(0)));
 		Assert.Equal(b.FamilyName, Managers.FamilyData.child.roomInvite.GetInvitedDaughter(0).strFamilyName);
 	}

@@ -9,15 +9,6 @@ using Xunit;
 // run as the player runs it: Kakao login, first-install download, UI load, session and game login, creation, the room.
 public class StartTests : GameTest
 {
-	// Runs the player until the condition holds (at most the given seconds of game time).
-	static bool Until(Func<bool> done, float seconds = 60f)
-	{
-		for (float t = 0f; t < seconds && !done(); t += 5 * EngineLoop.FrameTime) Player.Frames(5);
-		return done();
-	}
-
-	static bool Shown(string name) { return Player.Find(name) != null; }
-
 	// This test's own web server (a changed copy of the game's web folder), else the one the player starts.
 	Web site;
 	string WebAddress { get { return "http://127.0.0.1:" + (site != null ? site.port : Player.server.WebPort); } }

@@ -6,24 +6,12 @@ using Xunit;
 // them from her room.
 public class TownTests : GameTest
 {
-	static bool Until(System.Func<bool> done, float seconds = 60f) { return ScheduleTests.Until(done, seconds); }
-	static string Text(string path) { return Player.Find(path).GetComponent<UILabel>().text; }
-	static bool Shown(string path) { GameObject go = Player.Find(path); return go != null && go.activeInHierarchy; }
-
-	// Her room after the tutorial, its menus ready for a tap.
-	static Account InRoom(string dataDir, System.Action<Account> world = null)
-	{
-		Account a = ScheduleTests.ToRoomAfterTutorial(dataDir, world);
-		Player.Wait(1f);
-		return a;
-	}
-
 	// 0:51, 2:4: a new daughter's tutorial talks her through its steps one after another (the status buttons wait), the
 	// guide's hand points to the hope guide, the last step pays the tutorial reward, and the first notices follow it.
 	[Fact]
 	public void ANewDaughtersTutorialRunsItsStepsToItsReward()
 	{
-		Account a = ScheduleTests.ToRoom(dataDir);
+		Account a = NewFamily(dataDir);
 		Player.Click("Buttons/Detail");
 		Assert.False(Shown("StatusDetail(Clone)/Close"));
 		Assert.True(Until(() => Shown("NGTutorial(Clone)/HopeGuide")));
@@ -44,7 +32,7 @@ public class TownTests : GameTest
 	[Fact]
 	public void TheTownsChurchHospitalAndRestaurantServeHer()
 	{
-		Account a = InRoom(dataDir);
+		Account a = EnterRoom(dataDir);
 		a.state.byDisease = 10;
 		int gold = a.gold, faith = a.GetAbility(7);
 		Player.Click("RoomMenu(Clone)/Town");
@@ -59,12 +47,12 @@ public class TownTests : GameTest
 		Assert.True(Until(() => Shown("Panel_Town_Restaurant(Clone)/Menu")));
 		Player.Frames(1);		// its dishes start
 		Player.Click("Menu/Food1");
-		Assert.Equal("버섯 수프", Text("Panel_Town_Restaurant(Clone)/Menu/Name"));
+		Assert.Equal("버섯 수프", Label("Panel_Town_Restaurant(Clone)/Menu/Name"));
 		Player.Click("Menu/Order");
 		Assert.True(Until(() => !Shown("Panel_Town_Restaurant(Clone)")));
 		Assert.Equal(gold - 250, a.gold);
 		Assert.Contains(a.info.EquipList, e => e.dwItemID == 3300002);
-		Assert.Equal((gold - 250).ToString("N0"), Text("StatusGold_text"));
+		Assert.Equal((gold - 250).ToString("N0"), Label("StatusGold_text"));
 	}
 
 	// 2:35, 2:37, 2:38, 3:61: the planner's card of the east forest's first stage (the one open to her) takes her there;
@@ -73,7 +61,7 @@ public class TownTests : GameTest
 	[Fact]
 	public void AFieldCardTakesHerToAFieldWhoseGateLeadsOn()
 	{
-		Account a = InRoom(dataDir, w => w.completedQuests.UnionWith(new[] { 3, 4 }));
+		Account a = EnterRoom(dataDir, w => w.completedQuests.UnionWith(new[] { 3, 4 }));
 		Player.Click("Status_Anchor(Clone)/Calendar");
 		Player.Click("Menu/Field");
 		Assert.True(Shown("Field2/StageLock"));
@@ -108,7 +96,7 @@ public class TownTests : GameTest
 	[Fact]
 	public void AHelperFriendShowsWhileTheJobRunsAndCheersTheDaySheAdds()
 	{
-		InRoom(dataDir, me =>
+		EnterRoom(dataDir, me =>
 		{
 			Account f = Player.server.world.GetOrCreate("7" + dataDir.Substring(dataDir.Length - 8));
 			f.info = new revPck_MyInfoCharacter { szCFamilyName = "도우미" + f.id, parentName = "도우미", childName = "소피아", childAge = 12, bySex = 2, byFamilyRanking = 1 };
@@ -130,15 +118,15 @@ public class TownTests : GameTest
 	[Fact]
 	public void AJobsMiniGamePaysItsRewardForTheDaysThatWentWell()
 	{
-		Account a = InRoom(dataDir);
+		Account a = EnterRoom(dataDir);
 		int gold = a.gold;
 		ScheduleTests.Plan(10101);
 		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Assert.True(Until(() => Shown("NGScheduleMiniGame(Clone)")));
-		Assert.True(Until(() => Shown("Result(Clone)/Money") && Text("Result(Clone)/Money") != "0"));
+		Assert.True(Until(() => Shown("Result(Clone)/Money") && Label("Result(Clone)/Money") != "0"));
 		// her stamina 30 of the farm's 50 makes 6 days of 10 go well: 12 draws of its reward 60 at least, paid up to 600
-		Assert.Equal("600", Text("Result(Clone)/Money"));
+		Assert.Equal("600", Label("Result(Clone)/Money"));
 		Assert.Equal(gold + 600, a.gold);
 	}
 
@@ -147,11 +135,11 @@ public class TownTests : GameTest
 	[Fact]
 	public void ASickDaughterStaysHomeUnderItsNotice()
 	{
-		Account a = InRoom(dataDir, w => w.state.byDisease = 10);
+		Account a = EnterRoom(dataDir, w => w.state.byDisease = 10);
 		ScheduleTests.Plan(20101);
 		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
-		Assert.True(Until(() => Shown("ScheduleNotice(Clone)/Notice") && Text("ScheduleNotice(Clone)/Notice") == StringDefine.Get(5007)));
+		Assert.True(Until(() => Shown("ScheduleNotice(Clone)/Notice") && Label("ScheduleNotice(Clone)/Notice") == StringDefine.Get(5007)));
 		Assert.Equal(GameServer.SickSchedule, Managers.scheduleDialog.nTableIdx);
 		Assert.True(Until(() => !Shown("ScheduleNotice(Clone)")));
 		Assert.Equal(0, a.state.byDisease);
@@ -162,7 +150,7 @@ public class TownTests : GameTest
 	[Fact]
 	public void AJobDoneWellEveryDayEndsInItsEmployersRewardEvent()
 	{
-		Account a = InRoom(dataDir, w => { w.state.arState4[0] = 50; w.state.arState4[1] = 30; });	// the farm's stamina and strength
+		Account a = EnterRoom(dataDir, w => { w.state.arState4[0] = 50; w.state.arState4[1] = 30; });	// the farm's stamina and strength
 		int gold = a.gold, morality = a.GetAbility(6);
 		ScheduleTests.Plan(10101);
 		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
@@ -179,15 +167,15 @@ public class TownTests : GameTest
 	[Fact]
 	public void TheHopeGuideShowsWhatHerHopeAsksAndGuardsTheImmediateEnding()
 	{
-		Account a = InRoom(dataDir);
+		Account a = EnterRoom(dataDir);
 		Player.Click("RoomMenu(Clone)/HopeGuide");
-		Assert.Equal("[ffff00]여왕 [ffffff]가이드", Text("StatusDetail_HopeGuide(Clone)/Title"));
+		Assert.Equal("[ffff00]여왕 [ffffff]가이드", Label("StatusDetail_HopeGuide(Clone)/Title"));
 		string screen = Player.Show();
 		Assert.Contains("Desc \"지능 100 이상\"\n          Status \"현재 보유 수치 [ff0000]20[ffffff]\"", screen);
 		Assert.Contains("Desc \"운명 50 미만\"", screen);
 		Player.Click("StatusDetail_HopeGuide(Clone)/ImmEnding");
 		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => Shown("MessageBox(Clone)") && Text("MessageBox(Clone)/Text").StartsWith("루비가 부족합니다"), 2f));
+		Assert.True(Until(() => Shown("MessageBox(Clone)") && Label("MessageBox(Clone)/Text").StartsWith("루비가 부족합니다"), 2f));
 		Player.Click("MessageBox(Clone)/Cancel");
 	}
 }
