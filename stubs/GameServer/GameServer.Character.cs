@@ -30,8 +30,11 @@ public partial class GameServer
 			load.parentD = i.parentD;
 			load.bySlot1 = 1;
 			load.bySex = i.bySex;
-			load.byCharNum = 1;
-			load.DaughterList.Add(new Daughter { sUID = i.ucid, byNameLength = Len(i.childName), strName = i.childName, sZoneID = i.zoneid, sRoomID = i.roomid, byDaughterAge = i.childAge, nEndingIndex = i.endingid });
+			if (!a.left)
+			{
+				load.byCharNum = 1;
+				load.DaughterList.Add(new Daughter { sUID = i.ucid, byNameLength = Len(i.childName), strName = i.childName, sZoneID = i.zoneid, sRoomID = i.roomid, byDaughterAge = i.childAge, nEndingIndex = i.endingid });
+			}
 			load.dwUCID = i.ufid;
 		}
 		Reply(c, 0x01, 0x02, load);
@@ -60,8 +63,9 @@ public partial class GameServer
 	{
 		var req = Read<sendPck_CharacterCreate>(packet);
 		Account a = c.account;
-		if (a.info == null)
+		if (a.info == null || a.left)
 		{
+			revPck_MyInfoCharacter family = a.info;
 			a.info = new revPck_MyInfoCharacter
 			{
 				sid = world.NewId(), ucid = world.NewId(), ufid = world.NewId(),
@@ -80,8 +84,31 @@ public partial class GameServer
 			a.state.arState2[0] = a.state.arState2[1] = 1;		// 가슴, 엉덩이 유형
 			a.state.arState2[2] = 13000;						// 키 (cm x 100)
 			a.state.arState2[3] = 30000;						// 몸무게 (g)
+			if (family != null)		// a daughter raised again: the family keeps what it has, her months start anew
+			{
+				a.info.sid = family.sid;
+				a.info.ufid = family.ufid;
+				a.info.EquipList = family.EquipList;
+				a.info.dwRuby = family.dwRuby;
+				a.info.byTutorialStep = family.byTutorialStep;
+				a.info.sEndingSlotCount = family.sEndingSlotCount;
+				a.left = a.monthEnded = false;
+				a.months = 0;
+				a.dayIndex = 1;
+				a.ending = null;
+				System.Array.Clear(a.schedules);
+			}
 		}
 		Reply(c, 0x01, 0x03, new revPck_CharacterCreate { nUID = a.info.ufid, byFamilyNameLength = Len(a.info.szCFamilyName), strFamilyName = a.info.szCFamilyName, byNameLength = Len(a.info.childName), strName = a.info.childName });
+	}
+
+	// 0x01/0x28: her daughter released (the hope guide's "raise again"): the family is loaded without her, and its next
+	// creation raises a new one.
+	[Packet(0x01, 0x28)]
+	void CharacterLeave(Conn c, revPacket packet)
+	{
+		c.account.left = true;
+		Reply(c, 0x01, 0x28, null);
 	}
 
 	// The star sign of a birthday (BirthStar: from month/day 01 to month/day 02).

@@ -6,7 +6,7 @@ using System.Linq;
 
 public partial class GameServer
 {
-	public const int EndingAge = 18, ImmediateEndingRuby = 10, AlbumSlots = 5;
+	public const int EndingAge = 18, ImmediateEndingRuby = 10, AlbumSlots = 5, AlbumSlotRuby = 5;
 
 	// The ending ability table's 25 ability columns, in order, and the ability each is.
 	static readonly string[] EndingColumns = { "wStamina", "wStrength", "wIntelligence", "wGrace", "wCharm", "wMorality", "wFaith", "wDestiny",
@@ -237,6 +237,22 @@ public partial class GameServer
 	// After the swap the client starts her game again: her my-info, as at the game start.
 	[Packet(11)]
 	void SwapStart(Conn c, revPacket packet) { GameStart(c, packet); }
+
+	// 0x59/37: one more album slot for AlbumSlotRuby rubies (refused with fewer): the slot count comes back.
+	[Packet(0x59, 37)]
+	void AddEndingSlot(Conn c, revPacket packet)
+	{
+		Account a = c.account;
+		if (a.info.dwRuby >= AlbumSlotRuby)
+		{
+			a.info.dwRuby -= AlbumSlotRuby;
+			a.info.sEndingSlotCount++;
+			SendMoney(c);
+		}
+		var p = new sendPacket(0x59, 37);
+		p.InsertWORD(a.info.sEndingSlotCount);
+		c.socket.Send(p.Data);
+	}
 
 	// The best ending score of each family with an ending of the group (my own among them).
 	[Packet(0x5E, 0x25)]

@@ -19,6 +19,7 @@ public partial class Account
 	public string helper;					// the friend helping this month
 	public int months;						// months lived through
 	public revPck_Ending ending;			// the ending chosen at the ending age
+	public bool left;						// the daughter released to raise a new one
 
 	public byte Age { get { return info == null ? (byte)10 : info.childAge; } set { if (info != null) info.childAge = value; } }
 

@@ -77,7 +77,8 @@ public class EndingTests : GameTest
 	}
 
 	// 0:54, 1:8, 3:49, 3:7, 2:8: the album from the room menu: the job collection, a job rank's card opening its
-	// daughter's card, letting one go (asked first: Cancel keeps her), bringing another into her room and back again.
+	// daughter's card, a slot bought for ruby, letting one go (asked first: Cancel keeps her), bringing another into her
+	// room and back again.
 	[Fact]
 	public void TheAlbumShowsItsDaughtersByTheirCollectionAndSwapsOneIn()
 	{
@@ -85,6 +86,7 @@ public class EndingTests : GameTest
 		{
 			me.albums.Add(new Album { name = "하나", endingId = 1, score = 3000, age = 18, state = new revPck_MyInfoState() });
 			me.albums.Add(new Album { name = "두리", endingId = 3, score = 1000, age = 18, state = new revPck_MyInfoState() });
+			me.info.dwRuby = 7;
 		});
 		Account a = Me;
 		string raised = a.info.childName;
@@ -96,6 +98,10 @@ public class EndingTests : GameTest
 		Assert.Equal("하나", Label("NGAlbum(Clone)/DaughterName"));
 		Assert.Equal("여왕", Label("NGAlbum(Clone)/Card/Group/Title"));
 		Assert.Equal("2 / " + GameServer.AlbumSlots, Label("NGAlbum(Clone)/Slot/Count"));
+		Player.Click("NGAlbum(Clone)/Slot/Add");		// one more slot for 5 ruby
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Label("NGAlbum(Clone)/Slot/Count") == "2 / " + (GameServer.AlbumSlots + 1), 5f));
+		Assert.Equal(7 - GameServer.AlbumSlotRuby, a.info.dwRuby);
 		Player.Click("NGAlbum(Clone)/Next");
 		Assert.Equal("요리사", Label("NGAlbum(Clone)/Card/Group/Title"));
 

@@ -178,4 +178,33 @@ public class TownTests : GameTest
 		Assert.True(Until(() => Shown("MessageBox(Clone)") && Label("MessageBox(Clone)/Text").StartsWith("루비가 부족합니다"), 2f));
 		Player.Click("MessageBox(Clone)/Cancel");
 	}
+
+	// 3:65: raising a daughter again from the hope guide: she is released, the new one is made (father type, names,
+	// birthday, hope) and the family keeps its ruby.
+	[Fact]
+	public void RaisingADaughterAgainMakesANewOneAndTheFamilyKeepsItsRuby()
+	{
+		Account a = EnterRoom(dataDir, me => { me.info.dwRuby = 12; me.months = 30; me.info.childAge = 12; });
+		Player.Click("RoomMenu(Clone)/HopeGuide");
+		Player.Click("StatusDetail_HopeGuide(Clone)/ReNurture");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Shown("NGPrefer(Clone)/Select")));
+		Player.Click("Select");
+		Player.Click("MessageBox(Clone)/OK");
+		foreach (var (input, text) in new[] { ("FamilyNameInput", a.info.szCFamilyName), ("ChildNameInput", "새봄") })
+		{
+			Assert.True(Until(() => Shown(input)));
+			Player.Type(input, text);
+			Player.Click("CreateOK");
+		}
+		Assert.True(Until(() => Shown("BirthMonth")));
+		Player.Type("BirthMonth", "5");
+		Player.Type("BirthDay", "1");
+		Player.Click("CreateOK");
+		Assert.True(Until(() => Shown("000여왕")));		// past the tutorial: no tutorial hope first
+		Player.Click("000여왕");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Player.Show().Contains("새봄")));
+		Assert.Equal(new[] { 10, 0, 12 }, new[] { a.info.childAge, a.months, a.info.dwRuby });
+	}
 }

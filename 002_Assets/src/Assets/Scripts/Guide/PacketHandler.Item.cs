@@ -47,6 +47,14 @@ public partial class PacketHandler
 			UIManager.Inst.ngStorage.UpdateMaxInven();
 	}
 
+	// 0x59/37: 앨범 칸을 산 뒤의 칸 수
+	public void ParserItemAddMaxEndingSlot(revPacket packet)
+	{
+		Managers.FamilyData.sEndingSlotCount = packet.ReadWORD();
+		if (UIManager.Inst.ngAlbum != null)
+			UIManager.Inst.ngAlbum.ParserAddSlot();
+	}
+
 	// 0x59/23: 룰렛이 멈출 칸 (보상은 판이 멈출 때 NGRoulette 가 더한다)
 	public void ParserItemRullet(revPacket packet)
 	{

@@ -186,6 +186,7 @@ public partial class PacketHandler
 		(0x59, 32, nameof(ParserItemBuyRulletCoin)),
 		(0x59, 33, nameof(ParserChestUp)),
 		(0x59, 36, nameof(ParserItemAddMaxInvenSlot)),
+		(0x59, 37, nameof(ParserItemAddMaxEndingSlot)),
 		(0x59, 38, nameof(ParserBuyItemPay)),
 		(0x59, 39, nameof(ParserItemGacha)),
 		(0x59, 49, nameof(ParserAutoSchedule)),
