@@ -286,6 +286,27 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
+	public void TheWeeklyRankingOfAllPlayersComesTwentyAtATimeAndFindsMine()
+	{
+		var others = new List<Account>();
+		Account b = NewPlayer(dataDir, me => { for (int i = 1; i <= 21; i++) others.Add(Other(Unique("박"), false, 100f * i)); me.info.fFamilyPoint = 50f; });
+		Player.Click("Status_Anchor(Clone)/Buttons/Family");
+		Player.Click("FamilyInfo(Clone)/Ranking/TabAll");
+		Player.Wait(1f);
+		Transform grid = Player.Find("FamilyInfo(Clone)/Ranking/All/Grid").transform;
+		Assert.Equal(20, grid.childCount);
+		Assert.Equal(others[20].FamilyName, Label("Ranking/All/Grid/Item 0000001/labelFamilyName"));
+		Assert.Equal("2,100", Label("Ranking/All/Grid/Item 0000001/labelXP"));
+		Assert.False(Shown("Ranking/All/Grid/Item 0000022"));
+
+		Player.Click("FamilyInfo(Clone)/Ranking/MyRanking");	// the page from my place
+		Player.Wait(1f);
+		Assert.Equal(b.FamilyName, Label("Ranking/All/Grid/Item 0000022/labelFamilyName"));
+		Assert.Equal("22", Label("Ranking/All/Grid/Item 0000022/labelRanking"));
+		Assert.Equal(1, grid.childCount);
+	}
+
+	[Fact]
 	public void ANearbyPlayerIsAskedToBeAFriend()
 	{
 		Account c = null;
