@@ -61,6 +61,7 @@ public class FestivalTests : GameTest
 	public void TheLobbyShowsHerEstimatesAndTheGamesBonusesWithTheirTooltips()
 	{
 		ToLobby(a => { a.state.arState[16] = 100; a.state.arState[17] = 200; a.state.arState[18] = 50; a.state.arState[19] = 50; }, null, "차가");
+		KingdomFestival kf = Managers.kingdomFestival;
 		Assert.Equal("200", Label("KFLobby/Ranking/Info/Magic"));
 		Assert.False(Shown("KFLobby/Ranking/Info/Level"));
 		Player.Click("KFLobby/Ranking/TabPangPang");
@@ -68,6 +69,15 @@ public class FestivalTests : GameTest
 		Assert.False(Shown("KFLobby/Tooltip/Panel"));
 		Player.Click("KFLobby/Ranking/Info/Reward2");
 		Assert.Equal("콤보 보너스\n20% 증가", Label("KFLobby/Tooltip/Panel/Text"));
+		Assert.Equal("iconCombo20", Player.Find("KFLobby/Ranking/Info/Reward2/Icon").GetComponent<UISprite>().spriteName);
+		Player.Click("KFLobby/Ranking/Info/Level");
+		Assert.Equal(new[] { "PANGPANG", "400", "150", "550", "Lv.3" }, new[] { "Game", "Basic", "Add", "Total", "Level" }.Select(n => Label("KFLobby/LevelInfo/" + n)));
+		Player.Click("KFLobby/LevelInfo");
+		Player.Click("KFLobby/Ranking/TabSesese");
+		Player.Click("KFLobby/Ranking/Info/Reward5");	// 400 + (50 + 50) / 2 = 450: level 3 too
+		Assert.Equal("세세세 칸\n10칸 증가", Label("KFLobby/Tooltip/Panel/Text"));
+		Assert.False(Shown("KFLobby/Ranking/Info/Reward7/Icon"));
+		Assert.Equal(new[] { 10, 10, 0, 0, 10, 20, 10, 2 }, new[] { kf.optType1, kf.optType2, kf.optType3, kf.optType4, kf.optType5, kf.optType6, kf.optType7, kf.optType8 });	// the games' bonuses
 	}
 
 	[Fact]
