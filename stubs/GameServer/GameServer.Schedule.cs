@@ -60,6 +60,7 @@ public partial class GameServer
 		for (int i = 1; i <= 2; i++)
 			if (row.Int("byreqability" + i) != 0 && row.Int("wreqvalue" + i) > 0)
 				share = Math.Min(share, (float)a.GetAbility(row.Int("byreqability" + i)) / row.Int("wreqvalue" + i));
+		if (a.rubySchedule) share = 1f;		// a month run with a ruby: every day goes well
 		int success = (int)Math.Round(ScheduleDays * Math.Max(0f, share)), help = a.helper != null ? 1 : 0;
 		for (int i = 1; i <= 6; i++)
 		{
@@ -84,6 +85,7 @@ public partial class GameServer
 		Reply(c, 0x1D, 52, new revPck_ScheduleProgress { byType = req.byType, byKind = req.byKind, byKind2 = req.byKind2, nCost = cost,
 			byDayCount = (byte)(ScheduleDays + help), byRealDayCount = ScheduleDays, dwSuccessFlag = (1 << success) - 1 | help << ScheduleDays });
 		a.monthEnded = a.schedules.All(s => s == 0);
+		if (a.monthEnded) a.rubySchedule = false;
 		if (a.monthEnded) MonthlyStats(c);
 		if (type == 1 && success == ScheduleDays)		// a job done well every day: its employer's event follows it
 		{

@@ -153,6 +153,22 @@ public class FestivalTests : GameTest
 		Assert.True(Until(() => UIManager.Inst.ngScheduleMiniGame.gameObject.activeSelf, 3f));
 	}
 
+	// A month run with a ruby: one ruby, and every day of the farm job goes well though she is short of its needs (she
+	// meets less than half of them: the first 5 days of 10 alone).
+	[Fact]
+	public void ARubyRunMakesEveryDayOfTheMonthGoWell()
+	{
+		Account a = EnterRoom(dataDir, x => x.info.dwRuby = 2);
+		ScheduleTests.Plan(10101);
+		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
+		Player.Click("MonthlySchedule_Panel(Clone)/RubyStart");
+		Assert.True(Until(() => Label("Result(Clone)/Success") != null, 60f));
+		Assert.Equal(new[] { "8", "0" }, new[] { Label("Result(Clone)/Success"), Label("Result(Clone)/Fail") });	// 10 days, 2 Sundays off
+		Assert.True(GameSchedule.s_bRubySchedule);
+		Assert.Equal(1, a.info.dwRuby);
+		Assert.False(a.rubySchedule);		// the month is over: the next one runs as usual
+	}
+
 	[Fact]
 	public void TheHarvestFestivalRanksTheDaughterByHerAbilities()
 	{

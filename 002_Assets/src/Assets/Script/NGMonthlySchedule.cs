@@ -734,6 +734,7 @@ if(UIManager.Inst.ngQuest.szQuestReward != string.Empty)
 
 	public void StartSchedule()
 	{
+		GameSchedule.s_bRubySchedule = bRubyRun;
 		if(bRubyRun)
 			SendRubyRun();
 		SendFriend();
