@@ -154,6 +154,7 @@ public partial class GameServer
 		{
 			a.info.dwRuby--;
 			a.rubySchedule = true;
+			SendMoney(c);
 		}
 		Reply(c, 0x1D, 0x47, new revPck_RubySchedule { byResult = (byte)(ok ? 1 : 0) });
 	}

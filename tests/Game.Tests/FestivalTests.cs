@@ -166,6 +166,7 @@ public class FestivalTests : GameTest
 		Assert.Equal(new[] { "8", "0" }, new[] { Label("Result(Clone)/Success"), Label("Result(Clone)/Fail") });	// 10 days, 2 Sundays off
 		Assert.True(GameSchedule.s_bRubySchedule);
 		Assert.Equal(1, a.info.dwRuby);
+		Assert.Equal("1", Label("Status_Anchor(Clone)/My/StatusRuby_text"));
 		Assert.False(a.rubySchedule);		// the month is over: the next one runs as usual
 	}
 
