@@ -57,12 +57,14 @@ public class FestivalTests : GameTest
 		Assert.Equal(1, Managers.FriendsData.myData.dwKF_TotalRank);
 	}
 
+	// 1:24, 2:51: her four estimates, each game's score (base + half of its two estimates), its bonus level and icons with
+	// their tooltips, the level's breakdown, and the bonus options the games read.
 	[Fact]
 	public void TheLobbyShowsHerEstimatesAndTheGamesBonusesWithTheirTooltips()
 	{
 		ToLobby(a => { a.state.arState[16] = 100; a.state.arState[17] = 200; a.state.arState[18] = 50; a.state.arState[19] = 50; }, null, "차가");
 		KingdomFestival kf = Managers.kingdomFestival;
-		Assert.Equal("200", Label("KFLobby/Ranking/Info/Magic"));
+		Assert.Equal(new[] { "100", "200", "50", "50" }, new[] { "Warrior", "Magic", "Social", "Housework" }.Select(n => Label("KFLobby/Ranking/Info/" + n)));
 		Assert.False(Shown("KFLobby/Ranking/Info/Level"));
 		Player.Click("KFLobby/Ranking/TabPangPang");
 		Assert.Equal("3", Label("KFLobby/Ranking/Info/Level/Label"));	// 400 + (100 + 200) / 2 = 550: the level up to 600
