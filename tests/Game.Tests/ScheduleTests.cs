@@ -82,8 +82,8 @@ public class ScheduleTests : GameTest
 		Assert.Equal(5, a.info.dwRuby);
 		Player.Click(Card(11001));
 		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => a.info.dwRuby == 2, 5f));
-		Assert.Equal(1 << 10, Managers.FamilyData.dwBreakAgeFlag);
+		Assert.True(Until(() => Managers.FamilyData.dwBreakAgeFlag == 1 << 10, 5f));
+		Assert.Equal(2, a.info.dwRuby);
 		Assert.Null(Player.Find(Card(11001).Replace("/BG", "/Disable")));
 	}
 
