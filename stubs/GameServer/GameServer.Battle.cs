@@ -56,7 +56,8 @@ public partial class GameServer
 			Reply(c, BATTLE, attackType, new revPck_BattleAction { byTurnActionIndex = b.turn, byTurnActionType = 1, byResult = (byte)(hurt > 0 ? 1 : 0), nDamage = hurt, battleArr = Units(a) });
 		}
 
-		if (b.hp == 0)
+		if (b.type == 2 && (b.hp == 0 || a.HP == 0)) FestivalBout(c, b.hp == 0);	// 수확제 토너먼트
+		else if (b.hp == 0)
 		{
 			a.battle = null;
 			a.beaten.Add(b.posID);

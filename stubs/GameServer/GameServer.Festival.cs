@@ -1,5 +1,6 @@
 // Stand-in for the game server's festival handlers: the harvest festival (0xA9: rival, entry check, the subject's
-// contestants and results computed from the daughter's abilities, the reward), the Kingdom Festival mini-games (entry
+// contestants and results computed from the daughter's abilities, the battle tournament's bracket fought round by
+// round through the battle handlers, the reward), the Kingdom Festival mini-games (entry
 // with a tiara, best scores per week, this week's and last week's ranking of every family, the weekly reward sent to
 // the mailbox), the Sesese replays, the mini-game room and the ruby schedule.
 using System;
@@ -10,9 +11,10 @@ public partial class GameServer
 {
 	const byte FESTIVAL = 0xA9, RANK = 0x85;
 
-	// 종목마다 나오는 NPC 와 그 솜씨 (라이벌 10003 전투, 10005 댄스, 10089 요리)
+	// 종목마다 나오는 NPC 와 그 솜씨 (라이벌 10003 전투, 10005 댄스, 10089 요리); 전투는 대진표 순서 (딸이 0번 자리)
 	static readonly Dictionary<byte, int[][]> contestants = new Dictionary<byte, int[][]>
 	{
+		{ 1, new[] { new[] { 10020, 0 }, new[] { 10021, 0 }, new[] { 10022, 0 }, new[] { 10003, 0 }, new[] { 10023, 0 }, new[] { 10004, 0 }, new[] { 10024, 0 } } },
 		{ 2, new[] { new[] { 10010, 60 }, new[] { 10011, 90 }, new[] { 10012, 120 }, new[] { 10013, 150 } } },
 		{ 3, new[] { new[] { 10005, 160 }, new[] { 10014, 70 }, new[] { 10015, 100 }, new[] { 10016, 130 } } },
 		{ 4, new[] { new[] { 10089, 160 }, new[] { 10017, 70 }, new[] { 10018, 100 }, new[] { 10019, 130 } } },
@@ -97,6 +99,105 @@ public partial class GameServer
 		ReplyBytes(c, FESTIVAL, 0x08, 1);
 	}
 
+	#region Battle tournament
+	// 전투 종목: 여덟 자리 대진표. 라운드 0 (8강), 1 (4강), 2 (결승), 3 (3, 4위전). bracketDead 는 진 라운드 + 1 (결승 패 3, 3위전 패 4)
+	[Packet(FESTIVAL, 1)]
+	void FestivalBattleStart(Conn c, revPacket packet)
+	{
+		Account a = c.account;
+		a.bracket = new[] { a.info.sid }.Concat(contestants[1].Select(n => n[0])).ToArray();
+		a.bracketDead = new byte[a.bracket.Length];
+		a.festivalRound = 0;
+		a.roundsPlayed.Clear();
+		SendBracket(c);
+	}
+
+	void SendBracket(Conn c)
+	{
+		var list = new revPck_FestivalMatchList();
+		for (int i = 0; i < c.account.bracket.Length; i++)
+			list.festivalMatchList.Add(new revPck_FestivalMatchList.FestivalMatch { dwSid = c.account.bracket[i], byDead = c.account.bracketDead[i] });
+		list.byCount = (byte)list.festivalMatchList.Count;
+		Reply(c, FESTIVAL, (int)FESTIVAL_TYPE.SELEVENT_INFO, list);
+	}
+
+	// 라운드의 짝: 0~2 는 대진표의 같은 묶음에서 아직 남은 둘, 3 은 4강에서 진 둘
+	static List<int[]> Pairs(Account a, int round)
+	{
+		var pairs = new List<int[]>();
+		if (round == 3)
+		{
+			int[] semi = Enumerable.Range(0, 8).Where(i => a.bracketDead[i] == 2).ToArray();
+			if (semi.Length == 2) pairs.Add(semi);
+			return pairs;
+		}
+		int size = 2 << round;
+		for (int g = 0; g < 8; g += size)
+		{
+			int[] left = Enumerable.Range(g, size / 2).Where(i => a.bracketDead[i] == 0).ToArray(), right = Enumerable.Range(g + size / 2, size / 2).Where(i => a.bracketDead[i] == 0).ToArray();
+			if (left.Length == 1 && right.Length == 1) pairs.Add(new[] { left[0], right[0] });
+		}
+		return pairs;
+	}
+
+	// NPC 끼리는 몸집과 보스 등급이 센 쪽이 (같으면 앞 자리가) 이긴다
+	int Strength(int sid)
+	{
+		var npc = Tables.Row(world.gameDir, "NpcMob", sid);
+		return npc == null ? 0 : new Battle(2, sid, npc).maxHp;
+	}
+
+	// 라운드를 치른다: 딸의 짝은 딸의 전투 결과로, 나머지는 힘으로
+	void PlayRound(Account a, int round, bool herWin)
+	{
+		foreach (int[] p in Pairs(a, round))
+		{
+			bool firstWins = p[0] == 0 ? herWin : p[1] == 0 ? !herWin : Strength(a.bracket[p[0]]) >= Strength(a.bracket[p[1]]);
+			a.bracketDead[firstWins ? p[1] : p[0]] = (byte)(round + 1);
+		}
+		a.roundsPlayed.Add(round);
+	}
+
+	// 이번 라운드 상대와 싸운다 (판마다 HP 는 가득)
+	[Packet(FESTIVAL, (int)FESTIVAL_TYPE.RUN)]
+	void FestivalFightRun(Conn c, revPacket packet)
+	{
+		Account a = c.account;
+		int[] pair = a.bracket == null ? null : Pairs(a, a.festivalRound).FirstOrDefault(p => p.Contains(0));
+		var npc = pair == null ? null : Tables.Row(world.gameDir, "NpcMob", a.bracket[pair[0] + pair[1]]);
+		if (npc == null) { Reply(c, FESTIVAL, (int)FESTIVAL_TYPE.RUN, null); return; }
+		a.hp = a.mp = -1;
+		a.battle = new Battle(2, npc.Int("wID"), npc);
+		Reply(c, BATTLE, 0x0D, new revPck_BattleNewState { byBattleType = 2, byFestivalRound = (byte)a.festivalRound, byFestivalState = 1, byBattleState = 1, battleArr = Units(a) });
+	}
+
+	// 토너먼트의 한 판이 끝났다: 라운드를 치르고, 딸의 다음 라운드로. 딸이 끝났으면 남은 라운드를 치르고 순위와 보상
+	void FestivalBout(Conn c, bool win)
+	{
+		Account a = c.account;
+		a.battle = null;
+		if (a.HP == 0) a.HP = 1;
+		int round = a.festivalRound;
+		PlayRound(a, round, win);
+		a.festivalRound = round == 0 && win ? 1 : round == 1 ? (win ? 2 : 3) : 4;
+		if (a.festivalRound < 4) SendBracket(c);
+		else
+		{
+			for (int r = 0; r < 4; r++)
+				if (!a.roundsPlayed.Contains(r)) PlayRound(a, r, false);
+			int[] order = { 0, 3, 2, 4, 1 };	// 우승, 결승 패, 3위전 승, 3위전 패, 8강 패
+			var rank = new revPck_FestivalRank { bySelEvent = 1 };
+			foreach (int i in Enumerable.Range(0, 8).OrderBy(i => Array.IndexOf(order, (int)a.bracketDead[i])))
+				rank.festivalRankList.Add(new revPck_FestivalRank.FestivalRank { dwSid = a.bracket[i], nFinalScore = 4 - Array.IndexOf(order, (int)a.bracketDead[i]) });
+			rank.byCount = (byte)rank.festivalRankList.Count;
+			Reward(c, 1, rank.festivalRankList.FindIndex(r => r.dwSid == a.info.sid));
+			Reply(c, FESTIVAL, 0x09, rank);
+			Reply(c, FESTIVAL, 0x11, a.festivalReward);
+		}
+		Reply(c, BATTLE, 0x0B, new revPck_BattleEnd { byResult = (byte)(win ? 1 : 2) });
+	}
+	#endregion
+
 	// 미술, 댄스, 요리: 딸의 능력치와 NPC 의 솜씨로 순위를 매기고, 순위의 보상을 준다
 	[Packet(FESTIVAL, 2)] void FestivalPicture(Conn c, revPacket packet) { FestivalEventStart(c, 2); }
 	[Packet(FESTIVAL, 3)] void FestivalDance(Conn c, revPacket packet) { FestivalEventStart(c, 3); }
@@ -115,18 +216,22 @@ public partial class GameServer
 		}
 		rank.festivalRankList = rank.festivalRankList.OrderByDescending(r => r.nFinalScore).ToList();
 		rank.byCount = (byte)rank.festivalRankList.Count;
-		int place = rank.festivalRankList.FindIndex(r => r.dwSid == a.info.sid);
-		var reward = new revPck_TgReward();
-		if (place < 3)
-		{
-			reward.dwMoney = new[] { 1000, 500, 200 }[place];
-			reward.byAbility1 = (byte)(type == 4 ? 24 : 22);
-			reward.nValue1 = (short)new[] { 10, 5, 2 }[place];
-			a.gold += reward.dwMoney;
-			a.AddAbility(reward.byAbility1, reward.nValue1);
-		}
+		Reward(c, type, rank.festivalRankList.FindIndex(r => r.dwSid == a.info.sid));
 		Reply(c, FESTIVAL, 0x09, rank);
-		Reply(c, FESTIVAL, 0x11, reward);
+		Reply(c, FESTIVAL, 0x11, a.festivalReward);
+	}
+
+	// 3위까지 골드와 종목의 능력치 (전투 공격력, 요리, 그 밖은 예술)
+	void Reward(Conn c, byte type, int place)
+	{
+		Account a = c.account;
+		var reward = a.festivalReward = new revPck_TgReward();
+		if (place >= 3) return;
+		reward.dwMoney = new[] { 1000, 500, 200 }[place];
+		reward.byAbility1 = (byte)(type == 1 ? 12 : type == 4 ? 24 : 22);
+		reward.nValue1 = (short)new[] { 10, 5, 2 }[place];
+		a.gold += reward.dwMoney;
+		a.AddAbility(reward.byAbility1, reward.nValue1);
 	}
 
 	[Packet(FESTIVAL, (int)FESTIVAL_TYPE.END)]

@@ -8,6 +8,11 @@ public partial class Account
 	public short actingPower = 10, maxActingPower = 10;	// 티아라 (행동력)
 	public byte festivalType, festivalRival;			// 수확제에 고른 종목, 라이벌의 종목
 	public int festivalYear = -1;						// 수확제에 나간 해 (딸 나이)
+	public int[] bracket;								// 전투 토너먼트 대진표 (sid), 진 라운드 + 1, 딸의 라운드, 치른 라운드
+	public byte[] bracketDead;
+	public int festivalRound;
+	public readonly HashSet<int> roundsPlayed = new HashSet<int>();
+	public revPck_TgReward festivalReward;
 	public bool rubySchedule;							// 이번 달 스케줄을 루비로 돌린다
 
 	// 킹덤 페스티벌: [1] 팡팡, [2] 세세세 (eKFGameType)

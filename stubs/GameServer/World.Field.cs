@@ -32,7 +32,7 @@ public partial class Account
 // A fight with one monster or NPC (NPCMOB table): its strength grows with its body size (bBodyType, percent) and boss rank.
 public class Battle
 {
-	public byte type;			// 1: field monster, 3: battle training
+	public byte type;			// 1: field monster, 2: harvest festival tournament, 3: battle training
 	public int posID, npcID;
 	public int hp, maxHp, attack, defence, gold;
 	public byte turn;

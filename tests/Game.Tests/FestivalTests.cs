@@ -193,6 +193,34 @@ public class FestivalTests : GameTest
 		Assert.Equal(9, Me.actingPower);
 	}
 
+	// The battle tournament: she beats the fighters of rounds 1 and 2 by her attack, and the boss 10003 beats her in the
+	// final; the bracket shows who is out, and the final ranking and her reward come from the server's bracket.
+	[Fact]
+	public void TheBattleTournamentRunsTheBracketAndTheBossBeatsHerInTheFinal()
+	{
+		EnterRoom(dataDir, a => { a.state.arState[11] = 10; a.gold = 0; });	// attack 10
+		((GameRoom)Managers.Procedure.CurrentComponent).uiFestival.funcFestivalQuestion("challenge");
+		Assert.True(Until(() => Shown("NGFestivalSubject(Clone)/Battle"), 5f));
+		Player.Click("NGFestivalSubject(Clone)/Battle");
+		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameFestival) && FestivalData.athletes.Count == 8, 5f));
+		Assert.True(Shown("NGFestival(Clone)/Battle/Title"));
+		Player.Click("NGDialog(Clone)/Screen");	// the announcer's welcome
+		string[] foes = { "견습 기사 에밀", "검객 카렌", "기사 지망생 레온" };
+		for (int round = 0; round < 3; round++)
+		{
+			Assert.True(Until(() => Shown("NGFestival(Clone)/Battle/Matches"), 60f));
+			Assert.Equal(round > 0, Shown("NGFestival(Clone)/Battle/Matches/2/Lose"));		// her first foe is out
+			Assert.False(Shown("NGFestival(Clone)/Battle/Matches/1/Lose"));
+			Player.Click("NGFestival(Clone)/Battle/Matches");
+			Assert.True(Until(() => Managers.evnMgr.curMonster == foes[round], 10f));
+		}
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "라이벌에게 지고 말았어요.", 60f));	// she lost to the boss
+		Assert.True(Until(() => Shown("NGFestival(Clone)/Battle/FinalRanking"), 60f));
+		Assert.Equal(new[] { "기사 지망생 레온", "올리브", "용병 가르시아", "검객 카렌" }, Enumerable.Range(1, 4).Select(i => Label("NGFestival(Clone)/Battle/FinalRanking/" + i + "/Name")));
+		Assert.Equal((500, 15), (Me.gold, Me.GetAbility(12)));	// second place
+		Assert.Null(Me.battle);
+	}
+
 	[Fact]
 	public void TheFestivalRefusesAFamilyWithoutATiaraOrAlreadyIn()
 	{

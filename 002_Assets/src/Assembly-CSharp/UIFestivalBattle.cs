@@ -127,6 +127,7 @@ public class UIFestivalBattle : UIFestivalSubject
 		Managers.DebugLog ("StartMent()");
 		Managers.uiDialog.InsertSpeech( 10085, "startment" );
 		Managers.uiDialog.InsertLink( 0, "FestivalBattle_1st" );
+		Managers.uiDialog.NextData();
 	}
 
 	public void BattleStartMent()

@@ -33,11 +33,25 @@ public class GameBattle : MonoBehaviour
 	float fNextTurn;
 	EntityFSM myFSM;
 
+	bool bFestivalEnd;
+
 	bool IsStateComponent { get { return Managers.Procedure.CurrentComponent == this; } }
+	// 축제 토너먼트: 축제 상태에서 UIFestivalBattle 이 만든 "GameBattle" 오브젝트로 싸운다
+	bool IsFestival { get { return Managers.Procedure.CurrentStateType == typeof(GameFestival); } }
 
 	void Update()
 	{
-		if (battleState != BattleState.Battle || bWaitAction || Time.time < fNextTurn || !IsStateComponent)
+		if (IsFestival && battleState == BattleState.RevInfoDone)	// "BattleStart" 이벤트: 전투를 청한다
+		{
+			battleState = BattleState.None;
+			Managers.Packet.sendBattleStartReq(2);
+		}
+		if (bFestivalEnd && Time.time >= fNextTurn)	// 결과를 잠시 보이고 대화를 "BattleResult" 로
+		{
+			bFestivalEnd = false;
+			Managers.uiDialog.NextData();
+		}
+		if (battleState != BattleState.Battle || bWaitAction || Time.time < fNextTurn || !(IsStateComponent || IsFestival))
 			return;
 		bWaitAction = true;
 		Managers.Packet.sendBattleAutoAct(++byTurn, newStatePck != null ? newStatePck.byBattleType : (byte)0);
@@ -118,6 +132,13 @@ public class GameBattle : MonoBehaviour
 	{
 		newStatePck = pck;
 		battleState = pck.byBattleState == 1 ? BattleState.RevInfoDone : BattleState.End;
+		if (battleState == BattleState.RevInfoDone && IsFestival)
+		{
+			battleState = BattleState.None;
+			FestivalMonster(pck.battleArr[1]);
+			festivalstate = FBState.StartMent;		// UIFestivalBattle 이 라운드 시작 멘트를 넣는다
+			return;
+		}
 		if (battleState != BattleState.RevInfoDone || !IsStateComponent)
 			return;
 		Monster = FindMonster(pck.battleArr[1]);
@@ -125,6 +146,22 @@ public class GameBattle : MonoBehaviour
 		if (UIManager.Inst.ngBattle != null)
 			UIManager.Inst.ngBattle.ShowResult(string.Empty);
 		Managers.Packet.sendBattleStartReq(pck.byBattleType);
+	}
+
+	// 이번 라운드 상대 NPC 를 무대에 세운다
+	void FestivalMonster(BattleInfo info)
+	{
+		Monster = EntityMgr.Instance.FindSocketID(info.dwSid);
+		GameTableStruct.NPCMOB_TABLE tbl;
+		if (Monster == null && Managers.table.m_tbl_NpcMob.TryGetValue(info.dwTableID, out tbl))
+		{
+			EntityNpc npc = new EntityNpc(info.dwSid, info.dwTableID, 0);
+			npc.EntityNpcBuild(tbl.szName, tbl.szModelName, new Vector3(0f, 0f, 2f), new Vector3(0f, 180f, 0f), 1f);
+			EntityMgr.Instance.InsertEntity(npc);
+			Monster = npc;
+		}
+		Managers.evnMgr.curMonsterID = info.dwSid;
+		Managers.evnMgr.curMonster = Monster != null ? Monster.m_strName : string.Empty;
 	}
 
 	public void ParserBattleStart(revPck_BattleStart pck)
@@ -170,6 +207,8 @@ public class GameBattle : MonoBehaviour
 	{
 		byBattleResult = byResult;
 		battleState = BattleState.End;
+		bFestivalEnd = IsFestival;
+		fNextTurn = Time.time + TURN_DELAY;
 		if (UIManager.Inst.ngBattle != null && IsStateComponent)
 			UIManager.Inst.ngBattle.ShowResult(byResult == 1 ? string.Format("승리! 골드 +{0}", dropItemPck != null ? dropItemPck.nMoney : 0) : "패배...");
 	}
