@@ -121,6 +121,17 @@ public partial class GameServer
 		Reply(c, FESTIVAL, (int)FESTIVAL_TYPE.SELEVENT_INFO, list);
 	}
 
+	// 토너먼트 중에 나갔다 돌아오면: 중간 시작 (라운드, 싸우던 중인가), 대진표, 축제 무대, 싸우던 중이면 그 전투
+	void FestivalResume(Conn c)
+	{
+		Account a = c.account;
+		if (a.festivalType != 1 || a.bracket == null || a.festivalRound >= 4) return;
+		Reply(c, BATTLE, 7, new BattleStateMsg { byBattleType = 2, byRound = (byte)a.festivalRound, byBattleState = (byte)(a.battle != null ? 1 : 2) });
+		SendBracket(c);
+		ReplyBytes(c, FESTIVAL, 0x08, 1);
+		if (a.battle != null) Reply(c, BATTLE, 0x0D, new revPck_BattleNewState { byBattleType = 2, byFestivalRound = (byte)a.festivalRound, byFestivalState = 1, byBattleState = 1, battleArr = Units(a) });
+	}
+
 	// 라운드의 짝: 0~2 는 대진표의 같은 묶음에서 아직 남은 둘, 3 은 4강에서 진 둘
 	static List<int[]> Pairs(Account a, int round)
 	{
@@ -164,7 +175,7 @@ public partial class GameServer
 	{
 		Account a = c.account;
 		int[] pair = a.bracket == null ? null : Pairs(a, a.festivalRound).FirstOrDefault(p => p.Contains(0));
-		var npc = pair == null ? null : Tables.Row(world.gameDir, "NpcMob", a.bracket[pair[0] + pair[1]]);
+		var npc = pair == null ? null : Tables.Row(world.gameDir, "NpcMob", a.bracket[pair[0] + pair[1]]);	// 딸은 0번 자리: 짝의 다른 자리
 		if (npc == null) { Reply(c, FESTIVAL, (int)FESTIVAL_TYPE.RUN, null); return; }
 		a.hp = a.mp = -1;
 		a.battle = new Battle(2, npc.Int("wID"), npc);

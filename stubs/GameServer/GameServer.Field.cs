@@ -33,7 +33,7 @@ public partial class GameServer
 	}
 
 	// The users of her zone as they come in (0x24, after sendUserWarp): only she is in her world, wearing what she wears;
-	// then the fields and stages open to her (0x1D/22) and, in a field, its NPCs.
+	// then the fields and stages open to her (0x1D/22) and, in a field, its NPCs; a festival tournament left midway resumes.
 	[Packet(0x24)]
 	void UserWarp(Conn c, revPacket packet)
 	{
@@ -54,6 +54,7 @@ public partial class GameServer
 		Reply(c, 0x24, PacketHandler.NO_SUB, users);
 		Reply(c, 0x1D, 22, new TrainingFlagMsg { byStage = c.account.fieldStages, byMaxArea = c.account.maxArea });
 		FieldObjects(c);
+		FestivalResume(c);
 	}
 
 	// A planned field schedule (50000 + field * 100 + stage, run as byType 5) takes her to that field: zone 10 + field.

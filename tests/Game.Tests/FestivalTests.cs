@@ -195,16 +195,22 @@ public class FestivalTests : GameTest
 
 	// The battle tournament: she beats the fighters of rounds 1 and 2 by her attack, and the boss 10003 beats her in the
 	// final; the bracket shows who is out, and the final ranking and her reward come from the server's bracket.
-	[Fact]
-	public void TheBattleTournamentRunsTheBracketAndTheBossBeatsHerInTheFinal()
+	// Into the battle tournament from her room (attack skill 60, power 10: the rival fights too), up to the first round.
+	void ToTournament()
 	{
-		EnterRoom(dataDir, a => { a.state.arState[11] = 10; a.gold = 0; });	// attack 10
+		EnterRoom(dataDir, a => { a.state.arState[10] = 60; a.state.arState[11] = 10; a.gold = 0; });
 		((GameRoom)Managers.Procedure.CurrentComponent).uiFestival.funcFestivalQuestion("challenge");
-		Assert.True(Until(() => Shown("NGFestivalSubject(Clone)/Battle"), 5f));
+		Assert.True(Until(() => Shown("NGFestivalSubject(Clone)/Battle") && FestivalData.festivalTypeRival == FestivalType.BATTLE, 5f));
 		Player.Click("NGFestivalSubject(Clone)/Battle");
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameFestival) && FestivalData.athletes.Count == 8, 5f));
 		Assert.True(Shown("NGFestival(Clone)/Battle/Title"));
 		Player.Click("NGDialog(Clone)/Screen");	// the announcer's welcome
+	}
+
+	[Fact]
+	public void TheBattleTournamentRunsTheBracketAndTheBossBeatsHerInTheFinal()
+	{
+		ToTournament();
 		string[] foes = { "견습 기사 에밀", "검객 카렌", "기사 지망생 레온" };
 		for (int round = 0; round < 3; round++)
 		{
@@ -219,6 +225,23 @@ public class FestivalTests : GameTest
 		Assert.Equal(new[] { "기사 지망생 레온", "올리브", "용병 가르시아", "검객 카렌" }, Enumerable.Range(1, 4).Select(i => Label("NGFestival(Clone)/Battle/FinalRanking/" + i + "/Name")));
 		Assert.Equal((500, 15), (Me.gold, Me.GetAbility(12)));	// second place
 		Assert.Null(Me.battle);
+	}
+
+	// A quit in the middle of a round's fight: launched again, she is back on the festival stage in that fight, and wins it.
+	[Fact]
+	public void ATournamentLeftMidFightResumesThatFightOnRelaunch()
+	{
+		ToTournament();
+		Assert.True(Until(() => Shown("NGFestival(Clone)/Battle/Matches"), 30f));
+		Player.Click("NGFestival(Clone)/Battle/Matches");
+		Assert.True(Until(() => Me.battle != null && Me.battle.turn > 0, 30f));
+		Player.Boot(dataDir);
+		Assert.True(Until(() => Managers.Procedure != null && Managers.Procedure.CurrentStateType == typeof(GameFestival), 30f));
+		Assert.NotNull(Me.battle);		// the fight goes on where it was
+		Assert.False(Shown("NGFestival(Clone)/Battle/Title"));
+		Assert.True(Until(() => Shown("NGFestival(Clone)/Battle/Matches"), 60f));	// round 2's bracket: her first foe is out
+		Assert.True(Shown("NGFestival(Clone)/Battle/Matches/2/Lose"));
+		Assert.Equal(1, Me.festivalRound);
 	}
 
 	[Fact]
