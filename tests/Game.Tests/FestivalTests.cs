@@ -225,6 +225,8 @@ public class FestivalTests : GameTest
 		Assert.Equal(new[] { "기사 지망생 레온", "올리브", "용병 가르시아", "검객 카렌" }, Enumerable.Range(1, 4).Select(i => Label("NGFestival(Clone)/Battle/FinalRanking/" + i + "/Name")));
 		Assert.Equal((500, 15), (Me.gold, Me.GetAbility(12)));	// second place
 		Assert.Null(Me.battle);
+		Player.Click("NGFestival(Clone)/Battle/FinalRanking");
+		Assert.True(Until(() => Me.festivalType == 0, 10f));	// the reward shown, the festival over
 	}
 
 	// A quit in the middle of a round's fight: launched again, she is back on the festival stage in that fight, and wins it.

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// 수확제 전투 최종 순위 (FestivalData.athletes 순서가 순위)
+// 수확제 전투 최종 순위 (FestivalData.athletes 순서가 순위). 누르면 닫고 대화를 잇는다 (보상, 축제 끝)
 public class UIFestivalRanking : MonoBehaviour
 {
 	public AthleteItem[] athleteItems = new AthleteItem[4];
@@ -23,5 +23,11 @@ public class UIFestivalRanking : MonoBehaviour
 				athleteItems[i].SetRankingData(FestivalType.BATTLE, i + 1);
 			}
 		}
+	}
+
+	void OnClick()
+	{
+		Show(false);
+		Managers.uiDialog.NextData();
 	}
 }

@@ -44,7 +44,7 @@ public class GameBattle : MonoBehaviour
 		if (IsFestival && battleState == BattleState.RevInfoDone)	// "BattleStart" 이벤트: 전투를 청한다
 		{
 			battleState = BattleState.None;
-			Managers.Packet.sendBattleStartReq(2);
+			Managers.Packet.sendBattleStartReq(EntityMgr.Instance.BattleType);
 		}
 		if (bFestivalEnd && Time.time >= fNextTurn)	// 결과를 잠시 보이고 대화를 "BattleResult" 로
 		{
