@@ -1,6 +1,7 @@
 using UnityEngine;
 
 // 전투 상태: 서버가 보내는 전투 진행(시작/행동/아이템/회복/종료)을 받아 딸의 HP/MP 와 전투 단계를 갱신한다
+// (수확제 토너먼트에서는 축제 상태 아래 "GameBattle" 오브젝트로: 상대 NPC 를 세우고, 끝나면 축제 대화를 잇는다)
 public class GameBattle : MonoBehaviour
 {
 	public enum BattleState
