@@ -243,6 +243,7 @@ public partial class GameServer
 		reward.nValue1 = (short)new[] { 10, 5, 2 }[place];
 		a.gold += reward.dwMoney;
 		a.AddAbility(reward.byAbility1, reward.nValue1);
+		SendMoney(c);
 	}
 
 	[Packet(FESTIVAL, (int)FESTIVAL_TYPE.END)]

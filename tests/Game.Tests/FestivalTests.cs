@@ -224,9 +224,10 @@ public class FestivalTests : GameTest
 		Assert.True(Until(() => Shown("NGFestival(Clone)/Battle/FinalRanking"), 60f));
 		Assert.Equal(new[] { "기사 지망생 레온", "올리브", "용병 가르시아", "검객 카렌" }, Enumerable.Range(1, 4).Select(i => Label("NGFestival(Clone)/Battle/FinalRanking/" + i + "/Name")));
 		Assert.Equal((500, 15), (Me.gold, Me.GetAbility(12)));	// second place
+		Assert.True(Until(() => Managers.FamilyData.gold == 500, 5f));
 		Assert.Null(Me.battle);
 		Player.Click("NGFestival(Clone)/Battle/FinalRanking");
-		Assert.True(Until(() => Me.festivalType == 0, 10f));	// the reward shown, the festival over
+		Assert.True(Until(() => Me.festivalType == 0 && Managers.Procedure.CurrentStateType == typeof(GameRoom), 20f));	// the reward shown, home again
 	}
 
 	// A quit in the middle of a round's fight: launched again, she is back on the festival stage in that fight, and wins it.
