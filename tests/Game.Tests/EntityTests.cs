@@ -131,6 +131,24 @@ public class EntityTests : GameTest
 		Assert.Equal(EntityMyself.ControllerState.none, Myself.MySelfState);
 	}
 
+	// 0:57: the emotion menu's repeat slots: one more slot opened, an animation chosen for it and applied, kept by the server.
+	[Fact]
+	public void TheRepeatSlotsAreExtendedAndSetFromTheEmotionMenu()
+	{
+		Start(world: a => a.info.byAniRepeatSlotCnt = 1);
+		Player.Click("RoomInput(Clone)");
+		Player.Click("Group/Emotion");
+		Assert.True(Shown("AniRepeatPlayer(Clone)/Slot2/Lock"));
+		Player.Click("AniRepeatPlayer(Clone)/Extend");
+		Assert.True(Until(() => !Shown("AniRepeatPlayer(Clone)/Slot2/Lock"), 5f));
+		Player.Click("AniRepeatPlayer(Clone)/Slot2");
+		string chosen = Label("AniRepeatPlayer(Clone)/Slot2");
+		Player.Click("AniRepeatPlayer(Clone)/Apply");
+		Assert.True(Until(() => Label("AniRepeatPlayer(Clone)/Result") == "OK", 5f));
+		Assert.Equal(2, Me.info.byAniRepeatSlotCnt);
+		Assert.Equal(chosen, Managers.table.m_tbl_Animation[Me.info.byAniRepeat2].szName);
+	}
+
 	// 2:22, 3:60: the dialog portrait: a clone of her model (its hand slots stripped) stands apart and the bust camera
 	// looks at its head; a head shot renders her into a 256-high texture.
 	[Fact]
