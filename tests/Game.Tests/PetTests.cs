@@ -43,6 +43,24 @@ public class PetTests : GameTest
 		Assert.True(Shown(enchant == 1 ? "Pet_Panel(Clone)/Result/Success" : "Pet_Panel(Clone)/Result/Fail"));
 	}
 
+	// 2:39: an option-change scroll draws the pet's two added options anew, and is used up.
+	[Fact]
+	public void AnOptionChangeScrollDrawsThePetsOptionsAnew()
+	{
+		EnterRoom(dataDir, a =>
+		{
+			a.pets[0] = Pet(0, level: 5);
+			a.info.EquipList.Add(new EquipItem { sSlot = 0, dwItemID = 2000001, sItemCount = 1 });
+		});
+		OpenPets();
+		Player.Click("Pet_Panel(Clone)/Grid/000");
+		Player.Click("Pet_Panel(Clone)/Menu/OptionChange");
+		Player.Click("Pet_Panel(Clone)/Enchant/Go");
+		Assert.True(Until(() => Me.pets[0].byAbilIndex1 != 0, 5f));
+		Assert.DoesNotContain(Me.info.EquipList, i => i.dwItemID == 2000001);
+		Assert.True(Until(() => EntityMgr.Instance.playerInventory.GetSlotItem(2000001) == null, 5f));
+	}
+
 	[Fact]
 	public void ComposingTakesAQualifiedSecondPetAndTheTablesGold()
 	{
