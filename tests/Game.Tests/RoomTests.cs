@@ -296,7 +296,7 @@ public class RoomTests : GameTest
 		Player.Click("ChangeWnd/Scroll/Grid/6200201");
 		Player.Click("ChangeWnd/Purchase");
 		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => !Shown("ChangeWnd/Purchase"), 5f));
+		Assert.True(Until(() => Label("MessageBox(Clone)/Text") == StringDefine.Get(1059), 5f));	// too few: to the ruby shop?
 		Assert.Equal(5, Me.info.dwRuby);
 		Assert.Equal(0, Me.info.EquipList.Single(e => e.sSlot == (short)UIIconType.Dress).dwExp);
 	}

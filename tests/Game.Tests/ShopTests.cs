@@ -87,7 +87,7 @@ public class ShopTests : GameTest
 		Assert.Equal("구입했습니다. 바로 착용하시겠습니까?", Text("MessageBox(Clone)/Text"));
 		Player.Click("MessageBox(Clone)/OK");
 		Player.Wait(1);
-		Assert.Equal(21041, EntityMgr.Instance.playerInventory.EquipItemList[2].dwItemID);
+		Assert.Equal(21041, EntityMgr.Instance.playerInventory.EquipItemList[(short)UIIconType.Dress].dwItemID);
 		Assert.Equal((byte)DEPOSITORY_TYPE.EQUIP, Held(() => a.info.EquipList.Single().byItemState));
 
 		Buy("Furniture", "00");					// 원목 침대, 1200 골드

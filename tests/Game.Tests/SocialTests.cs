@@ -137,6 +137,21 @@ public class SocialTests : GameTest
 		Assert.True(Shown("Status_Anchor(Clone)/My") && !Shown("Status_Anchor(Clone)/Friend"));
 	}
 
+	// 1:17: in a friend's room her daughter's dress look is copied onto mine for 10 ruby.
+	[Fact]
+	public void AFriendsDressLookIsCopiedForTenRuby()
+	{
+		Account a = null;
+		Func<int, EquipItem> dress = id => new EquipItem { sSlot = (short)UIIconType.Dress, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = id, sItemCount = 1 };
+		Account b = NewPlayer(dataDir, me => { a = Other(Unique("김")); a.info.EquipList.Add(dress(21041)); me.info.EquipList.Add(dress(21051)); me.info.dwRuby = 12; });
+		Visit(a);
+		Player.Click("RoomInput(Clone)");
+		Player.Click("ChangeCloth/ChangeCloth01");
+		OK();
+		Assert.True(Until(() => b.info.dwRuby == 2, 5f));
+		Assert.Equal(21041, b.info.EquipList.Single(e => e.sSlot == (short)UIIconType.Dress).dwExp);
+	}
+
 	[Fact]
 	public void APostInTheFriendsGuestBookIsReadOnTheNextVisit()
 	{

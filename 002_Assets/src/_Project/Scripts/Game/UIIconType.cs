@@ -1,7 +1,7 @@
 // 아이템 종류(ITEM_TABLE.byItemType) 이자 장착 슬롯 번호
 public enum UIIconType
 {
-	Dress = 2,
+	Dress = 8,
 	Cap = 3,
 	Glasses = 4,
 	Underwear = 7,
