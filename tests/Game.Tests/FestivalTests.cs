@@ -191,6 +191,10 @@ public class FestivalTests : GameTest
 		Assert.Equal(1000, Me.gold);
 		Assert.Equal(10, Me.GetAbility(22));
 		Assert.Equal(9, Me.actingPower);
+		Player.Click("NGFestival(Clone)/Dance/Ranking");		// the judges' words, then the reward, and home
+		Assert.True(Until(() => Shown("NGFestival(Clone)/Dance/Appraiser"), 3f));
+		Player.Click("NGFestival(Clone)/Dance/Appraiser");
+		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Me.festivalType == 0, 20f));
 	}
 
 	// The battle tournament: she beats the fighters of rounds 1 and 2 by her attack, and the boss 10003 beats her in the

@@ -60,6 +60,13 @@ public class UIFestivalSubject : MonoBehaviour
 		return false;
 	}
 
+	// 순위판, 심사평을 누르면 닫고 대화를 잇는다 (심사평, 보상, 축제 끝)
+	void OnNext(GameObject go)
+	{
+		go.SetActive(false);
+		Managers.uiDialog.NextData();
+	}
+
 	public virtual void FestivalBattleEnd(byte result)
 	{
 	}
