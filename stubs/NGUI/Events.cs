@@ -210,4 +210,37 @@ public class UICamera : MonoBehaviour
 		currentTouch = null;
 		current = null;
 	}
+
+	// A finger put down on go, moved (OnDragStart once, then OnDrag with each move) and lifted (OnDragEnd, OnPress(false)
+	// and the mouse-up event; no click after a drag). Input.touches holds the finger while it is down.
+	static bool s_dragged;
+	public static void Press(GameObject go)
+	{
+		current = eventHandler;
+		currentTouch = new MouseOrTouch { current = go, pressed = go };
+		hoveredObject = go;
+		Physics.pointerTarget = go.GetComponent<Collider>();
+		Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+		s_dragged = false;
+		Notify(go, "OnPress", true);
+	}
+	public static void Drag(Vector2 delta)
+	{
+		if (currentTouch == null) return;
+		if (!s_dragged) { s_dragged = true; Notify(currentTouch.pressed, "OnDragStart", null); }
+		Input.touches = new[] { new Touch { phase = TouchPhase.Moved, deltaPosition = delta } };
+		Notify(currentTouch.pressed, "OnDrag", delta);
+	}
+	public static void Release()
+	{
+		if (currentTouch == null) return;
+		GameObject go = currentTouch.pressed;
+		if (s_dragged) Notify(go, "OnDragEnd", null);
+		Notify(go, "OnPress", false);
+		if (!s_dragged) Notify(go, "OnClick", null);
+		Input.touches = new Touch[0];
+		EngineLoop.guiEvent = new Event { type = EventType.MouseUp };
+		currentTouch = null;
+		current = null;
+	}
 }

@@ -104,6 +104,16 @@ public static class Player
 		EngineLoop.Frame();
 	}
 
+	// A finger put on an object and moved by (dx, dy) over half a second; it stays down until Release.
+	public static void Drag(string pathOrName, float dx, float dy = 0f)
+	{
+		GameObject go = Find(pathOrName) ?? throw new ArgumentException("no object " + pathOrName + " to drag");
+		UICamera.Press(go);
+		const int n = 15;
+		for (int i = 0; i < n; i++) { UICamera.Drag(new Vector2(dx / n, dy / n)); EngineLoop.Frame(); }
+	}
+	public static void Release() { UICamera.Release(); EngineLoop.Frame(); }
+
 	public static void Type(string pathOrName, string text)
 	{
 		GameObject go = Find(pathOrName) ?? throw new ArgumentException("no object " + pathOrName + " to type in");
@@ -178,12 +188,14 @@ public static class Player
 					case "click": Click(line.Trim().Substring(6)); break;
 					case "type": Type(w[1], w.Length > 2 ? w[2] : ""); break;
 					case "key": Key(w[1]); break;
+					case "drag": Drag(w[1], float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture)); break;	// drag PATH DX: the finger stays down
+					case "release": Release(); break;
 					case "pause": Pause(true); break;
 					case "resume": Pause(false); break;
 					case "show": Console.Write(Show()); Console.WriteLine("."); break;
 					case "restart": Boot(data = w.Length > 1 ? w[1] : data, servers); break;	// restart DIR: another device (a fresh folder: another account)
 					case "quit": return 0;
-					default: Console.WriteLine("? frames N | wait SECONDS | click PATH | type PATH TEXT | key NAME | pause | resume | show | restart [DIR] | quit"); break;
+					default: Console.WriteLine("? frames N | wait SECONDS | click PATH | type PATH TEXT | key NAME | drag PATH DX | release | pause | resume | show | restart [DIR] | quit"); break;
 				}
 			}
 			catch (Exception ex) { Console.WriteLine("! " + ex.Message); }

@@ -13,6 +13,8 @@ namespace UnityEngine
 		// The scene table: a scene name and what builds the objects that scene starts with. Filled by the host.
 		public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
 		public const float FrameTime = 1f / 30f;
+		// A pointer event the host queued (a finger lifted): OnGUI hears it once before the frame's repaint.
+		public static Event guiEvent;
 
 		static readonly List<GameObject> s_roots = new List<GameObject>();
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
@@ -40,8 +42,13 @@ namespace UnityEngine
 			RunDelayed();
 			StepCoroutines(false);
 			foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "LateUpdate");
-			Event.current = new Event { type = EventType.Repaint };
-			foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "OnGUI");
+			foreach (Event e in new[] { guiEvent, new Event { type = EventType.Repaint } })
+			{
+				if (e == null) continue;
+				Event.current = e;
+				foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "OnGUI");
+			}
+			guiEvent = null;
 			StepCoroutines(true);
 			FlushDestroy();
 			if (s_pendingLevel != null) LoadLevelNow();
@@ -74,7 +81,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in s_roots.ToArray()) go.DestroyNow();
 			s_roots.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_delayed.Clear(); s_destroyQueue.Clear();
-			s_pendingLevel = null; s_pendingOp = null; s_inside.Clear();
+			s_pendingLevel = null; s_pendingOp = null; s_inside.Clear(); guiEvent = null;
 			Application.loadedLevelName = "";
 			Time.Reset();
 		}

@@ -142,6 +142,25 @@ public class RoomTests : GameTest
 		Assert.Equal(NGRoomInput.InputState.None, UIManager.Inst.ngRoomInput.inputState);
 	}
 
+	// 0:28: a drag on her turns her: the turn's start, its loop while the finger stays down, the return once it is lifted.
+	[Fact]
+	public void DraggingHerTurnsHerUntilTheFingerIsLifted()
+	{
+		EnterRoom(dataDir);
+		EntityMyself girl = EntityMgr.Instance.GetEntityMySelf();
+		Animation anim = girl.gen.character.animation;
+		Player.Drag("RoomInput(Clone)", -200);
+		Assert.True(anim.IsPlaying("Gact_Rot_Start02"));
+		Assert.Equal(EntityMyself.ControllerState.eventMode, girl.MySelfState);
+		Player.Wait(3f);
+		Assert.True(anim.IsPlaying("Gact_Rot_Loop02"));
+		Player.Release();
+		Assert.True(Until(() => anim.IsPlaying("Gact_Rot_Return02"), 2f));
+		Assert.True(Until(() => girl.entityGO.GetComponent<RotationAnimationPlay>() == null, 3f));
+		Assert.Equal(EntityMyself.ControllerState.none, girl.MySelfState);
+		Assert.False(Shown("Emotion(Clone)/Panel"));
+	}
+
 	[Fact]
 	public void TheEmotionMenuZoomsAndSavesAPhoto()
 	{

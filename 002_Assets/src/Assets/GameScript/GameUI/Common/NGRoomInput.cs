@@ -68,6 +68,16 @@ public class NGRoomInput : MonoBehaviour
 	{
 		UIManager.Inst.ngEmotion.SetActive(true);
 	}
+
+	// 딸을 좌우로 끌면 그 방향으로 도는 동작을 재생한다
+	void OnDrag(Vector2 delta)
+	{
+		EntityMyself e = EntityMgr.Instance.GetEntityMySelf();
+		if (e == null || e.entityGO == null || inputState != InputState.None || Managers.uiDialog.active || delta.x == 0) return;
+		RotationAnimationPlay ap = e.entityGO.GetComponent<RotationAnimationPlay>();
+		if (ap == null) { ap = e.entityGO.AddComponent<RotationAnimationPlay>(); ap.Init(e); }
+		ap.SetRotation(delta.x > 0 ? RotationState.eLeftRight : RotationState.eRightLeft);
+	}
 	
 	void OnLeftPress(GameObject o, bool state)
 	{
