@@ -45,6 +45,19 @@ public class ScheduleTests : GameTest
 		Assert.Equal("4월 성장보고서", Player.Find("NGMonthlyResult(Clone)/Title").GetComponent<UILabel>().text);
 	}
 
+	// 1:2: the planner's quest tab shows the schedules of the month's main quests; a tap on one plans it.
+	[Fact]
+	public void TheQuestTabListsTheMainQuestsSchedulesToPlan()
+	{
+		EnterRoom(dataDir, a => { foreach (var (type, id) in new[] { (2, 20201), (1, 10101), (3, 30101) }) a.mainQuests.Add(new revPck_MainQuestInfo { bySlot = (byte)(a.mainQuests.Count + 1), byType = (byte)type, byState = 1, dwTargetIndex = id, dwTargetCnt = 1 }); });
+		Player.Click("Status_Anchor(Clone)/Calendar");
+		Player.Click("Menu/Quest");
+		Transform tab = Player.Find("MonthlySchedule_Panel(Clone)/Quest").transform;
+		Assert.Equal(new[] { "농장 아르바이트", "학교(초급)", "휴식" }, tab.GetComponentsInChildren<UILabel>().Where(l => l.name == "Name").Select(l => l.text).OrderBy(n => n).ToArray());
+		Player.Click("Quest/ScheduleItemRest(Clone)(Clone)/BG");
+		Assert.Equal("Sch_Rest", Player.Find("MonthlySchedule_Panel(Clone)/Calendar/Day1").GetComponent<UISprite>().spriteName);
+	}
+
 	[Fact]
 	public void PlanningWithAnEmptySlotAndLittleGoldWarns()
 	{
