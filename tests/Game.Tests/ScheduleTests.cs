@@ -58,6 +58,37 @@ public class ScheduleTests : GameTest
 		Assert.Equal("Sch_Rest", Player.Find("MonthlySchedule_Panel(Clone)/Calendar/Day1").GetComponent<UISprite>().spriteName);
 	}
 
+	KakaoJavaSide.Friend kakaoFriend;
+	public override void Dispose()
+	{
+		if (kakaoFriend != null) lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Remove(kakaoFriend);
+		base.Dispose();
+	}
+
+	// 2:31: the planner's last step lists her Kakao friends who play, with what each one's help adds; the one she ticks
+	// helps the month's schedules.
+	[Fact]
+	public void TheTickedFriendHelpsTheMonthsSchedules()
+	{
+		Account friend = null;
+		string name = "도움" + Guid.NewGuid().ToString("N").Substring(0, 4);
+		Account a = EnterRoom(dataDir, me =>
+		{
+			friend = Player.server.world.GetOrCreate(new System.Random().Next(100000000, 999999999).ToString());
+			friend.info = new revPck_MyInfoCharacter { szCFamilyName = name, parentName = name, childName = "소피아", childAge = 12, byFamilyRanking = 2 };
+			lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Add(kakaoFriend = new KakaoJavaSide.Friend { userId = friend.id, nickname = name });
+			me.gold = 5000;
+		});
+		Plan(10101);
+		string row = "Friend/" + Player.Find("MonthlySchedule_Panel(Clone)/Friend").GetComponentsInChildren<NGFriend>().Single(f => f.szFamilyName == name).name;
+		Assert.Equal("도와주면 스케줄 성공 2회", Label(row + "/Tooltip"));
+		Player.Click(row);
+		Assert.True(Shown(row + "/Check"));
+		Player.Click("MonthlySchedule_Panel(Clone)/Start");
+		Assert.True(Until(() => a.helper == friend.id, 5f));
+		Assert.Equal(friend.id, Managers.FriendsData.curHelpFriendId);
+	}
+
 	[Fact]
 	public void PlanningWithAnEmptySlotAndLittleGoldWarns()
 	{
