@@ -208,6 +208,7 @@ public partial class GameServer
 	{
 		c.account.monthEnded = false;
 		c.account.helper = null;
+		Reply(c, 0x1D, 63, new revPck_MonthlySchedule());		// the month's plan is spent
 		Reply(c, 0x1D, 3, new revPck_DayIndex { dwDayIndex = c.account.dayIndex });
 		AgeUp(c);
 		MonthlyStatsKept(c);

@@ -66,7 +66,7 @@ public class ScheduleTests : GameTest
 	}
 
 	// 2:31: the planner's last step lists her Kakao friends who play, with what each one's help adds; the one she ticks
-	// helps the month's schedules.
+	// helps the month's schedules, and then rests for 12 hours.
 	[Fact]
 	public void TheTickedFriendHelpsTheMonthsSchedules()
 	{
@@ -79,7 +79,7 @@ public class ScheduleTests : GameTest
 			lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Add(kakaoFriend = new KakaoJavaSide.Friend { userId = friend.id, nickname = name });
 			me.gold = 5000;
 		});
-		Plan(10101);
+		Plan(10101, 20201, 30101);
 		string row = "Friend/" + Player.Find("MonthlySchedule_Panel(Clone)/Friend").GetComponentsInChildren<NGFriend>().Single(f => f.szFamilyName == name).name;
 		Assert.Equal("도와주면 스케줄 성공 2회", Label(row + "/Tooltip"));
 		Player.Click(row);
@@ -87,6 +87,11 @@ public class ScheduleTests : GameTest
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Assert.True(Until(() => a.helper == friend.id, 5f));
 		Assert.Equal(friend.id, Managers.FriendsData.curHelpFriendId);
+		Assert.True(Until(() => UIManager.Inst.ngMonthlyResult.gameObject.activeSelf, 120f));
+		Player.Click("NGMonthlyResult(Clone)/Close");
+		Player.Wait(1f);
+		Plan(20201);		// next month she has helped already: greyed out for 12 hours
+		Assert.StartsWith("11:59:", Label(row + "/Disable/Time"));
 	}
 
 	[Fact]

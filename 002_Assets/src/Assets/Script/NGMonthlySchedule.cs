@@ -102,6 +102,7 @@ public class NGMonthlySchedule : MonoBehaviour
 		}
 		
 		gameObject.SetActive(true);
+		ChangeState(eMenuState.None);	// 새 달은 메뉴부터
 		
 		UIManager.Inst.ShowUI(UIManager.NGType.MonthlySchedule, true);
 		
