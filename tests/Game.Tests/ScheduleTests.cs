@@ -221,6 +221,16 @@ public class ScheduleTests : GameTest
 		}
 	}
 
+	// 3:4: the login's event list opens the world's sale event for the event's days.
+	[Fact]
+	public void TheSaleEventRunsForTheWorldsDays()
+	{
+		MEventSalesPromotion.eventActive = false;
+		EnterRoom(dataDir);
+		Assert.True(MEventSalesPromotion.eventActive);
+		Assert.Equal((Player.server.world.eventStart, Player.server.world.eventEnd), (MEventSalesPromotion.startDate, MEventSalesPromotion.endDate));
+	}
+
 	// The tutorial's steps go one after another; the last pays its reward.
 	[Fact]
 	public void TheTutorialsLastStepPaysItsReward()

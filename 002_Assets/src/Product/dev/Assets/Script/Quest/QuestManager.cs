@@ -446,7 +446,7 @@ public class QuestManager
                 startDate = new DateTime(val.startYear, val.startMonth, val.startDay);
 
             if (val.endYear != 0)
-                endDate = new DateTime(val.endYear, val.endMonth, val.startDay );
+                endDate = new DateTime(val.endYear, val.endMonth, val.endDay );
 
             Instans.AddNewNormalEvent((int)val.dwIndex, startDate, endDate);
             UIManager.Inst.ngQuest.UpdateQuest(0);               
