@@ -211,7 +211,7 @@ public class RoomTests : GameTest
 	public void TheFadeShowsEachSchedulesNameAndTipsWhileItsSceneLoads()
 	{
 		EnterRoom(dataDir, a => a.gold = 5000);
-		ScheduleTests.Plan(10101, 30101);
+		ScheduleTests.Plan(10101, 20201);
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		var seen = new System.Collections.Generic.List<string>();
 		for (int i = 0; i < 3000 && seen.Count < 2; i++)
@@ -220,7 +220,7 @@ public class RoomTests : GameTest
 			string info = Shown("EventFade(Clone)/SceneInfo") ? string.Join("|", new[] { "Top", "Notice1", "Notice2" }.Select(l => Label("EventFade(Clone)/SceneInfo/" + l))) : null;
 			if (info != null && !seen.Contains(info)) seen.Add(info);
 		}
-		Assert.Equal(new[] { "농장 아르바이트|아이가 아르바이트 중입니다.|아르바이트가 끝나면 골드를 받습니다.", "휴식|아이가 쉬고 있습니다.|푹 쉬면 스트레스가 줄어듭니다." }, seen);
+		Assert.Equal(new[] { "농장 아르바이트|아이가 아르바이트 중입니다.|아르바이트가 끝나면 골드를 받습니다.", "학교(초급)|아이가 스케줄을 수행하고 있습니다.|잠시 기다려 주세요." }, seen);
 	}
 
 	[Fact]
