@@ -195,6 +195,7 @@ public class PetTests : GameTest
 		Player.Click("MessageBox(Clone)/OK");
 		Assert.True(Until(() => friend.petHelpAskedBy.Contains(Me.id), 3f));
 		Assert.False(Shown("Pet_HelpList(Clone)/Grid/" + friend.FamilyName));
+		Player.Wait(1f);		// the server's answer kept on the game's side
 		UIManager.Inst.ngPetHelpList.ActiveHelpList();
 		Assert.False(Shown("Pet_HelpList(Clone)/Grid/" + friend.FamilyName));
 	}
