@@ -41,11 +41,19 @@ public abstract class GameTest : IDisposable
 		Player.Click("KakaoLogin");
 		Assert.True(Until(() => AssetBundleManager.Instance != null && Managers.table != null && !AssetBundleManager.Instance.loadingEnable));
 		foreach (string p in new[] { "Prologue_1", "Prologue_2", "Prologue_3" }) Player.Click(p);
+		Create(family + Guid.NewGuid().ToString("N").Substring(0, 4), child, "001여왕");
+		return Me;
+	}
+
+	// The creation as a player goes through it, into her room: the father type, the family and daughter names, her
+	// birthday, her hope.
+	protected static void Create(string family, string child, string hope)
+	{
 		Assert.True(Until(() => Shown("NGPrefer(Clone)/Select")));
 		Player.Click("Select");
 		Assert.True(Until(() => Shown("MessageBox(Clone)/OK")));
 		Player.Click("MessageBox(Clone)/OK");
-		foreach (var (input, text) in new[] { ("FamilyNameInput", family + Guid.NewGuid().ToString("N").Substring(0, 4)), ("ChildNameInput", child) })
+		foreach (var (input, text) in new[] { ("FamilyNameInput", family), ("ChildNameInput", child) })
 		{
 			Assert.True(Until(() => Shown(input)));
 			Player.Type(input, text);
@@ -55,11 +63,10 @@ public abstract class GameTest : IDisposable
 		Player.Type("BirthMonth", "3");
 		Player.Type("BirthDay", "15");
 		Player.Click("CreateOK");
-		Assert.True(Until(() => Shown("001여왕")));
-		Player.Click("001여왕");
+		Assert.True(Until(() => Shown(hope)));
+		Player.Click(hope);
 		Player.Click("MessageBox(Clone)/OK");
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Player.Show().Contains(child)));
-		return Me;
 	}
 
 	// The game launched again on a device: back in her room.

@@ -188,23 +188,7 @@ public class TownTests : GameTest
 		Player.Click("RoomMenu(Clone)/HopeGuide");
 		Player.Click("StatusDetail_HopeGuide(Clone)/ReNurture");
 		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => Shown("NGPrefer(Clone)/Select")));
-		Player.Click("Select");
-		Player.Click("MessageBox(Clone)/OK");
-		foreach (var (input, text) in new[] { ("FamilyNameInput", a.info.szCFamilyName), ("ChildNameInput", "새봄") })
-		{
-			Assert.True(Until(() => Shown(input)));
-			Player.Type(input, text);
-			Player.Click("CreateOK");
-		}
-		Assert.True(Until(() => Shown("BirthMonth")));
-		Player.Type("BirthMonth", "5");
-		Player.Type("BirthDay", "1");
-		Player.Click("CreateOK");
-		Assert.True(Until(() => Shown("000여왕")));		// past the tutorial: no tutorial hope first
-		Player.Click("000여왕");
-		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Player.Show().Contains("새봄")));
+		Create(a.info.szCFamilyName, "새봄", "000여왕");		// past the tutorial: no tutorial hope first
 		Assert.Equal(new[] { 10, 0, 12 }, new[] { a.info.childAge, a.months, a.info.dwRuby });
 	}
 }
