@@ -165,15 +165,22 @@ public partial class GameServer
 		Dictionary<string, string> item = ItemRow(req.dwItemID);
 		Dictionary<string, string> store = Tables.Rows(world.gameDir, "Store").FirstOrDefault(r => r.Int("dwItemIndex") == req.dwItemID);
 		int count = Math.Max(1, (int)req.wCount), price = item == null ? 0 : Price(a, item) * count, cost = item.Int("bCostType");
+		// 뽑기 물건 (DropItem 에 같은 번호의 줄이 있다): 그 줄의 아이템 가운데 하나가 나온다
+		Dictionary<string, string> drop = Tables.Row(world.gameDir, "DropItem", req.dwItemID);
+		int[] drops = drop == null ? new[] { req.dwItemID } : Enumerable.Range(1, 30).Select(i => drop.Int("nItemIndex" + i)).Where(i => i != 0).ToArray();
+		int won = drops[shopRandom.Next(drops.Length)];
 		bool ok = store != null && (cost == (int)GameMain.eCOSTTYPE.GOLD ? a.gold >= price : cost == (int)GameMain.eCOSTTYPE.RUBY && a.info.dwRuby >= price)
-			&& GiveItem(c, req.dwItemID, Math.Max(1, store.Int("dwItemCount")) * count);
+			&& GiveItem(c, won, Math.Max(1, store.Int("dwItemCount")) * count);
 		if (ok)
 		{
 			if (cost == (int)GameMain.eCOSTTYPE.GOLD) a.gold -= price; else a.info.dwRuby -= price;
 			SendMoney(c);
 		}
 		Reply(c, STORE, 2, new revdPck_StoreBuyResult { byResult = (byte)(ok ? 1 : 0) });
+		if (ok && drop != null) Reply(c, ITEM, 62, new DropResult { dropID = req.dwItemID, itemID = won });
 	}
+
+	class DropResult { public int dropID; public int itemID; }	// 0x59/62 ParserItemSingleRandomResult
 
 	[Packet(STORE, 3)]
 	void StoreSell(Conn c, revPacket packet)

@@ -178,6 +178,33 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
+	public void ARandomWallpaperTurnsTheWheelToTheWonItemAndThenShowsIt()
+	{
+		Account a = EnterRoom(dataDir, w =>
+		{
+			w.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.WallSlot, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = EnvHouseCommon.DefaultWall_ID, sItemCount = 1 });
+			w.info.dwRuby = 3;
+		});
+		Player.Click("RoomInput(Clone)");
+		Player.Click("Group/Furniture");
+		Player.Click("FurnitureInfo/Furniture/벽지");
+		Player.Click("Grid/MyRoom_WallBG02");
+		Player.Click("ChangeWnd/Tab1");			// 뽑기
+		Player.Click("ChangeWnd/Random");
+		Player.Click("ChangeWnd/ItemInfo/Buy");	// 랜덤 벽지, 3 루비: DropItem 1009001 or 1009002
+		Assert.True(Until(() => Shown("Reward(Clone)/RandomBox"), 5f));
+		int won = Held(() => a.info.EquipList.Single(e => e.byItemState == (byte)DEPOSITORY_TYPE.INVEN).dwItemID);
+		Assert.Equal(0, a.info.dwRuby);
+		Assert.Equal(new[] { "1009001", "1009002" }, Player.Find("Reward(Clone)/RandomBox/Grid").GetComponentsInChildren<RewardItem>().Select(i => i.sprItem.spriteName));
+		Assert.False(Shown("Reward(Clone)/Item(Clone)"));		// hidden while the wheel turns
+		Player.Wait(3.5f);
+		Assert.False(Shown("Reward(Clone)/RandomBox"));
+		float y = UIManager.Inst.ngReward.gcRandomBoxGrid.transform.localRotation.eulerAngles.y;
+		Assert.Equal(0f, Mathf.DeltaAngle(y, won == 1009001 ? 0f : 180f), 1);
+		Assert.Equal(won == 1009001 ? "기본 벽지" : "꽃무늬 벽지", Text("Reward(Clone)/Item(Clone)/Name"));
+	}
+
+	[Fact]
 	public void TheRouletteSpendsACoinAndItsPrizeLandsInTheWorldAndOnScreen()
 	{
 		Account a = NewPlayer(dataDir);

@@ -23,9 +23,10 @@ public class UICommon
 		return new Color(r / 255f, g / 255f, b / 255f, a / 255f);
 	}
 
+	// 곡선의 비율을 min~max 로 (돌림판은 끝 값을 음수 비율로 둔다)
 	public static float ClampRate(float value, float min, float max)
 	{
-		return Mathf.Clamp(value, min, max);
+		return min + (max - min) * value;
 	}
 
 	// 0~1 비율을 cos 곡선으로 부드럽게 min~max 로
