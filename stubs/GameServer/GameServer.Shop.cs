@@ -381,21 +381,14 @@ public partial class GameServer
 		ReplyBytes(c, ITEM, 0x5C, (byte)(ok ? 1 : 0));
 	}
 
-	// 가구 버프 칸 (장착 29, 30) 을 비워 가방으로
+	// 빌린 가구 버프 칸 (장착 29, 30) 을 비운다: 빌린 것이라 가방에는 오지 않는다 (NGStorage 도 빈 칸을 묻지 않는다)
 	[Packet(ITEM, 0x47)]
 	void ItemFBuffRemove(Conn c, revPacket packet)
 	{
 		Account a = c.account;
 		EquipItem item = a.Slot(EQUIP, (short)(29 + packet.ReadBYTE()));
-		short slot = a.FreeSlot();
-		bool ok = item != null && slot >= 0;
-		if (ok)
-		{
-			short from = item.sSlot;
-			item.byItemState = INVEN; item.sSlot = slot;
-			SendMove(c, EQUIP, from, INVEN, slot);
-			SendFBuffList(c);
-		}
+		bool ok = item != null && a.info.EquipList.Remove(item);
+		if (ok) SendFBuffList(c);
 		ReplyBytes(c, ITEM, 0x47, (byte)(ok ? 1 : 0));
 	}
 

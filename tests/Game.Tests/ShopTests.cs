@@ -205,6 +205,34 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
+	public void ARentedFamilyBuffTakenOffInTheStorageIsGoneNotBagged()
+	{
+		Account a = EnterRoom(dataDir, w => w.info.EquipList.Add(new EquipItem { sSlot = 29, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 3001001, sItemCount = 4, byAbilIndex1 = 1, sAblity1 = 2 }));
+		Assert.Equal(3001001, EntityMgr.Instance.playerInventory.FBuffList[0].dwItemID);
+		Player.Click("RoomMenu(Clone)/Storage");
+		Assert.Equal("3001001", Slot("Equip/29").sprImage.spriteName);
+		Player.Click("Storage(Clone)/Equip/29");
+		Player.Click("Storage(Clone)/UnEquip");
+		Player.Wait(1);
+		Assert.Empty(Held(() => a.info.EquipList));
+		Assert.Equal(0, EntityMgr.Instance.playerInventory.FBuffList[0].dwItemID);
+		Assert.Equal("", Slot("Equip/29").sprImage.spriteName ?? "");
+		Assert.Equal("0/31", Text("Storage(Clone)/Top/Bag"));
+	}
+
+	[Fact]
+	public void HerStressIsTakenAwayForFiveRubyWhenTheMonthIsPlannedForAMisbehavingDaughter()
+	{
+		Account a = EnterRoom(dataDir, w => { w.state.byMisdeed = 60; w.AddAbility(10, 40); w.info.dwRuby = 6; });
+		ScheduleTests.Plan(20101, 20201, 10101);
+		Assert.Equal(StringDefine.Get(15046), Text("MonthlySchedule_Popup(Clone)/Bad/Top"));
+		Player.Click("MonthlySchedule_Popup(Clone)/Ruby");
+		Player.Wait(1);
+		Assert.Equal(new[] { 0, 1 }, Held(() => new[] { a.GetAbility(10), a.info.dwRuby }));
+		Assert.Equal(new[] { 0, 1 }, new[] { (short)Managers.FamilyData.child.ability.GetAbility(10), Managers.FamilyData.ruby });
+	}
+
+	[Fact]
 	public void TheRouletteSpendsACoinAndItsPrizeLandsInTheWorldAndOnScreen()
 	{
 		Account a = NewPlayer(dataDir);
