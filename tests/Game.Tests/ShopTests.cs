@@ -233,6 +233,30 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
+	public void ADressTooTightAfterOvereatingFitsOnceFiveRubyTakeTheWeightOff()
+	{
+		Account a = EnterRoom(dataDir, w =>
+		{
+			w.info.childAge = 12;
+			w.AddAbility(77, 10);				// 분홍 드레스 asks a body of at most 2
+			w.info.dwRuby = 5;
+			w.info.EquipList.Add(new EquipItem { sSlot = 0, byItemState = (byte)DEPOSITORY_TYPE.INVEN, dwItemID = 21051, sItemCount = 1 });
+		});
+		Player.Click("RoomMenu(Clone)/Storage");
+		Player.Click("Storage(Clone)/Inven/Grid/000");
+		Player.Click("Storage(Clone)/EquipButton");
+		Assert.True(Shown("ShopPopup(Clone)/FatNotice"));
+		Player.Click("ShopPopup(Clone)/FatNotice/Ruby");
+		Player.Wait(1);
+		Assert.Equal(new[] { 0, 0 }, Held(() => new[] { a.GetAbility(77), a.info.dwRuby }));
+		Assert.Equal(0, Convert.ToInt32(Managers.FamilyData.child.ability.GetAbility(77)));
+		Player.Click("Storage(Clone)/Inven/Grid/000");
+		Player.Click("Storage(Clone)/EquipButton");
+		Player.Wait(1);
+		Assert.Equal(new short[] { 20, 2 }, Held(() => new[] { a.info.EquipList[0].byItemState, a.info.EquipList[0].sSlot }));
+	}
+
+	[Fact]
 	public void TheRouletteSpendsACoinAndItsPrizeLandsInTheWorldAndOnScreen()
 	{
 		Account a = NewPlayer(dataDir);
