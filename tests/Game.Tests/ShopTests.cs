@@ -257,6 +257,33 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
+	public void AGiftBoughtWithRubyInAFriendsRoomReachesHerMailbox()
+	{
+		if (Player.server != null)	// the two of them alone in the world
+		{
+			lock (Player.server.world) Player.server.world.accounts.Clear();
+			lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Clear();
+		}
+		Account friend = NewFamily(dataDir + "/a", "한가");
+		Account a = EnterRoom(dataDir + "/b", w => w.info.dwRuby = 31, "두가");
+		Player.Click("RoomMenu(Clone)/Friend");
+		Assert.True(Until(() => Shown("Item " + friend.id + "/Visit"), 5f));
+		Player.Click("Item " + friend.id + "/Visit");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Shown("FriendMenu(Clone)/Gift")));
+		Player.Click("FriendMenu(Clone)/Gift");
+		Player.Frames(1);
+		Player.Click("Shop(Clone)/GiftRuby/Grid/00");	// 분홍 드레스, 30 루비
+		Player.Click("Shop(Clone)/ItemInfo/Buy");
+		Assert.Equal(string.Format(StringDefine.Get(15039), friend.FamilyName), Text("MessageBox(Clone)/Text"));
+		Player.Click("MessageBox(Clone)/OK");
+		Player.Wait(1);
+		Letter gift = Held(() => friend.mailbox.Single());
+		Assert.Equal(new object[] { a.id, 21051 }, new object[] { gift.strSenderAccount, gift.dwItem1 });
+		Assert.Equal(new[] { 1, 1 }, new[] { a.info.dwRuby, Managers.FamilyData.ruby });
+	}
+
+	[Fact]
 	public void TheRouletteSpendsACoinAndItsPrizeLandsInTheWorldAndOnScreen()
 	{
 		Account a = NewPlayer(dataDir);
