@@ -33,7 +33,8 @@ public partial class GameServer
 	}
 
 	// The users of her zone as they come in (0x24, after sendUserWarp): only she is in her world, wearing what she wears;
-	// then the fields and stages open to her (0x1D/22) and, in a field, its NPCs; a festival tournament left midway resumes.
+	// the month's helping friends (0x21/1); then the fields and stages open to her (0x1D/22) and, in a field, its NPCs; a
+	// festival tournament left midway resumes.
 	[Packet(0x24)]
 	void UserWarp(Conn c, revPacket packet)
 	{
@@ -52,6 +53,10 @@ public partial class GameServer
 		var users = new revPck_UserIn { byUserCount = 1 };
 		users.UserInList.Add(me);
 		Reply(c, 0x24, PacketHandler.NO_SUB, users);
+		var help = new revPck_SchedlueFriendHelpList();		// the friends who helped this month (the client waits for it)
+		if (c.account.helper != null) help.helpFriendList.Add(new revPck_SchedlueFriendHelpList.FriendInfo { fnamelen = Len(c.account.helper), fname = c.account.helper });
+		help.dwCount = help.helpFriendList.Count;
+		Reply(c, 0x21, 1, help);
 		Reply(c, 0x1D, 22, new TrainingFlagMsg { byStage = c.account.fieldStages, byMaxArea = c.account.maxArea });
 		FieldObjects(c);
 		FestivalResume(c);

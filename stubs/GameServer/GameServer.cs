@@ -40,6 +40,8 @@ public partial class GameServer
 	readonly List<Conn> conns = new List<Conn>();
 	readonly Dictionary<(bool, byte, int), MethodInfo> handlers = new Dictionary<(bool, byte, int), MethodInfo>();
 	volatile bool running = true;
+	public volatile bool down;		// a server that is down: what connects is closed at once
+	public volatile int hang = -1;	// a server that hangs on one request (id << 8 | sub id): it is never answered
 	Web web;
 
 	public static GameServer Start(string gameDir, bool fixedPorts = false)
@@ -71,7 +73,7 @@ public partial class GameServer
 		listeners.Add(l);
 		new Thread(() =>
 		{
-			try { while (running) { var c = new Conn(l.AcceptSocket(), session); lock (conns) conns.Add(c); } }
+			try { while (running) { var c = new Conn(l.AcceptSocket(), session); if (down) c.socket.Close(); else lock (conns) conns.Add(c); } }
 			catch (SocketException) { }
 		}) { IsBackground = true }.Start();
 		return ((IPEndPoint)l.LocalEndpoint).Port;
@@ -104,6 +106,7 @@ public partial class GameServer
 				byte[] data = c.socket.GetPacket();
 				if (data == null) continue;
 				any = true;
+				if (hang == (data[0] << 8 | (data.Length > 1 ? data[1] : 0))) { hang = -1; continue; }
 				lock (world) Dispatch(c, data);
 			}
 			if (!any) Thread.Sleep(1);

@@ -193,9 +193,55 @@ public class NetworkTests : GameTest
 	}
 }
 
-// 1:36: a game connection dropped in the room comes back by itself (reconnect, character version, back to the room).
+// 1:36, 0:18: a game connection dropped in the room comes back by itself (reconnect, character version, back to the
+// room); a request the server leaves unanswered makes the game connect again; a server that stays down brings up the
+// "tap to reconnect" overlay.
 public class ReconnectTests : GameTest
 {
+	static bool Back() { return Managers.Packet.ConnectedSocket(PacketHandler.GAME) && !Managers.Packet.IsReConnect && !Managers.Packet.IsDisConnect; }
+
+	[Fact]
+	public void ABuyLeftUnansweredForTenSecondsMakesTheGameConnectAgain()
+	{
+		Account a = EnterRoom(dataDir);
+		Player.server.hang = 0x63 << 8 | 2;
+		Player.Click("RoomMenu(Clone)/Shop");
+		Player.Click("Shop(Clone)/Tabs/Dress");
+		Player.Frames(1);
+		Player.Click("Shop(Clone)/Dress/Grid/02");
+		Player.Click("Shop(Clone)/ItemInfo/Buy");
+		Assert.False(Managers.Packet.reqPck.IsResponsePckEmpty());
+		Player.Wait(9f);
+		Assert.False(Managers.Packet.IsReConnect);
+		Assert.True(Until(() => Managers.Packet.IsReConnect, 2f));
+		Assert.True(Until(Back, 20f));
+		Assert.True(Managers.Packet.reqPck.IsResponsePckEmpty());
+		Player.Wait(3f);
+		Assert.Equal(typeof(GameRoom), Managers.Procedure.CurrentStateType);
+		Assert.Equal(1000, a.gold);			// the buy never reached the server
+	}
+
+	[Fact]
+	public void AServerThatStaysDownBringsUpTapToReconnectAndATapComesBack()
+	{
+		Account a = EnterRoom(dataDir);
+		Player.server.down = true;
+		try
+		{
+			Player.server.Drop(a);
+			Assert.True(Until(() => Shown("NGConnect(Clone)/Disconnect"), 40f));	// a try after 5 s, given up after 10 s in the room
+		}
+		finally { Player.server.down = false; }
+		Player.Wait(2f);
+		Assert.True(Shown("NGConnect(Clone)/Disconnect"));	// it waits for the tap
+		Player.Click("NGConnect(Clone)/Disconnect/BG");
+		Assert.False(Shown("NGConnect(Clone)/Disconnect"));
+		Assert.True(Until(Back, 20f));
+		Player.Wait(3f);
+		Assert.Equal(typeof(GameRoom), Managers.Procedure.CurrentStateType);
+		Assert.Contains(a.info.childName, Player.Show());
+	}
+
 	[Fact]
 	public void ADroppedGameConnectionReconnectsAndStaysInTheRoom()
 	{

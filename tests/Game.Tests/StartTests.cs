@@ -313,6 +313,7 @@ public class StartTests : GameTest
 		KakaoJavaSide.gpsOn = false;
 		try
 		{
+			Player.Wait(1f);					// the room menu takes no tap in its first second (SafeTime)
 			Player.Click("RoomMenu(Clone)/Friend");
 			Player.Wait(1f);
 			Player.Click("FriendInfo(Clone)/TabRecommend");
