@@ -265,6 +265,7 @@ public partial class GameServer
 			if (dst != null) { dst.byItemState = from; dst.sSlot = req.fromSlot; }
 		}
 		SendMove(c, from, req.fromSlot, to, req.toSlot);
+		SendInventory(c);		// the client waits for the bag after a move (RequestPck: 0x59/1 -> 0x59/3)
 	}
 
 	// 쓰는 아이템: 기본 옵션 (능력치 번호, 값) 만큼 능력치가 오르고 하나가 줄어든다

@@ -222,6 +222,17 @@ public class ReconnectTests : GameTest
 	}
 
 	[Fact]
+	public void AnItemWornInTheStorageGetsTheAnswerTheWatchdogWaitsForSoNothingReconnects()
+	{
+		EnterRoom(dataDir, w => w.info.EquipList.Add(new EquipItem { sSlot = 0, byItemState = (byte)DEPOSITORY_TYPE.INVEN, dwItemID = 22021, sItemCount = 1 }));
+		Player.Click("RoomMenu(Clone)/Storage");
+		Player.Click("Storage(Clone)/Inven/Grid/000");
+		Player.Click("Storage(Clone)/EquipButton");
+		Assert.False(Until(() => Managers.Packet.IsReConnect, 12f));
+		Assert.True(Managers.Packet.reqPck.IsResponsePckEmpty());
+	}
+
+	[Fact]
 	public void AServerThatStaysDownBringsUpTapToReconnectAndATapComesBack()
 	{
 		Account a = EnterRoom(dataDir);

@@ -320,8 +320,7 @@ public class ShopTests : GameTest
 		Player.Click("NGMail_Panel(Clone)/List/Grid/Mail(Clone)");
 		Assert.Equal("내일 축제에서 만나요", Player.Find("MailSend(Clone)/Message").GetComponent<UIInput>().value);
 		Assert.Equal("From. " + b.FamilyName, Text("MailSend(Clone)/From"));
-		Player.Wait(1);
-		Assert.Equal(0, Held(() => a.mailbox.Count));
+		Assert.True(Until(() => Held(() => a.mailbox.Count) == 0, 3f));	// deleted a second after it is read
 	}
 
 	[Fact]
