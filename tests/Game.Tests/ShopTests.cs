@@ -253,7 +253,7 @@ public class ShopTests : GameTest
 		Player.Click("Storage(Clone)/Inven/Grid/000");
 		Player.Click("Storage(Clone)/EquipButton");
 		Player.Wait(1);
-		Assert.Equal(new short[] { 20, 2 }, Held(() => new[] { a.info.EquipList[0].byItemState, a.info.EquipList[0].sSlot }));
+		Assert.Equal(new short[] { 20, (short)UIIconType.Dress }, Held(() => new[] { a.info.EquipList[0].byItemState, a.info.EquipList[0].sSlot }));
 	}
 
 	[Fact]
