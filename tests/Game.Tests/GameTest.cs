@@ -69,6 +69,24 @@ public abstract class GameTest : IDisposable
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Player.Show().Contains(child)));
 	}
 
+	// The test's players alone in the world (a device's friend list shows every account of it).
+	protected static void AloneInTheWorld()
+	{
+		if (Player.server == null) return;
+		lock (Player.server.world) Player.server.world.accounts.Clear();
+		lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Clear();
+	}
+
+	// From her room to a friend's: the friend list's Visit, asked first.
+	protected static void Visit(Account friend)
+	{
+		Player.Click("RoomMenu(Clone)/Friend");
+		Assert.True(Until(() => Shown("Item " + friend.id + "/Visit"), 5f));
+		Player.Click("Item " + friend.id + "/Visit");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Shown("FriendMenu(Clone)/GoHome")));
+	}
+
 	// The game launched again on a device: back in her room.
 	protected static void Restart(string dir)
 	{

@@ -300,13 +300,13 @@ public class RoomTests : GameTest
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Shown("RoomMenu(Clone)/Album"), 10f));
 	}
 
-	[Fact]
-	public void HerDressTakesANewLookForTenRuby()
+	// Her pink dress worn and the ruby she has, the sky-blue look chosen for it in the design window and bought.
+	void BuyDressLook(int ruby)
 	{
 		EnterRoom(dataDir, a =>
 		{
 			a.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.Dress, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 21051, sItemCount = 1 });
-			a.info.dwRuby = 12;
+			a.info.dwRuby = ruby;
 		});
 		Player.Click("RoomInput(Clone)");
 		Player.Click("ChangeCloth/ChangeCloth01");
@@ -314,6 +314,12 @@ public class RoomTests : GameTest
 		Player.Click("ChangeWnd/Scroll/Grid/6200201");
 		Player.Click("ChangeWnd/Purchase");
 		Player.Click("MessageBox(Clone)/OK");
+	}
+
+	[Fact]
+	public void HerDressTakesANewLookForTenRuby()
+	{
+		BuyDressLook(12);
 		Assert.True(Until(() => Me.info.dwRuby == 2, 5f));
 		Assert.Equal(21041, Me.info.EquipList.Single(e => e.sSlot == (short)UIIconType.Dress).dwExp);
 		Assert.True(Until(() => Label("StatusRuby_text") == "2" && Label("MessageBox(Clone)/Text") == StringDefine.Get(1077), 5f));
@@ -322,16 +328,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void ADressLookIsRefusedWithFewerThanTenRuby()
 	{
-		EnterRoom(dataDir, a =>
-		{
-			a.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.Dress, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 21051, sItemCount = 1 });
-			a.info.dwRuby = 5;
-		});
-		Player.Click("RoomInput(Clone)");
-		Player.Click("ChangeCloth/ChangeCloth01");
-		Player.Click("ChangeWnd/Scroll/Grid/6200201");
-		Player.Click("ChangeWnd/Purchase");
-		Player.Click("MessageBox(Clone)/OK");
+		BuyDressLook(5);
 		Assert.True(Until(() => Label("MessageBox(Clone)/Text") == StringDefine.Get(1059), 5f));	// too few: to the ruby shop?
 		Assert.Equal(5, Me.info.dwRuby);
 		Assert.Equal(0, Me.info.EquipList.Single(e => e.sSlot == (short)UIIconType.Dress).dwExp);
@@ -367,19 +364,11 @@ public class RoomTests : GameTest
 	public void AFriendsFurnitureIsCopiedForRubyOrRentedAsAFamilyBuff()
 	{
 		Func<EquipItem> bed = () => new EquipItem { sSlot = 13, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 3001001, sItemCount = 1, byAbilIndex1 = 1, sAblity1 = 2 };
-		if (Player.server != null)	// the two of them alone in the world (her friend list shows every account)
-		{
-			lock (Player.server.world) Player.server.world.accounts.Clear();
-			lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Clear();
-		}
+		AloneInTheWorld();
 		Account friend = NewFamily(dataDir + "/a", "한가");
 		friend.info.EquipList.Add(bed());
 		EnterRoom(dataDir + "/b", a => { a.info.EquipList.Add(bed()); a.info.dwRuby = 5; }, "두가");
-		Player.Click("RoomMenu(Clone)/Friend");
-		Assert.True(Until(() => Shown("Item " + friend.id + "/Visit"), 5f));
-		Player.Click("Item " + friend.id + "/Visit");
-		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => Shown("FriendMenu(Clone)/GoHome")));
+		Visit(friend);
 		Player.Click("RoomInput(Clone)");
 		Player.Click("Group/Furniture");
 		Player.Click("FurnitureInfo/Furniture/침대");

@@ -259,18 +259,10 @@ public class ShopTests : GameTest
 	[Fact]
 	public void AGiftBoughtWithRubyInAFriendsRoomReachesHerMailbox()
 	{
-		if (Player.server != null)	// the two of them alone in the world
-		{
-			lock (Player.server.world) Player.server.world.accounts.Clear();
-			lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Clear();
-		}
+		AloneInTheWorld();
 		Account friend = NewFamily(dataDir + "/a", "한가");
 		Account a = EnterRoom(dataDir + "/b", w => w.info.dwRuby = 31, "두가");
-		Player.Click("RoomMenu(Clone)/Friend");
-		Assert.True(Until(() => Shown("Item " + friend.id + "/Visit"), 5f));
-		Player.Click("Item " + friend.id + "/Visit");
-		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => Shown("FriendMenu(Clone)/Gift")));
+		Visit(friend);
 		Player.Click("FriendMenu(Clone)/Gift");
 		Player.Frames(1);
 		Player.Click("Shop(Clone)/GiftRuby/Grid/00");	// 분홍 드레스, 30 루비

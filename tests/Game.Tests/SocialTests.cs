@@ -12,12 +12,7 @@ using Xunit;
 public class SocialTests : GameTest
 {
 	// Each test's players alone in the world (the device's Kakao friends are the world's accounts).
-	public SocialTests()
-	{
-		if (Player.server == null) return;
-		lock (World) World.accounts.Clear();
-		lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Clear();
-	}
+	public SocialTests() { AloneInTheWorld(); }
 
 	static World World { get { return Player.server.world; } }
 	static string Unique(string family) { return family + Guid.NewGuid().ToString("N").Substring(0, 4); }
@@ -65,14 +60,6 @@ public class SocialTests : GameTest
 	{
 		Player.Click("RoomMenu(Clone)/Friend");
 		Player.Wait(1f);
-	}
-
-	void Visit(Account friend)
-	{
-		OpenFriends();
-		Player.Click("Item " + friend.id + "/Visit");
-		OK();
-		Assert.True(Until(() => Shown("FriendMenu(Clone)/GoHome")));
 	}
 
 	[Fact]
