@@ -200,10 +200,7 @@ public partial class GameServer
 			var rank = new revPck_FestivalRank { bySelEvent = 1 };
 			foreach (int i in Enumerable.Range(0, 8).OrderBy(i => Array.IndexOf(order, (int)a.bracketDead[i])))
 				rank.festivalRankList.Add(new revPck_FestivalRank.FestivalRank { dwSid = a.bracket[i], nFinalScore = 4 - Array.IndexOf(order, (int)a.bracketDead[i]) });
-			rank.byCount = (byte)rank.festivalRankList.Count;
-			Reward(c, 1, rank.festivalRankList.FindIndex(r => r.dwSid == a.info.sid));
-			Reply(c, FESTIVAL, 0x09, rank);
-			Reply(c, FESTIVAL, 0x11, a.festivalReward);
+			RankAndReward(c, 1, rank);
 		}
 		Reply(c, BATTLE, 0x0B, new revPck_BattleEnd { byResult = (byte)(win ? 1 : 2) });
 	}
@@ -226,24 +223,27 @@ public partial class GameServer
 			rank.festivalRankList.Add(new revPck_FestivalRank.FestivalRank { dwSid = npc[0], nTechniqueScore = skill / 2, nArtScore = skill - skill / 2, nFinalScore = skill });
 		}
 		rank.festivalRankList = rank.festivalRankList.OrderByDescending(r => r.nFinalScore).ToList();
-		rank.byCount = (byte)rank.festivalRankList.Count;
-		Reward(c, type, rank.festivalRankList.FindIndex(r => r.dwSid == a.info.sid));
-		Reply(c, FESTIVAL, 0x09, rank);
-		Reply(c, FESTIVAL, 0x11, a.festivalReward);
+		RankAndReward(c, type, rank);
 	}
 
-	// 3위까지 골드와 종목의 능력치 (전투 공격력, 요리, 그 밖은 예술)
-	void Reward(Conn c, byte type, int place)
+	// 순위 발표와 보상: 3위까지 골드와 종목의 능력치 (전투 공격력, 요리, 그 밖은 예술)
+	void RankAndReward(Conn c, byte type, revPck_FestivalRank rank)
 	{
 		Account a = c.account;
+		rank.byCount = (byte)rank.festivalRankList.Count;
+		int place = rank.festivalRankList.FindIndex(r => r.dwSid == a.info.sid);
 		var reward = a.festivalReward = new revPck_TgReward();
-		if (place >= 3) return;
-		reward.dwMoney = new[] { 1000, 500, 200 }[place];
-		reward.byAbility1 = (byte)(type == 1 ? 12 : type == 4 ? 24 : 22);
-		reward.nValue1 = (short)new[] { 10, 5, 2 }[place];
-		a.gold += reward.dwMoney;
-		a.AddAbility(reward.byAbility1, reward.nValue1);
-		SendMoney(c);
+		if (place < 3)
+		{
+			reward.dwMoney = new[] { 1000, 500, 200 }[place];
+			reward.byAbility1 = (byte)(type == 1 ? 12 : type == 4 ? 24 : 22);
+			reward.nValue1 = (short)new[] { 10, 5, 2 }[place];
+			a.gold += reward.dwMoney;
+			a.AddAbility(reward.byAbility1, reward.nValue1);
+			SendMoney(c);
+		}
+		Reply(c, FESTIVAL, 0x09, rank);
+		Reply(c, FESTIVAL, 0x11, a.festivalReward);
 	}
 
 	[Packet(FESTIVAL, (int)FESTIVAL_TYPE.END)]
