@@ -20,11 +20,7 @@ public static class Player
 	{
 		EngineLoop.Reset();
 		foreach (var a in typeof(Player).Assembly.GetReferencedAssemblies()) System.Reflection.Assembly.Load(a);	// the scene table and views name their types
-		Managers.FamilyData = new FamilyData();		// a launch starts without the last run's family (tests share one process)
-		Managers.FriendsData = new FriendsData();
-		MEventPathImage.eventBanner10.Clear();		// the event banners a launch downloads
-		MEventPathImage.eventBanner11.Clear();
-		Managers.bIsReStart = false;				// not the restart a logout makes
+		FreshStatics();
 		Application.RegisterLogCallback(null);		// nor the last run's log file
 		Directory.CreateDirectory(dataDir);
 		Application.persistentDataPath = Path.GetFullPath(dataDir);
@@ -37,6 +33,26 @@ public static class Player
 		LoadSceneTable(Path.Combine(AppContext.BaseDirectory, "scenes.txt"));
 		Application.LoadLevel(firstScene);
 		EngineLoop.Frame();
+	}
+
+	// A launch begins with the game's statics as a new process has them (tests and restarts share one process): every
+	// static field of the game's classes back to its default, then each class's static initializers run again. One that
+	// reads what the game loads at run time (the string table) keeps what it computed from the same data last time.
+	static bool launched;
+	static void FreshStatics()
+	{
+		const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+		if (!launched) { launched = true; return; }
+		var types = typeof(Managers).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters && !t.Name.StartsWith("<")).ToArray();
+		foreach (Type t in types) System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);	// as the last launch would have
+		var fields = types.ToDictionary(t => t, t => t.GetFields(all).Where(f => !f.IsLiteral && !f.IsInitOnly).ToArray());
+		var last = fields.ToDictionary(e => e.Key, e => e.Value.Select(f => f.GetValue(null)).ToArray());
+		foreach (var e in fields)
+			foreach (var f in e.Value) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+		foreach (Type t in types)
+			if (t.TypeInitializer != null)
+				try { unsafe { ((delegate*<void>)t.TypeInitializer.MethodHandle.GetFunctionPointer())(); } }	// the initializers' code again (reflection runs a type's initializer only once)
+				catch (Exception) { for (int i = 0; i < fields[t].Length; i++) fields[t][i].SetValue(null, last[t][i]); }
 	}
 
 	// The scene table: a scene name on a line of its own, then its objects, indented, as view lines (stubs/UnityEngine/Views.cs):

@@ -225,7 +225,6 @@ public class ScheduleTests : GameTest
 	[Fact]
 	public void TheSaleEventRunsForTheWorldsDays()
 	{
-		MEventSalesPromotion.eventActive = false;
 		EnterRoom(dataDir);
 		Assert.True(MEventSalesPromotion.eventActive);
 		Assert.Equal((Player.server.world.eventStart, Player.server.world.eventEnd), (MEventSalesPromotion.startDate, MEventSalesPromotion.endDate));

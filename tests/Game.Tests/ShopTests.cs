@@ -16,13 +16,9 @@ public class ShopTests : GameTest
 		return a;
 	}
 
-	// The app launched again on the same device: straight into the room. A new launch starts the game's statics afresh.
+	// The app launched again on the same device: straight into the room.
 	static void Relaunch(string dir)
 	{
-		NGMarketingEvent.eventFirst = MEventAttendance.eventFirst = MEventReview.eventFirst = MEventSalesPromotion.eventFirst = true;
-		MEventAttendance.eventActive = MEventReview.eventActive = MEventSalesPromotion.eventActive = false;
-		NGMail.pckLetter = null;
-		NGMail.refreshTime = -2f;				// a fresh process may load the mail as soon as it likes
 		Player.Boot(dir);
 		Player.Wait(20);
 	}
