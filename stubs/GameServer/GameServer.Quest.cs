@@ -275,6 +275,14 @@ public partial class GameServer
 		}
 	}
 
+	// The event after the tutorial (its first notices) counts as one step more: from the next login the marketing
+	// pop-ups are no longer held back (the login holds them while byTutorialStep + 1 <= 11).
+	[Packet(0x57, 16)]
+	void TutorialAfterEvent(Conn c, revPacket packet)
+	{
+		if (c.account.info != null && c.account.info.byTutorialStep == TutorialLastStep) c.account.info.byTutorialStep++;
+	}
+
 	[Packet(0x65, 0x0D)]
 	void SkipTutorial(Conn c, revPacket packet)
 	{

@@ -20,11 +20,18 @@ public class TownTests : GameTest
 		Assert.Contains("Desc \"지능 100 이상\"", Player.Show());
 		int gold = a.gold;
 		Assert.True(Until(() => Player.Show().Contains("튜토리얼보상")));
-		Assert.Equal(GameServer.TutorialLastStep, a.info.byTutorialStep);
+		Assert.True(Until(() => a.info.byTutorialStep == GameServer.TutorialLastStep + 1, 5f));	// and the event after it told
 		Assert.Equal(new[] { gold + 1000, 5 }, new[] { a.gold, a.info.dwRuby });
 		Assert.True(Until(() => Player.Show().Contains("Talk \"안녕하세요, 저는 집사입니다.\"")));
 		Player.Click("Buttons/Detail");
 		Assert.True(Shown("StatusDetail(Clone)/Close"));
+
+		// 2:45, 2:48: the next launch shows the marketing pop-ups (today's sale; its Shop button opens the shop's pop-up).
+		Restart(dataDir);
+		Assert.True(Until(() => Shown("MarketingEvent(Clone)/SalesPromotion/Message"), 5f));
+		Assert.Equal("체력 물약 1개 구매시 추가 1 지급!", Label("MarketingEvent(Clone)/SalesPromotion/Message"));
+		Player.Click("MarketingEvent(Clone)/SalesPromotion/Shop");
+		Assert.True(Shown("ShopPopup(Clone)/MaxInven/OK"));
 	}
 
 	// 2:36: in town the church takes her donation for faith, the hospital cures her for twice her disease, and the

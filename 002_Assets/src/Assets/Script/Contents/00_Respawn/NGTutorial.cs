@@ -53,7 +53,8 @@ public class NGTutorial : MonoBehaviour
 	}
 
 	// Tutorial/Show/<이름>[/x/y/z], Tutorial/Complete ; 안내 대상은 클릭 시 NextData
-	// Complete: 단계를 끝내고 다음 단계 대사를 잇는다; 마지막 단계는 보상 창(ParserTutorialReward)을 닫으면 이어지고 알림이 시작된다
+	// Complete: 단계를 끝내고 다음 단계 대사를 잇는다; 마지막 단계는 보상 창(ParserTutorialReward)을 닫으면 이어지고 튜토리얼 후 이벤트(알림)가 시작된다
+	// (서버는 그 단계를 LAST_STEP + 1 로 센다: 다음 로그인부터 마케팅 이벤트가 뜬다)
 	public void SetDialog(string talk)
 	{
 		string[] args = talk.Split('/');
@@ -77,6 +78,7 @@ public class NGTutorial : MonoBehaviour
 			Managers.Packet.CompleteTutorialStep((byte)step);
 			if (step == LAST_STEP)
 			{
+				Managers.Packet.sendTutorialAfterEvent();
 				NoticeMgr.Instance.ExcuteNotice(gameObject);
 				return;
 			}
