@@ -18,9 +18,11 @@ public static class Player
 	// game's server-address setting at them, and loads the first scene.
 	public static void Boot(string dataDir, bool startServers = true, string firstScene = FirstScene)
 	{
+		InitializeAll();
 		EngineLoop.Reset();
 		foreach (var a in typeof(Player).Assembly.GetReferencedAssemblies()) System.Reflection.Assembly.Load(a);	// the scene table and views name their types
 		FreshStatics();
+		if (server != null) CEncrypt.ASEInitKey();	// the servers in this process share the game's classes: their packet key stays
 		Application.RegisterLogCallback(null);		// nor the last run's log file
 		Directory.CreateDirectory(dataDir);
 		Application.persistentDataPath = Path.GetFullPath(dataDir);
@@ -38,13 +40,21 @@ public static class Player
 	// A launch begins with the game's statics as a new process has them (tests and restarts share one process): every
 	// static field of the game's classes back to its default, then each class's static initializers run again. One that
 	// reads what the game loads at run time (the string table) keeps what it computed from the same data last time.
-	static bool launched;
+	// Touching a class runs its initializers, so this waits until a launch has loaded the game's tables: then (before its
+	// objects go) every class is initialized as that launch would have. Until then no launch got past its download.
+	static bool initialized;
+	static Type[] GameTypes() { return typeof(Managers).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters && !t.Name.StartsWith("<")).ToArray(); }
+	static void InitializeAll()
+	{
+		if (initialized || Managers.table == null || Managers.table.m_tbl_String.Count == 0) return;
+		foreach (Type t in GameTypes()) System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+		initialized = true;
+	}
 	static void FreshStatics()
 	{
 		const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
-		if (!launched) { launched = true; return; }
-		var types = typeof(Managers).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters && !t.Name.StartsWith("<")).ToArray();
-		foreach (Type t in types) System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);	// as the last launch would have
+		var types = GameTypes();
+		if (!initialized) return;
 		var fields = types.ToDictionary(t => t, t => t.GetFields(all).Where(f => !f.IsLiteral && !f.IsInitOnly).ToArray());
 		var last = fields.ToDictionary(e => e.Key, e => e.Value.Select(f => f.GetValue(null)).ToArray());
 		foreach (var e in fields)

@@ -436,7 +436,6 @@ public class ShopTests : GameTest
 		Veteran(dataDir, nextDay: true);		// the pop-ups are up (the attendance card)
 		Assert.NotEmpty(MEventPathImage.eventBanner10);	// from the web's banner list (two banners)
 		MEventPathImage banners = UIManager.Inst.ngMarketingEvent.eventPathImage;
-		MEventPathImage.eventFirst = true;
 		MEventPathImage.SetEvent(DateTime.Today, DateTime.Today.AddDays(7));
 		Assert.True(banners.Show(true));
 		Texture first = banners.uiTexture.mainTexture;
