@@ -412,7 +412,7 @@ public partial class GameServer
 			if (!t.helpReceived.TryGetValue(me.id, out got)) t.helpReceived[me.id] = got = new byte[3];
 			int free = Array.IndexOf(got, (byte)0);
 			if (free >= 0) got[free] = kind;
-			if (me.info != null) me.info.fFamilyPoint += point;
+			if (me.info != null) GiveReward(c, RewardType.eExp, point);
 			var broad = new sendPacket(Soc.W2C, 0x40);
 			broad.InsertBYTE(kind);
 			broad.InsertBYTE((byte)Len2(me.id));
@@ -434,7 +434,7 @@ public partial class GameServer
 		if (me == null || !me.helpReceived.TryGetValue(id, out got)) return;
 		bool ok = slot >= 1 && slot <= 3 && got[slot - 1] != 0 && got[slot - 1] < 100;
 		const byte point = 10;
-		if (ok) { got[slot - 1] += 100; if (me.info != null) me.info.fFamilyPoint += point; }
+		if (ok) { got[slot - 1] += 100; if (me.info != null) GiveReward(c, RewardType.eExp, point); }
 		Reply(c, Soc.W2C, (int)FRIEND_TYPE.REV_HELP, Sized(new revPck_BeHelp { byResult = (byte)(ok ? 1 : 0), byType = slot, strAccount = id, byFamilyPoint = ok ? point : (byte)0 }));
 	}
 
