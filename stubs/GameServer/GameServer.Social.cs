@@ -79,7 +79,6 @@ public partial class GameServer
 	{
 		Account me = c.account;
 		if (me == null) return;
-		world.SyncKakaoFriends(WebAddress);
 		foreach (string id in me.kakaoFriends) { Account f = world.Find(id); if (f != null) f.kakaoFriends.Remove(me.id); }
 		me.kakaoFriends.Clear();
 	}
@@ -296,7 +295,6 @@ public partial class GameServer
 	{
 		if (c.account == null) return;
 		c.account.kakaoMsgBlock = packet.ReadBYTE();
-		world.SyncKakaoFriends(WebAddress);
 		var reply = new sendPacket(Soc.W2C, 0x0A);
 		reply.InsertBYTE(1);
 		c.socket.Send(reply.Data);

@@ -1,6 +1,5 @@
 // Stand-in for the game's servers: what the world keeps for friends, rankings, chat, the guest book, visits, room
-// invitations and help-out, and the join to the Kakao stand-in (every account of the world is a Kakao friend of every
-// other: the device's friend list, KakaoJavaSide.friends, is filled from the world's accounts).
+// invitations and help-out. Kakao friends are the ones each device sends (its own list, kakao_friends.txt).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,18 +52,5 @@ public partial class World
 	{
 		to.mailbox.Add(GameServer.Sized(new Letter { dwID = nextLetterId++, wType = type, strSenderAccount = from == null ? "" : from.id, strSenderName = from == null ? "" : from.FamilyName,
 			strMsg = msg, dwTiara = tiara, dwMoney = money, dwExpireTime = Now() + 7 * 24 * 3600 }));
-	}
-
-	// The device's Kakao friend list: every account of the world (the device leaves out its own user).
-	public void SyncKakaoFriends(string webAddress)
-	{
-		lock (KakaoJavaSide.friends)
-			foreach (Account a in accounts.Values)
-			{
-				KakaoJavaSide.Friend f = KakaoJavaSide.friends.FirstOrDefault(x => x.userId == a.id);
-				if (f == null) KakaoJavaSide.friends.Add(f = new KakaoJavaSide.Friend { userId = a.id, imageUrl = webAddress + "/profile.png" });
-				f.nickname = a.FamilyName;
-				f.messageBlocked = a.kakaoMsgBlock != 0;
-			}
 	}
 }

@@ -34,6 +34,7 @@ public static class Player
 		ConfigMgr.SetString("WebAddress", "http://127.0.0.1:" + (server != null ? server.WebPort : GameServer.FixedWebPort));
 		ConfigMgr.ReadConfig();
 		KakaoJavaSide.Register();
+		KakaoJavaSide.pictureUrl = "http://127.0.0.1:" + (server != null ? server.WebPort : GameServer.FixedWebPort) + "/profile.png";
 		LoadSceneTable(Path.Combine(AppContext.BaseDirectory, "scenes.txt"));
 		Application.LoadLevel(firstScene);
 		EngineLoop.Frame();

@@ -1,7 +1,7 @@
 // Stand-in for the Kakao SDK's Java side (Android), reached through AndroidJavaClass("com.unity3d.player.UnityPlayer")
-// .currentActivity: signs in one local user (kept in a file of the player's data folder), lists the friends the server
-// stand-in puts in `friends`, sends messages locally, and calls the game back on the next frame with
-// UnitySendMessage("KakaoManager", callback, arg) as a device does. Register() must run before KakaoManager.Awake.
+// .currentActivity: signs in one local user (kept in a file of the player's data folder), lists the device's own Kakao
+// friends (a setting of the same folder, see Friends), sends messages locally, and calls the game back on the next frame
+// with UnitySendMessage("KakaoManager", callback, arg) as a device does. Register() must run before KakaoManager.Awake.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,8 +27,18 @@ public static class KakaoJavaSide
 		public bool supportDevice = true;
 	}
 
-	// The signed-in user's Kakao friends; the server stand-in fills it from its world. Empty by default.
-	public static readonly List<Friend> friends = new List<Friend>();
+	// The signed-in user's Kakao friends: the setting kakao_friends.txt of the player's data folder, one friend a line,
+	// ID,NICKNAME[,0]: her Kakao id (a device's own is the id= line of its kakao_account.txt) and nickname; a last field 0
+	// for a friend who does not have the game (one to invite). No file: no friends.
+	static List<Friend> Friends()
+	{
+		string file = Path.Combine(Application.persistentDataPath, "kakao_friends.txt");
+		if (!File.Exists(file)) return new List<Friend>();
+		return File.ReadAllLines(file).Select(l => l.Split(',')).Where(w => w.Length >= 2)
+			.Select(w => new Friend { userId = w[0].Trim(), nickname = w[1].Trim(), appUser = w.Length < 3 || w[2].Trim() != "0", imageUrl = pictureUrl }).ToList();
+	}
+	// The friends' profile picture (the Player points it at the web stand-in).
+	public static string pictureUrl = "";
 	// Messages and pushes the game sent through Kakao: (receiver id, text).
 	public static readonly List<KeyValuePair<string, string>> sentMessages = new List<KeyValuePair<string, string>>();
 	public static bool gpsOn = true;
@@ -129,19 +139,19 @@ public static class KakaoJavaSide
 				break;
 			case "CallAppFriends":
 				Send("ClearFriends", "appFriends");
-				foreach (Friend f in friends.Where(f => f.appUser).ToArray())
+				foreach (Friend f in Friends().Where(f => f.appUser))
 					Send("AddAppFriends", string.Join(",", f.userId, Clean(f.nickname), f.imageUrl, f.messageBlocked ? "1" : "0"));
 				break;
 			case "CallFriends":
 				Send("ClearFriends", "Friends");
-				foreach (Friend f in friends.Where(f => !f.appUser).ToArray())
+				foreach (Friend f in Friends().Where(f => !f.appUser))
 					Send("AddFriends", string.Join(",", f.userId, Clean(f.nickname), f.imageUrl, f.messageBlocked ? "1" : "0", f.supportDevice ? "1" : "0"));
 				break;
 			case "CallSendMessage":
 			case "CallSendLinkMessage":
 				{
 					string to = (string)args[0];
-					Friend f = friends.FirstOrDefault(x => x.userId == to.TrimStart('-'));
+					Friend f = Friends().FirstOrDefault(x => x.userId == to.TrimStart('-'));
 					if (f != null && f.messageBlocked) { Send("msg_error", "-17"); break; }
 					lock (sentMessages) sentMessages.Add(new KeyValuePair<string, string>(to.TrimStart('-'), (string)args[1]));
 					Send("msg_result", to);

@@ -19,61 +19,56 @@ public class EndingTests : GameTest
 			friend.info = new revPck_MyInfoCharacter { szCFamilyName = "박" + dataDir.Substring(dataDir.Length - 4), childName = "소피아", childAge = 18, byFamilyRanking = 1 };
 			friend.albums.Add(new Album { name = "소피아", endingId = 2, score = 9000, age = 18, state = new revPck_MyInfoState() });
 		}
-		var kakaoFriend = new KakaoJavaSide.Friend { userId = friend.id, nickname = friend.info.szCFamilyName };
-		try
-		{
-			EnterRoom(dataDir, me => { lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Add(kakaoFriend); });
-			Account a = Me;
-			lock (Player.server.world) { a.Age = 17; a.months = 11; a.state.arState4[0] = a.state.arState4[1] = 500; }
-			ScheduleTests.Plan(20101, 20201, 10101);
-			Player.Click("MonthlySchedule_Panel(Clone)/Start");
-			Assert.True(Until(() => Player.Show().Contains("UIMessageBox \"퀘스트가 완료 되었습니다.\""), 120f));	// 2:8, the IMGUI notice
-			Assert.True(Until(() => Shown("NGEndingSeq(Clone)/EndingButton"), 60f));		// 0:49, after its message
-			Assert.DoesNotContain("UIMessageBox", Player.Show());
-			Player.Click("NGMonthlyResult(Clone)/Close");
-			Player.Click("NGEndingSeq(Clone)/EndingButton");
+		EnterRoom(dataDir, me => KakaoFriend(dataDir, friend.id, friend.info.szCFamilyName));
+		Account a = Me;
+		lock (Player.server.world) { a.Age = 17; a.months = 11; a.state.arState4[0] = a.state.arState4[1] = 500; }
+		ScheduleTests.Plan(20101, 20201, 10101);
+		Player.Click("MonthlySchedule_Panel(Clone)/Start");
+		Assert.True(Until(() => Player.Show().Contains("UIMessageBox \"퀘스트가 완료 되었습니다.\""), 120f));	// 2:8, the IMGUI notice
+		Assert.True(Until(() => Shown("NGEndingSeq(Clone)/EndingButton"), 60f));		// 0:49, after its message
+		Assert.DoesNotContain("UIMessageBox", Player.Show());
+		Player.Click("NGMonthlyResult(Clone)/Close");
+		Player.Click("NGEndingSeq(Clone)/EndingButton");
 
-			// 1:40, 3:52, 2:23: her ending dialog, then the report counts her scores up, the job from the ending table
-			Assert.True(Until(() => Shown("EndingResult_Panel(Clone)/Total") && Label("EndingResult_Panel(Clone)/Total/Score") == a.ending.nTotalScore.ToString("N0"), 20f));
-			Assert.Equal("기사", Label("EndingResult_Panel(Clone)/Job/Estimate"));
-			Assert.False(Shown("Status_Anchor(Clone)"));		// hidden while the ending runs
-			Assert.Equal(a.ending.nJobScore.ToString("N0"), Label("EndingResult_Panel(Clone)/Job/Score"));
-			Assert.True(File.Exists(Path.Combine(dataDir, "capture_for_post_story.png")));		// 0:50, her card for a story post
+		// 1:40, 3:52, 2:23: her ending dialog, then the report counts her scores up, the job from the ending table
+		Assert.True(Until(() => Shown("EndingResult_Panel(Clone)/Total") && Label("EndingResult_Panel(Clone)/Total/Score") == a.ending.nTotalScore.ToString("N0"), 20f));
+		Assert.Equal("기사", Label("EndingResult_Panel(Clone)/Job/Estimate"));
+		Assert.False(Shown("Status_Anchor(Clone)"));		// hidden while the ending runs
+		Assert.Equal(a.ending.nJobScore.ToString("N0"), Label("EndingResult_Panel(Clone)/Job/Score"));
+		Assert.True(File.Exists(Path.Combine(dataDir, "capture_for_post_story.png")));		// 0:50, her card for a story post
 
-			// 1:12: boasting to a Kakao friend
-			Player.Click("EndingResult_Panel(Clone)/Boast");
-			UICamera.Click(UnityEngine.Object.FindObjectsOfType<BoastItem>().Single(b => b.friendData.szUserID == friend.id).gameObject);
-			Player.Click("MessageBox(Clone)/OK");
-			Assert.True(Until(() => KakaoJavaSide.sentMessages.Any(m => m.Key == friend.id), 5f));
-			Player.Click("EndingRank(Clone)/BoastClose");
+		// 1:12: boasting to a Kakao friend
+		Player.Click("EndingResult_Panel(Clone)/Boast");
+		UICamera.Click(UnityEngine.Object.FindObjectsOfType<BoastItem>().Single(b => b.friendData.szUserID == friend.id).gameObject);
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => KakaoJavaSide.sentMessages.Any(m => m.Key == friend.id), 5f));
+		Player.Click("EndingRank(Clone)/BoastClose");
 
-			// closing the report keeps her ending: the job collection and the knights' ranking (2:24, 1:13, 3:7, 3:49)
-			Player.Click("EndingResult_Panel(Clone)/Close");
-			Func<string, ERCardItem> card = id => UnityEngine.Object.FindObjectsOfType<ERCardItem>().SingleOrDefault(c => c.friendData.szUserID == id);
-			Assert.True(Until(() => card(a.id) != null && card(a.id).name == "Item 0000002", 10f));
-			Assert.Equal("Item 0000001", card(friend.id).name);
-			Assert.Equal(a.ending.nTotalScore.ToString("N0"), card(a.id).labelXP.text);
-			Assert.Equal("기사", Label("NGAlbum(Clone)/Collection/JobRank/Wheel/3/Group/Title"));
-			Assert.Equal(2, a.albums.Single(x => x.name == a.info.childName).endingId);
-			Player.Click("EndingRank(Clone)/Close");
-			Assert.Equal("새 컬렉션 기사 카드를 얻었습니다!", Label("MessageBox(Clone)/Text"));
-			Player.Click("MessageBox(Clone)/OK");
-			Player.Click("NGAlbum(Clone)/Close");
-			Assert.Equal("앨범 정보가 저장 되었습니다.", Label("MessageBox(Clone)/Text"));
-			Assert.Equal(a.info.childName, Label("NGAlbum(Clone)/DaughterName"));
-			Player.Click("MessageBox(Clone)/OK");
+		// closing the report keeps her ending: the job collection and the knights' ranking (2:24, 1:13, 3:7, 3:49)
+		Player.Click("EndingResult_Panel(Clone)/Close");
+		Func<string, ERCardItem> card = id => UnityEngine.Object.FindObjectsOfType<ERCardItem>().SingleOrDefault(c => c.friendData.szUserID == id);
+		Assert.True(Until(() => card(a.id) != null && card(a.id).name == "Item 0000002", 10f));
+		Assert.Equal("Item 0000001", card(friend.id).name);
+		Assert.Equal(a.ending.nTotalScore.ToString("N0"), card(a.id).labelXP.text);
+		Assert.Equal("기사", Label("NGAlbum(Clone)/Collection/JobRank/Wheel/3/Group/Title"));
+		Assert.Equal(2, a.albums.Single(x => x.name == a.info.childName).endingId);
+		Player.Click("EndingRank(Clone)/Close");
+		Assert.Equal("새 컬렉션 기사 카드를 얻었습니다!", Label("MessageBox(Clone)/Text"));
+		Player.Click("MessageBox(Clone)/OK");
+		Player.Click("NGAlbum(Clone)/Close");
+		Assert.Equal("앨범 정보가 저장 되었습니다.", Label("MessageBox(Clone)/Text"));
+		Assert.Equal(a.info.childName, Label("NGAlbum(Clone)/DaughterName"));
+		Player.Click("MessageBox(Clone)/OK");
 
-			// 1:9: her score hatches the family's egg; closing the pets gives the ending's reward, and she comes back
-			Player.Click("NGAlbum(Clone)/Close");
-			Assert.True(Until(() => Shown("Pet_Panel(Clone)/Menu"), 15f));
-			Player.Click("Pet_Panel(Clone)/Close");
-			Assert.Equal("모든 능력치 +1", Label("NGEndDirect(Clone)/Reward/Ability"));	// a knight's grade 3
-			int stamina = a.GetAbility(1);
-			Player.Click("NGEndDirect(Clone)/Reward/OK");
-			Assert.True(Until(() => !Managers.FamilyData.bEndingMode && Shown("RoomMenu(Clone)/Album") && Shown("Status_Anchor(Clone)"), 20f));
-			Assert.Equal(stamina + 1, a.GetAbility(1));
-		}
-		finally { lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Remove(kakaoFriend); }
+		// 1:9: her score hatches the family's egg; closing the pets gives the ending's reward, and she comes back
+		Player.Click("NGAlbum(Clone)/Close");
+		Assert.True(Until(() => Shown("Pet_Panel(Clone)/Menu"), 15f));
+		Player.Click("Pet_Panel(Clone)/Close");
+		Assert.Equal("모든 능력치 +1", Label("NGEndDirect(Clone)/Reward/Ability"));	// a knight's grade 3
+		int stamina = a.GetAbility(1);
+		Player.Click("NGEndDirect(Clone)/Reward/OK");
+		Assert.True(Until(() => !Managers.FamilyData.bEndingMode && Shown("RoomMenu(Clone)/Album") && Shown("Status_Anchor(Clone)"), 20f));
+		Assert.Equal(stamina + 1, a.GetAbility(1));
 	}
 
 	// 0:54, 1:8, 3:49, 3:7, 2:8: the album from the room menu: the job collection, a job rank's card opening its

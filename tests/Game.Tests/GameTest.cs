@@ -69,12 +69,17 @@ public abstract class GameTest : IDisposable
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Player.Show().Contains(child)));
 	}
 
-	// The test's players alone in the world (a device's friend list shows every account of it).
+	// The test's players alone in the world (nearby players and rankings show every account of it).
 	protected static void AloneInTheWorld()
 	{
 		if (Player.server == null) return;
 		lock (Player.server.world) Player.server.world.accounts.Clear();
-		lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Clear();
+	}
+
+	// A Kakao friend of the device on a data folder (its setting kakao_friends.txt): one who has the game, or one to invite.
+	protected static void KakaoFriend(string dir, string id, string nickname, bool hasGame = true)
+	{
+		File.AppendAllText(Path.Combine(dir, "kakao_friends.txt"), id + "," + nickname + (hasGame ? "" : ",0") + "\n");
 	}
 
 	// From her room to a friend's: the friend list's Visit, asked first.

@@ -185,7 +185,7 @@ public class PetTests : GameTest
 	public void AskingAFriendForPetHelpIsKeptOnTheFriendsSide()
 	{
 		Account friend = NewFamily(dataDir + "/b", "이가");
-		EnterRoom(dataDir + "/a", a => { PlacedPetAndFood(a); a.petFoods[0] = new PetFood { bySlot = 0, dwTime = World.Now() + 600, dwExp = 100 }; }, "박가");
+		EnterRoom(dataDir + "/a", a => { PlacedPetAndFood(a); a.petFoods[0] = new PetFood { bySlot = 0, dwTime = World.Now() + 600, dwExp = 100 }; KakaoFriend(dataDir + "/a", friend.id, "이가"); }, "박가");
 		Assert.True(Until(() => Shown(Bubble + "/Remain"), 5f));
 		Player.Click(Bubble);
 		Player.Click("Pet_SNGMenu(Clone)/Menu");

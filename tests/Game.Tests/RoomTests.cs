@@ -364,10 +364,9 @@ public class RoomTests : GameTest
 	public void AFriendsFurnitureIsCopiedForRubyOrRentedAsAFamilyBuff()
 	{
 		Func<EquipItem> bed = () => new EquipItem { sSlot = 13, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 3001001, sItemCount = 1, byAbilIndex1 = 1, sAblity1 = 2 };
-		AloneInTheWorld();
 		Account friend = NewFamily(dataDir + "/a", "한가");
 		friend.info.EquipList.Add(bed());
-		EnterRoom(dataDir + "/b", a => { a.info.EquipList.Add(bed()); a.info.dwRuby = 5; }, "두가");
+		EnterRoom(dataDir + "/b", a => { a.info.EquipList.Add(bed()); a.info.dwRuby = 5; KakaoFriend(dataDir + "/b", friend.id, "한가"); }, "두가");
 		Visit(friend);
 		Player.Click("RoomInput(Clone)");
 		Player.Click("Group/Furniture");

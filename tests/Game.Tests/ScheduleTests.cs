@@ -58,13 +58,6 @@ public class ScheduleTests : GameTest
 		Assert.Equal("Sch_Rest", Player.Find("MonthlySchedule_Panel(Clone)/Calendar/Day1").GetComponent<UISprite>().spriteName);
 	}
 
-	KakaoJavaSide.Friend kakaoFriend;
-	public override void Dispose()
-	{
-		if (kakaoFriend != null) lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Remove(kakaoFriend);
-		base.Dispose();
-	}
-
 	// 2:31: the planner's last step lists her Kakao friends who play, with what each one's help adds; the one she ticks
 	// helps the month's schedules, and then rests for 12 hours.
 	[Fact]
@@ -76,7 +69,7 @@ public class ScheduleTests : GameTest
 		{
 			friend = Player.server.world.GetOrCreate(new System.Random().Next(100000000, 999999999).ToString());
 			friend.info = new revPck_MyInfoCharacter { szCFamilyName = name, parentName = name, childName = "소피아", childAge = 12, byFamilyRanking = 2 };
-			lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Add(kakaoFriend = new KakaoJavaSide.Friend { userId = friend.id, nickname = name });
+			KakaoFriend(dataDir, friend.id, name);
 			me.gold = 5000;
 		});
 		Plan(10101, 20201, 30101);

@@ -259,9 +259,8 @@ public class ShopTests : GameTest
 	[Fact]
 	public void AGiftBoughtWithRubyInAFriendsRoomReachesHerMailbox()
 	{
-		AloneInTheWorld();
 		Account friend = NewFamily(dataDir + "/a", "한가");
-		Account a = EnterRoom(dataDir + "/b", w => w.info.dwRuby = 31, "두가");
+		Account a = EnterRoom(dataDir + "/b", w => { w.info.dwRuby = 31; KakaoFriend(dataDir + "/b", friend.id, "한가"); }, "두가");
 		Visit(friend);
 		Player.Click("FriendMenu(Clone)/Gift");
 		Player.Frames(1);

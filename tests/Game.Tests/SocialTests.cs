@@ -11,7 +11,7 @@ using Xunit;
 // the other players' own connections are raw sockets logged in to the game server.
 public class SocialTests : GameTest
 {
-	// Each test's players alone in the world (the device's Kakao friends are the world's accounts).
+	// Each test's players alone in the world (nearby players and the ranking of all are the world's accounts).
 	public SocialTests() { AloneInTheWorld(); }
 
 	static World World { get { return Player.server.world; } }
@@ -20,8 +20,8 @@ public class SocialTests : GameTest
 	// A new player on a fresh folder, in her room (the tutorial done, and what the test sets up meanwhile).
 	static Account NewPlayer(string dir, Action<Account> meanwhile = null) { return EnterRoom(dir, meanwhile, "이"); }
 
-	// Another player as the world holds her (the family and daughter her own device made); on Kakao she is every
-	// device's friend (the device's friend list is filled from the world), else a stranger.
+	// Another player as the world holds her (the family and daughter her own device made); on Kakao she is a friend of
+	// the device that is playing (a line of its Kakao friends), else a stranger.
 	static Account Other(string family, bool kakao = true, float familyPoint = 0f)
 	{
 		Account a = World.GetOrCreate(new System.Random().Next(100000000, 999999999).ToString());
@@ -29,7 +29,7 @@ public class SocialTests : GameTest
 			growupM = 4, growupD = 1, bySex = 2, byPrefer = 1, byFamilyRanking = 1, nTargetEnding = 1, ufid = 77, fFamilyPoint = familyPoint };
 		a.state.arState2 = new[] { 80, 85, 140, 35 };
 		a.lastPlayTime = World.Now();
-		if (kakao) World.SyncKakaoFriends("http://127.0.0.1:" + Player.server.WebPort);
+		if (kakao) KakaoFriend(Application.persistentDataPath, a.id, family);
 		return a;
 	}
 
@@ -62,19 +62,41 @@ public class SocialTests : GameTest
 		Player.Wait(1f);
 	}
 
+	// Two devices whose Kakao users are friends (each lists the other); 2:32, 3:10, 3:63: the one buys a fireplace and puts
+	// it in her room, the other visits and sends a helper to it, and the helper is taken back in the first one's room.
 	[Fact]
-	public void BothPlayersSeeEachOtherInTheirFriendLists()
+	public void KakaoFriendsSeeEachOtherAndHelpOutInEachOthersHouse()
 	{
 		Account a = NewPlayer(dataDir + "/a");
-		Account b = NewPlayer(dataDir + "/b");
+		Player.Click("RoomMenu(Clone)/Shop");
+		Player.Click("Shop(Clone)/Tabs/Furniture");
+		Player.Frames(1);
+		Player.Click("Shop(Clone)/Furniture/Grid/02");	// 벽돌 벽난로, 600 골드
+		Player.Click("Shop(Clone)/ItemInfo/Buy");
+		Player.Wait(1f);
+		Player.Click("Shop(Clone)/Storage");
+		Player.Click("Storage(Clone)/Inven/Grid/000");
+		Player.Click("Storage(Clone)/EquipButton");
+		Player.Wait(1f);
+		Account b = NewPlayer(dataDir + "/b", me => KakaoFriend(dataDir + "/b", a.id, "가"));
 		OpenFriends();
 		Assert.Equal(b.FamilyName, Label("FriendInfo(Clone)/Kakao/Scroll/Grid/Item/labelFamilyName"));
 		Assert.Equal(a.FamilyName, Label("Item " + a.id + "/labelFamilyName"));
 		// the Kakao profile picture, downloaded once and kept in the device's folder
 		Assert.True(Until(() => KakaoManager.Instance.dicProfileImg.ContainsKey(a.id)));
 		Assert.True(File.Exists(Path.Combine(dataDir, "b", "temp", ".profile.png")));
+		Visit(a);
+		Player.Click("NGHelpOut(Clone)/List/벽난로/Work");
+		Player.Wait(3f);
+		Assert.Equal(10f, b.info.fFamilyPoint);
+		Assert.Contains(StringDefine.Get(17001), Player.Show());	// the chat tells what the helper does
 
+		KakaoFriend(dataDir + "/a", b.id, "나");
 		Restart(dataDir + "/a");
+		Player.Click("NGHelpOut(Clone)/List/벽난로/Who");
+		Player.Wait(1f);
+		Assert.Equal(10f, a.info.fFamilyPoint);
+		Assert.StartsWith("10 / ", Label("My/FamilyPoint/labelSliderFamilyPoint"));
 		OpenFriends();
 		Assert.Equal(b.FamilyName, Label("Item " + b.id + "/labelFamilyName"));
 	}
@@ -234,34 +256,6 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
-	public void HelpersGoToAFriendsHouseAndAreTakenInMine()
-	{
-		Account a = null;
-		var bed = new EquipItem { sSlot = (short)UIIconType.BedSlot, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 3001001, sItemCount = 1 };
-		Account b = NewPlayer(dataDir, me => { a = Other(Unique("김")); a.info.EquipList.Add(bed); me.info.EquipList.Add(bed); });
-		Visit(a);
-		Player.Click("NGHelpOut(Clone)/List/침대/Work");
-		Player.Wait(3f);
-		Assert.Equal(10f, b.info.fFamilyPoint);
-		Assert.Equal((byte)UIIconType.BedSlot, a.helpReceived[b.id][0]);
-		Assert.Contains(StringDefine.Get(17002), Player.Show());	// the chat tells what the helper does
-		Player.Click("FriendMenu(Clone)/GoHome");
-		Assert.True(Until(() => Shown("RoomMenu(Clone)/Friend")));
-
-		APISocket other = Connect(a);
-		var help = new sendPacket((byte)ePROTOCOL.C2W_FRIEND, (byte)FRIEND_TYPE.SEND_HELP);
-		help.InsertBYTE((byte)b.id.Length);
-		help.InsertString(b.id);
-		help.InsertBYTE((byte)UIIconType.BedSlot);
-		other.Send(help.Data);
-		Assert.True(Until(() => Shown("NGHelpOut(Clone)/List/침대/Who"), 5f));
-		Player.Click("NGHelpOut(Clone)/List/침대/Who");
-		Player.Wait(1f);
-		Assert.Equal(20f, b.info.fFamilyPoint);
-		Assert.Equal(100 + (int)UIIconType.BedSlot, b.helpReceived[a.id][0]);
-	}
-
-	[Fact]
 	public void TheRankingRanksFriendsByWeeklyScoreAndRewardsLastWeeksTopThree()
 	{
 		Account a = null;
@@ -308,53 +302,30 @@ public class SocialTests : GameTest
 		Assert.Equal(1, grid.childCount);
 	}
 
+	// 1:15, 3:27, 2:25, 2:26: two devices that are not Kakao friends: the one finds the other among the players nearby
+	// and by her family name, and asks her to be a friend; the other accepts on her own device, and later ends it.
 	[Fact]
-	public void ANearbyPlayerIsAskedToBeAFriend()
+	public void AStrangerIsFoundAskedAcceptedAndLetGo()
 	{
-		Account c = null;
-		Account b = NewPlayer(dataDir, me => c = Other(Unique("박"), kakao: false));
-		APISocket other = Connect(c);
+		Account a = NewPlayer(dataDir + "/a");
+		Account b = NewPlayer(dataDir + "/b");
+		APISocket other = Connect(a);
 		OpenFriends();
 		Player.Click("FriendInfo(Clone)/TabRecommend");
 		Player.Wait(1f);
-		Assert.Contains("labelFamilyName \"" + c.FamilyName + "\"", Player.Show());
-		Player.Click("listenerFriendInvite");
-		Assert.Equal(string.Format(StringDefine.Get(20062), c.FamilyName), Label("MessageBox(Clone)/Text"));
-		OK();
-		Assert.Contains(b.id, c.friendRequests);
-		Assert.Contains(Received(other), p => p.ID == 0x4A && p.SubID == 97);	// she is told at once
-		Assert.DoesNotContain("labelFamilyName \"" + c.FamilyName + "\"", Player.Show());	// no longer recommended
-	}
-
-	// A player who shares no place is not nearby, but is found by her family name.
-	[Fact]
-	public void APlayerIsFoundByHerFamilyName()
-	{
-		Account c = null;
-		NewPlayer(dataDir, me => { c = Other(Unique("박"), kakao: false); c.gpsFlag = 1; });
-		OpenFriends();
-		Player.Click("FriendInfo(Clone)/TabRecommend");
-		Player.Wait(1f);
-		Assert.DoesNotContain("labelFamilyName \"" + c.FamilyName + "\"", Player.Show());
-		Player.Type("FriendInfo(Clone)/Recommend/Find", c.FamilyName);
+		Assert.Contains("labelFamilyName \"" + a.FamilyName + "\"", Player.Show());
+		Player.Type("FriendInfo(Clone)/Recommend/Find", a.FamilyName);
 		Player.Click("FriendInfo(Clone)/Recommend/Search");
-		Assert.True(Until(() => Player.Show().Contains("labelFamilyName \"" + c.FamilyName + "\""), 5f));
-		Assert.Equal("", Player.Find("FriendInfo(Clone)/Recommend/Find").GetComponent<UIInput>().value);
-	}
+		Assert.True(Until(() => Player.Find("FriendInfo(Clone)/Recommend/Find").GetComponent<UIInput>().value == "", 5f));
+		Assert.Contains("labelFamilyName \"" + a.FamilyName + "\"", Player.Show());
+		Player.Click("listenerFriendInvite");
+		Assert.Equal(string.Format(StringDefine.Get(20062), a.FamilyName), Label("MessageBox(Clone)/Text"));
+		OK();
+		Assert.Contains(b.id, a.friendRequests);
+		Assert.Contains(Received(other), p => p.ID == 0x4A && p.SubID == 97);	// she is told at once
+		Assert.DoesNotContain("labelFamilyName \"" + a.FamilyName + "\"", Player.Show());	// no longer recommended
 
-	[Fact]
-	public void AFriendRequestIsAcceptedAndBothBecomeGameFriends()
-	{
-		Account c = null;
-		Account b = NewPlayer(dataDir, me => c = Other(Unique("박"), kakao: false));
-		APISocket other = Connect(c);
-		var request = new sendPacket(0x4A, 96);
-		request.InsertBYTE((byte)b.id.Length);
-		request.InsertString(b.id);
-		request.InsertBYTE((byte)System.Text.Encoding.UTF8.GetByteCount(b.FamilyName));
-		request.InsertString(b.FamilyName);
-		other.Send(request.Data);
-		Player.Wait(1f);
+		Restart(dataDir + "/a");
 		OpenFriends();
 		Player.Click("FriendInfo(Clone)/TabRecommend");
 		Player.Wait(1f);
@@ -362,19 +333,24 @@ public class SocialTests : GameTest
 		Player.Click("listenerChoice");
 		Assert.Equal("수락", Label("MessageBox(Clone)/OK/Label"));
 		OK();
-		Assert.Contains(c.id, b.gameFriends);
-		Assert.Contains(b.id, c.gameFriends);
-		Assert.Contains(Received(other), p => p.ID == 0x4A && p.SubID == 99);
+		Assert.Contains(b.id, a.gameFriends);
+		Assert.Contains(a.id, b.gameFriends);
 		Assert.Equal("수락 대기 0/30", Label("FriendInfo(Clone)/Recommend/AcceptWait"));
 		Player.Click("FriendInfo(Clone)/TabGame");
 		Player.Wait(1f);
-		Assert.Equal(c.FamilyName, Label("Item " + c.id + "/labelFamilyName"));
+		Assert.Equal(b.FamilyName, Label("Item " + b.id + "/labelFamilyName"));
+		Player.Click("Item " + b.id + "/CancelFriend");
+		Assert.Equal(string.Format(StringDefine.Get(20061), b.FamilyName), Label("MessageBox(Clone)/Text"));
+		OK();
+		Assert.Empty(a.gameFriends);
+		Assert.False(Shown("Item " + b.id));
 	}
 
+	// 0:10, 3:28: a Kakao friend of the device who does not have the game.
 	[Fact]
 	public void AKakaoFriendWhoDoesNotPlayIsInvitedOnce()
 	{
-		Account b = NewPlayer(dataDir, me => KakaoJavaSide.friends.Add(new KakaoJavaSide.Friend { userId = "555000111", nickname = "민지", appUser = false }));
+		Account b = NewPlayer(dataDir, me => KakaoFriend(dataDir, "555000111", "민지", hasGame: false));
 		OpenFriends();
 		Player.Click("FriendInfo(Clone)/TabInvite");
 		Player.Wait(1f);

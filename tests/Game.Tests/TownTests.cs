@@ -83,14 +83,6 @@ public class TownTests : GameTest
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom)));
 	}
 
-	KakaoJavaSide.Friend helper;
-
-	public override void Dispose()
-	{
-		if (helper != null) lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Remove(helper);
-		base.Dispose();
-	}
-
 	// 3:32: the friend chosen to help this month shows her face while the job runs, and on the day she adds (one more
 	// that goes well) her helping picture and effect play.
 	[Fact]
@@ -100,7 +92,7 @@ public class TownTests : GameTest
 		{
 			Account f = Player.server.world.GetOrCreate("7" + dataDir.Substring(dataDir.Length - 8));
 			f.info = new revPck_MyInfoCharacter { szCFamilyName = "도우미" + f.id, parentName = "도우미", childName = "소피아", childAge = 12, bySex = 2, byFamilyRanking = 1 };
-			lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Add(helper = new KakaoJavaSide.Friend { userId = f.id, nickname = f.info.szCFamilyName });
+			KakaoFriend(dataDir, f.id, f.info.szCFamilyName);
 		});
 		ScheduleTests.Plan(10101);
 		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
