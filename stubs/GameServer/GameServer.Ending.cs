@@ -143,10 +143,10 @@ public partial class GameServer
 				byFamilyNameLen = Len(family), familyName = family, byNameLen = Len(al.name), name = al.name, score = al.score,
 				height = (short)s.arState2[2], breast = (short)s.arState2[0], hip = (short)s.arState2[1], stamina = s.arState4[0], strength = s.arState4[1],
 				intelligence = s.arState4[2], grace = s.arState4[3], charm = s.arState4[4], morality = s.arState4[5], faith = s.arState4[6], destiny = s.arState4[7],
-				sensitivity = s.arState4[8], stress = s.arState[9], attackskill = s.arState[10], attackpower = s.arState[11], defence = s.arState[12],
-				magicskill = s.arState[13], magicpower = s.arState[14], magicdefence = s.arState[15], warriorEstimate = s.arState[16], magicEstimate = s.arState[17],
-				socialEstimate = s.arState[18], houseworkEstimate = s.arState[19], manner = s.arState[20], art = s.arState[21], speech = s.arState[22],
-				cook = s.arState[23], cleaning = s.arState[24], personality = s.arState[25] });
+				sensitivity = s.arState4[8], stress = s.arState4[9], attackskill = s.arState4[10], attackpower = s.arState4[11], defence = s.arState4[12],
+				magicskill = s.arState4[13], magicpower = s.arState4[14], magicdefence = s.arState4[15], warriorEstimate = s.arState4[16], magicEstimate = s.arState4[17],
+				socialEstimate = s.arState4[18], houseworkEstimate = s.arState4[19], manner = s.arState4[20], art = s.arState4[21], speech = s.arState4[22],
+				cook = s.arState4[23], cleaning = s.arState4[24], personality = s.arState4[25] });
 		}
 		res.byTopCount = (byte)res.topRankList.Count;
 		Reply(c, 0x1E, (int)ENDING_TYPE.READ_SINGLE, res);

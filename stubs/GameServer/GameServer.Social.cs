@@ -152,7 +152,7 @@ public partial class GameServer
 			byEyeColor = i.eyeColor, bySkinColor = i.skinColor, byTatooType = i.byTatooType, nCustomEyeShadow = i.nCustomEyeShadow, nCustomEyelashes = i.nCustomEyelashes,
 			nCustomBrush = i.nCustomBrush, nCustomLib = i.nCustomLib, nFaceType = i.nFaceType, dwChest = s.arState2[0], dwHip = s.arState2[1], dwHeight = s.arState2[2],
 			dwWeight = s.arState2[3], dwTargetEnding = i.nTargetEnding, wPersonalConnection = s.arState[30], wEndDaughterCount = i.endingDaughterCount,
-			wStat = s.arState.Take(30).ToArray(), equipItem = Equipped(t), dwTotalVisit = t.visitTotal, dwTodayVisitFriend = t.visitFriendToday,
+			wStat = (short[])s.arState4.Clone(), equipItem = Equipped(t), dwTotalVisit = t.visitTotal, dwTodayVisitFriend = t.visitFriendToday,
 			dwTodayVisitGuest = t.visitGuestToday, dwTotalVisitTextCount = t.guestBook.Count, byPetSlot = i.byPetInvenSlot };
 		Reply(c, Soc.FRIEND, 0x43, Sized(v));
 		// what I already helped with in this friend's house
@@ -326,7 +326,7 @@ public partial class GameServer
 			byDisease = s.byDisease, byMisdeed = s.byMisdeed, byHairType = i.hairType, byHairColor = i.hairColor, byEyeColor = i.eyeColor, bySkinColor = i.skinColor,
 			byTatooType = i.byTatooType, nCustomEyeShadow = i.nCustomEyeShadow, nCustomEyelashes = i.nCustomEyelashes, nCustomBrush = i.nCustomBrush, nCustomLib = i.nCustomLib,
 			nFaceType = i.nFaceType, dwChest = s.arState2[0], dwHip = s.arState2[1], dwHeight = s.arState2[2], dwWeight = s.arState2[3], dwTargetEnding = i.nTargetEnding,
-			wPersonalConnection = s.arState[30], wStat = s.arState.Take(30).ToArray(), equipItem = Equipped(t) }));
+			wPersonalConnection = s.arState[30], wStat = (short[])s.arState4.Clone(), equipItem = Equipped(t) }));
 	}
 
 	[Packet(Soc.C2W, 0x11)]

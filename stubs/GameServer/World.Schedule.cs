@@ -23,12 +23,11 @@ public partial class Account
 
 	public byte Age { get { return info == null ? (byte)10 : info.childAge; } set { if (info != null) info.childAge = value; } }
 
-	// The abilities as parserMyInfoState maps the state arrays (1-9 current in arState4, base in arState; 10-30 and 75 in
-	// arState; 31-45 and 61-70 in arState3; 71-74 in arState2; 77 obesity).
+	// The abilities as parserMyInfoState maps the state arrays (1-30 current in arState4, base in arState; 75 in arState;
+	// 31-45 and 61-70 in arState3; 71-74 in arState2; 77 obesity).
 	public int GetAbility(int index)
 	{
-		if (index >= 1 && index <= 9) return state.arState4[index - 1];
-		if (index >= 10 && index <= 30) return state.arState[index - 1];
+		if (index >= 1 && index <= 30) return state.arState4[index - 1];
 		if (index >= 31 && index <= 45) return state.arState3[index - 31];
 		if (index >= 61 && index <= 70) return state.arState3[index - 46];
 		if (index >= 71 && index <= 74) return state.arState2[index - 71];
@@ -41,8 +40,7 @@ public partial class Account
 	{
 		int value = GetAbility(index) + delta;
 		short s = (short)Math.Max(short.MinValue, Math.Min(short.MaxValue, value));
-		if (index >= 1 && index <= 9) { state.arState4[index - 1] = s; state.arState[index - 1] = (short)(state.arState[index - 1] + delta); }
-		else if (index >= 10 && index <= 30) state.arState[index - 1] = s;
+		if (index >= 1 && index <= 30) { state.arState4[index - 1] = s; state.arState[index - 1] = (short)(state.arState[index - 1] + delta); }
 		else if (index >= 31 && index <= 45) state.arState3[index - 31] = s;
 		else if (index >= 61 && index <= 70) state.arState3[index - 46] = s;
 		else if (index >= 71 && index <= 74) state.arState2[index - 71] = value;

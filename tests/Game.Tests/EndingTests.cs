@@ -130,7 +130,7 @@ public class EndingTests : GameTest
 	[Fact]
 	public void HerPocketMoneyQuestionTakesTheAnswerClicked()
 	{
-		EnterRoom(dataDir, a => { a.info.childAge = 12; a.state.arState[9] = 60; a.dayIndex = 5; a.info.byDietType = 4; });
+		EnterRoom(dataDir, a => { a.info.childAge = 12; a.state.arState4[9] = 60; a.dayIndex = 5; a.info.byDietType = 4; });
 		int gold = Me.gold;
 		Assert.True(Until(() => Label("RoomInfo/Bubble/labelBubble") == "용돈", 25f));
 		Player.Click("RoomInfo/Bubble");

@@ -62,7 +62,7 @@ public class FestivalTests : GameTest
 	[Fact]
 	public void TheLobbyShowsHerEstimatesAndTheGamesBonusesWithTheirTooltips()
 	{
-		ToLobby(a => { a.state.arState[16] = 100; a.state.arState[17] = 200; a.state.arState[18] = 50; a.state.arState[19] = 50; }, null, "차가");
+		ToLobby(a => { a.state.arState4[16] = 100; a.state.arState4[17] = 200; a.state.arState4[18] = 50; a.state.arState4[19] = 50; }, null, "차가");
 		KingdomFestival kf = Managers.kingdomFestival;
 		Assert.Equal(new[] { "100", "200", "50", "50" }, new[] { "Warrior", "Magic", "Social", "Housework" }.Select(n => Label("KFLobby/Ranking/Info/" + n)));
 		Assert.False(Shown("KFLobby/Ranking/Info/Level"));
@@ -202,7 +202,7 @@ public class FestivalTests : GameTest
 	// Into the battle tournament from her room (attack skill 60, power 10: the rival fights too), up to the first round.
 	void ToTournament()
 	{
-		EnterRoom(dataDir, a => { a.state.arState[10] = 60; a.state.arState[11] = 10; a.gold = 0; });
+		EnterRoom(dataDir, a => { a.state.arState4[10] = 60; a.state.arState4[11] = 10; a.gold = 0; });
 		((GameRoom)Managers.Procedure.CurrentComponent).uiFestival.funcFestivalQuestion("challenge");
 		Assert.True(Until(() => Shown("NGFestivalSubject(Clone)/Battle") && FestivalData.festivalTypeRival == FestivalType.BATTLE, 5f));
 		Player.Click("NGFestivalSubject(Clone)/Battle");

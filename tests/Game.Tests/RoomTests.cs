@@ -259,7 +259,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void PocketMoneyIsGivenFromTheFamilysGoldAndRefusedWithout()
 	{
-		EnterRoom(dataDir, a => { a.info.childAge = 12; a.state.arState[9] = 60; });
+		EnterRoom(dataDir, a => { a.info.childAge = 12; a.state.arState4[9] = 60; });
 		int gold = Managers.FamilyData.gold;
 		Managers.FamilyData.gold = 100;
 		Managers.uiDialog.SetDialog("Communion_PocketMoney");
@@ -348,7 +348,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void TheRoomStartsWithHerHudAndItsButtons()
 	{
-		EnterRoom(dataDir, a => { a.info.dwRuby = 7; a.state.arState[9] = 35; });
+		EnterRoom(dataDir, a => { a.info.dwRuby = 7; a.state.arState4[9] = 35; });
 		Assert.NotNull(((GameRoom)Managers.Procedure.CurrentComponent).GetComponent<InitializePayment>());
 		Assert.True(GameObject.Find("MyRoom") != null);
 		Assert.Equal("7", Label("StatusRuby_text"));

@@ -25,6 +25,7 @@ public class TownTests : GameTest
 		Assert.True(Until(() => Player.Show().Contains("Talk \"안녕하세요, 저는 집사입니다.\"")));
 		Player.Click("Buttons/Detail");
 		Assert.True(Shown("StatusDetail(Clone)/Close"));
+		Assert.Equal("0", Label("StatusDetail(Clone)/Personality/labelValue"));	// 3:12: every row, past the estimates
 	}
 
 	// 2:36: in town the church takes her donation for faith, the hospital cures her for twice her disease, and the
