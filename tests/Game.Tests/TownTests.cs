@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -26,6 +27,7 @@ public class TownTests : GameTest
 		Player.Click("Buttons/Detail");
 		Assert.True(Shown("StatusDetail(Clone)/Close"));
 		Assert.Equal("0", Label("StatusDetail(Clone)/Personality/labelValue"));	// 3:12: every row, past the estimates
+		Assert.False(File.Exists(Path.Combine(dataDir, "ClientLog.txt")));		// no exception in the game's log (0:41: the chat lines)
 	}
 
 	// 2:36: in town the church takes her donation for faith, the hospital cures her for twice her disease, and the
