@@ -119,6 +119,8 @@ public class RoomTests : GameTest
 		EnterRoom(dataDir);
 		Player.Click("Buttons/System");
 		Assert.Equal(KakaoJavaSide.UserId, Label("NGOption(Clone)/KakaoId"));
+		Player.Click("NGOption(Clone)/LowQuality");		// the quality toggles are one choice
+		Assert.Contains("HighQuality [MUI_check] (off)", Player.Show());
 		Player.Click("NGOption(Clone)/Logout");
 		Assert.Equal(StringDefine.Get(122), Label("NGOption(Clone)/Dlg/Text"));
 		Player.Click("NGOption(Clone)/Dlg/Cancel");
