@@ -7,7 +7,7 @@ using Xunit;
 // 2:23, 2:24, 3:7, 3:49-3:52), run as the player runs them from her room; then the server's rules they rest on.
 public class EndingTests : GameTest
 {
-	// A month past her seventeenth year (stamina and strength 500: a knight) her ending begins; an app friend's
+	// A month past her seventeenth year (stamina and strength 600: a knight) her ending begins; an app friend's
 	// daughter became a knight too, with 9000 points.
 	[Fact]
 	public void AtEighteenHerEndingIsChosenReportedRankedKeptAndRewarded()
@@ -24,7 +24,7 @@ public class EndingTests : GameTest
 		{
 			EnterRoom(dataDir, me => { lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Add(kakaoFriend); });
 			Account a = Me;
-			lock (Player.server.world) { a.Age = 17; a.months = 11; a.state.arState4[0] = a.state.arState4[1] = 500; }
+			lock (Player.server.world) { a.Age = 17; a.months = 11; a.state.arState4[0] = a.state.arState4[1] = 600; }
 			ScheduleTests.Plan(20101, 20201, 10101);
 			Player.Click("MonthlySchedule_Panel(Clone)/Start");
 			Assert.True(Until(() => Player.Show().Contains("UIMessageBox \"퀘스트가 완료 되었습니다.\""), 120f));	// 2:8, the IMGUI notice

@@ -92,8 +92,8 @@ public class StartTests : GameTest
 		Player.Click("CreateOK");
 	}
 
-	// A fresh player (a new Kakao user) through creation: father type, family and daughter names, birthday, hope; then her
-	// room (with the tutorial done: the game launched again into it).
+	// A fresh player (a new Kakao user) through creation: father type, family and daughter names, birthday, the hope the
+	// tutorial offers; then her room (with the tutorial done: the game launched again into it).
 	void ToRoom(bool tutorialDone = false)
 	{
 		ToCreation();
@@ -107,9 +107,8 @@ public class StartTests : GameTest
 		Assert.True(Until(() => Shown("BirthMonth"), 5f));
 		Player.Type("BirthMonth", "3");
 		Answer("BirthDay", "15");
-		Assert.True(Until(() => Shown("001여왕"), 5f));
-		Player.Click("001여왕");
-		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Shown("000아직 정하지 않음"), 5f));
+		Player.Click("000아직 정하지 않음");		// the tutorial's hope: the worker is her ending for now
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Player.Show().Contains(Her), 20f));
 		if (!tutorialDone) return;
 		Player.server.world.accounts[KakaoJavaSide.UserId].info.byTutorialStep = 10;
@@ -127,7 +126,7 @@ public class StartTests : GameTest
 		Assert.Matches("Label \"체력\"\\s+Value \"30\"", screen);
 		Account account = Player.server.world.accounts[KakaoJavaSide.UserId];
 		Assert.Equal(Family, account.info.szCFamilyName);
-		Assert.Equal(1, account.info.nTargetEnding);
+		Assert.Equal(new[] { 4, 4 }, new[] { account.info.nTargetEnding, account.info.byHopeSelect });
 
 		Player.Boot(dataDir);
 		Assert.True(Until(() => Managers.Procedure != null && Managers.Procedure.CurrentStateType == typeof(GameRoom) && Player.Show().Contains(Her)));

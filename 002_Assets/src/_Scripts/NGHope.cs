@@ -250,6 +250,7 @@ public class NGHope : MonoBehaviour
                     tween.style = UITweener.Style.PingPong;
                     tween.duration = 0.3f;
                     tween.to = new Vector3(1.02f, 1.1f, 1.1f);
+                    UIEventListener.Get(item.obj).onClick = obj => TutorialJobSelect();
                 }
             }
             else
