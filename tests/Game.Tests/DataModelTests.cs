@@ -36,7 +36,7 @@ public class DataModelTests : GameTest
 		Assert.Equal((short)45, ability.GetAbility(10));
 		Assert.Equal(15250, ability.GetAbility(73));
 		Assert.Null(ability.GetAbility(5));
-		Assert.Equal(StringDefine.Get(10001), Ability.GetAbilityString(1));
+		Assert.Equal(GameText(10001), Ability.GetAbilityString(1));
 	}
 
 	[Fact]

@@ -89,7 +89,7 @@ public class FestivalTests : GameTest
 		Player.Click("KFLobby/Ranking/Start");
 		Player.Click("KFLobby/GameChoice/PangPang");
 		Player.Wait(1f);
-		Assert.Equal(StringDefine.Get(1106), Label("KFLobby/Popup/Panel/Text"));
+		Assert.Equal(GameText(1106), Label("KFLobby/Popup/Panel/Text"));
 		Assert.False(Shown("PangPang/Main"));
 		Assert.Equal(0, Me.actingPower);
 	}
@@ -148,7 +148,7 @@ public class FestivalTests : GameTest
 		EnterRoom(dataDir, a => a.actingPower = 0);
 		Managers.Packet.SendGameRoomEnter();
 		Assert.True(Until(() => Shown("MessageBox(Clone)/OK"), 3f));
-		Assert.Contains(StringDefine.Get(1403), Player.Show());
+		Assert.Contains(GameText(1403), Player.Show());
 		Player.Click("MessageBox(Clone)/OK");
 		Me.actingPower = 1;
 		Managers.Packet.SendGameRoomEnter();
@@ -259,13 +259,13 @@ public class FestivalTests : GameTest
 		Managers.FamilyData.child.festivalType = (int)FestivalType.PICTURE;
 		Managers.Packet.SendTgCheck((byte)FestivalType.PICTURE);
 		Assert.True(Until(() => Shown("MessageBox(Clone)/OK"), 3f));
-		Assert.Contains(StringDefine.Get(14007), Player.Show());
+		Assert.Contains(GameText(14007), Player.Show());
 		Player.Click("MessageBox(Clone)/OK");
 		Me.actingPower = 2;
 		Me.festivalYear = Me.Age;
 		Managers.Packet.SendTgCheck((byte)FestivalType.PICTURE);
 		Assert.True(Until(() => Shown("MessageBox(Clone)/OK"), 3f));
-		Assert.Contains(StringDefine.Get(14008), Player.Show());
+		Assert.Contains(GameText(14008), Player.Show());
 		Assert.Equal(2, Me.actingPower);
 	}
 

@@ -31,6 +31,14 @@ public abstract class GameTest : IDisposable
 	protected static string Label(string path) { return Player.Find(path)?.GetComponent<UILabel>().text; }
 	protected static Account Me { get { return Player.server.world.accounts[KakaoJavaSide.UserId]; } }
 
+	// A text of the String table, as the game shows it: a check against it fails on a blank one.
+	protected static string GameText(int id)
+	{
+		string text = StringDefine.Get(id);
+		Assert.NotEmpty(text);
+		return text;
+	}
+
 	// A new player on a fresh folder (a device with its own Kakao user): Kakao login, the prologue, the family (a name
 	// of its own) and daughter made as the start makes them, in her room.
 	protected static Account NewFamily(string dir, string family = "김", string child = "올리브")
@@ -46,8 +54,8 @@ public abstract class GameTest : IDisposable
 	}
 
 	// The creation as a player goes through it, into her room: the father type, the family and daughter names, her
-	// birthday, her hope.
-	protected static void Create(string family, string child, string hope)
+	// birthday, her hope (what the test does first on the hopes' screen, then).
+	protected static void Create(string family, string child, string hope, Action atHopes = null)
 	{
 		Assert.True(Until(() => Shown("NGPrefer(Clone)/Select")));
 		Player.Click("Select");
@@ -64,6 +72,7 @@ public abstract class GameTest : IDisposable
 		Player.Type("BirthDay", "15");
 		Player.Click("CreateOK");
 		Assert.True(Until(() => Shown(hope)));
+		atHopes?.Invoke();
 		Player.Click(hope);
 		Player.Click("MessageBox(Clone)/OK");
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Player.Show().Contains(child)));

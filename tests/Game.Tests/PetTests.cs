@@ -33,6 +33,7 @@ public class PetTests : GameTest
 		Player.Click("Pet_Panel(Clone)/Menu/Enchant");
 		Assert.Equal("아기 고양이", Label("Pet_Panel(Clone)/Enchant/SrcName"));
 		Assert.Equal("강화석 1개, 100 골드", Label("Pet_Panel(Clone)/Enchant/MatTooltip"));
+		Assert.Equal("성공 확률 80% (루비 +0%)", Label("Pet_Panel(Clone)/Enchant/Rate/Text"));
 		Player.Click("Pet_Panel(Clone)/Enchant/Go");
 		Assert.True(Until(() => Shown("Pet_Panel(Clone)/Result/Name"), 5f));
 		Assert.Equal(900, Me.gold);
@@ -97,7 +98,7 @@ public class PetTests : GameTest
 		UIManager.Inst.ngPetPanel.SetResultSrcPet(UIManager.Inst.ngPetPanel.GetNGPet(0));
 		Managers.Packet.sendItemPetCompose((byte)DEPOSITORY_TYPE.PET, 0, 1);
 		Assert.True(Until(() => Shown("Pet_Panel(Clone)/Result/Text"), 5f));
-		Assert.Equal(StringDefine.Get(1212), Label("Pet_Panel(Clone)/Result/Text"));
+		Assert.Equal(GameText(1212), Label("Pet_Panel(Clone)/Result/Text"));
 		Assert.Equal(600, Me.gold);
 		Assert.Equal(7000001, Me.pets[0].dwItemID);
 	}
@@ -178,7 +179,7 @@ public class PetTests : GameTest
 		Player.Click(Bubble);
 		Assert.True(Until(() => Me.pets[0].dwExp == 100, 3f));
 		Assert.Empty(Me.petFoods);
-		Assert.True(Until(() => Player.Show().Contains(StringDefine.Get(1409)), 3f));
+		Assert.True(Until(() => Player.Show().Contains(GameText(1409)), 3f));
 	}
 
 	[Fact]
@@ -227,7 +228,7 @@ public class PetTests : GameTest
 		EnterRoom(dataDir);
 		OpenPets();
 		Assert.True(Shown("Pet_Panel(Clone)/Grid/999"));	// the family's egg
-		Assert.Equal(StringDefine.Get(1219), Label("Pet_Panel(Clone)/Grid/999/Name"));
+		Assert.Equal(GameText(1219), Label("Pet_Panel(Clone)/Grid/999/Name"));
 		Player.Click("Pet_Panel(Clone)/Close");
 		Managers.Packet.sendEndingStart();
 		Assert.True(Until(() => Me.pets.Count == 1, 3f));
@@ -251,7 +252,7 @@ public class PetTests : GameTest
 		Player.Click("Pet_Panel(Clone)/Menu/Enchant");
 		Player.Click("Pet_Panel(Clone)/Enchant/Go");
 		Assert.True(Shown("MessageBox(Clone)/OK"));
-		Assert.Contains(StringDefine.Get(1231), Player.Show());
+		Assert.Contains(GameText(1231), Player.Show());
 		Player.Wait(1.5f);
 		Assert.Equal(1000, Me.gold);
 		Assert.Equal(0, Me.pets[0].dwPosEnchant);

@@ -122,9 +122,12 @@ public class RoomTests : GameTest
 		Player.Click("NGOption(Clone)/LowQuality");		// the quality toggles are one choice
 		Assert.Contains("HighQuality [MUI_check] (off)", Player.Show());
 		Player.Click("NGOption(Clone)/Logout");
-		Assert.Equal(StringDefine.Get(122), Label("NGOption(Clone)/Dlg/Text"));
+		Assert.Equal(GameText(122), Label("NGOption(Clone)/Dlg/Text"));
 		Player.Click("NGOption(Clone)/Dlg/Cancel");
 		Assert.False(Shown("NGOption(Clone)/Dlg"));
+		Player.Click("NGOption(Clone)/Dropout");
+		Assert.Equal(GameText(132), Label("NGOption(Clone)/Dlg/Text"));
+		Player.Click("NGOption(Clone)/Dlg/Cancel");
 		Player.Click("NGOption(Clone)/Close");
 		Assert.False(Shown("NGOption(Clone)/Close"));
 	}
@@ -315,6 +318,7 @@ public class RoomTests : GameTest
 		Assert.Equal("x10", Label("ChangeWnd/Ruby"));
 		Player.Click("ChangeWnd/Scroll/Grid/6200201");
 		Player.Click("ChangeWnd/Purchase");
+		Assert.Equal(GameText(33001), Label("MessageBox(Clone)/Text"));
 		Player.Click("MessageBox(Clone)/OK");
 	}
 
@@ -324,14 +328,14 @@ public class RoomTests : GameTest
 		BuyDressLook(12);
 		Assert.True(Until(() => Me.info.dwRuby == 2, 5f));
 		Assert.Equal(21041, Me.info.EquipList.Single(e => e.sSlot == (short)UIIconType.Dress).dwExp);
-		Assert.True(Until(() => Label("StatusRuby_text") == "2" && Label("MessageBox(Clone)/Text") == StringDefine.Get(1077), 5f));
+		Assert.True(Until(() => Label("StatusRuby_text") == "2" && Label("MessageBox(Clone)/Text") == GameText(1077), 5f));
 	}
 
 	[Fact]
 	public void ADressLookIsRefusedWithFewerThanTenRuby()
 	{
 		BuyDressLook(5);
-		Assert.True(Until(() => Label("MessageBox(Clone)/Text") == StringDefine.Get(1059), 5f));	// too few: to the ruby shop?
+		Assert.True(Until(() => Label("MessageBox(Clone)/Text") == GameText(1059), 5f));	// too few: to the ruby shop?
 		Assert.Equal(5, Me.info.dwRuby);
 		Assert.Equal(0, Me.info.EquipList.Single(e => e.sSlot == (short)UIIconType.Dress).dwExp);
 	}

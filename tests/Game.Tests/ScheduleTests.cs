@@ -100,6 +100,8 @@ public class ScheduleTests : GameTest
 		EnterRoom(dataDir);
 		Plan(20101, 20201);
 		Assert.True(Player.Find("MonthlySchedule_Popup(Clone)/NoMoney").activeInHierarchy);
+		Assert.Equal(new[] { string.Format(GameText(15053), Managers.FamilyData.gold), GameText(15054) },
+			new[] { Label("MonthlySchedule_Popup(Clone)/NoMoney/Top"), Label("MonthlySchedule_Popup(Clone)/NoMoney/Mid") });
 		Assert.Null(Player.Find("MonthlySchedule_Panel(Clone)/Start"));
 	}
 

@@ -225,7 +225,7 @@ public class ShopTests : GameTest
 	{
 		Account a = EnterRoom(dataDir, w => { w.state.byMisdeed = 60; w.AddAbility(10, 40); w.info.dwRuby = 6; });
 		ScheduleTests.Plan(20101, 20201, 10101);
-		Assert.Equal(StringDefine.Get(15046), Text("MonthlySchedule_Popup(Clone)/Bad/Top"));
+		Assert.Equal(GameText(15046), Text("MonthlySchedule_Popup(Clone)/Bad/Top"));
 		Player.Click("MonthlySchedule_Popup(Clone)/Ruby");
 		Player.Wait(1);
 		Assert.Equal(new[] { 0, 1 }, Held(() => new[] { a.GetAbility(10), a.info.dwRuby }));
@@ -267,7 +267,7 @@ public class ShopTests : GameTest
 		Player.Frames(1);
 		Player.Click("Shop(Clone)/GiftRuby/Grid/00");	// 분홍 드레스, 30 루비
 		Player.Click("Shop(Clone)/ItemInfo/Buy");
-		Assert.Equal(string.Format(StringDefine.Get(15039), friend.FamilyName), Text("MessageBox(Clone)/Text"));
+		Assert.Equal(string.Format(GameText(15039), friend.FamilyName), Text("MessageBox(Clone)/Text"));
 		Player.Click("MessageBox(Clone)/OK");
 		Player.Wait(1);
 		Letter gift = Held(() => friend.mailbox.Single());

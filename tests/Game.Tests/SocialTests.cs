@@ -100,7 +100,7 @@ public class SocialTests : GameTest
 		Assert.Contains(Label("Item " + a.id + "/Tiara/Time"), new[] { "1시간", "59분" });
 		Managers.Packet.sendSendTiara(a.id);
 		Player.Wait(1f);
-		Assert.Equal(StringDefine.Get(15018), Label("MessageBox(Clone)/Text"));
+		Assert.Equal(GameText(15018), Label("MessageBox(Clone)/Text"));
 		Assert.Single(a.mailbox);
 	}
 
@@ -134,6 +134,7 @@ public class SocialTests : GameTest
 		Visit(a);
 		Player.Click("RoomInput(Clone)");
 		Player.Click("ChangeCloth/ChangeCloth01");
+		Assert.Equal(GameText(33001), Label("MessageBox(Clone)/Text"));
 		OK();
 		Assert.True(Until(() => b.info.dwRuby == 2, 5f));
 		Assert.Equal(21041, b.info.EquipList.Single(e => e.sSlot == (short)UIIconType.Dress).dwExp);
@@ -151,7 +152,7 @@ public class SocialTests : GameTest
 		Player.Wait(1f);
 		Player.Click("GuestBook(Clone)/Send");	// nothing typed: the greeting
 		Player.Wait(1f);
-		Assert.Equal(new[] { "놀러 왔어요", string.Format(StringDefine.Get(20064), a.FamilyName, Managers.FamilyData.szName) }, a.guestBook.Select(p => p.szMessage));
+		Assert.Equal(new[] { "놀러 왔어요", string.Format(GameText(20064), a.FamilyName, Managers.FamilyData.szName) }, a.guestBook.Select(p => p.szMessage));
 		Assert.All(a.guestBook, p => Assert.Equal(b.id, p.szWriterAccount));
 		Player.Click("GuestBook(Clone)/Close");
 		Player.Click("FriendMenu(Clone)/GoHome");
@@ -220,13 +221,13 @@ public class SocialTests : GameTest
 		Visit(a);
 		Player.Click("FriendMenu(Clone)/Pester");
 		Player.Click("NGPester(Clone)/Tiara");
-		Assert.Equal(string.Format(StringDefine.Get(15023), a.FamilyName), Label("MessageBox(Clone)/Text"));
+		Assert.Equal(string.Format(GameText(15023), a.FamilyName), Label("MessageBox(Clone)/Text"));
 		OK();
 		Letter letter = Assert.Single(a.mailbox);
 		Assert.Equal((short)PesterManager.ePesterType.PT_TIARA, letter.wType);
 		Assert.Equal(b.id, letter.strSenderAccount);
 		Assert.False(Player.Find("NGPester(Clone)/Tiara").GetComponent<BoxCollider>().enabled);
-		Assert.Contains(KakaoJavaSide.sentMessages, m => m.Key == a.id && m.Value == string.Format(StringDefine.Get(15025), Managers.FamilyData.szName));
+		Assert.Contains(KakaoJavaSide.sentMessages, m => m.Key == a.id && m.Value == string.Format(GameText(15025), Managers.FamilyData.szName));
 
 		Managers.Packet.sendGiftRequest(a.id, (int)PesterManager.ePesterType.PT_TIARA);	// again today
 		Player.Wait(1f);
@@ -244,7 +245,7 @@ public class SocialTests : GameTest
 		Player.Wait(3f);
 		Assert.Equal(10f, b.info.fFamilyPoint);
 		Assert.Equal((byte)UIIconType.BedSlot, a.helpReceived[b.id][0]);
-		Assert.Contains(StringDefine.Get(17002), Player.Show());	// the chat tells what the helper does
+		Assert.Contains(GameText(17002), Player.Show());	// the chat tells what the helper does
 		Player.Click("FriendMenu(Clone)/GoHome");
 		Assert.True(Until(() => Shown("RoomMenu(Clone)/Friend")));
 
@@ -281,7 +282,7 @@ public class SocialTests : GameTest
 		Player.Wait(1f);
 		Letter reward = Assert.Single(b.mailbox);
 		Assert.Equal(Tables.Row(World.gameDir, "Family", 1).Int("dwFamilySalary") / 2, reward.dwMoney);	// second of two
-		Assert.Equal(string.Format(StringDefine.Get(15044), 2), Label("MessageBox(Clone)/Text"));
+		Assert.Equal(string.Format(GameText(15044), 2), Label("MessageBox(Clone)/Text"));
 		Managers.Packet.sendLastWeekReword(2, 2);	// once a week
 		Player.Wait(1f);
 		Assert.Single(b.mailbox);
@@ -319,7 +320,7 @@ public class SocialTests : GameTest
 		Player.Wait(1f);
 		Assert.Contains("labelFamilyName \"" + c.FamilyName + "\"", Player.Show());
 		Player.Click("listenerFriendInvite");
-		Assert.Equal(string.Format(StringDefine.Get(20062), c.FamilyName), Label("MessageBox(Clone)/Text"));
+		Assert.Equal(string.Format(GameText(20062), c.FamilyName), Label("MessageBox(Clone)/Text"));
 		OK();
 		Assert.Contains(b.id, c.friendRequests);
 		Assert.Contains(Received(other), p => p.ID == 0x4A && p.SubID == 97);	// she is told at once
@@ -380,14 +381,14 @@ public class SocialTests : GameTest
 		Player.Wait(1f);
 		Assert.Equal("민지", Label("FriendInfo(Clone)/Invite/Grid/Item 민지/labelFamilyName"));
 		Player.Click("listenerFriendInvite");
-		Assert.Equal(string.Format(StringDefine.Get(15038), "민지"), Label("MessageBox(Clone)/Text"));
+		Assert.Equal(string.Format(GameText(15038), "민지"), Label("MessageBox(Clone)/Text"));
 		OK();
-		Assert.Contains(KakaoJavaSide.sentMessages, m => m.Key == "555000111" && m.Value == StringDefine.Get(5));
+		Assert.Contains(KakaoJavaSide.sentMessages, m => m.Key == "555000111" && m.Value == GameText(5));
 		Assert.Contains("555000111", b.kakaoInvited);
 
 		Managers.Packet.sendFriendInvitation("555000111");
 		Player.Wait(1f);
-		Assert.Equal(StringDefine.Get(200209), Label("MessageBox(Clone)/Text"));
+		Assert.Equal(GameText(200209), Label("MessageBox(Clone)/Text"));
 	}
 
 	// A daughter of the album invited into the room (as the album's invite does) stands there, and again after a new launch.
@@ -438,7 +439,7 @@ public class SocialTests : GameTest
 		Assert.Equal("어서 오세요", Label("GuestBook(Clone)/Notice/Label"));
 
 		Player.Click("GuestBook(Clone)/WasteBasket");
-		Assert.Equal(StringDefine.Get(20065), Label("MessageBox(Clone)/Text"));
+		Assert.Equal(GameText(20065), Label("MessageBox(Clone)/Text"));
 		OK();
 		Assert.Empty(b.guestBook);
 		Assert.False(Shown("labelVisitText"));
@@ -452,7 +453,7 @@ public class SocialTests : GameTest
 		APISocket other = Connect(a);
 		OpenFriends();
 		Player.Click("Item " + a.id + "/BestFriend");
-		Assert.Equal(string.Format(StringDefine.Get(15002), a.FamilyName), Label("MessageBox(Clone)/Text"));
+		Assert.Equal(string.Format(GameText(15002), a.FamilyName), Label("MessageBox(Clone)/Text"));
 		OK();
 		Assert.Contains(a.id, b.bestFriends);
 		Assert.True(Managers.FriendsData.dicFriendData[a.id].sendBF);
@@ -475,11 +476,11 @@ public class SocialTests : GameTest
 		Account b = NewPlayer(dataDir, me => { a = Other(Unique("김")); a.lastPlayTime = World.Now() - 15 * 24 * 3600; });
 		OpenFriends();
 		Player.Click("Item " + a.id + "/WakeUp");
-		Assert.Equal(string.Format(StringDefine.Get(34001), a.FamilyName), Label("MessageBox(Clone)/Text"));
+		Assert.Equal(string.Format(GameText(34001), a.FamilyName), Label("MessageBox(Clone)/Text"));
 		OK();
 		Assert.True(b.awakeSent.ContainsKey(a.id));
-		Assert.Equal(StringDefine.Get(34002), Label("MessageBox(Clone)/Text"));
-		Assert.Contains(KakaoJavaSide.sentMessages, m => m.Key == a.id && m.Value == StringDefine.Get(200110));
+		Assert.Equal(GameText(34002), Label("MessageBox(Clone)/Text"));
+		Assert.Contains(KakaoJavaSide.sentMessages, m => m.Key == a.id && m.Value == GameText(200110));
 		Assert.NotEqual(0, Managers.FriendsData.dicFriendData[a.id].dwWakeupTime);
 	}
 

@@ -319,7 +319,7 @@ public class StartTests : GameTest
 			Player.Wait(1f);
 			Player.Click("Recommend/GPS");
 			Player.Wait(1f);
-			Assert.Contains("Text \"" + StringDefine.Get(15029) + "\"", Player.Show());
+			Assert.Contains("Text \"" + GameText(15029) + "\"", Player.Show());
 			Player.Click("MessageBox(Clone)/Cancel");
 			Assert.Contains("GPS (off)", Player.Show());
 		}

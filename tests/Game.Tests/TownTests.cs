@@ -27,6 +27,7 @@ public class TownTests : GameTest
 		Player.Click("Buttons/Detail");
 		Assert.True(Shown("StatusDetail(Clone)/Close"));
 		Assert.Equal("0", Label("StatusDetail(Clone)/Personality/labelValue"));	// 3:12: every row, past the estimates
+		Assert.Equal(new[] { GameText(233), GameText(4006) }, new[] { Label("PersonalConnection/labelTitle"), Label("StatusDetail(Clone)/labelTitleHoroscope") });
 		Assert.False(File.Exists(Path.Combine(dataDir, "ClientLog.txt")));		// no exception in the game's log (0:41: the chat lines)
 	}
 
@@ -142,7 +143,7 @@ public class TownTests : GameTest
 		ScheduleTests.Plan(20101);
 		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
-		Assert.True(Until(() => Shown("ScheduleNotice(Clone)/Notice") && Label("ScheduleNotice(Clone)/Notice") == StringDefine.Get(5007)));
+		Assert.True(Until(() => Shown("ScheduleNotice(Clone)/Notice") && Label("ScheduleNotice(Clone)/Notice") == GameText(5007)));
 		Assert.Equal(GameServer.SickSchedule, Managers.scheduleDialog.nTableIdx);
 		Assert.True(Until(() => !Shown("ScheduleNotice(Clone)")));
 		Assert.Equal(0, a.state.byDisease);
@@ -191,7 +192,12 @@ public class TownTests : GameTest
 		Player.Click("RoomMenu(Clone)/HopeGuide");
 		Player.Click("StatusDetail_HopeGuide(Clone)/ReNurture");
 		Player.Click("MessageBox(Clone)/OK");
-		Create(a.info.szCFamilyName, "새봄", "000여왕");		// past the tutorial: no tutorial hope first
+		Create(a.info.szCFamilyName, "새봄", "000여왕", () =>		// past the tutorial: no tutorial hope first; the knight asks for endings
+		{
+			Player.Click("001기사");
+			Assert.Equal(GameText(200300), Label("MessageBox(Clone)/Text"));
+			Player.Click("MessageBox(Clone)/OK");
+		});
 		Assert.Equal(new[] { 10, 0, 12 }, new[] { a.info.childAge, a.months, a.info.dwRuby });
 	}
 }

@@ -64,10 +64,10 @@ public class CAWindow : MonoBehaviour {
 				messageStr = StringDefine.Get (33002);
 				break;
 			case UIIconType.Glasses:
-				messageStr = StringDefine.Get (33003);
+				messageStr = StringDefine.Get (33004);
 				break;
 			case UIIconType.Underwear:
-				messageStr = StringDefine.Get (33004);
+				messageStr = StringDefine.Get (33003);
 				break;
 			default:
 				string typeStr = GameTableStruct.ITEM_TABLE.TypeName((byte)tmpSlot);
