@@ -119,10 +119,15 @@ public class RoomTests : GameTest
 		EnterRoom(dataDir);
 		Player.Click("Buttons/System");
 		Assert.Equal(KakaoJavaSide.UserId, Label("NGOption(Clone)/KakaoId"));
+		Player.Click("NGOption(Clone)/LowQuality");		// the quality toggles are one choice
+		Assert.Contains("HighQuality [MUI_check] (off)", Player.Show());
 		Player.Click("NGOption(Clone)/Logout");
-		Assert.Equal(StringDefine.Get(122), Label("NGOption(Clone)/Dlg/Text"));
+		Assert.Equal(GameText(122), Label("NGOption(Clone)/Dlg/Text"));
 		Player.Click("NGOption(Clone)/Dlg/Cancel");
 		Assert.False(Shown("NGOption(Clone)/Dlg"));
+		Player.Click("NGOption(Clone)/Dropout");
+		Assert.Equal(GameText(132), Label("NGOption(Clone)/Dlg/Text"));
+		Player.Click("NGOption(Clone)/Dlg/Cancel");
 		Player.Click("NGOption(Clone)/Close");
 		Assert.False(Shown("NGOption(Clone)/Close"));
 	}
@@ -259,7 +264,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void PocketMoneyIsGivenFromTheFamilysGoldAndRefusedWithout()
 	{
-		EnterRoom(dataDir, a => { a.info.childAge = 12; a.state.arState[9] = 60; });
+		EnterRoom(dataDir, a => { a.info.childAge = 12; a.state.arState4[9] = 60; });
 		int gold = Managers.FamilyData.gold;
 		Managers.FamilyData.gold = 100;
 		Managers.uiDialog.SetDialog("Communion_PocketMoney");
@@ -313,6 +318,7 @@ public class RoomTests : GameTest
 		Assert.Equal("x10", Label("ChangeWnd/Ruby"));
 		Player.Click("ChangeWnd/Scroll/Grid/6200201");
 		Player.Click("ChangeWnd/Purchase");
+		Assert.Equal(GameText(33001), Label("MessageBox(Clone)/Text"));
 		Player.Click("MessageBox(Clone)/OK");
 	}
 
@@ -322,14 +328,14 @@ public class RoomTests : GameTest
 		BuyDressLook(12);
 		Assert.True(Until(() => Me.info.dwRuby == 2, 5f));
 		Assert.Equal(21041, Me.info.EquipList.Single(e => e.sSlot == (short)UIIconType.Dress).dwExp);
-		Assert.True(Until(() => Label("StatusRuby_text") == "2" && Label("MessageBox(Clone)/Text") == StringDefine.Get(1077), 5f));
+		Assert.True(Until(() => Label("StatusRuby_text") == "2" && Label("MessageBox(Clone)/Text") == GameText(1077), 5f));
 	}
 
 	[Fact]
 	public void ADressLookIsRefusedWithFewerThanTenRuby()
 	{
 		BuyDressLook(5);
-		Assert.True(Until(() => Label("MessageBox(Clone)/Text") == StringDefine.Get(1059), 5f));	// too few: to the ruby shop?
+		Assert.True(Until(() => Label("MessageBox(Clone)/Text") == GameText(1059), 5f));	// too few: to the ruby shop?
 		Assert.Equal(5, Me.info.dwRuby);
 		Assert.Equal(0, Me.info.EquipList.Single(e => e.sSlot == (short)UIIconType.Dress).dwExp);
 	}
@@ -348,7 +354,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void TheRoomStartsWithHerHudAndItsButtons()
 	{
-		EnterRoom(dataDir, a => { a.info.dwRuby = 7; a.state.arState[9] = 35; });
+		EnterRoom(dataDir, a => { a.info.dwRuby = 7; a.state.arState4[9] = 35; });
 		Assert.NotNull(((GameRoom)Managers.Procedure.CurrentComponent).GetComponent<InitializePayment>());
 		Assert.True(GameObject.Find("MyRoom") != null);
 		Assert.Equal("7", Label("StatusRuby_text"));
