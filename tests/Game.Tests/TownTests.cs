@@ -72,7 +72,7 @@ public class TownTests : GameTest
 	[Fact]
 	public void AFieldCardTakesHerToAFieldWhoseGateLeadsOn()
 	{
-		Account a = EnterRoom(dataDir, w => w.completedQuests.UnionWith(new[] { 3, 4 }));
+		Account a = EnterRoom(dataDir, w => { w.completedQuests.UnionWith(new[] { 3, 4 }); w.quests.Remove(3); w.quests.Remove(4); });
 		Player.Click("Status_Anchor(Clone)/Calendar");
 		Player.Click("Menu/Field");
 		Assert.True(Shown("Field2/StageLock"));
