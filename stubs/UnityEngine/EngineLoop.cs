@@ -55,7 +55,8 @@ namespace UnityEngine
 		}
 
 		// Physics' trigger messages: a box trigger (BoxCollider.isTrigger) whose box holds another collider's position hears
-		// OnTriggerEnter(that collider) when it comes in, OnTriggerStay while it stays and OnTriggerExit when it leaves.
+		// OnTriggerEnter(that collider) when it comes in, OnTriggerStay while it stays and OnTriggerExit when it leaves; as in
+		// Unity, only when one of the two has a Rigidbody.
 		static HashSet<KeyValuePair<Collider, Collider>> s_inside = new HashSet<KeyValuePair<Collider, Collider>>();
 		static void Triggers()
 		{
@@ -65,7 +66,7 @@ namespace UnityEngine
 				foreach (Collider other in colliders)
 				{
 					Vector3 p = box.transform.InverseTransformPoint(other.transform.position) - box.center;
-					if (!other.isTrigger && Mathf.Abs(p.x) <= box.size.x / 2 && Mathf.Abs(p.y) <= box.size.y / 2 && Mathf.Abs(p.z) <= box.size.z / 2)
+					if (!other.isTrigger && (box.attachedRigidbody != null || other.attachedRigidbody != null) && Mathf.Abs(p.x) <= box.size.x / 2 && Mathf.Abs(p.y) <= box.size.y / 2 && Mathf.Abs(p.z) <= box.size.z / 2)
 						now.Add(new KeyValuePair<Collider, Collider>(box, other));
 				}
 			foreach (var pair in now) Messenger.Send(pair.Key.gameObject, s_inside.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter", pair.Value);

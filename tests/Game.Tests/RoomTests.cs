@@ -295,7 +295,13 @@ public class RoomTests : GameTest
 		Player.Click("HolyGround_Panel(Clone)/Enter");
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameHouse) && Shown("HouseMenu(Clone)/Leave"), 10f));
 		Assert.False(Shown("RoomMenu(Clone)/Album"));
-		Player.Click("HouseMenu(Clone)/ZoomIn");
+		Player.Click("HouseMenu(Clone)/ZoomIn");		// zoomed all the way out: the camera waits outside
+		Transform girl = EntityMgr.Instance.GetEntityMySelf().entityGO.transform, cam = Camera.main.transform;
+		Player.Click("MyHouse_01/Garden");			// out through the door, then in again: the camera comes in with her
+		Assert.True(Until(() => girl.position.z > 5f, 5f));
+		float outside = cam.position.z;
+		Player.Click("MyHouse_01/Hall");
+		Assert.True(Until(() => cam.position.z < outside - 50f, 5f));
 		Player.Click("HouseMenu(Clone)/Leave");
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Shown("RoomMenu(Clone)/Album"), 10f));
 	}

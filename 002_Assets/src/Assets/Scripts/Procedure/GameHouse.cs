@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// 집(저택) 상태: 집 카메라, 캐릭터 회전, 초대한 캐릭터 선택
+// 집(저택) 상태: 집 카메라, 누른 곳으로 걷기, 캐릭터 회전, 초대한 캐릭터 선택
 public class GameHouse : MonoBehaviour
 {
 	static GameHouse instance;
@@ -16,14 +16,33 @@ public class GameHouse : MonoBehaviour
 		conAnimation = new ConAnimation();
 	}
 
+	void Start()
+	{
+		UICamera.genericEventHandler = gameObject;
+	}
+
 	void OnDestroy()
 	{
 		if (instance == this)
 			instance = null;
+		if (UICamera.genericEventHandler == gameObject)
+			UICamera.genericEventHandler = null;
+	}
+
+	// 집 안팎의 땅을 누르면 (UI 가 아니면) 그곳으로 걸어간다: 문(House_TriggerBox)을 지나면 카메라가 바뀐다.
+	void OnClick()
+	{
+		EntityMyself myself = EntityMgr.Instance.GetEntityMySelf();
+		RaycastHit hit;
+		if (myself != null && myself.MySelfState == EntityMyself.ControllerState.none && Camera.main != null
+			&& Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit) && NGUITools.FindInParents<UIPanel>(hit.collider.gameObject) == null)
+			myself.MoveToPos(hit.point);
 	}
 
 	void LateUpdate()
 	{
+		if (houseCamera != null && houseCamera.camera == null)	// 방의 카메라는 집 씬이 열리면 사라진다
+			houseCamera.camera = Camera.main;
 		if (houseCamera == null)
 		{
 			EntityMyself myself = EntityMgr.Instance.GetEntityMySelf();
