@@ -429,11 +429,16 @@ public class RoomTests : GameTest
 		Assert.True(Until(() => bar("근력") == 22, 60f));	// strength +5 for 4 days of 10 that went well
 	}
 
-	// Her room as the season has it: April's flowers and spring music; a precious bed (rate above 3) sparkles.
+	// Her room as the season has it: April's flowers and spring music; a bed worn from the storage stands in its slot,
+	// and a precious one (rate above 3) sparkles.
 	[Fact]
 	public void TheRoomHasTheSeasonsFlowersAndMusicAndAPreciousBedSparkles()
 	{
-		EnterRoom(dataDir, a => a.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.BedSlot, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 3001002, sItemCount = 1 }));
+		EnterRoom(dataDir, a => a.info.EquipList.Add(new EquipItem { sSlot = 0, byItemState = (byte)DEPOSITORY_TYPE.INVEN, dwItemID = 3001002, sItemCount = 1 }));
+		Player.Click("RoomMenu(Clone)/Storage");
+		Player.Click("Storage(Clone)/Inven/Grid/000");
+		Player.Click("Storage(Clone)/EquipButton");
+		Assert.True(Until(() => Shown("MyRoom/Slot_0/Prefab_Bed_3001002(Clone)"), 5f));
 		Assert.True(Until(() => Shown("MyRoom/Slot_0/FX_Room_00_Bed(Clone)"), 10f));
 		Assert.Equal("Flower_01_tga", Player.Find("MyRoom/Flower_01").GetComponent<MeshRenderer>().material.mainTexture.name);
 		Assert.Equal("BG_Room_Spring", Managers.Audio._strCurSceneBGM);

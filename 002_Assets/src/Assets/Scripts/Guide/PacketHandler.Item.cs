@@ -16,6 +16,12 @@ public partial class PacketHandler
 			if (pck.toType == (byte)DEPOSITORY_TYPE.EQUIP && pck.toItem.dwItemID != 0)
 				me.gen.EquipItem(pck.toItem.sSlot, pck.toItem.dwItemID);
 		}
+		// 장착한 가구는 내 방의 제 슬롯에 놓인다 (귀한 가구는 빛난다)
+		if (pck.toType == (byte)DEPOSITORY_TYPE.EQUIP && EnvHouseCommon.IsFurnitureItem(pck.toItem.dwItemID) && !Managers.FriendRoomData.bIsFrienRoom)
+		{
+			EnvHouseCommon.EquipSlotItem((UIIconType)pck.toItem.sSlot, pck.toItem.dwItemID);
+			EnvHouseCommon.UpdateFurnitureEffect();
+		}
 		if (UIManager.Inst.ngStorage != null)
 		{
 			UIManager.Inst.ngStorage.UpdateInventorySlot(pck.fromType, pck.fromItem.sSlot, pck.toType, pck.toItem.sSlot);
