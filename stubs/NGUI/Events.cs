@@ -212,7 +212,8 @@ public class UICamera : MonoBehaviour
 	}
 
 	// A finger put down on go, moved (OnDragStart once, then OnDrag with each move) and lifted (OnDragEnd, OnPress(false)
-	// and the mouse-up event; no click after a drag). Input.touches holds the finger while it is down.
+	// and the mouse-up event; no click after a drag, but OnDrop(go) to the object it is lifted over, if any). Input.touches
+	// holds the finger while it is down.
 	static bool s_dragged;
 	public static void Press(GameObject go)
 	{
@@ -231,13 +232,14 @@ public class UICamera : MonoBehaviour
 		Input.touches = new[] { new Touch { phase = TouchPhase.Moved, deltaPosition = delta } };
 		Notify(currentTouch.pressed, "OnDrag", delta);
 	}
-	public static void Release()
+	public static void Release(GameObject over = null)
 	{
 		if (currentTouch == null) return;
 		GameObject go = currentTouch.pressed;
 		if (s_dragged) Notify(go, "OnDragEnd", null);
 		Notify(go, "OnPress", false);
 		if (!s_dragged) Notify(go, "OnClick", null);
+		else if (over != null) Notify(over, "OnDrop", go);
 		Input.touches = new Touch[0];
 		EngineLoop.guiEvent = new Event { type = EventType.MouseUp };
 		currentTouch = null;

@@ -1,5 +1,6 @@
 // Stand-in for the Unity player: the host program. It builds the first scene from the scene table, runs frames, and
-// takes a player's commands on standard input, one a line: frames N, wait SECONDS, click PATH, type PATH TEXT, key NAME (a key
+// takes a player's commands on standard input, one a line: frames N, wait SECONDS, click PATH, type PATH TEXT, drag PATH DX
+// [FRAMES] and release [PATH] (a finger moved, then lifted over nothing or over PATH: a drop on it), key NAME (a key
 // pressed for a frame: Escape is the device's back button), pause / resume (the app sent to the background and back), show,
 // restart (the app launched again on the same data folder, the servers kept running), quit.
 using System;
@@ -104,15 +105,19 @@ public static class Player
 		EngineLoop.Frame();
 	}
 
-	// A finger put on an object and moved by (dx, dy) over half a second; it stays down until Release.
-	public static void Drag(string pathOrName, float dx, float dy = 0f)
+	// A finger put on an object and moved by (dx, dy) over n frames (half a second; 1 is a flick); it stays down until
+	// Release, which lifts it over an object (a drop on it) or over nothing.
+	public static void Drag(string pathOrName, float dx, float dy = 0f, int n = 15)
 	{
 		GameObject go = Find(pathOrName) ?? throw new ArgumentException("no object " + pathOrName + " to drag");
 		UICamera.Press(go);
-		const int n = 15;
 		for (int i = 0; i < n; i++) { UICamera.Drag(new Vector2(dx / n, dy / n)); EngineLoop.Frame(); }
 	}
-	public static void Release() { UICamera.Release(); EngineLoop.Frame(); }
+	public static void Release(string overPathOrName = null)
+	{
+		UICamera.Release(overPathOrName == null ? null : Find(overPathOrName) ?? throw new ArgumentException("no object " + overPathOrName + " to drop on"));
+		EngineLoop.Frame();
+	}
 
 	public static void Type(string pathOrName, string text)
 	{
@@ -188,14 +193,14 @@ public static class Player
 					case "click": Click(line.Trim().Substring(6)); break;
 					case "type": Type(w[1], w.Length > 2 ? w[2] : ""); break;
 					case "key": Key(w[1]); break;
-					case "drag": Drag(w[1], float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture)); break;	// drag PATH DX: the finger stays down
-					case "release": Release(); break;
+					case "drag": Drag(w[1], float.Parse(w[2].Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture), 0f, w[2].Contains(' ') ? int.Parse(w[2].Split(' ')[1]) : 15); break;	// drag PATH DX [FRAMES]: the finger stays down
+					case "release": Release(w.Length > 1 ? line.Trim().Substring(8) : null); break;	// release [PATH]: lifted over PATH, a drop on it
 					case "pause": Pause(true); break;
 					case "resume": Pause(false); break;
 					case "show": Console.Write(Show()); Console.WriteLine("."); break;
 					case "restart": Boot(data = w.Length > 1 ? w[1] : data, servers); break;	// restart DIR: another device (a fresh folder: another account)
 					case "quit": return 0;
-					default: Console.WriteLine("? frames N | wait SECONDS | click PATH | type PATH TEXT | key NAME | drag PATH DX | release | pause | resume | show | restart [DIR] | quit"); break;
+					default: Console.WriteLine("? frames N | wait SECONDS | click PATH | type PATH TEXT | key NAME | drag PATH DX [FRAMES] | release [PATH] | pause | resume | show | restart [DIR] | quit"); break;
 				}
 			}
 			catch (Exception ex) { Console.WriteLine("! " + ex.Message); }

@@ -102,14 +102,14 @@ public class PetTests : GameTest
 		Assert.Equal(7000001, Me.pets[0].dwItemID);
 	}
 
-	// Where NGUI's drag and drop puts the pet being placed: moved by the drag, then dropped. Its x where it was dropped.
+	// The pet being placed, dragged and dropped where the finger (and the pet under it) is lifted. Its x there.
 	static float DragAndDrop(float dx)
 	{
 		NGPetPositionItem item = Player.Find("Pet_Position(Clone)/Item").GetComponent<NGPetPositionItem>();
 		Assert.True(Until(() => item.petModel != null, 5f));
-		item.SendMessage("OnDrag", new Vector2(dx, 0f));
+		Player.Drag("Pet_Position(Clone)/Item", dx);
 		float x = item.petModel.transform.position.x;
-		item.SendMessage("OnDrop", item.gameObject);
+		Player.Release("Pet_Position(Clone)/Item");
 		Assert.True(Until(() => !Shown("Pet_Position(Clone)/Item"), 3f));
 		return x;
 	}
@@ -125,12 +125,12 @@ public class PetTests : GameTest
 			Player.Click("Pet_Panel(Clone)/Grid/00" + slot);
 			Player.Click("Pet_Panel(Clone)/Menu/Position");
 			placed[slot] = DragAndDrop(dx);
-			Assert.Equal(placed[slot], Me.pets[(short)slot].dwPosEnchant / 100000 / 100f, 2);
+			Assert.Equal(placed[slot], Me.pets[(short)slot].dwPosEnchant / 100000 / 100f, 0.01);
 		}
 		Restart(dataDir);
 		Assert.True(Until(() => EntityMgr.Instance.petContainer.GetPetInfo(1) != null && EntityMgr.Instance.petContainer.GetPetInfo(1).petObj != null, 5f));
-		Assert.Equal(placed[0], EntityMgr.Instance.petContainer.GetPetInfo(0).petObj.transform.position.x, 2);
-		Assert.Equal(placed[1], EntityMgr.Instance.petContainer.GetPetInfo(1).petObj.transform.position.x, 2);
+		Assert.Equal(placed[0], EntityMgr.Instance.petContainer.GetPetInfo(0).petObj.transform.position.x, 0.01);
+		Assert.Equal(placed[1], EntityMgr.Instance.petContainer.GetPetInfo(1).petObj.transform.position.x, 0.01);
 	}
 
 	[Fact]

@@ -143,12 +143,17 @@ public class RoomTests : GameTest
 	}
 
 	// 0:28: a drag on her turns her: the turn's start, its loop while the finger stays down, the return once it is lifted.
+	// A flick that is over before the turn's clips have loaded turns her once they are there.
 	[Fact]
 	public void DraggingHerTurnsHerUntilTheFingerIsLifted()
 	{
 		EnterRoom(dataDir);
 		EntityMyself girl = EntityMgr.Instance.GetEntityMySelf();
 		Animation anim = girl.gen.character.animation;
+		Player.Drag("RoomInput(Clone)", -20, 0f, 1);
+		Player.Release();
+		Assert.True(Until(() => anim.IsPlaying("Gact_Rot_Start02"), 3f));
+		Assert.True(Until(() => girl.MySelfState == EntityMyself.ControllerState.none, 5f));
 		Player.Drag("RoomInput(Clone)", -200);
 		Assert.True(anim.IsPlaying("Gact_Rot_Start02"));
 		Assert.Equal(EntityMyself.ControllerState.eventMode, girl.MySelfState);

@@ -324,10 +324,15 @@ public class RotationAnimationPlay : MonoBehaviour
 
     eForceState forceState;
 
+    RotationState? loadingRotation;     // 동작을 읽는 동안 들어온 회전: 다 읽으면 돈다
+
     public void SetRotation(RotationState dir)
     {
         if (mState == eChangeState.eLoad)
+        {
+            loadingRotation = dir;
             return;
+        }
 
         mState = eChangeState.eForce;
 
@@ -389,6 +394,7 @@ public class RotationAnimationPlay : MonoBehaviour
 
     void ForceUpdate()
     {
+        if (curRotInfo == null && loadingRotation.HasValue) SetRotation(loadingRotation.Value);
         if (curRotInfo == null) return;
 
         if (eCurrRotationState == RotationState.eLeftRight)
