@@ -290,6 +290,13 @@ public class RoomTests : GameTest
 		Player.Click("RoomInfo/Bubble");
 		Assert.True(Until(() => !UIManager.Inst.ngStatus.conversationBubble.bBubbleSend, 5f));
 		Assert.Equal(Me.dayIndex, Me.info.nManConnectionDate);
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "오늘은 사교 모임에 다녀왔어요.", 5f));
+		Player.Click("NGDialog(Clone)/Screen");		// a talk at the meeting: her connections grow
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "모임에서 새 친구를 사귀었어요.", 5f));
+		Assert.Equal(1, Me.GetAbility(75));		// 인맥
+		Assert.Equal("1", Label("Other/O3/Value"));
+		Player.Click("NGDialog(Clone)/Screen");		// and the meeting is not offered again this month
+		Assert.True(Until(() => Shown("RoomInfo/Bubble/labelBubble") && Label("RoomInfo/Bubble/labelBubble") != "왕성", 5f));
 	}
 
 	[Fact]

@@ -306,6 +306,7 @@ public class PanelConversation : MonoBehaviour
 	public void parserEnterManConnection( byte byPrince )
 	{
 		bBubbleSend = false;
+		Managers.FamilyData.child.bManConnection = true;	// 이번 달 인맥 모임은 다녀왔다
 
 		if( byPrince == 1 ) {
 			Managers.uiDialog.SetDialog( "ConversationClick_1", DialogExcuteType.ForceExcute );
