@@ -114,7 +114,7 @@ public class TownTests : GameTest
 	}
 
 	// 3:33: each day a job goes well its mini-game draws twice the job's one-time reward (ten times on a jackpot), and the
-	// server pays the mini-game's gold, up to ten times that reward, as the schedule's result shows.
+	// server pays the mini-game's gold, up to ten times that reward, as the schedule's result shows; home, it is gone.
 	[Fact]
 	public void AJobsMiniGamePaysItsRewardForTheDaysThatWentWell()
 	{
@@ -128,6 +128,8 @@ public class TownTests : GameTest
 		// her stamina 30 of the farm's 50 makes 6 days of 10 go well: 12 draws of its reward 60 at least, paid up to 600
 		Assert.Equal("600", Label("Result(Clone)/Money"));
 		Assert.Equal(gold + 600, a.gold);
+		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Shown("RoomMenu(Clone)/Album")));
+		Assert.False(Shown("NGScheduleMiniGame(Clone)"));		// closed with the result
 	}
 
 	// 3:34: a sick daughter spends the days of what was planned ill at home (the server's condition schedule) under the

@@ -299,6 +299,7 @@ public class GameSchedule : MonoBehaviour
 			EventMgr.bIsSchedule = false;
 			bEndSchedule = false;
 			UIManager.Inst.ngScheduleResult.gameObject.SetActive(false);
+			UIManager.Inst.ngScheduleMiniGame.gameObject.SetActive(false);	// 결과를 닫으면 미니 게임도 닫힌다
 			EndSchedule();
 		}
 		else
