@@ -130,7 +130,8 @@ public partial class GameServer
 		Reply(c, Soc.FAMILY, 0x40, VisitorCount(me));
 	}
 
-	// A visit: the friend's family, daughter, equipment and guest-book counts; the visit is counted in the friend's book.
+	// A visit: the friend's family, daughter, equipment, pets (the summoned one's slot, each pet's place) and guest-book
+	// counts; the visit is counted in the friend's book.
 	[Packet(Soc.FRIEND, 0x43)]
 	void FriendVisit(Conn c, revPacket packet)
 	{
@@ -153,7 +154,9 @@ public partial class GameServer
 			nCustomBrush = i.nCustomBrush, nCustomLib = i.nCustomLib, nFaceType = i.nFaceType, dwChest = s.arState2[0], dwHip = s.arState2[1], dwHeight = s.arState2[2],
 			dwWeight = s.arState2[3], dwTargetEnding = i.nTargetEnding, wPersonalConnection = s.arState[30], wEndDaughterCount = i.endingDaughterCount,
 			wStat = s.arState.Take(30).ToArray(), equipItem = Equipped(t), dwTotalVisit = t.visitTotal, dwTodayVisitFriend = t.visitFriendToday,
-			dwTodayVisitGuest = t.visitGuestToday, dwTotalVisitTextCount = t.guestBook.Count, byPetSlot = i.byPetInvenSlot };
+			dwTodayVisitGuest = t.visitGuestToday, dwTotalVisitTextCount = t.guestBook.Count, byPetSlot = t.EquipPetSlot, byPetCount = (byte)t.pets.Count,
+			listFriendPetInfo = t.pets.Values.Select(p => new FriendPetInfo { bySlot = (byte)p.sSlot, dwItemID = p.dwItemID, dwPos = p.dwPosEnchant }).ToList() };
+		SendPetRoom(c, t);		// her pets' bowls and who helped, for their bubbles
 		Reply(c, Soc.FRIEND, 0x43, Sized(v));
 		// what I already helped with in this friend's house
 		var sent = new revPck_ResultHelpList();

@@ -181,11 +181,19 @@ public class PetTests : GameTest
 		Assert.True(Until(() => Player.Show().Contains(StringDefine.Get(1409)), 3f));
 	}
 
+	// 2:42, 1:18, 1:45: asked for help (a Kakao message tells her), a friend visits, helps the eating pet from its bubble
+	// (the meal ends sooner, she gets the food's reward, once a meal), and the owner checks the help.
 	[Fact]
-	public void AskingAFriendForPetHelpIsKeptOnTheFriendsSide()
+	public void AFriendAskedForPetHelpShortensTheMealAndTheOwnerChecksIt()
 	{
 		Account friend = NewFamily(dataDir + "/b", "이가");
-		EnterRoom(dataDir + "/a", a => { PlacedPetAndFood(a); a.petFoods[0] = new PetFood { bySlot = 0, dwTime = World.Now() + 600, dwExp = 100 }; }, "박가");
+		friend.info.byTutorialStep = GameServer.TutorialLastStep;
+		Account owner = EnterRoom(dataDir + "/a", a =>
+		{
+			PlacedPetAndFood(a);
+			a.petFoods[0] = new PetFood { bySlot = 0, dwTime = World.Now() + 3000, dwExp = 100 };
+			a.info.EquipList.Add(new EquipItem { sSlot = 4, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 22031, sItemCount = 1 });	// her daughter dressed
+		}, "박가");
 		Assert.True(Until(() => Shown(Bubble + "/Remain"), 5f));
 		Player.Click(Bubble);
 		Player.Click("Pet_SNGMenu(Clone)/Menu");
@@ -193,28 +201,23 @@ public class PetTests : GameTest
 		Assert.True(Until(() => Shown("Pet_HelpList(Clone)/Grid/" + friend.FamilyName), 3f));
 		Player.Click("Pet_HelpList(Clone)/Grid/" + friend.FamilyName);
 		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => friend.petHelpAskedBy.Contains(Me.id), 3f));
+		Assert.True(Until(() => KakaoJavaSide.sentMessages.Any(m => m.Key == friend.id && m.Value == string.Format(StringDefine.Get(1421), Managers.FamilyData.szName)), 3f));
 		Assert.False(Shown("Pet_HelpList(Clone)/Grid/" + friend.FamilyName));
-		Player.Wait(1f);		// the server's answer kept on the game's side
-		UIManager.Inst.ngPetHelpList.ActiveHelpList();
+		Player.Wait(1f);		// the server's answer kept on the game's side: she is not offered again
+		Player.Click(Bubble);
+		Player.Click("Pet_SNGMenu(Clone)/Menu");
+		Player.Click("Pet_SNG_Dialog(Clone)/Right/Help/Ask");
+		Assert.True(Shown("Pet_HelpList(Clone)/Grid"));
 		Assert.False(Shown("Pet_HelpList(Clone)/Grid/" + friend.FamilyName));
-	}
 
-	[Fact]
-	public void AFriendsHelpShortensTheMealAndIsCheckedByTheOwner()
-	{
-		Account owner = NewFamily(dataDir + "/a", "박가");
-		owner.info.byTutorialStep = GameServer.TutorialLastStep;
-		PlacedPetAndFood(owner);
-		owner.petFoods[0] = new PetFood { bySlot = 0, dwTime = World.Now() + 3000, dwExp = 100 };
-		EnterRoom(dataDir + "/b", null, "이가");
-		Managers.Packet.SendPetHelp(owner.id, 0);
+		Restart(dataDir + "/b");
+		Visit(owner);
+		Assert.True(Until(() => Shown(Bubble), 5f));		// her placed pet, eating
+		Player.Click(Bubble);
 		Assert.True(Until(() => owner.petHelps.Count == 1, 3f));
 		Assert.InRange(owner.petFoods[0].dwTime - World.Now(), 2390, 2400);
 		Assert.Equal(1, Me.info.EquipList.Single(i => i.dwItemID == 2005002).sItemCount);
-		Managers.Packet.SendPetHelp(owner.id, 0);	// once a meal
-		Player.Wait(1f);
-		Assert.Single(owner.petHelps);
+		Assert.True(Until(() => !Player.Show().Contains(Bubble), 5f));	// once a meal: her bubble is not offered again
 		Restart(dataDir + "/a");
 		Assert.True(Until(() => Shown(Bubble + "/Friend"), 5f));
 		Player.Click(Bubble);

@@ -176,6 +176,8 @@ public class PMO_CharacterGenerator : MonoBehaviour
 		part.transform.localPosition = Vector3.zero;
 		part.transform.localRotation = Quaternion.identity;
 		parts[equip.Key] = part;
+		if (OnCharacterLoadComplete != null)	// 입은 부위 하나가 다 읽혔다
+			OnCharacterLoadComplete();
 	}
 
 	static string GetSlotBone(byte itemType)
