@@ -63,9 +63,14 @@ public class EndingTests : GameTest
 			Assert.Equal(a.info.childName, Label("NGAlbum(Clone)/DaughterName"));
 			Player.Click("MessageBox(Clone)/OK");
 
-			// 1:9: her score hatches the family's egg; closing the pets gives the ending's reward, and she comes back
+			// 1:9, 2:40: her score counts into the family's egg, which hatches; closing the pets gives the ending's reward,
+			// and she comes back
 			Player.Click("NGAlbum(Clone)/Close");
+			Assert.True(Until(() => Shown("Pet_Panel(Clone)/Hatching/Score"), 5f));
+			Assert.True(Until(() => Player.Show().Contains("Pet [7000001]"), 5f));
 			Assert.True(Until(() => Shown("Pet_Panel(Clone)/Menu"), 15f));
+			Assert.False(Shown("Pet_Panel(Clone)/Grid/999"));
+			Assert.Equal("아기 고양이", Label("Pet_Panel(Clone)/Grid/000/Name"));
 			Player.Click("Pet_Panel(Clone)/Close");
 			Assert.Equal("모든 능력치 +1", Label("NGEndDirect(Clone)/Reward/Ability"));	// a knight's grade 3
 			int stamina = a.GetAbility(1);

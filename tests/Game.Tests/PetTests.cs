@@ -40,10 +40,10 @@ public class PetTests : GameTest
 		int enchant = Me.pets[0].dwPosEnchant % 100;
 		Assert.Equal(enchant == 1 ? "+1" : "", Label("Pet_Panel(Clone)/Result/Enchant"));
 		Assert.Equal("Lv.20", Label("Pet_Panel(Clone)/Result/Level"));
-		Assert.True(Shown(enchant == 1 ? "Pet_Panel(Clone)/Result/Success" : "Pet_Panel(Clone)/Result/Fail"));
+		Assert.True(Shown(enchant == 1 ? "Pet_Panel(Clone)/Result/Success" : "Pet_Panel(Clone)/Result/Message"));
 	}
 
-	// 2:39: an option-change scroll draws the pet's two added options anew, and is used up.
+	// 2:39: an option-change scroll draws the pet's two added options anew, shown before and after, and is used up.
 	[Fact]
 	public void AnOptionChangeScrollDrawsThePetsOptionsAnew()
 	{
@@ -56,9 +56,14 @@ public class PetTests : GameTest
 		Player.Click("Pet_Panel(Clone)/Grid/000");
 		Player.Click("Pet_Panel(Clone)/Menu/OptionChange");
 		Player.Click("Pet_Panel(Clone)/Enchant/Go");
-		Assert.True(Until(() => Me.pets[0].byAbilIndex1 != 0, 5f));
+		Assert.True(Until(() => Shown("Pet_Panel(Clone)/Result/Success/After"), 5f));	// the options before and after
+		Assert.Equal("", Label("Pet_Panel(Clone)/Result/Success/Before"));
+		Assert.NotEqual(0, Me.pets[0].byAbilIndex1);
+		Assert.Contains(" +" + Me.pets[0].sAblity1 + "\n", Label("Pet_Panel(Clone)/Result/Success/After"));
 		Assert.DoesNotContain(Me.info.EquipList, i => i.dwItemID == 2000001);
-		Assert.True(Until(() => EntityMgr.Instance.playerInventory.GetSlotItem(2000001) == null, 5f));
+		Assert.Null(EntityMgr.Instance.playerInventory.GetSlotItem(2000001));
+		Player.Click("Pet_Panel(Clone)/Result/Confirm");
+		Assert.True(Shown("Pet_Panel(Clone)/Enchant/Go"));
 	}
 
 	[Fact]
@@ -80,8 +85,8 @@ public class PetTests : GameTest
 		Assert.Equal("Lv.20", Label("Pet_Panel(Clone)/Enchant/MatLevel"));
 		Assert.Equal("결합 비용 500 골드", Label("Pet_Panel(Clone)/Enchant/Bottom"));
 		Player.Click("Pet_Panel(Clone)/Enchant/Go");
-		Assert.True(Until(() => Shown("Pet_Panel(Clone)/Result/Text"), 5f));
-		Assert.Equal("결합에 성공해 아기 부엉이(이)가 태어났습니다.", Label("Pet_Panel(Clone)/Result/Text"));
+		Assert.True(Until(() => Shown("Pet_Panel(Clone)/Result/Message/Text"), 5f));
+		Assert.Equal("결합에 성공해 아기 부엉이(이)가 태어났습니다.", Label("Pet_Panel(Clone)/Result/Message/Text"));
 		Assert.Equal(100, Me.gold);
 		Assert.Equal(new short[] { 0, 2 }, Me.pets.Keys.ToArray());
 		Assert.Equal(7000002, Me.pets[0].dwItemID);
@@ -96,8 +101,8 @@ public class PetTests : GameTest
 		Player.Click("Pet_Panel(Clone)/Menu/Compose");
 		UIManager.Inst.ngPetPanel.SetResultSrcPet(UIManager.Inst.ngPetPanel.GetNGPet(0));
 		Managers.Packet.sendItemPetCompose((byte)DEPOSITORY_TYPE.PET, 0, 1);
-		Assert.True(Until(() => Shown("Pet_Panel(Clone)/Result/Text"), 5f));
-		Assert.Equal(StringDefine.Get(1212), Label("Pet_Panel(Clone)/Result/Text"));
+		Assert.True(Until(() => Shown("Pet_Panel(Clone)/Result/Message/Text"), 5f));
+		Assert.Equal(StringDefine.Get(1212), Label("Pet_Panel(Clone)/Result/Message/Text"));
 		Assert.Equal(600, Me.gold);
 		Assert.Equal(7000001, Me.pets[0].dwItemID);
 	}
@@ -133,10 +138,11 @@ public class PetTests : GameTest
 		Assert.Equal(placed[1], EntityMgr.Instance.petContainer.GetPetInfo(1).petObj.transform.position.x, 0.01);
 	}
 
+	// 1:19: the option of the Pet table's row for her level (a grown cat, Lv.20).
 	[Fact]
 	public void ThePetOptionTooltipShowsTheTablesOption()
 	{
-		EnterRoom(dataDir, a => a.pets[0] = Pet(0));
+		EnterRoom(dataDir, a => a.pets[0] = Pet(0, level: 20));
 		OpenPets();
 		Player.Click("Pet_Panel(Clone)/Grid/000");
 		Player.Click("Pet_Panel(Clone)/Menu/Tooltip");
@@ -186,6 +192,7 @@ public class PetTests : GameTest
 	[Fact]
 	public void AFriendAskedForPetHelpShortensTheMealAndTheOwnerChecksIt()
 	{
+		AloneInTheWorld();
 		Account friend = NewFamily(dataDir + "/b", "이가");
 		friend.info.byTutorialStep = GameServer.TutorialLastStep;
 		Account owner = EnterRoom(dataDir + "/a", a =>
@@ -222,27 +229,6 @@ public class PetTests : GameTest
 		Assert.True(Until(() => Shown(Bubble + "/Friend"), 5f));
 		Player.Click(Bubble);
 		Assert.True(Until(() => owner.petHelps.Count == 0, 3f));
-	}
-
-	[Fact]
-	public void TheEndingScoreHatchesTheEggIntoAPet()
-	{
-		EnterRoom(dataDir);
-		OpenPets();
-		Assert.True(Shown("Pet_Panel(Clone)/Grid/999"));	// the family's egg
-		Assert.Equal(StringDefine.Get(1219), Label("Pet_Panel(Clone)/Grid/999/Name"));
-		Player.Click("Pet_Panel(Clone)/Close");
-		Managers.Packet.sendEndingStart();
-		Assert.True(Until(() => Me.pets.Count == 1, 3f));
-		Player.Wait(0.5f);
-		UIManager.Inst.ngPetPanel.ShowHatching();	// after the album, as NGEndDirect.Nurture does
-		Assert.True(Shown("Pet_Panel(Clone)/Hatching/Score"));
-		Player.Wait(3f);
-		Assert.Contains("Pet [7000001]", Player.Show());
-		Player.Wait(6f);
-		Assert.False(Shown("Pet_Panel(Clone)/Grid/999"));
-		Assert.Equal("아기 고양이", Label("Pet_Panel(Clone)/Grid/000/Name"));
-		Assert.Equal("1/4", Label("Pet_Panel(Clone)/Count"));
 	}
 
 	[Fact]

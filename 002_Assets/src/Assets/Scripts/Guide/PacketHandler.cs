@@ -119,6 +119,8 @@ public partial class PacketHandler : MonoBehaviour {
         if (currentComponent != null) {
             string name = Managers.Procedure.CurrentState.name;
             if (name != null) {
+                if (name == "GameRoom" && UIManager.Inst.ngPetPanel != null && UIManager.Inst.ngPetPanel.gameObject.activeSelf)
+                    UIManager.Inst.ngPetPanel.OptionChangeResult(pck.bySuccess);	// 펫 창의 옵션 변경
             }
         }
     }

@@ -288,7 +288,7 @@ public class NGPetResultPanel : MonoBehaviour
 			if( uiLabelSrcStat != null )
 			{
 				if( ngPetSrc )
-					uiLabelSrcStat.text = ngPetSrc.szTooltip;
+					uiLabelSrcStat.text = szSrcTooltip;
 			}
 
 			if( uiLabelAfterStat != null )

@@ -785,6 +785,8 @@ public class NGPetEnchantPanel : MonoBehaviour
 		if (ngPetSrc != null)
 		{
 			EquipItem item = EntityMgr.Instance.playerInventory.GetSlotItem(OPTION_CHANGE_INDEX);
+			if (UIManager.Inst.ngPetPanel)
+				UIManager.Inst.ngPetPanel.SetResultSrcPet(ngPetSrc);	// 결과 창이 바뀌기 전의 옵션을 보여 준다
 			if(item != null)
 				Managers.Packet.sendItemChangeOption(item.sSlot, item.dwItemID, 
 				                                     ngPetSrc.byStorageType,

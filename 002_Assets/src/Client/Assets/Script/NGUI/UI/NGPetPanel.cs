@@ -311,6 +311,11 @@ public class NGPetPanel : MonoBehaviour
 		ShowResult(byResult, ePetResult.Merge);
 	}
 
+	public void OptionChangeResult(byte bySuccess)
+	{
+		ShowResult(bySuccess, ePetResult.OptionChange);
+	}
+
 	void ShowResult(byte bySuccess, ePetResult eResult)
 	{
 		InitPetData();
