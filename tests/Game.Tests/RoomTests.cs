@@ -294,7 +294,7 @@ public class RoomTests : GameTest
 		Player.Click("NGDialog(Clone)/Screen");		// a talk at the meeting: her connections grow
 		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "모임에서 새 친구를 사귀었어요.", 5f));
 		Assert.Equal(1, Me.GetAbility(75));		// 인맥
-		Assert.Equal("1", Label("Other/O3/Value"));
+		Assert.True(Until(() => Label("Other/O3/Value") == "1", 3f));
 		Player.Click("NGDialog(Clone)/Screen");		// and the meeting is not offered again this month
 		Assert.True(Until(() => Shown("RoomInfo/Bubble/labelBubble") && Label("RoomInfo/Bubble/labelBubble") != "왕성", 5f));
 	}
