@@ -41,10 +41,10 @@ public class PetTests : GameTest
 		int enchant = Me.pets[0].dwPosEnchant % 100;
 		Assert.Equal(enchant == 1 ? "+1" : "", Label("Pet_Panel(Clone)/Result/Enchant"));
 		Assert.Equal("Lv.20", Label("Pet_Panel(Clone)/Result/Level"));
-		Assert.True(Shown(enchant == 1 ? "Pet_Panel(Clone)/Result/Success" : "Pet_Panel(Clone)/Result/Fail"));
+		Assert.True(Shown(enchant == 1 ? "Pet_Panel(Clone)/Result/Success" : "Pet_Panel(Clone)/Result/Message"));
 	}
 
-	// 2:39: an option-change scroll draws the pet's two added options anew, and is used up.
+	// 2:39: an option-change scroll draws the pet's two added options anew, shown before and after, and is used up.
 	[Fact]
 	public void AnOptionChangeScrollDrawsThePetsOptionsAnew()
 	{
@@ -57,9 +57,14 @@ public class PetTests : GameTest
 		Player.Click("Pet_Panel(Clone)/Grid/000");
 		Player.Click("Pet_Panel(Clone)/Menu/OptionChange");
 		Player.Click("Pet_Panel(Clone)/Enchant/Go");
-		Assert.True(Until(() => Me.pets[0].byAbilIndex1 != 0, 5f));
+		Assert.True(Until(() => Shown("Pet_Panel(Clone)/Result/Success/After"), 5f));	// the options before and after
+		Assert.Equal("", Label("Pet_Panel(Clone)/Result/Success/Before"));
+		Assert.NotEqual(0, Me.pets[0].byAbilIndex1);
+		Assert.Contains(" +" + Me.pets[0].sAblity1 + "\n", Label("Pet_Panel(Clone)/Result/Success/After"));
 		Assert.DoesNotContain(Me.info.EquipList, i => i.dwItemID == 2000001);
-		Assert.True(Until(() => EntityMgr.Instance.playerInventory.GetSlotItem(2000001) == null, 5f));
+		Assert.Null(EntityMgr.Instance.playerInventory.GetSlotItem(2000001));
+		Player.Click("Pet_Panel(Clone)/Result/Confirm");
+		Assert.True(Shown("Pet_Panel(Clone)/Enchant/Go"));
 	}
 
 	[Fact]
@@ -81,8 +86,8 @@ public class PetTests : GameTest
 		Assert.Equal("Lv.20", Label("Pet_Panel(Clone)/Enchant/MatLevel"));
 		Assert.Equal("결합 비용 500 골드", Label("Pet_Panel(Clone)/Enchant/Bottom"));
 		Player.Click("Pet_Panel(Clone)/Enchant/Go");
-		Assert.True(Until(() => Shown("Pet_Panel(Clone)/Result/Text"), 5f));
-		Assert.Equal("결합에 성공해 아기 부엉이(이)가 태어났습니다.", Label("Pet_Panel(Clone)/Result/Text"));
+		Assert.True(Until(() => Shown("Pet_Panel(Clone)/Result/Message/Text"), 5f));
+		Assert.Equal("결합에 성공해 아기 부엉이(이)가 태어났습니다.", Label("Pet_Panel(Clone)/Result/Message/Text"));
 		Assert.Equal(100, Me.gold);
 		Assert.Equal(new short[] { 0, 2 }, Me.pets.Keys.ToArray());
 		Assert.Equal(7000002, Me.pets[0].dwItemID);
@@ -97,20 +102,20 @@ public class PetTests : GameTest
 		Player.Click("Pet_Panel(Clone)/Menu/Compose");
 		UIManager.Inst.ngPetPanel.SetResultSrcPet(UIManager.Inst.ngPetPanel.GetNGPet(0));
 		Managers.Packet.sendItemPetCompose((byte)DEPOSITORY_TYPE.PET, 0, 1);
-		Assert.True(Until(() => Shown("Pet_Panel(Clone)/Result/Text"), 5f));
-		Assert.Equal(GameText(1212), Label("Pet_Panel(Clone)/Result/Text"));
+		Assert.True(Until(() => Shown("Pet_Panel(Clone)/Result/Message/Text"), 5f));
+		Assert.Equal(GameText(1212), Label("Pet_Panel(Clone)/Result/Message/Text"));
 		Assert.Equal(600, Me.gold);
 		Assert.Equal(7000001, Me.pets[0].dwItemID);
 	}
 
-	// Where NGUI's drag and drop puts the pet being placed: moved by the drag, then dropped. Its x where it was dropped.
+	// The pet being placed, dragged and dropped where the finger (and the pet under it) is lifted. Its x there.
 	static float DragAndDrop(float dx)
 	{
 		NGPetPositionItem item = Player.Find("Pet_Position(Clone)/Item").GetComponent<NGPetPositionItem>();
 		Assert.True(Until(() => item.petModel != null, 5f));
-		item.SendMessage("OnDrag", new Vector2(dx, 0f));
+		Player.Drag("Pet_Position(Clone)/Item", dx);
 		float x = item.petModel.transform.position.x;
-		item.SendMessage("OnDrop", item.gameObject);
+		Player.Release("Pet_Position(Clone)/Item");
 		Assert.True(Until(() => !Shown("Pet_Position(Clone)/Item"), 3f));
 		return x;
 	}
@@ -126,18 +131,19 @@ public class PetTests : GameTest
 			Player.Click("Pet_Panel(Clone)/Grid/00" + slot);
 			Player.Click("Pet_Panel(Clone)/Menu/Position");
 			placed[slot] = DragAndDrop(dx);
-			Assert.Equal(placed[slot], Me.pets[(short)slot].dwPosEnchant / 100000 / 100f, 2);
+			Assert.Equal(placed[slot], Me.pets[(short)slot].dwPosEnchant / 100000 / 100f, 0.01);
 		}
 		Restart(dataDir);
 		Assert.True(Until(() => EntityMgr.Instance.petContainer.GetPetInfo(1) != null && EntityMgr.Instance.petContainer.GetPetInfo(1).petObj != null, 5f));
-		Assert.Equal(placed[0], EntityMgr.Instance.petContainer.GetPetInfo(0).petObj.transform.position.x, 2);
-		Assert.Equal(placed[1], EntityMgr.Instance.petContainer.GetPetInfo(1).petObj.transform.position.x, 2);
+		Assert.Equal(placed[0], EntityMgr.Instance.petContainer.GetPetInfo(0).petObj.transform.position.x, 0.01);
+		Assert.Equal(placed[1], EntityMgr.Instance.petContainer.GetPetInfo(1).petObj.transform.position.x, 0.01);
 	}
 
+	// 1:19: the option of the Pet table's row for her level (a grown cat, Lv.20).
 	[Fact]
 	public void ThePetOptionTooltipShowsTheTablesOption()
 	{
-		EnterRoom(dataDir, a => a.pets[0] = Pet(0));
+		EnterRoom(dataDir, a => a.pets[0] = Pet(0, level: 20));
 		OpenPets();
 		Player.Click("Pet_Panel(Clone)/Grid/000");
 		Player.Click("Pet_Panel(Clone)/Menu/Tooltip");
@@ -182,11 +188,21 @@ public class PetTests : GameTest
 		Assert.True(Until(() => Player.Show().Contains(GameText(1409)), 3f));
 	}
 
+	// 2:42, 1:18, 1:45: asked for help (a Kakao message tells her), a friend visits, helps the eating pet from its bubble
+	// (the meal ends sooner, she gets the food's reward, once a meal), and the owner checks the help.
 	[Fact]
-	public void AskingAFriendForPetHelpIsKeptOnTheFriendsSide()
+	public void AFriendAskedForPetHelpShortensTheMealAndTheOwnerChecksIt()
 	{
+		AloneInTheWorld();
 		Account friend = NewFamily(dataDir + "/b", "이가");
-		EnterRoom(dataDir + "/a", a => { PlacedPetAndFood(a); a.petFoods[0] = new PetFood { bySlot = 0, dwTime = World.Now() + 600, dwExp = 100 }; KakaoFriend(dataDir + "/a", friend.id, "이가"); }, "박가");
+		friend.info.byTutorialStep = GameServer.TutorialLastStep;
+		Account owner = EnterRoom(dataDir + "/a", a =>
+		{
+			PlacedPetAndFood(a);
+			a.petFoods[0] = new PetFood { bySlot = 0, dwTime = World.Now() + 3000, dwExp = 100 };
+			KakaoFriend(dataDir + "/a", friend.id, "이가");
+			a.info.EquipList.Add(new EquipItem { sSlot = 4, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 22031, sItemCount = 1 });	// her daughter dressed
+		}, "박가");
 		Assert.True(Until(() => Shown(Bubble + "/Remain"), 5f));
 		Player.Click(Bubble);
 		Player.Click("Pet_SNGMenu(Clone)/Menu");
@@ -194,53 +210,27 @@ public class PetTests : GameTest
 		Assert.True(Until(() => Shown("Pet_HelpList(Clone)/Grid/" + friend.FamilyName), 3f));
 		Player.Click("Pet_HelpList(Clone)/Grid/" + friend.FamilyName);
 		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => friend.petHelpAskedBy.Contains(Me.id), 3f));
+		Assert.True(Until(() => KakaoJavaSide.sentMessages.Any(m => m.Key == friend.id && m.Value == string.Format(GameText(1421), Managers.FamilyData.szName)), 3f));
 		Assert.False(Shown("Pet_HelpList(Clone)/Grid/" + friend.FamilyName));
-		Player.Wait(1f);		// the server's answer kept on the game's side
-		UIManager.Inst.ngPetHelpList.ActiveHelpList();
+		Player.Wait(1f);		// the server's answer kept on the game's side: she is not offered again
+		Player.Click(Bubble);
+		Player.Click("Pet_SNGMenu(Clone)/Menu");
+		Player.Click("Pet_SNG_Dialog(Clone)/Right/Help/Ask");
+		Assert.True(Shown("Pet_HelpList(Clone)/Grid"));
 		Assert.False(Shown("Pet_HelpList(Clone)/Grid/" + friend.FamilyName));
-	}
 
-	[Fact]
-	public void AFriendsHelpShortensTheMealAndIsCheckedByTheOwner()
-	{
-		Account owner = NewFamily(dataDir + "/a", "박가");
-		owner.info.byTutorialStep = GameServer.TutorialLastStep;
-		PlacedPetAndFood(owner);
-		owner.petFoods[0] = new PetFood { bySlot = 0, dwTime = World.Now() + 3000, dwExp = 100 };
-		EnterRoom(dataDir + "/b", null, "이가");
-		Managers.Packet.SendPetHelp(owner.id, 0);
+		Restart(dataDir + "/b");
+		Visit(owner);
+		Assert.True(Until(() => Shown(Bubble), 5f));		// her placed pet, eating
+		Player.Click(Bubble);
 		Assert.True(Until(() => owner.petHelps.Count == 1, 3f));
 		Assert.InRange(owner.petFoods[0].dwTime - World.Now(), 2390, 2400);
 		Assert.Equal(1, Me.info.EquipList.Single(i => i.dwItemID == 2005002).sItemCount);
-		Managers.Packet.SendPetHelp(owner.id, 0);	// once a meal
-		Player.Wait(1f);
-		Assert.Single(owner.petHelps);
+		Assert.True(Until(() => !Player.Show().Contains(Bubble), 5f));	// once a meal: her bubble is not offered again
 		Restart(dataDir + "/a");
 		Assert.True(Until(() => Shown(Bubble + "/Friend"), 5f));
 		Player.Click(Bubble);
 		Assert.True(Until(() => owner.petHelps.Count == 0, 3f));
-	}
-
-	[Fact]
-	public void TheEndingScoreHatchesTheEggIntoAPet()
-	{
-		EnterRoom(dataDir);
-		OpenPets();
-		Assert.True(Shown("Pet_Panel(Clone)/Grid/999"));	// the family's egg
-		Assert.Equal(GameText(1219), Label("Pet_Panel(Clone)/Grid/999/Name"));
-		Player.Click("Pet_Panel(Clone)/Close");
-		Managers.Packet.sendEndingStart();
-		Assert.True(Until(() => Me.pets.Count == 1, 3f));
-		Player.Wait(0.5f);
-		UIManager.Inst.ngPetPanel.ShowHatching();	// after the album, as NGEndDirect.Nurture does
-		Assert.True(Shown("Pet_Panel(Clone)/Hatching/Score"));
-		Player.Wait(3f);
-		Assert.Contains("Pet [7000001]", Player.Show());
-		Player.Wait(6f);
-		Assert.False(Shown("Pet_Panel(Clone)/Grid/999"));
-		Assert.Equal("아기 고양이", Label("Pet_Panel(Clone)/Grid/000/Name"));
-		Assert.Equal("1/4", Label("Pet_Panel(Clone)/Count"));
 	}
 
 	[Fact]

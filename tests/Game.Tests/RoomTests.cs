@@ -148,12 +148,17 @@ public class RoomTests : GameTest
 	}
 
 	// 0:28: a drag on her turns her: the turn's start, its loop while the finger stays down, the return once it is lifted.
+	// A flick that is over before the turn's clips have loaded turns her once they are there.
 	[Fact]
 	public void DraggingHerTurnsHerUntilTheFingerIsLifted()
 	{
 		EnterRoom(dataDir);
 		EntityMyself girl = EntityMgr.Instance.GetEntityMySelf();
 		Animation anim = girl.gen.character.animation;
+		Player.Drag("RoomInput(Clone)", -20, 0f, 1);
+		Player.Release();
+		Assert.True(Until(() => anim.IsPlaying("Gact_Rot_Start02"), 3f));
+		Assert.True(Until(() => girl.MySelfState == EntityMyself.ControllerState.none, 5f));
 		Player.Drag("RoomInput(Clone)", -200);
 		Assert.True(anim.IsPlaying("Gact_Rot_Start02"));
 		Assert.Equal(EntityMyself.ControllerState.eventMode, girl.MySelfState);
@@ -290,6 +295,13 @@ public class RoomTests : GameTest
 		Player.Click("RoomInfo/Bubble");
 		Assert.True(Until(() => !UIManager.Inst.ngStatus.conversationBubble.bBubbleSend, 5f));
 		Assert.Equal(Me.dayIndex, Me.info.nManConnectionDate);
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "오늘은 사교 모임에 다녀왔어요.", 5f));
+		Player.Click("NGDialog(Clone)/Screen");		// a talk at the meeting: her connections grow
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "모임에서 새 친구를 사귀었어요.", 5f));
+		Assert.Equal(1, Me.GetAbility(75));		// 인맥
+		Assert.True(Until(() => Label("Other/O3/Value") == "1", 3f));
+		Player.Click("NGDialog(Clone)/Screen");		// and the meeting is not offered again this month
+		Assert.True(Until(() => Shown("RoomInfo/Bubble/labelBubble") && Label("RoomInfo/Bubble/labelBubble") != "왕성", 5f));
 	}
 
 	[Fact]
@@ -300,7 +312,13 @@ public class RoomTests : GameTest
 		Player.Click("HolyGround_Panel(Clone)/Enter");
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameHouse) && Shown("HouseMenu(Clone)/Leave"), 10f));
 		Assert.False(Shown("RoomMenu(Clone)/Album"));
-		Player.Click("HouseMenu(Clone)/ZoomIn");
+		Player.Click("HouseMenu(Clone)/ZoomIn");		// zoomed all the way out: the camera waits outside
+		Transform girl = EntityMgr.Instance.GetEntityMySelf().entityGO.transform, cam = Camera.main.transform;
+		Player.Click("MyHouse_01/Garden");			// out through the door, then in again: the camera comes in with her
+		Assert.True(Until(() => girl.position.z > 5f, 5f));
+		float outside = cam.position.z;
+		Player.Click("MyHouse_01/Hall");
+		Assert.True(Until(() => cam.position.z < outside - 50f, 5f));
 		Player.Click("HouseMenu(Clone)/Leave");
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Shown("RoomMenu(Clone)/Album"), 10f));
 	}
@@ -428,11 +446,16 @@ public class RoomTests : GameTest
 		Assert.True(Until(() => bar("근력") == 22, 60f));	// strength +5 for 4 days of 10 that went well
 	}
 
-	// Her room as the season has it: April's flowers and spring music; a precious bed (rate above 3) sparkles.
+	// Her room as the season has it: April's flowers and spring music; a bed worn from the storage stands in its slot,
+	// and a precious one (rate above 3) sparkles.
 	[Fact]
 	public void TheRoomHasTheSeasonsFlowersAndMusicAndAPreciousBedSparkles()
 	{
-		EnterRoom(dataDir, a => a.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.BedSlot, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 3001002, sItemCount = 1 }));
+		EnterRoom(dataDir, a => a.info.EquipList.Add(new EquipItem { sSlot = 0, byItemState = (byte)DEPOSITORY_TYPE.INVEN, dwItemID = 3001002, sItemCount = 1 }));
+		Player.Click("RoomMenu(Clone)/Storage");
+		Player.Click("Storage(Clone)/Inven/Grid/000");
+		Player.Click("Storage(Clone)/EquipButton");
+		Assert.True(Until(() => Shown("MyRoom/Slot_0/Prefab_Bed_3001002(Clone)"), 5f));
 		Assert.True(Until(() => Shown("MyRoom/Slot_0/FX_Room_00_Bed(Clone)"), 10f));
 		Assert.Equal("Flower_01_tga", Player.Find("MyRoom/Flower_01").GetComponent<MeshRenderer>().material.mainTexture.name);
 		Assert.Equal("BG_Room_Spring", Managers.Audio._strCurSceneBGM);
