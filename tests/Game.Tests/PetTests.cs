@@ -219,6 +219,7 @@ public class PetTests : GameTest
 		Assert.True(Shown("Pet_HelpList(Clone)/Grid"));
 		Assert.False(Shown("Pet_HelpList(Clone)/Grid/" + friend.FamilyName));
 
+		KakaoFriend(dataDir + "/b", owner.id, "박가");
 		Restart(dataDir + "/b");
 		Visit(owner);
 		Assert.True(Until(() => Shown(Bubble), 5f));		// her placed pet, eating
