@@ -264,14 +264,14 @@ public partial class GameServer
 		Reply(c, 0x1D, 28, new revPck_Love { byResult = (byte)(ok ? 1 : 0), byType = req.byType });
 	}
 
-	// 0x1D/40: the father's salary by family rank (Family table dwFamilySalary), into the family's gold.
+	// 0x1D/40: the father's salary by family rank (Family table dwFamilySalary), into the family's gold, once a year.
 	[Packet(0x1D, 40)]
 	void RoomScheduleSalary(Conn c, revPacket packet)
 	{
 		Read<sendPck_ScheduleSalary>(packet);
 		Account a = c.account;
-		int money = a?.info == null ? 0 : Tables.Row(world.gameDir, "Family", a.info.byFamilyRanking).Int("dwFamilySalary");
-		if (money > 0) a.gold += money;
+		int money = a?.info == null || a.salaryAge == a.Age ? 0 : Tables.Row(world.gameDir, "Family", a.info.byFamilyRanking).Int("dwFamilySalary");
+		if (money > 0) { a.gold += money; a.salaryAge = a.Age; }
 		Reply(c, 0x1D, 40, new revPck_Salary { byResult = (byte)(money > 0 ? 1 : 0), nMoney = money });
 	}
 }

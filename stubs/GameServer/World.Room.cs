@@ -2,4 +2,5 @@
 public partial class Account
 {
 	public bool monthlyStats;	// this month's diet and blood-type changes were told: her abilities go out at the month's end
+	public int salaryAge;		// the age her father's yearly salary was last paid at (1 October)
 }

@@ -172,11 +172,21 @@ public class FestivalTests : GameTest
 		Assert.False(a.rubySchedule);		// the month is over: the next one runs as usual
 	}
 
+	// Her room on 1 October of a year she may enter (11 to 17): the butler tells of her father's salary, which is paid,
+	// and asks her into the harvest festival; the answer clicked.
+	static void AnswerTheFestival(int answer)
+	{
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "올해도 수확제가 열립니다. 참가하시겠습니까?", 20f));
+		Player.Click("NGDialog(Clone)/Answer/Grid/" + answer);
+	}
+	static void FirstOfOctober(Account a) { a.dayIndex = 541; a.Age = 11; }
+
 	[Fact]
 	public void TheHarvestFestivalRanksTheDaughterByHerAbilities()
 	{
-		EnterRoom(dataDir, a => { a.state.arState4[3] = 200; a.gold = 0; });	// grace 200
-		((GameRoom)Managers.Procedure.CurrentComponent).uiFestival.funcFestivalQuestion("challenge");	// her answer to the festival's question
+		EnterRoom(dataDir, a => { a.state.arState4[3] = 200; a.gold = 0; a.info.byFamilyRanking = 2; FirstOfOctober(a); });	// grace 200
+		AnswerTheFestival(0);
+		Assert.Equal(300, Me.gold);		// the salary of her family's rank
 		Assert.True(Until(() => Shown("NGFestivalSubject(Clone)/Dance") && FestivalData.festivalTypeRival == FestivalType.DANCE, 5f));
 		Player.Click("NGFestivalSubject(Clone)/Dance");
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameFestival) && FestivalData.athletes.Count == 5, 5f));
@@ -188,13 +198,15 @@ public class FestivalTests : GameTest
 		Assert.Equal("215", Label("NGFestival(Clone)/Dance/Ranking/1/Score1"));	// grace 200 + stamina 30 / 2
 		Assert.Equal("235", Label("NGFestival(Clone)/Dance/Ranking/1/Score3"));	// + charm 20
 		Assert.Equal("무희 세레나", Label("NGFestival(Clone)/Dance/Ranking/2/Name"));
-		Assert.Equal(1000, Me.gold);
+		Assert.Equal(1300, Me.gold);
 		Assert.Equal(10, Me.GetAbility(22));
 		Assert.Equal(9, Me.actingPower);
 		Player.Click("NGFestival(Clone)/Dance/Ranking");		// the judges' words, then the reward, and home
 		Assert.True(Until(() => Shown("NGFestival(Clone)/Dance/Appraiser"), 3f));
 		Player.Click("NGFestival(Clone)/Dance/Appraiser");
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Me.festivalType == 0, 20f));
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "올해 월급은 벌써 받았어요.", 20f));	// home on 1 October: not paid, nor asked, again
+		Assert.Equal(1300, Me.gold);
 	}
 
 	// The battle tournament: she beats the fighters of rounds 1 and 2 by her attack, and the boss 10003 beats her in the
@@ -202,8 +214,8 @@ public class FestivalTests : GameTest
 	// Into the battle tournament from her room (attack skill 60, power 10: the rival fights too), up to the first round.
 	void ToTournament()
 	{
-		EnterRoom(dataDir, a => { a.state.arState[10] = 60; a.state.arState[11] = 10; a.gold = 0; });
-		((GameRoom)Managers.Procedure.CurrentComponent).uiFestival.funcFestivalQuestion("challenge");
+		EnterRoom(dataDir, a => { a.state.arState[10] = 60; a.state.arState[11] = 10; a.gold = 0; FirstOfOctober(a); });
+		AnswerTheFestival(0);
 		Assert.True(Until(() => Shown("NGFestivalSubject(Clone)/Battle") && FestivalData.festivalTypeRival == FestivalType.BATTLE, 5f));
 		Player.Click("NGFestivalSubject(Clone)/Battle");
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameFestival) && FestivalData.athletes.Count == 8, 5f));
@@ -227,8 +239,8 @@ public class FestivalTests : GameTest
 		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "라이벌에게 지고 말았어요.", 60f));	// she lost to the boss
 		Assert.True(Until(() => Shown("NGFestival(Clone)/Battle/FinalRanking"), 60f));
 		Assert.Equal(new[] { "기사 지망생 레온", "올리브", "용병 가르시아", "검객 카렌" }, Enumerable.Range(1, 4).Select(i => Label("NGFestival(Clone)/Battle/FinalRanking/" + i + "/Name")));
-		Assert.Equal((500, 15), (Me.gold, Me.GetAbility(12)));	// second place
-		Assert.True(Until(() => Managers.FamilyData.gold == 500, 5f));
+		Assert.Equal((600, 15), (Me.gold, Me.GetAbility(12)));	// the salary, and second place
+		Assert.True(Until(() => Managers.FamilyData.gold == 600, 5f));
 		Assert.Null(Me.battle);
 		Player.Click("NGFestival(Clone)/Battle/FinalRanking");
 		Assert.True(Until(() => Me.festivalType == 0 && Managers.Procedure.CurrentStateType == typeof(GameRoom), 20f));	// the reward shown, home again
@@ -251,11 +263,18 @@ public class FestivalTests : GameTest
 		Assert.Equal(1, Me.festivalRound);
 	}
 
+	// Without a tiara her answer asks for the shop, and without going there she is asked again; the server refuses a
+	// family without a tiara or in the festival this year already.
 	[Fact]
 	public void TheFestivalRefusesAFamilyWithoutATiaraOrAlreadyIn()
 	{
-		EnterRoom(dataDir, a => a.actingPower = 0);
-		var uiFestival = ((GameRoom)Managers.Procedure.CurrentComponent).uiFestival;
+		EnterRoom(dataDir, a => { a.actingPower = 0; FirstOfOctober(a); });
+		AnswerTheFestival(0);
+		Assert.True(Until(() => Label("MessageBox(Clone)/Text") == StringDefine.Get(1106), 5f));
+		Player.Click("MessageBox(Clone)/Cancel");
+		AnswerTheFestival(1);
+		Assert.True(Until(() => Label("MessageBox(Clone)/Text") == StringDefine.Get(1106), 5f));
+		Player.Click("MessageBox(Clone)/Cancel");
 		Managers.FamilyData.child.festivalType = (int)FestivalType.PICTURE;
 		Managers.Packet.SendTgCheck((byte)FestivalType.PICTURE);
 		Assert.True(Until(() => Shown("MessageBox(Clone)/OK"), 3f));

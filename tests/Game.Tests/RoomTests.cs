@@ -335,17 +335,6 @@ public class RoomTests : GameTest
 	}
 
 	[Fact]
-	public void TheSalaryOfHerFamilysRankIsPaidIntoTheGold()
-	{
-		EnterRoom(dataDir, a => a.info.byFamilyRanking = 2);
-		int gold = Me.gold;
-		Managers.uiDialog.SetDialog("Salary_Pay");
-		Assert.True(Until(() => Shown("NGDialog(Clone)/Talk") && Label("NGDialog(Clone)/Talk") == "아빠, 월급날이에요!", 5f));
-		Assert.Equal(gold + 300, Me.gold);
-		Assert.Equal(gold + 300, Managers.FamilyData.gold);
-	}
-
-	[Fact]
 	public void TheRoomStartsWithHerHudAndItsButtons()
 	{
 		EnterRoom(dataDir, a => { a.info.dwRuby = 7; a.state.arState[9] = 35; });

@@ -86,11 +86,13 @@ public class PersonalDialog
 		Managers.Packet.sendScheduleSalary(salary);
 	}
 
-	// 월급: 받은 돈을 더한다
+	// 해마다 10월 1일의 월급 (UIFestival.FestivalInit 의 "Salary"): 받은 돈을 더하고, 수확제에 나갈 수 있는 해면 참가를 묻는다
 	public void parserSalary(revPck_Salary pck)
 	{
 		if (pck.byResult == 1)
 			Managers.FamilyData.gold += pck.nMoney;
 		Result(pck.byResult == 1 ? "Salary_success" : "Salary_fail");
+		if (pck.byResult == 1)
+			((GameRoom)Managers.Procedure.CurrentComponent).uiFestival.SetFestivalDialog();
 	}
 }
