@@ -7,6 +7,13 @@ using Xunit;
 // 2:23, 2:24, 3:7, 3:49-3:52), run as the player runs them from her room; then the server's rules they rest on.
 public class EndingTests : GameTest
 {
+	// The daughter of that name in her room: warped in, her model loaded.
+	internal static bool InTheRoom(string name)
+	{
+		EntityMyself e = EntityMgr.Instance.GetEntityMySelf();
+		return e != null && e.IsShapeLoad && e.entityGO.name == name;
+	}
+
 	// A month past her seventeenth year (stamina and strength 500: a knight) her ending begins; an app friend's
 	// daughter became a knight too, with 9000 points.
 	[Fact]
@@ -71,6 +78,7 @@ public class EndingTests : GameTest
 			int stamina = a.GetAbility(1);
 			Player.Click("NGEndDirect(Clone)/Reward/OK");
 			Assert.True(Until(() => !Managers.FamilyData.bEndingMode && Shown("RoomMenu(Clone)/Album") && Shown("Status_Anchor(Clone)"), 20f));
+			Assert.True(Until(() => InTheRoom(a.info.childName), 10f));
 			Assert.Equal(stamina + 1, a.GetAbility(1));
 		}
 		finally { lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Remove(kakaoFriend); }
@@ -116,12 +124,10 @@ public class EndingTests : GameTest
 
 		Player.Click("NGAlbum(Clone)/Select");
 		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => Shown("Status_Anchor(Clone)/My/StatusRank_userName") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == "하나", 20f));
+		Assert.True(Until(() => InTheRoom("하나") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == "하나", 20f));
 		Assert.Equal(new[] { raised }, a.albums.Select(x => x.name));
-		Player.Boot(dataDir);		// the game launched again: an album daughter's room has the way back to the growing one
-		Assert.True(Until(() => Shown("Status_Anchor(Clone)/Back"), 20f));
-		Player.Click("Status_Anchor(Clone)/Back");
-		Assert.True(Until(() => Shown("Status_Anchor(Clone)/My/StatusRank_userName") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == raised, 20f));
+		Player.Click("Status_Anchor(Clone)/Back");		// an album daughter's room has the way back to the growing one
+		Assert.True(Until(() => InTheRoom(raised) && Label("Status_Anchor(Clone)/My/StatusRank_userName") == raised, 20f));
 		Assert.Equal(new[] { "하나" }, a.albums.Select(x => x.name));
 	}
 

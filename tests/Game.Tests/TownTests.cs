@@ -189,6 +189,7 @@ public class TownTests : GameTest
 		Player.Click("StatusDetail_HopeGuide(Clone)/ReNurture");
 		Player.Click("MessageBox(Clone)/OK");
 		Create(a.info.szCFamilyName, "새봄", "000여왕");		// past the tutorial: no tutorial hope first
+		Assert.True(Until(() => EndingTests.InTheRoom("새봄"), 10f));
 		Assert.Equal(new[] { 10, 0, 12 }, new[] { a.info.childAge, a.months, a.info.dwRuby });
 	}
 }

@@ -410,7 +410,7 @@ public partial class PacketHandler
 		sendCharacterLoad();
 	}
 
-	// 게임 서버: 캐릭터 목록 -> 살아 있는 딸을 고르거나 캐릭터 생성
+	// 게임 서버: 캐릭터 목록 -> 살아 있는 딸을 고르거나 캐릭터 생성. 고른 딸은 (접속, 엔딩, 새 딸, 앨범의 딸과 바꾸기 뒤) 방에 들 때 워프해 온다
 	public void ParserCharacterLoad(revPacket packet)
 	{
 		revPck_Characterload pck = new revPck_Characterload();
@@ -426,7 +426,10 @@ public partial class PacketHandler
 		if (daughter == null)
 			Managers.Procedure.SetState(typeof(GameCreate));
 		else
+		{
+			Managers.FamilyData.bFirstCharLoad = true;
 			sendCharacterSelect(daughter.sUID);
+		}
 	}
 
 	// 계정 삭제 (옵션)
