@@ -102,6 +102,7 @@ public class EndingTests : GameTest
 		Assert.True(Until(() => Shown("Collection/Cards/Grid/0_001001/Group"), 5f));		// the queen's group: taken
 		Assert.True(Shown("Collection/Cards/Grid/1_002002/NoCard"));						// the knight's: not yet
 		Player.Click("Collection/Cards/Grid/0_001001");
+		Assert.True(Shown("JobRank/Wheel/2/NoCard") && !Shown("JobRank/Wheel/3/NoCard"));		// the queen's job rank: taken
 		Player.Click("JobRank/Wheel/3");
 		Assert.Equal("하나", Label("NGAlbum(Clone)/DaughterName"));
 		Assert.Equal("여왕", Label("NGAlbum(Clone)/Card/Group/Title"));

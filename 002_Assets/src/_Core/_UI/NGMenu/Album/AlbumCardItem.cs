@@ -175,6 +175,8 @@ public class AlbumCardItem : MonoBehaviour
 		{
 			if(spriteDisable != null)
 				spriteDisable.gameObject.SetActive(false);
+			if(objNoCard != null)
+				objNoCard.SetActive(false);
 			if(objLoading != null)
 				objLoading.SetActive(false);
 		}

@@ -178,6 +178,7 @@ public class NGAlbumCollection : MonoBehaviour
 						if( card.texture.mainTexture != null )
 						{
 							jobRanks[i].texture.mainTexture		= card.texture.mainTexture;
+							jobRanks[i].SetCardState(AlbumCardItem.eCardState.Illustration);
 						}
 						else
 						{
