@@ -1,6 +1,7 @@
 // Stand-in for the game server: the field. Moving the daughter to a zone (the 0x73 answer the client changes zone by,
 // then the zone's NPCs as field objects), her moves, her tent, meeting a field monster (which starts a battle), and
 // battle training with an NPC in the arena.
+using System;
 using System.Linq;
 
 public partial class GameServer
@@ -180,10 +181,22 @@ public partial class GameServer
 		Reply(c, 0x1D, 23, new revPck_BattleTrainingState { byBattleState = (byte)(c.account.battle != null ? 1 : 0) });
 	}
 
+	// The end of a battle training; home from the field, her field schedule is done and its days are gone.
 	[Packet(0x1D, 33)]
 	void BattleTrainingEnd(Conn c, revPacket packet)
 	{
-		c.account.battle = null;
+		Account a = c.account;
+		a.battle = null;
+		int slot = Array.IndexOf(a.schedules, a.curSchedule);
+		if (a.curSchedule / 10000 == 5 && slot >= 0)
+		{
+			a.schedules[slot] = 0;
+			a.dayIndex += ScheduleDays;
+			a.zone = a.info.zoneid = 2;
+			a.monthEnded = a.schedules.All(s => s == 0);
+			if (a.monthEnded) MonthlyStats(c);
+			ScheduleDone(c, 5, a.curSchedule);
+		}
 		Reply(c, 0x1D, 33, null);
 	}
 	#endregion

@@ -57,11 +57,12 @@ public class TownTests : GameTest
 
 	// 2:35, 2:37, 2:38, 3:61: the planner's card of the east forest's first stage (the one open to her) takes her there;
 	// its dark wood dims the sun while she is in it, its gate to the west takes her to the west field (her tutorial
-	// quests done: gates stay shut during them), and the field menu takes her home.
+	// quests done: gates stay shut during them), and the field menu takes her home, which ends her field schedule: the
+	// status shows her HP and MP there, and at home her month (this one schedule) ends and the calendar plans the next.
 	[Fact]
 	public void AFieldCardTakesHerToAFieldWhoseGateLeadsOn()
 	{
-		Account a = EnterRoom(dataDir, w => w.completedQuests.UnionWith(new[] { 3, 4 }));
+		Account a = EnterRoom(dataDir, w => { w.completedQuests.UnionWith(new[] { 3, 4 }); w.quests.Clear(); });
 		Player.Click("Status_Anchor(Clone)/Calendar");
 		Player.Click("Menu/Field");
 		Assert.True(Shown("Field2/StageLock"));
@@ -72,6 +73,7 @@ public class TownTests : GameTest
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Assert.True(Until(() => GameObject.Find("PMO_Field_East") != null && EntityMgr.Instance.GetEntityMySelf() != null && EntityMgr.Instance.GetEntityMySelf().IsShapeLoad));
 		Assert.Equal(10, a.zone);
+		Assert.True(Until(() => Label("Other/O1/Value") == a.MaxHP.ToString() && Label("Other/O2/Value") == a.MaxMP.ToString(), 3f));
 		Light sun = GameObject.Find("Directional light").GetComponent<Light>();
 		Player.Click("PMO_Field_East/DarkForest");
 		Assert.True(Until(() => sun.intensity < 0.31f));
@@ -80,7 +82,10 @@ public class TownTests : GameTest
 		Assert.True(Until(() => a.zone == 11 && Managers.Procedure.sCurZoneID == 11 && GameObject.Find("PMO_Field_West") != null));
 		Player.Click("FieldMenu(Clone)/Home");
 		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom)));
+		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && a.months == 1 && !Managers.uiDialog.active));
+		Player.Click("Status_Anchor(Clone)/Calendar");
+		Assert.True(UIManager.Inst.ngMonthlySchedule.gameObject.activeSelf);
+		Assert.Equal(2, a.zone);
 	}
 
 	KakaoJavaSide.Friend helper;

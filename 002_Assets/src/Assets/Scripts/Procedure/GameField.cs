@@ -50,7 +50,10 @@ public class GameField : MonoBehaviour
 		{
 			bEntityIn = true;
 			if (!GameFieldBattle.bGameBattleReturn)
+			{
 				myself.UserIn();
+				Managers.Packet.SendBattleRestore();	// 집에서 왔다: 상태창의 HP, MP 를 받는다
+			}
 			GameFieldBattle.bGameBattleReturn = false;
 			EntityMgr.Instance.CreateFieldMonster();
 		}
@@ -118,14 +121,20 @@ public class GameField : MonoBehaviour
 		EnableActionState(1);
 	}
 
+	// 집으로 돌아가면 무사 수행(필드 스케줄)이 끝난다: 다음 스케줄이 있으면 이어 간다 (UIDialog 의 "trainingend" 처럼)
 	public static void ReturnHomeMessage()
 	{
 		EnableActionState(0);
 		NGMessageBox.Inst.Open(string.Empty, "집으로 돌아가시겠습니까?", NGMessageBox.eMessageBoxType.okeycancel, (param) =>
 		{
 			EnableActionState(1);
-			if (param == NGMessageBox.eMessageBoxType.okey)
-				Managers.FamilyData.ReturnHome();
+			if (param != NGMessageBox.eMessageBoxType.okey)
+				return;
+			Managers.Packet.sendScheduleBattleTrainingEnd(new sendPck_BattleTrainingEnd());
+			Managers.FamilyData.ScheduleEndCheck();
+			Managers.FamilyData.ReturnHome();
+			if (Managers.FamilyData.IsNextSchedule())
+				Managers.FamilyData.DoNextSchedule();
 		});
 	}
 

@@ -293,6 +293,11 @@ public partial class PacketHandler : MonoBehaviour
                 {
                     ((GameFieldBattle)currcomponent).ParserBattleRestore(pck.dwHP, pck.dwMP);
                 }
+                else if (s_name == "GameField")
+                {
+                    Managers.FamilyData.child.dwHP = pck.dwHP;
+                    Managers.FamilyData.child.dwMP = pck.dwMP;
+                }
             }
         }
     }
