@@ -17,13 +17,14 @@ public class FestivalTests : GameTest
 		Assert.True(Until(() => Shown("KFLobby/Ranking/Start")));
 	}
 
-	// Pang-pang from the lobby: the fire buttons clicked until the game is over (or its time runs out).
+	// Pang-pang from the lobby: started when she is ready, the fire buttons clicked until the game is over (or its time runs out).
 	static void PlayPangPang()
 	{
 		Player.Click("KFLobby/Ranking/Start");
 		Player.Click("KFLobby/GameChoice/PangPang");
-		Assert.True(Until(() => Shown("PangPang/Main/FireLeft"), 10f));
-		Player.Wait(3f);
+		Assert.True(Until(() => Shown("PangPang/Main/Start"), 10f));
+		Player.Wait(10f);		// a player looking at the screen: the clays wait for her
+		Player.Click("PangPang/Main/Start");
 		for (int i = 0; i < 200 && !Shown("PangPang/Result/Score"); i++)
 		{
 			Player.Click("PangPang/Main/FireLeft");

@@ -1,10 +1,10 @@
 using UnityEngine;
 
-// 클레이 사격(팡팡) 한 판의 진행: 준비 → 시작 → 시간(설정 + 보상 옵션 초)이 다 되면 성공, HP 가 0 이면 실패.
+// 클레이 사격(팡팡) 한 판의 진행: 준비 (시작 버튼을 누를 때까지) → 시작 → 시간(설정 + 보상 옵션 초)이 다 되면 성공, HP 가 0 이면 실패.
 // 판이 끝나면 점수(기본 + 콤보 + 콤보 보너스 %)를 킹덤 페스티벌 기록으로 보내고, 나가면 로비로
 public class ClayGame : MonoBehaviour
 {
-	public float fReadyTime = 2f;
+	public GameObject btStart;
 	public GameObject btFireLeft;
 	public GameObject btFireRight;
 	public GameObject btDynamite;
@@ -23,6 +23,7 @@ public class ClayGame : MonoBehaviour
 		nuiMain = GetComponent<NUIMain>();
 		nuiResult = GetComponent<NUIResult>();
 
+		if (btStart) UIEventListener.Get(btStart).onClick = go => GameStart();
 		if (btFireLeft) UIEventListener.Get(btFireLeft).onClick = clayShooting.FireLeft;
 		if (btFireRight) UIEventListener.Get(btFireRight).onClick = clayShooting.FireRight;
 		if (btDynamite) UIEventListener.Get(btDynamite).onClick = go => clayShooting.Dynamite();
@@ -38,7 +39,6 @@ public class ClayGame : MonoBehaviour
 
 	public void GameReStart()
 	{
-		CancelInvoke("GameStart");
 		if (clayShooting.bGamePlay)
 			clayShooting.GameStop();
 
@@ -53,12 +53,16 @@ public class ClayGame : MonoBehaviour
 
 		nuiResult.Show(false);
 		nuiMain.Show(true);
-		nuiMain.GameText(true, "ready", fReadyTime);
-		Invoke("GameStart", fReadyTime);
+		nuiMain.GameText(true, "ready", 0f);
+		if (btStart) btStart.SetActive(true);
 	}
 
+	// ClayShooting.GameStart 는 버튼이 부른다: 클레이는 시작을 누른 뒤에야 날아온다
 	void GameStart()
 	{
+		if (bPlaying)
+			return;
+		if (btStart) btStart.SetActive(false);
 		nuiMain.GameText(true, "start", 1f);
 		clayShooting.GameStart();
 		bPlaying = true;
