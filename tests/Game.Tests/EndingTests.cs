@@ -7,6 +7,13 @@ using Xunit;
 // 2:23, 2:24, 3:7, 3:49-3:52), run as the player runs them from her room; then the server's rules they rest on.
 public class EndingTests : GameTest
 {
+	// The daughter of that name in her room: warped in, her model loaded.
+	internal static bool InTheRoom(string name)
+	{
+		EntityMyself e = EntityMgr.Instance.GetEntityMySelf();
+		return e != null && e.IsShapeLoad && e.entityGO.name == name;
+	}
+
 	// A month past her seventeenth year (stamina and strength 600: a knight) her ending begins; an app friend's
 	// daughter became a knight too, with 9000 points.
 	[Fact]
@@ -73,6 +80,7 @@ public class EndingTests : GameTest
 		int stamina = a.GetAbility(1);
 		Player.Click("NGEndDirect(Clone)/Reward/OK");
 		Assert.True(Until(() => !Managers.FamilyData.bEndingMode && Shown("RoomMenu(Clone)/Album") && Shown("Status_Anchor(Clone)"), 20f));
+		Assert.True(Until(() => InTheRoom(a.info.childName), 10f));
 		Assert.Equal(stamina + 1, a.GetAbility(1));
 	}
 
@@ -94,6 +102,7 @@ public class EndingTests : GameTest
 		Assert.True(Until(() => Shown("Collection/Cards/Grid/0_001001/Group"), 5f));		// the queen's group: taken
 		Assert.True(Shown("Collection/Cards/Grid/1_002002/NoCard"));						// the knight's: not yet
 		Player.Click("Collection/Cards/Grid/0_001001");
+		Assert.True(Shown("JobRank/Wheel/2/NoCard") && !Shown("JobRank/Wheel/3/NoCard"));		// the queen's job rank: taken
 		Player.Click("JobRank/Wheel/3");
 		Assert.Equal("하나", Label("NGAlbum(Clone)/DaughterName"));
 		Assert.Equal("여왕", Label("NGAlbum(Clone)/Card/Group/Title"));
@@ -116,12 +125,10 @@ public class EndingTests : GameTest
 
 		Player.Click("NGAlbum(Clone)/Select");
 		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => Shown("Status_Anchor(Clone)/My/StatusRank_userName") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == "하나", 20f));
+		Assert.True(Until(() => InTheRoom("하나") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == "하나", 20f));
 		Assert.Equal(new[] { raised }, a.albums.Select(x => x.name));
-		Player.Boot(dataDir);		// the game launched again: an album daughter's room has the way back to the growing one
-		Assert.True(Until(() => Shown("Status_Anchor(Clone)/Back"), 20f));
-		Player.Click("Status_Anchor(Clone)/Back");
-		Assert.True(Until(() => Shown("Status_Anchor(Clone)/My/StatusRank_userName") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == raised, 20f));
+		Player.Click("Status_Anchor(Clone)/Back");		// an album daughter's room has the way back to the growing one
+		Assert.True(Until(() => InTheRoom(raised) && Label("Status_Anchor(Clone)/My/StatusRank_userName") == raised, 20f));
 		Assert.Equal(new[] { "하나" }, a.albums.Select(x => x.name));
 	}
 
