@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -39,7 +40,7 @@ public class FestivalTests : GameTest
 	public void ClayShootingRecordsTheBestScoreAndTheBoardShowsItBack()
 	{
 		Account friend = NewFamily(dataDir + "/b", "가가");	// ahead of her on the board while both have no score
-		ToLobby(null, dataDir + "/a", "하가");
+		ToLobby(a => KakaoFriend(dataDir + "/a", friend.id, "가가"), dataDir + "/a", "하가");
 		Assert.Contains("Family \"" + Me.FamilyName + "\"", Player.Show());
 		PlayPangPang();
 		int score = int.Parse(Label("PangPang/Result/Score"));
@@ -109,6 +110,8 @@ public class FestivalTests : GameTest
 	{
 		Account friend = NewFamily(dataDir + "/b", "이가");
 		LastWeek(friend, 100, 200);
+		Directory.CreateDirectory(dataDir + "/a");
+		KakaoFriend(dataDir + "/a", friend.id, "이가");		// friends from her first login on
 		EnterRoom(dataDir + "/a", a => LastWeek(a, 300, 400), "박가");
 		Player.Click("RoomMenu(Clone)/Town");
 		Player.Click("NGTownMenu_Panel(Clone)/KF_Lobby");
@@ -127,7 +130,7 @@ public class FestivalTests : GameTest
 	public void PickingAnotherFamilyLeadsToTheVersusScreen()
 	{
 		Account friend = NewFamily(dataDir + "/b", "이가");
-		EnterRoom(dataDir + "/a", null, "박가");
+		EnterRoom(dataDir + "/a", a => KakaoFriend(dataDir + "/a", friend.id, "이가"), "박가");
 		Player.Click("RoomMenu(Clone)/Town");
 		Player.Click("NGTownMenu_Panel(Clone)/KF_Lobby");
 		Assert.True(Until(() => Shown("KFLobby/Ranking/Start")));
