@@ -202,8 +202,8 @@ public partial class GameServer
 		CheckQuests(c);
 	}
 
-	// The month's schedules are all run: a new month begins (its first day, a year older every twelfth), and the
-	// month-end event, whose dialog shows the growth report.
+	// The month's schedules are all run: a new month begins (its first day, a year older every twelfth), a month-end
+	// reward box is due, and the month-end event, whose dialog offers the box and then shows the growth report.
 	void MonthEnd(Conn c)
 	{
 		c.account.monthEnded = false;
@@ -212,6 +212,7 @@ public partial class GameServer
 		Reply(c, 0x1D, 3, new revPck_DayIndex { dwDayIndex = c.account.dayIndex });
 		AgeUp(c);
 		MonthlyStatsKept(c);
+		ReplyBytes(c, 0x1D, 0x4A, 1);
 		c.account.events.Add(MonthEndEvent);
 		Reply(c, 0x57, 8, new revPck_EventStart { dwEventIndex = MonthEndEvent, dwNPCID = 0, byEventNPCType = 0 });
 	}

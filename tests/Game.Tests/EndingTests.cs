@@ -30,6 +30,7 @@ public class EndingTests : GameTest
 			Assert.True(Until(() => Player.Show().Contains("UIMessageBox \"퀘스트가 완료 되었습니다.\""), 120f));	// 2:8, the IMGUI notice
 			Assert.True(Until(() => Shown("NGEndingSeq(Clone)/EndingButton"), 60f));		// 0:49, after its message
 			Assert.DoesNotContain("UIMessageBox", Player.Show());
+			Assert.True(MonthEnd());
 			Player.Click("NGMonthlyResult(Clone)/Close");
 			Player.Click("NGEndingSeq(Clone)/EndingButton");
 

@@ -87,6 +87,15 @@ public abstract class GameTest : IDisposable
 		Assert.True(Until(() => Shown("FriendMenu(Clone)/GoHome")));
 	}
 
+	// The month's end as she meets it: the month-end reward box (the first box taken once no reward shows over it), then
+	// the growth report.
+	protected static bool MonthEnd(string box = "Box1")
+	{
+		if (!Until(() => !string.IsNullOrEmpty(Label("RewardBox(Clone)/" + box + "/Label")) && !Shown("Reward(Clone)"), 120f)) return false;
+		Player.Click("RewardBox(Clone)/" + box);
+		return Until(() => UIManager.Inst.ngMonthlyResult.gameObject.activeSelf, 5f);
+	}
+
 	// The game launched again on a device: back in her room.
 	protected static void Restart(string dir)
 	{

@@ -399,7 +399,7 @@ public class RoomTests : GameTest
 		Account a = EnterRoom(dataDir, me => { me.info.byDietType = 2; me.info.blood = 2; });
 		ScheduleTests.Plan(20101, 20201, 10101);
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
-		Assert.True(Until(() => UIManager.Inst.ngMonthlyResult.gameObject.activeSelf, 120f));
+		Assert.True(MonthEnd());
 		string chat = string.Join("\n", Player.Find("Chat_Panel(Clone)").GetComponentsInChildren<UILabel>(true).Select(l => l.text));
 		Assert.Contains("체력 2 상승", chat);
 		Assert.Contains("감수성 1 상승", chat);

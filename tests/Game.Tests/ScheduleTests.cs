@@ -36,7 +36,7 @@ public class ScheduleTests : GameTest
 		Account a = EnterRoom(dataDir);
 		Plan(20101, 20201, 10101);
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
-		Assert.True(Until(() => UIManager.Inst.ngMonthlyResult.gameObject.activeSelf, 120f));
+		Assert.True(MonthEnd());
 		// dance: grace +10, charm +5, stamina -5; school: intelligence +10, morality +3, stamina -3; the farm job asks
 		// stamina 50 / strength 30 and she has 22 / 20: 4 days of 10 go well, so stamina and strength +5*4/10, grace -2
 		Assert.Equal(new[] { "-6", "+2", "+10", "+8", "+5", "+3" }, Enumerable.Range(1, 6).Select(Delta).ToArray());
@@ -87,7 +87,7 @@ public class ScheduleTests : GameTest
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Assert.True(Until(() => a.helper == friend.id, 5f));
 		Assert.Equal(friend.id, Managers.FriendsData.curHelpFriendId);
-		Assert.True(Until(() => UIManager.Inst.ngMonthlyResult.gameObject.activeSelf, 120f));
+		Assert.True(MonthEnd());
 		Player.Click("NGMonthlyResult(Clone)/Close");
 		Player.Wait(1f);
 		Plan(20201);		// next month she has helped already: greyed out for 12 hours

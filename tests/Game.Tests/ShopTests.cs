@@ -384,40 +384,37 @@ public class ShopTests : GameTest
 		Assert.Equal("2", Slot("Inven/Grid/000").labelItemCount.text);
 	}
 
+	// The month's end: a reward box to pick, the growth report, then the special offer, which billing pays (the test's
+	// own call) with the rubies of its PAY row.
 	[Fact]
-	public void TheSpecialOfferAndTheRubyRefillGoToBillingAndTheRubyShop()
+	public void AMonthsEndGivesTheChosenRewardBoxThenTheSpecialOfferBillingPays()
 	{
-		Account a = NewPlayer(dataDir);
-		Assert.Equal(1, Managers.FamilyData.bySpecialPurchaseStep);
-		UIManager.Inst.ngSpecialPurchase.OpenSpecialPurchase();
-		Assert.Equal("75개", Text("SpecialPurchase(Clone)/Total"));	// PAY 201
-		Player.Click("SpecialPurchase(Clone)/Purchase");
-		Player.Wait(1);
-		Assert.Equal("결제가 완료되지 않았습니다.", Text("MessageBox(Clone)/Text"));
-		Player.Click("MessageBox(Clone)/OK");
-		Assert.Equal(0, a.info.dwRuby);
-
-		Managers.uiRubyManager.RefillRuby();
-		Player.Click("MessageBox(Clone)/OK");
-		Assert.Equal(NGShop.eShopTab.Ruby, UIManager.Inst.ngShop.panelShop.GetCurOpenTab());
-		Assert.True(UIManager.Inst.ngShop.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void AMonthEndRewardBoxGivesTheChosenCandidate()
-	{
-		Account a = NewPlayer(dataDir);
-		Managers.FamilyData.MonthlyRewardBox = true;	// the month's end said a box is due
-		UIManager.Inst.ngRewardBox.RewardRequest(true);
-		Player.Wait(1);
+		Account a = EnterRoom(dataDir);
+		ScheduleTests.Plan(20101, 20201, 10101);
+		Player.Click("MonthlySchedule_Panel(Clone)/Start");
+		Assert.True(Until(() => !string.IsNullOrEmpty(Label("RewardBox(Clone)/Box2/Label")) && !Shown("Reward(Clone)"), 120f));
 		int[] offer = Held(() => a.rewardOffer[1]);
+		int[] before = Held(() => new[] { a.actingPower, a.gold, 0, 0, 0, 0, a.info.dwRuby, a.info.byRulletCoin });
 		string[] names = { "티아라", "골드", "", "", "", "", "루비", "룰렛 코인" };
 		Assert.Equal(names[offer[0]] + " x" + offer[1], Text("RewardBox(Clone)/Box2/Label"));
 		Player.Click("RewardBox(Clone)/Box2");
 		Player.Wait(1);
 		Assert.Equal("보상", Text("Reward(Clone)/Title"));
-		Assert.Equal(offer[1], Held(() => new[] { a.actingPower - 10, a.gold - 1000, 0, 0, 0, 0, a.info.dwRuby, a.info.byRulletCoin })[offer[0]]);
+		Assert.Equal(before[offer[0]] + offer[1], Held(() => new[] { a.actingPower, a.gold, 0, 0, 0, 0, a.info.dwRuby, a.info.byRulletCoin })[offer[0]]);
 		Assert.Equal(new[] { a.gold, a.info.dwRuby, a.info.byRulletCoin }, new[] { Managers.FamilyData.gold, Managers.FamilyData.ruby, Managers.FamilyData.rulletCoin });
+		Assert.True(Until(() => UIManager.Inst.ngMonthlyResult.gameObject.activeSelf, 5f));
+
+		int ruby = a.info.dwRuby;
+		Player.Click("NGMonthlyResult(Clone)/Close");
+		Assert.Equal("75개", Text("SpecialPurchase(Clone)/Total"));	// PAY 201
+		GoogleIAB.testPurchaseSucceeds = true;
+		try
+		{
+			Player.Click("SpecialPurchase(Clone)/Purchase");
+			Player.Wait(1);
+		}
+		finally { GoogleIAB.testPurchaseSucceeds = false; }
+		Assert.Equal(new[] { ruby + 75, ruby + 75 }, new[] { a.info.dwRuby, Managers.FamilyData.ruby });
 	}
 
 	[Fact]

@@ -26,6 +26,7 @@ public class SpecialPurchase : MonoBehaviour
         if (szProductID == string.Empty)
             return;
 
+        Managers.FamilyData.nBuyItemPay = dwPayIndex;
         GoogleIAB.purchaseProduct(szProductID);
 
         gameObject.SetActive(false);
