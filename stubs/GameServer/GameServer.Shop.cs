@@ -165,22 +165,15 @@ public partial class GameServer
 		Dictionary<string, string> item = ItemRow(req.dwItemID);
 		Dictionary<string, string> store = Tables.Rows(world.gameDir, "Store").FirstOrDefault(r => r.Int("dwItemIndex") == req.dwItemID);
 		int count = Math.Max(1, (int)req.wCount), price = item == null ? 0 : Price(a, item) * count, cost = item.Int("bCostType");
-		// 뽑기 물건 (DropItem 에 같은 번호의 줄이 있다): 그 줄의 아이템 가운데 하나가 나온다
-		Dictionary<string, string> drop = Tables.Row(world.gameDir, "DropItem", req.dwItemID);
-		int[] drops = drop == null ? new[] { req.dwItemID } : Enumerable.Range(1, 30).Select(i => drop.Int("nItemIndex" + i)).Where(i => i != 0).ToArray();
-		int won = drops[shopRandom.Next(drops.Length)];
 		bool ok = store != null && (cost == (int)GameMain.eCOSTTYPE.GOLD ? a.gold >= price : cost == (int)GameMain.eCOSTTYPE.RUBY && a.info.dwRuby >= price)
-			&& GiveItem(c, won, Math.Max(1, store.Int("dwItemCount")) * count);
+			&& GiveItem(c, req.dwItemID, Math.Max(1, store.Int("dwItemCount")) * count);
 		if (ok)
 		{
 			if (cost == (int)GameMain.eCOSTTYPE.GOLD) a.gold -= price; else a.info.dwRuby -= price;
 			SendMoney(c);
 		}
 		Reply(c, STORE, 2, new revdPck_StoreBuyResult { byResult = (byte)(ok ? 1 : 0) });
-		if (ok && drop != null) Reply(c, ITEM, 62, new DropResult { dropID = req.dwItemID, itemID = won });
 	}
-
-	class DropResult { public int dropID; public int itemID; }	// 0x59/62 ParserItemSingleRandomResult
 
 	[Packet(STORE, 3)]
 	void StoreSell(Conn c, revPacket packet)
@@ -223,25 +216,29 @@ public partial class GameServer
 	}
 
 	class RandomBoxResult { public int dwItemID; public byte byResult; public int dwRet; public int dwRestCash; }
+	class DropResult { public int dropID; public int itemID; }	// 0x59/62 ParserItemSingleRandomResult
 
-	// 랜덤 상자: 값을 치르고 고른 능력치 (0 이면 아무것) 에 1~5 의 옵션이 붙은 아이템
+	// 랜덤 상자: 값을 치르면 DropItem 의 같은 번호 줄 (없으면 상자 그것) 가운데 하나가 나와, 고른 능력치 (0 이면 아무것) 에 1~5 의
+	// 옵션이 붙어 가방에 든다. 답 (나온 아이템과 그 칸) 뒤에 무엇이 나왔는지 알린다 (0x59/62: 돌림판이 그것에 멈춘다)
 	[Packet(STORE, 6)]
 	void StoreBuyRandomBox(Conn c, revPacket packet)
 	{
 		int itemID = packet.ReadDWORD();
 		byte costType = packet.ReadBYTE(), abil = packet.ReadBYTE();
 		Account a = c.account;
-		Dictionary<string, string> item = ItemRow(itemID);
-		int price = item == null ? 0 : Price(a, item);
-		bool ok = item != null && (costType == (int)GameMain.eCOSTTYPE.GOLD ? a.gold >= price : a.info.dwRuby >= price) && a.FreeSlot() >= 0;
+		Dictionary<string, string> item = ItemRow(itemID), drop = Tables.Row(world.gameDir, "DropItem", itemID);
+		int[] drops = drop == null ? new[] { itemID } : Enumerable.Range(1, 30).Select(i => drop.Int("nItemIndex" + i)).Where(i => i != 0).ToArray();
+		int price = item == null ? 0 : Price(a, item), won = drops[shopRandom.Next(drops.Length)];
 		short slot = a.FreeSlot();
+		bool ok = item != null && (costType == (int)GameMain.eCOSTTYPE.GOLD ? a.gold >= price : a.info.dwRuby >= price)
+			&& GiveItem(c, won, 1, abil != 0 ? abil : (byte)shopRandom.Next(1, 10), (short)shopRandom.Next(1, 6));
 		if (ok)
 		{
 			if (costType == (int)GameMain.eCOSTTYPE.GOLD) a.gold -= price; else a.info.dwRuby -= price;
-			GiveItem(c, itemID, 1, abil != 0 ? abil : (byte)shopRandom.Next(1, 10), (short)shopRandom.Next(1, 6));
 			SendMoney(c);
 		}
-		Reply(c, STORE, 6, new RandomBoxResult { dwItemID = itemID, byResult = (byte)(ok ? 1 : 0), dwRet = slot, dwRestCash = a.info.dwRuby });
+		Reply(c, STORE, 6, new RandomBoxResult { dwItemID = won, byResult = (byte)(ok ? 1 : 0), dwRet = slot, dwRestCash = a.info.dwRuby });
+		if (ok && drop != null) Reply(c, ITEM, 62, new DropResult { dropID = itemID, itemID = won });
 	}
 
 	#endregion

@@ -177,31 +177,56 @@ public class ShopTests : GameTest
 		Assert.NotNull(Player.Find("Storage(Clone)/Inven/Grid/033"));
 	}
 
-	[Fact]
-	public void ARandomWallpaperTurnsTheWheelToTheWonItemAndThenShowsIt()
+	// A random box (the random wallpaper, DropItem 1009001 or 1009002) bought with an option chosen: the wheel turns to
+	// the won item, which is worn at once if asked.
+	static int RandomWallpaper(Account a, string info)
 	{
-		Account a = EnterRoom(dataDir, w =>
-		{
-			w.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.WallSlot, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = EnvHouseCommon.DefaultWall_ID, sItemCount = 1 });
-			w.info.dwRuby = 3;
-		});
-		Player.Click("RoomInput(Clone)");
-		Player.Click("Group/Furniture");
-		Player.Click("FurnitureInfo/Furniture/벽지");
-		Player.Click("Grid/MyRoom_WallBG02");
-		Player.Click("ChangeWnd/Tab1");			// 뽑기
-		Player.Click("ChangeWnd/Random");
-		Player.Click("ChangeWnd/ItemInfo/Buy");	// 랜덤 벽지, 3 루비: DropItem 1009001 or 1009002
+		Player.Click(info + "/RandomBoxType/2");
+		Assert.Equal("근력에 랜덤 옵션이 붙습니다.", Text(info + "/RandomBoxLabel"));
+		Player.Click(info + "/Buy");				// 3 루비
 		Assert.True(Until(() => Shown("Reward(Clone)/RandomBox"), 5f));
-		int won = Held(() => a.info.EquipList.Single(e => e.byItemState == (byte)DEPOSITORY_TYPE.INVEN).dwItemID);
-		Assert.Equal(0, a.info.dwRuby);
+		EquipItem won = Held(() => a.info.EquipList.Last());
+		Assert.Equal(2, won.byAbilIndex1);
 		Assert.Equal(new[] { "1009001", "1009002" }, Player.Find("Reward(Clone)/RandomBox/Grid").GetComponentsInChildren<RewardItem>().Select(i => i.sprItem.spriteName));
 		Assert.False(Shown("Reward(Clone)/Item(Clone)"));		// hidden while the wheel turns
 		Player.Wait(3.5f);
 		Assert.False(Shown("Reward(Clone)/RandomBox"));
 		float y = UIManager.Inst.ngReward.gcRandomBoxGrid.transform.localRotation.eulerAngles.y;
-		Assert.Equal(0f, Mathf.DeltaAngle(y, won == 1009001 ? 0f : 180f), 1);
-		Assert.Equal(won == 1009001 ? "기본 벽지" : "꽃무늬 벽지", Text("Reward(Clone)/Item(Clone)/Name"));
+		Assert.Equal(0f, Mathf.DeltaAngle(y, won.dwItemID == 1009001 ? 0f : 180f), 1);
+		Assert.Equal(won.dwItemID == 1009001 ? "기본 벽지" : "꽃무늬 벽지", Text("Reward(Clone)/Item(Clone)/Name"));
+		Player.Wait(2);
+		Assert.Equal("구입했습니다. 바로 착용하시겠습니까?", Text("MessageBox(Clone)/Text"));
+		Player.Click("MessageBox(Clone)/OK");
+		Player.Wait(1);
+		Assert.Equal(won.dwItemID, Held(() => a.Slot((byte)DEPOSITORY_TYPE.EQUIP, (short)UIIconType.WallSlot).dwItemID));
+		return won.dwItemID;
+	}
+
+	[Fact]
+	public void ARandomWallpaperFromTheDesignWindowOrTheShopTurnsTheWheelToTheWonItemWornAtOnce()
+	{
+		Account a = EnterRoom(dataDir, w =>
+		{
+			w.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.WallSlot, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = EnvHouseCommon.DefaultWall_ID, sItemCount = 1 });
+			w.info.dwRuby = 6;
+		});
+		Player.Click("RoomInput(Clone)");
+		Player.Click("Group/Furniture");
+		Player.Click("FurnitureInfo/Furniture/벽지");
+		Player.Click("Grid/MyRoom_WallBG02");
+		Player.Click("ChangeWnd/Tab1");			// 뽑기: its list once
+		Assert.Single(Player.Find("ChangeWnd/Random_Panel/Grid").GetComponentsInChildren<ShopItem>());
+		Player.Click("ChangeWnd/Random");
+		RandomWallpaper(a, "ChangeWnd/ItemInfo");
+		Assert.Equal(3, a.info.dwRuby);
+		Player.Click("ChangeWnd/Cancel");
+
+		Player.Click("RoomMenu(Clone)/Shop");
+		Player.Click("Shop(Clone)/Tabs/Furniture");
+		Player.Frames(1);
+		Player.Click("Shop(Clone)/Furniture/Grid/01");
+		RandomWallpaper(a, "Shop(Clone)/ItemInfo");
+		Assert.Equal(new[] { 0, 0 }, new[] { a.info.dwRuby, Managers.FamilyData.ruby });
 	}
 
 	[Fact]

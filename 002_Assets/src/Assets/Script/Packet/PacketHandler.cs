@@ -433,7 +433,7 @@ public partial class PacketHandler : MonoBehaviour
 		byte byResult = packet.ReadBYTE();
 		int dwRet = packet.ReadDWORD();
 		int dwRestCash = packet.ReadDWORD();
-		UIManager.Inst.ngShop.ParserStoreTranBuyRandomBox(byResult, dwRestCash, dwRet);
+		UIManager.Inst.ngShop.ParserStoreTranBuyRandomBox(byResult, dwItemID, dwRet);
 	}
 
 	public void sendReqSchedule(sendPck_ProgressReq data)

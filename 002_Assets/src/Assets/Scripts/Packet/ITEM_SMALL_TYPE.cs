@@ -2,5 +2,5 @@
 public enum ITEM_SMALL_TYPE
 {
 	BODY_SKIN = (int)eITEM_TYPE.ACCESSORY_SKINCOLOR,
-	RANDOM_BOX_MODE = (int)GameMain.eITEM_TYPE.RANDOM_BOX,
+	RANDOM_BOX_MODE = (int)GameMain.eITEM_TYPE.RANDOM_BOX_LIMIT,	// 상점 정보 창을 연 채 사는 랜덤 상자 (99/6)
 }
