@@ -392,6 +392,7 @@ public class ShopTests : GameTest
 		Player.Click("RoomMenu(Clone)/Shop");
 		Buy("Consumption", "03");				// 체력 차: 체력 +5
 		Buy("Consumption", "04");				// 선물 상자: 체력 물약 두 병
+		Assert.Equal("[FFFFFF]체력 물약 두 병이 든 상자.", Text("Shop(Clone)/Consumption/Grid/04/Option"));	// its contents are no option
 		Player.Click("Shop(Clone)/Storage");
 		Player.Click("Storage(Clone)/Inven/Grid/000");
 		Assert.Equal("사용", Text("Storage(Clone)/EquipButton/Label"));

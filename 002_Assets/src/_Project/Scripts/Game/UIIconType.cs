@@ -36,8 +36,8 @@ public enum UIIconType
 	HairColorChange,
 	EyeColorChange,
 	SkinColorChange,
-	Gacha,
-	BrestUp,
+	Gacha = 69,			// 물건 상자: 기본 옵션이 (개수, 아이템 번호) 라서 상점 카드와 창고가 옵션을 보이지 않는 종류
+	BrestUp = 40,
 	Package,
 	Bomb,
 	Potion,
