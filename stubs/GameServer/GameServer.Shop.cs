@@ -157,6 +157,7 @@ public partial class GameServer
 
 	#region 상점 (0x63)
 
+	// 상점 물건: 값을 치르고 가방에. 티아라 (상점 탭 7) 와 골드 (탭 8) 탭의 물건은 가방이 아니라 그 개수 (dwSupplyCount) 만큼의 티아라, 골드
 	[Packet(STORE, 2)]
 	void StoreBuy(Conn c, revPacket packet)
 	{
@@ -164,13 +165,14 @@ public partial class GameServer
 		Account a = c.account;
 		Dictionary<string, string> item = ItemRow(req.dwItemID);
 		Dictionary<string, string> store = Tables.Rows(world.gameDir, "Store").FirstOrDefault(r => r.Int("dwItemIndex") == req.dwItemID);
-		int count = Math.Max(1, (int)req.wCount), price = item == null ? 0 : Price(a, item) * count, cost = item.Int("bCostType");
+		int count = Math.Max(1, (int)req.wCount), price = item == null ? 0 : Price(a, item) * count, cost = item.Int("bCostType"), tab = store.Int("bItemTapType");
 		bool ok = store != null && (cost == (int)GameMain.eCOSTTYPE.GOLD ? a.gold >= price : cost == (int)GameMain.eCOSTTYPE.RUBY && a.info.dwRuby >= price)
-			&& GiveItem(c, req.dwItemID, Math.Max(1, store.Int("dwItemCount")) * count);
+			&& (tab == 7 || tab == 8 || GiveItem(c, req.dwItemID, Math.Max(1, store.Int("dwItemCount")) * count));
 		if (ok)
 		{
 			if (cost == (int)GameMain.eCOSTTYPE.GOLD) a.gold -= price; else a.info.dwRuby -= price;
 			SendMoney(c);
+			if (tab == 7 || tab == 8) GiveReward(c, tab == 7 ? RewardType.eTiara : RewardType.eGold, item.Int("dwSupplyCount") * count);
 		}
 		Reply(c, STORE, 2, new revdPck_StoreBuyResult { byResult = (byte)(ok ? 1 : 0) });
 	}

@@ -105,8 +105,8 @@ public class ShopTests : GameTest
 	{
 		Account a = NewPlayer(dataDir);
 		Player.Click("RoomMenu(Clone)/Shop");
-		UIManager.Inst.ngShop.Show(NGShop.eShopTab.Event);
-		Player.Frames(2);
+		Player.Click("Shop(Clone)/Tabs/Event");
+		Player.Frames(1);
 		Player.Click("Shop(Clone)/Event/Grid/00");	// 결혼 허가증 (PAY 1)
 		Player.Click("Shop(Clone)/ItemInfo/Buy");
 		Player.Wait(1);
@@ -300,13 +300,15 @@ public class ShopTests : GameTest
 		Assert.Equal(new[] { 1, 1 }, new[] { a.info.dwRuby, Managers.FamilyData.ruby });
 	}
 
+	// The town's roulette spends a coin and its prize lands in the world and on screen; ten ruby buy one coin (its two
+	// charge choices exclude each other); its tiara button leads to the shop's Tiara tab, where five ruby buy five
+	// tiaras, and the Gold tab beside it sells a thousand gold.
 	[Fact]
-	public void TheRouletteSpendsACoinAndItsPrizeLandsInTheWorldAndOnScreen()
+	public void TheRouletteSpendsACoinAndItsPrizeLandsInTheWorldAndOnScreenAndRubyBuysCoinsTiarasAndGold()
 	{
-		Account a = NewPlayer(dataDir);
-		a.info.byRulletCoin = 3;
-		Relaunch(dataDir);
-		UIManager.Inst.ngRoulette.Show(true);
+		Account a = EnterRoom(dataDir, w => { w.info.byRulletCoin = 3; w.info.dwRuby = 20; });
+		Player.Click("RoomMenu(Clone)/Town");
+		Player.Click("NGTownMenu_Panel(Clone)/Roulette");
 		Player.Frames(1);
 		Assert.Equal("3", Text("Roulette(Clone)/Top/Coin"));
 		Player.Click("Roulette(Clone)/Start");
@@ -316,6 +318,26 @@ public class ShopTests : GameTest
 		Assert.Equal(new[] { a.gold, a.info.dwRuby, a.info.byRulletCoin, Held(() => a.info.EquipList.Count) },
 			new[] { Managers.FamilyData.gold, Managers.FamilyData.ruby, Managers.FamilyData.rulletCoin, EntityMgr.Instance.playerInventory.InvenList.Count });
 		Assert.Equal(Managers.FamilyData.rulletCoin.ToString(), Text("Roulette(Clone)/Top/Coin"));
+
+		int[] before = { a.info.dwRuby, a.info.byRulletCoin, a.actingPower, a.gold };
+		Player.Click("Roulette(Clone)/Top/CoinShop");
+		Player.Click("Roulette(Clone)/Charge/One");
+		Player.Click("Roulette(Clone)/Charge/Ten");
+		Player.Click("Roulette(Clone)/Charge/One");
+		Assert.False(Player.Find("Roulette(Clone)/Charge/Ten").GetComponent<UIToggle>().value);
+		Player.Click("Roulette(Clone)/Charge/OK");
+		Player.Wait(1);
+		Assert.Equal(new[] { before[0] - 10, before[1] + 1 }, new[] { a.info.dwRuby, (int)a.info.byRulletCoin });
+
+		Player.Click("Roulette(Clone)/Top/TiaraShop");
+		Player.Frames(1);
+		Player.Click("Shop(Clone)/Tiara/Grid/00");	// 티아라 5개, 5 루비
+		Player.Click("Shop(Clone)/ItemInfo/Buy");
+		Player.Wait(1);
+		Buy("Gold", "00");						// 골드 1,000, 5 루비
+		Assert.Equal(new[] { before[0] - 20, before[2] + 5, before[3] + 1000 }, new[] { a.info.dwRuby, a.actingPower, a.gold });
+		Assert.Equal(new[] { "0", "x" + a.actingPower, (before[3] + 1000).ToString("N0") }, new[] { Text("Shop(Clone)/Top/Ruby"), Text("Shop(Clone)/Tiarra/Label"), Text("Shop(Clone)/Top/Gold") });
+		Assert.Equal(0, Held(() => a.info.EquipList.Count(e => e.dwItemID > 5000000)));	// money, not the bag's
 	}
 
 	[Fact]
@@ -323,7 +345,9 @@ public class ShopTests : GameTest
 	{
 		Account a = NewPlayer(dataDir + "/a", "올리브");
 		Account b = NewPlayer(dataDir + "/b", "루나");
-		UIManager.Inst.ngMailSend.Write(a.FamilyName, a.id, string.Empty);
+		Player.Click("RoomMenu(Clone)/Friend");
+		Assert.True(Until(() => Shown("Item " + a.id + "/Message"), 5f));
+		Player.Click("Item " + a.id + "/Message");
 		Player.Type("MailSend(Clone)/Message", "내일 축제에서 만나요");
 		Player.Click("MailSend(Clone)/Send");
 		Player.Wait(1);
