@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 // 월말 보상 상자: 서버가 준 보상 후보를 보이고, 상자 하나를 고르면 받은 보상을 NGReward 로 보여준다.
@@ -79,7 +80,16 @@ public class NGRewardBox : MonoBehaviour
 	/// <summary> 고른 상자의 보상 </summary>
 	public void ParserRewardResult(revPck_RewardResult pck)
 	{
+		Managers.FamilyData.MonthlyRewardBox = false;
+		StartCoroutine(ShowResult(pck));
+	}
+
+	// 다른 보상 창이 떠 있으면 그 창이 닫힌 뒤에 보인다 (떠 있는 창은 새 보상을 보이지도, 끝을 알리지도 않는다)
+	IEnumerator ShowResult(revPck_RewardResult pck)
+	{
 		NGReward reward = UIManager.Inst.ngReward;
+		while (reward.gameObject.activeSelf)
+			yield return null;
 		switch ((RewardType)pck.byType)
 		{
 		case RewardType.eGold: reward.AddGold(pck.dwValue); break;
@@ -90,7 +100,6 @@ public class NGRewardBox : MonoBehaviour
 		case RewardType.eExp: reward.AddExp(pck.dwValue); break;
 		default: reward.AddItem(pck.dwValue); break;
 		}
-		Managers.FamilyData.MonthlyRewardBox = false;
 		reward.ShowReward("보상", OnRewardEnd);
 	}
 

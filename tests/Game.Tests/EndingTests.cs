@@ -47,6 +47,9 @@ public class EndingTests : GameTest
 			Player.Click("MessageBox(Clone)/OK");
 			Assert.True(Until(() => KakaoJavaSide.sentMessages.Any(m => m.Key == friend.id), 5f));
 			Player.Click("EndingRank(Clone)/BoastClose");
+			Player.Click("EndingResult_Panel(Clone)/Info");		// her abilities as she ends
+			Assert.True(Shown("StatusDetail(Clone)/Close"));
+			Player.Click("StatusDetail(Clone)/Close");
 
 			// closing the report keeps her ending: the job collection and the knights' ranking (2:24, 1:13, 3:7, 3:49)
 			Player.Click("EndingResult_Panel(Clone)/Close");

@@ -117,6 +117,8 @@ public class FestivalTests : GameTest
 		Assert.Equal(3000, Me.mailbox.Single().dwMoney);	// rank 1 of 2 recorders: reward 3
 		Assert.Equal("700", Label("KFLobby/LastWeek/Total/List/00000/Score"));
 		Assert.Equal("300", Label("KFLobby/LastWeek/Total/List/00001/Score"));
+		Player.Click("KFLobby/LastWeek/TabGame1");		// pang-pang's own ranking instead of the total
+		Assert.True(Shown("KFLobby/LastWeek/PangPang") && !Shown("KFLobby/LastWeek/Total"));
 		Player.Click("KFLobby/LastWeek/OK");
 		Assert.True(Shown("KFLobby/Ranking/Start"));
 		Assert.Equal(0, Me.kfScore[1]);
