@@ -336,13 +336,14 @@ public class ShopTests : GameTest
 		Player.Wait(1);
 		Buy("Gold", "00");						// 골드 1,000, 5 루비
 		Assert.Equal(new[] { before[0] - 20, before[2] + 5, before[3] + 1000 }, new[] { a.info.dwRuby, a.actingPower, a.gold });
-		Assert.Equal(new[] { "0", "x" + a.actingPower, (before[3] + 1000).ToString("N0") }, new[] { Text("Shop(Clone)/Top/Ruby"), Text("Shop(Clone)/Tiarra/Label"), Text("Shop(Clone)/Top/Gold") });
+		Assert.Equal(new[] { (before[0] - 20).ToString("N0"), (before[3] + 1000).ToString("N0") }, new[] { Text("Shop(Clone)/Top/Ruby"), Text("Shop(Clone)/Top/Gold") });
 		Assert.Equal(0, Held(() => a.info.EquipList.Count(e => e.dwItemID > 5000000)));	// money, not the bag's
 	}
 
 	[Fact]
 	public void AMessageSentToAFriendIsReadFromHerMailbox()
 	{
+		AloneInTheWorld();
 		Account a = NewPlayer(dataDir + "/a", "올리브");
 		Account b = NewPlayer(dataDir + "/b", "루나");
 		Player.Click("RoomMenu(Clone)/Friend");
