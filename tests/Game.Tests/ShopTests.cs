@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The shop, items, inventory, rewards, roulette, mail and purchases (0:34-0:38, 0:56, 1:5-1:7, 1:42, 1:43, 1:48, 2:43,
-// 2:44, 3:19, 3:20, 3:36, 3:37, 3:71, 3:72) and the marketing events (2:45-2:49, 1:41), played from the Player in the
+// 3:19, 3:20, 3:36, 3:37, 3:71, 3:72) and the marketing events (2:45-2:49, 1:41), played from the Player in the
 // room: each data folder is a device with its own Kakao user and account in the one server stand-in.
 public class ShopTests : GameTest
 {
