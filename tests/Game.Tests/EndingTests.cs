@@ -34,6 +34,7 @@ public class EndingTests : GameTest
 		Assert.True(Until(() => Player.Show().Contains("UIMessageBox \"퀘스트가 완료 되었습니다.\""), 120f));	// 2:8, the IMGUI notice
 		Assert.True(Until(() => Shown("NGEndingSeq(Clone)/EndingButton"), 60f));		// 0:49, after its message
 		Assert.DoesNotContain("UIMessageBox", Player.Show());
+		Assert.True(MonthEnd());
 		Player.Click("NGMonthlyResult(Clone)/Close");
 		Player.Click("NGEndingSeq(Clone)/EndingButton");
 
@@ -50,6 +51,9 @@ public class EndingTests : GameTest
 		Player.Click("MessageBox(Clone)/OK");
 		Assert.True(Until(() => KakaoJavaSide.sentMessages.Any(m => m.Key == friend.id), 5f));
 		Player.Click("EndingRank(Clone)/BoastClose");
+		Player.Click("EndingResult_Panel(Clone)/Info");		// her abilities as she ends
+		Assert.True(Shown("StatusDetail(Clone)/Close"));
+		Player.Click("StatusDetail(Clone)/Close");
 
 		// closing the report keeps her ending: the job collection and the knights' ranking (2:24, 1:13, 3:7, 3:49)
 		Player.Click("EndingResult_Panel(Clone)/Close");

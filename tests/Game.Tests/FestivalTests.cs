@@ -121,6 +121,8 @@ public class FestivalTests : GameTest
 		Assert.Equal(3000, Me.mailbox.Single().dwMoney);	// rank 1 of 2 recorders: reward 3
 		Assert.Equal("700", Label("KFLobby/LastWeek/Total/List/00000/Score"));
 		Assert.Equal("300", Label("KFLobby/LastWeek/Total/List/00001/Score"));
+		Player.Click("KFLobby/LastWeek/TabGame1");		// pang-pang's own ranking instead of the total
+		Assert.True(Shown("KFLobby/LastWeek/PangPang") && !Shown("KFLobby/LastWeek/Total"));
 		Player.Click("KFLobby/LastWeek/OK");
 		Assert.True(Shown("KFLobby/Ranking/Start"));
 		Assert.Equal(0, Me.kfScore[1]);
@@ -274,10 +276,10 @@ public class FestivalTests : GameTest
 	{
 		EnterRoom(dataDir, a => { a.actingPower = 0; FirstOfOctober(a); });
 		AnswerTheFestival(0);
-		Assert.True(Until(() => Label("MessageBox(Clone)/Text") == StringDefine.Get(1106), 5f));
+		Assert.True(Until(() => Label("MessageBox(Clone)/Text") == GameText(1106), 5f));
 		Player.Click("MessageBox(Clone)/Cancel");
 		AnswerTheFestival(1);
-		Assert.True(Until(() => Label("MessageBox(Clone)/Text") == StringDefine.Get(1106), 5f));
+		Assert.True(Until(() => Label("MessageBox(Clone)/Text") == GameText(1106), 5f));
 		Player.Click("MessageBox(Clone)/Cancel");
 		Managers.FamilyData.child.festivalType = (int)FestivalType.PICTURE;
 		Managers.Packet.SendTgCheck((byte)FestivalType.PICTURE);

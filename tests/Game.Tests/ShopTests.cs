@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The shop, items, inventory, rewards, roulette, mail and purchases (0:34-0:38, 0:56, 1:5-1:7, 1:42, 1:43, 1:48, 2:43,
-// 2:44, 3:19, 3:20, 3:36, 3:37, 3:71, 3:72) and the marketing events (2:45-2:49, 1:41), played from the Player in the
+// 3:19, 3:20, 3:36, 3:37, 3:71, 3:72) and the marketing events (2:45-2:49, 1:41), played from the Player in the
 // room: each data folder is a device with its own Kakao user and account in the one server stand-in.
 public class ShopTests : GameTest
 {
@@ -101,8 +101,8 @@ public class ShopTests : GameTest
 	{
 		Account a = NewPlayer(dataDir);
 		Player.Click("RoomMenu(Clone)/Shop");
-		UIManager.Inst.ngShop.Show(NGShop.eShopTab.Event);
-		Player.Frames(2);
+		Player.Click("Shop(Clone)/Tabs/Event");
+		Player.Frames(1);
 		Player.Click("Shop(Clone)/Event/Grid/00");	// 결혼 허가증 (PAY 1)
 		Player.Click("Shop(Clone)/ItemInfo/Buy");
 		Player.Wait(1);
@@ -173,31 +173,56 @@ public class ShopTests : GameTest
 		Assert.NotNull(Player.Find("Storage(Clone)/Inven/Grid/033"));
 	}
 
-	[Fact]
-	public void ARandomWallpaperTurnsTheWheelToTheWonItemAndThenShowsIt()
+	// A random box (the random wallpaper, DropItem 1009001 or 1009002) bought with an option chosen: the wheel turns to
+	// the won item, which is worn at once if asked.
+	static int RandomWallpaper(Account a, string info)
 	{
-		Account a = EnterRoom(dataDir, w =>
-		{
-			w.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.WallSlot, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = EnvHouseCommon.DefaultWall_ID, sItemCount = 1 });
-			w.info.dwRuby = 3;
-		});
-		Player.Click("RoomInput(Clone)");
-		Player.Click("Group/Furniture");
-		Player.Click("FurnitureInfo/Furniture/벽지");
-		Player.Click("Grid/MyRoom_WallBG02");
-		Player.Click("ChangeWnd/Tab1");			// 뽑기
-		Player.Click("ChangeWnd/Random");
-		Player.Click("ChangeWnd/ItemInfo/Buy");	// 랜덤 벽지, 3 루비: DropItem 1009001 or 1009002
+		Player.Click(info + "/RandomBoxType/2");
+		Assert.Equal("근력에 랜덤 옵션이 붙습니다.", Text(info + "/RandomBoxLabel"));
+		Player.Click(info + "/Buy");				// 3 루비
 		Assert.True(Until(() => Shown("Reward(Clone)/RandomBox"), 5f));
-		int won = Held(() => a.info.EquipList.Single(e => e.byItemState == (byte)DEPOSITORY_TYPE.INVEN).dwItemID);
-		Assert.Equal(0, a.info.dwRuby);
+		EquipItem won = Held(() => a.info.EquipList.Last());
+		Assert.Equal(2, won.byAbilIndex1);
 		Assert.Equal(new[] { "1009001", "1009002" }, Player.Find("Reward(Clone)/RandomBox/Grid").GetComponentsInChildren<RewardItem>().Select(i => i.sprItem.spriteName));
 		Assert.False(Shown("Reward(Clone)/Item(Clone)"));		// hidden while the wheel turns
 		Player.Wait(3.5f);
 		Assert.False(Shown("Reward(Clone)/RandomBox"));
 		float y = UIManager.Inst.ngReward.gcRandomBoxGrid.transform.localRotation.eulerAngles.y;
-		Assert.Equal(0f, Mathf.DeltaAngle(y, won == 1009001 ? 0f : 180f), 1);
-		Assert.Equal(won == 1009001 ? "기본 벽지" : "꽃무늬 벽지", Text("Reward(Clone)/Item(Clone)/Name"));
+		Assert.Equal(0f, Mathf.DeltaAngle(y, won.dwItemID == 1009001 ? 0f : 180f), 1);
+		Assert.Equal(won.dwItemID == 1009001 ? "기본 벽지" : "꽃무늬 벽지", Text("Reward(Clone)/Item(Clone)/Name"));
+		Player.Wait(2);
+		Assert.Equal("구입했습니다. 바로 착용하시겠습니까?", Text("MessageBox(Clone)/Text"));
+		Player.Click("MessageBox(Clone)/OK");
+		Player.Wait(1);
+		Assert.Equal(won.dwItemID, Held(() => a.Slot((byte)DEPOSITORY_TYPE.EQUIP, (short)UIIconType.WallSlot).dwItemID));
+		return won.dwItemID;
+	}
+
+	[Fact]
+	public void ARandomWallpaperFromTheDesignWindowOrTheShopTurnsTheWheelToTheWonItemWornAtOnce()
+	{
+		Account a = EnterRoom(dataDir, w =>
+		{
+			w.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.WallSlot, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = EnvHouseCommon.DefaultWall_ID, sItemCount = 1 });
+			w.info.dwRuby = 6;
+		});
+		Player.Click("RoomInput(Clone)");
+		Player.Click("Group/Furniture");
+		Player.Click("FurnitureInfo/Furniture/벽지");
+		Player.Click("Grid/MyRoom_WallBG02");
+		Player.Click("ChangeWnd/Tab1");			// 뽑기: its list once
+		Assert.Single(Player.Find("ChangeWnd/Random_Panel/Grid").GetComponentsInChildren<ShopItem>());
+		Player.Click("ChangeWnd/Random");
+		RandomWallpaper(a, "ChangeWnd/ItemInfo");
+		Assert.Equal(3, a.info.dwRuby);
+		Player.Click("ChangeWnd/Cancel");
+
+		Player.Click("RoomMenu(Clone)/Shop");
+		Player.Click("Shop(Clone)/Tabs/Furniture");
+		Player.Frames(1);
+		Player.Click("Shop(Clone)/Furniture/Grid/01");
+		RandomWallpaper(a, "Shop(Clone)/ItemInfo");
+		Assert.Equal(new[] { 0, 0 }, new[] { a.info.dwRuby, Managers.FamilyData.ruby });
 	}
 
 	[Fact]
@@ -270,13 +295,15 @@ public class ShopTests : GameTest
 		Assert.Equal(new[] { 1, 1 }, new[] { a.info.dwRuby, Managers.FamilyData.ruby });
 	}
 
+	// The town's roulette spends a coin and its prize lands in the world and on screen; ten ruby buy one coin (its two
+	// charge choices exclude each other); its tiara button leads to the shop's Tiara tab, where five ruby buy five
+	// tiaras, and the Gold tab beside it sells a thousand gold.
 	[Fact]
-	public void TheRouletteSpendsACoinAndItsPrizeLandsInTheWorldAndOnScreen()
+	public void TheRouletteSpendsACoinAndItsPrizeLandsInTheWorldAndOnScreenAndRubyBuysCoinsTiarasAndGold()
 	{
-		Account a = NewPlayer(dataDir);
-		a.info.byRulletCoin = 3;
-		Relaunch(dataDir);
-		UIManager.Inst.ngRoulette.Show(true);
+		Account a = EnterRoom(dataDir, w => { w.info.byRulletCoin = 3; w.info.dwRuby = 20; });
+		Player.Click("RoomMenu(Clone)/Town");
+		Player.Click("NGTownMenu_Panel(Clone)/Roulette");
 		Player.Frames(1);
 		Assert.Equal("3", Text("Roulette(Clone)/Top/Coin"));
 		Player.Click("Roulette(Clone)/Start");
@@ -286,14 +313,37 @@ public class ShopTests : GameTest
 		Assert.Equal(new[] { a.gold, a.info.dwRuby, a.info.byRulletCoin, Held(() => a.info.EquipList.Count) },
 			new[] { Managers.FamilyData.gold, Managers.FamilyData.ruby, Managers.FamilyData.rulletCoin, EntityMgr.Instance.playerInventory.InvenList.Count });
 		Assert.Equal(Managers.FamilyData.rulletCoin.ToString(), Text("Roulette(Clone)/Top/Coin"));
+
+		int[] before = { a.info.dwRuby, a.info.byRulletCoin, a.actingPower, a.gold };
+		Player.Click("Roulette(Clone)/Top/CoinShop");
+		Player.Click("Roulette(Clone)/Charge/One");
+		Player.Click("Roulette(Clone)/Charge/Ten");
+		Player.Click("Roulette(Clone)/Charge/One");
+		Assert.False(Player.Find("Roulette(Clone)/Charge/Ten").GetComponent<UIToggle>().value);
+		Player.Click("Roulette(Clone)/Charge/OK");
+		Player.Wait(1);
+		Assert.Equal(new[] { before[0] - 10, before[1] + 1 }, new[] { a.info.dwRuby, (int)a.info.byRulletCoin });
+
+		Player.Click("Roulette(Clone)/Top/TiaraShop");
+		Player.Frames(1);
+		Player.Click("Shop(Clone)/Tiara/Grid/00");	// 티아라 5개, 5 루비
+		Player.Click("Shop(Clone)/ItemInfo/Buy");
+		Player.Wait(1);
+		Buy("Gold", "00");						// 골드 1,000, 5 루비
+		Assert.Equal(new[] { before[0] - 20, before[2] + 5, before[3] + 1000 }, new[] { a.info.dwRuby, a.actingPower, a.gold });
+		Assert.Equal(new[] { (before[0] - 20).ToString("N0"), (before[3] + 1000).ToString("N0") }, new[] { Text("Shop(Clone)/Top/Ruby"), Text("Shop(Clone)/Top/Gold") });
+		Assert.Equal(0, Held(() => a.info.EquipList.Count(e => e.dwItemID > 5000000)));	// money, not the bag's
 	}
 
 	[Fact]
 	public void AMessageSentToAFriendIsReadFromHerMailbox()
 	{
+		AloneInTheWorld();
 		Account a = NewPlayer(dataDir + "/a", "올리브");
 		Account b = NewPlayer(dataDir + "/b", "루나");
-		UIManager.Inst.ngMailSend.Write(a.FamilyName, a.id, string.Empty);
+		Player.Click("RoomMenu(Clone)/Friend");
+		Assert.True(Until(() => Shown("Item " + a.id + "/Message"), 5f));
+		Player.Click("Item " + a.id + "/Message");
 		Player.Type("MailSend(Clone)/Message", "내일 축제에서 만나요");
 		Player.Click("MailSend(Clone)/Send");
 		Player.Wait(1);
@@ -362,6 +412,7 @@ public class ShopTests : GameTest
 		Player.Click("RoomMenu(Clone)/Shop");
 		Buy("Consumption", "03");				// 체력 차: 체력 +5
 		Buy("Consumption", "04");				// 선물 상자: 체력 물약 두 병
+		Assert.Equal("[FFFFFF]체력 물약 두 병이 든 상자.", Text("Shop(Clone)/Consumption/Grid/04/Option"));	// its contents are no option
 		Player.Click("Shop(Clone)/Storage");
 		Player.Click("Storage(Clone)/Inven/Grid/000");
 		Assert.Equal("사용", Text("Storage(Clone)/EquipButton/Label"));
@@ -379,40 +430,37 @@ public class ShopTests : GameTest
 		Assert.Equal("2", Slot("Inven/Grid/000").labelItemCount.text);
 	}
 
+	// The month's end: a reward box to pick, the growth report, then the special offer, which billing pays (the test's
+	// own call) with the rubies of its PAY row.
 	[Fact]
-	public void TheSpecialOfferAndTheRubyRefillGoToBillingAndTheRubyShop()
+	public void AMonthsEndGivesTheChosenRewardBoxThenTheSpecialOfferBillingPays()
 	{
-		Account a = NewPlayer(dataDir);
-		Assert.Equal(1, Managers.FamilyData.bySpecialPurchaseStep);
-		UIManager.Inst.ngSpecialPurchase.OpenSpecialPurchase();
-		Assert.Equal("75개", Text("SpecialPurchase(Clone)/Total"));	// PAY 201
-		Player.Click("SpecialPurchase(Clone)/Purchase");
-		Player.Wait(1);
-		Assert.Equal("결제가 완료되지 않았습니다.", Text("MessageBox(Clone)/Text"));
-		Player.Click("MessageBox(Clone)/OK");
-		Assert.Equal(0, a.info.dwRuby);
-
-		Managers.uiRubyManager.RefillRuby();
-		Player.Click("MessageBox(Clone)/OK");
-		Assert.Equal(NGShop.eShopTab.Ruby, UIManager.Inst.ngShop.panelShop.GetCurOpenTab());
-		Assert.True(UIManager.Inst.ngShop.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void AMonthEndRewardBoxGivesTheChosenCandidate()
-	{
-		Account a = NewPlayer(dataDir);
-		Managers.FamilyData.MonthlyRewardBox = true;	// the month's end said a box is due
-		UIManager.Inst.ngRewardBox.RewardRequest(true);
-		Player.Wait(1);
+		Account a = EnterRoom(dataDir);
+		ScheduleTests.Plan(20101, 20201, 10101);
+		Player.Click("MonthlySchedule_Panel(Clone)/Start");
+		Assert.True(Until(() => !string.IsNullOrEmpty(Label("RewardBox(Clone)/Box2/Label")) && !Shown("Reward(Clone)"), 120f));
 		int[] offer = Held(() => a.rewardOffer[1]);
+		int[] before = Held(() => new[] { a.actingPower, a.gold, 0, 0, 0, 0, a.info.dwRuby, a.info.byRulletCoin });
 		string[] names = { "티아라", "골드", "", "", "", "", "루비", "룰렛 코인" };
 		Assert.Equal(names[offer[0]] + " x" + offer[1], Text("RewardBox(Clone)/Box2/Label"));
 		Player.Click("RewardBox(Clone)/Box2");
 		Player.Wait(1);
 		Assert.Equal("보상", Text("Reward(Clone)/Title"));
-		Assert.Equal(offer[1], Held(() => new[] { a.actingPower - 10, a.gold - 1000, 0, 0, 0, 0, a.info.dwRuby, a.info.byRulletCoin })[offer[0]]);
+		Assert.Equal(before[offer[0]] + offer[1], Held(() => new[] { a.actingPower, a.gold, 0, 0, 0, 0, a.info.dwRuby, a.info.byRulletCoin })[offer[0]]);
 		Assert.Equal(new[] { a.gold, a.info.dwRuby, a.info.byRulletCoin }, new[] { Managers.FamilyData.gold, Managers.FamilyData.ruby, Managers.FamilyData.rulletCoin });
+		Assert.True(Until(() => UIManager.Inst.ngMonthlyResult.gameObject.activeSelf, 5f));
+
+		int ruby = a.info.dwRuby;
+		Player.Click("NGMonthlyResult(Clone)/Close");
+		Assert.Equal("75개", Text("SpecialPurchase(Clone)/Total"));	// PAY 201
+		GoogleIAB.testPurchaseSucceeds = true;
+		try
+		{
+			Player.Click("SpecialPurchase(Clone)/Purchase");
+			Player.Wait(1);
+		}
+		finally { GoogleIAB.testPurchaseSucceeds = false; }
+		Assert.Equal(new[] { ruby + 75, ruby + 75 }, new[] { a.info.dwRuby, Managers.FamilyData.ruby });
 	}
 
 	[Fact]
