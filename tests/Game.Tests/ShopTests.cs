@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -340,6 +341,8 @@ public class ShopTests : GameTest
 	{
 		AloneInTheWorld();
 		Account a = NewPlayer(dataDir + "/a", "올리브");
+		Directory.CreateDirectory(dataDir + "/b");
+		KakaoFriend(dataDir + "/b", a.id, a.FamilyName);	// her Kakao friend
 		Account b = NewPlayer(dataDir + "/b", "루나");
 		Player.Click("RoomMenu(Clone)/Friend");
 		Assert.True(Until(() => Shown("Item " + a.id + "/Message"), 5f));
