@@ -101,7 +101,7 @@ public partial class GameServer
 	{
 		Account a = c.account;
 		bool ok = a.info != null && a.info.dwRuby >= ImmediateEndingRuby;
-		if (ok) a.info.dwRuby -= ImmediateEndingRuby;
+		if (ok) { a.info.dwRuby -= ImmediateEndingRuby; SendMoney(c); }
 		var p = new sendPacket(0x1E, 4);
 		p.InsertBYTE((byte)(ok ? 1 : 0));
 		c.socket.Send(p.Data);

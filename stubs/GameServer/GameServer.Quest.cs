@@ -156,24 +156,19 @@ public partial class GameServer
 		if (!a.quests.TryGetValue(index, out q) || q.byState != 3) return;
 		var row = QuestRow(index);
 		for (int n = 1; n <= 3; n++)
-			GiveReward(a, row.Int("bDropType0" + n), row.Int("dDropValue0" + n), row.Int("nRate" + n));
+			GiveReward(c, row.Int("bDropType0" + n), row.Int("dDropValue0" + n), row.Int("nRate" + n));
 		a.quests.Remove(index);
 		a.completedQuests.Add(index);
 		Reply(c, 0x65, 0x02, Copy(q, 4));
 	}
 
-	// Reward kinds as the client shows them: 1 tiara, 2 gold, 3 ability, 4 sociality, 5 item, 6 ruby (7 roulette coins: kept by the roulette).
-	static void GiveReward(Account a, int type, int value, int count)
+	// Reward kinds as the client shows them: 1 tiara, 2 gold, 3 ability, 4 sociality, 5 item, 6 ruby (7 roulette coins: kept
+	// by the roulette). The client shows the reward and learns the new values from the server.
+	void GiveReward(Conn c, int type, int value, int count)
 	{
-		switch (type)
-		{
-		case 1: a.actingPower += (short)count; break;
-		case 2: a.gold += count; break;
-		case 3: a.AddAbility(value, count); break;
-		case 4: if (a.info != null) a.info.fSociality += count; break;
-		case 5: if (a.info != null) a.info.EquipList.Add(new EquipItem { dwItemID = value, sItemCount = 1, sSlot = (short)(100 + a.info.EquipList.Count) }); break;
-		case 6: if (a.info != null) a.info.dwRuby += count; break;
-		}
+		if (type == 3) { c.account.AddAbility(value, count); Reply(c, 0x08, 0x04, c.account.state); }
+		else if (type == 5) GiveReward(c, RewardType.eItem, value);
+		else if (type >= 1 && type <= 6) GiveReward(c, type == 6 ? RewardType.eRuby : (RewardType)(type - 1), count);
 	}
 
 	// This month's main quests: one schedule of each kind the table has (first row of each), once, for gold.
@@ -229,7 +224,7 @@ public partial class GameServer
 		Account a = c.account;
 		foreach (revPck_MainQuestInfo m in a.mainQuests.Where(m => m.dwCurCnt >= m.dwTargetCnt).ToList())
 		{
-			GiveReward(a, m.byRewordType, m.dwRewordIndx, m.dwRewordCnt);
+			GiveReward(c, m.byRewordType, m.dwRewordIndx, m.dwRewordCnt);
 			a.mainQuests.Remove(m);
 			a.mainQuestsDone++;
 			m.byState = 3;
@@ -302,9 +297,9 @@ public partial class GameServer
 		if (row != null && a.events.Contains(req.dwEventID))
 		{
 			res.nMoney = row.Int("nMoney");
-			a.gold += res.nMoney;
+			if (res.nMoney != 0) GiveReward(c, RewardType.eGold, res.nMoney);
 			res.dwAddItem = row.Int("dwAddItem");
-			if (res.dwAddItem != 0) GiveReward(a, 5, res.dwAddItem, 1);
+			if (res.dwAddItem != 0) GiveReward(c, RewardType.eItem, res.dwAddItem);
 			for (int n = 1; n <= 2; n++)
 				if (row.Int("byAbility" + n) != 0)
 				{
@@ -312,6 +307,7 @@ public partial class GameServer
 					res.AbilityIndexList.Add(new UpdateAbility { byAbilityIndex = (byte)row.Int("byAbility" + n), sValue = (short)row.Int("sValue" + n) });
 				}
 			res.byCount = (byte)res.AbilityIndexList.Count;
+			if (res.byCount > 0) Reply(c, 0x08, 0x04, a.state);
 		}
 		Reply(c, 0x57, 10, res);
 	}

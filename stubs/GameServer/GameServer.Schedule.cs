@@ -127,7 +127,7 @@ public partial class GameServer
 		var req = Read<sendPck_BreakAgeLimit>(packet);
 		Account a = c.account;
 		bool ok = a.info != null && a.info.dwRuby >= 3;
-		if (ok) { a.info.dwRuby -= 3; a.info.dwBreakAgeFlag |= 1 << req.byType; }
+		if (ok) { a.info.dwRuby -= 3; a.info.dwBreakAgeFlag |= 1 << req.byType; SendMoney(c); }
 		Reply(c, 0x1D, 0x48, new revPck_BreakAgeLimit { byResult = (byte)(ok ? 1 : 0), byType = req.byType, dwFlagValue = a.info == null ? 0 : a.info.dwBreakAgeFlag });
 	}
 

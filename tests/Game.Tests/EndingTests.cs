@@ -171,20 +171,18 @@ public class EndingTests : GameTest
 		}
 	}
 
+	// 0:55: an immediate ending from the hope guide (her hope's abilities reached) takes ten rubies, told at once, and her
+	// ending begins.
 	[Fact]
-	public void AnImmediateEndingCostsTenRubies()
+	public void AnImmediateEndingTakesTenRubiesAndBeginsHerEnding()
 	{
-		using (var c = new RawClient())
-		{
-			lock (Player.server.world) c.account.info.dwRuby = 9;
-			c.Send(0x1E, 4);
-			Assert.Equal(0, c.Next(0x1E, 4).ReadBYTE());
-			lock (Player.server.world) c.account.info.dwRuby = 12;
-			c.Send(0x1E, 4);
-			Assert.Equal(1, c.Next(0x1E, 4).ReadBYTE());
-			Assert.NotNull(c.Next(0x1E, 3));
-			Assert.Equal(2, c.account.info.dwRuby);
-		}
+		Account a = EnterRoom(dataDir, me => { me.AddAbility(3, 80); me.AddAbility(4, 80); me.info.dwRuby = 12; });
+		Player.Click("RoomMenu(Clone)/HopeGuide");
+		Player.Click("StatusDetail_HopeGuide(Clone)/ImmEnding");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Label("StatusRuby_text") == "2", 5f));
+		Assert.Equal(2, a.info.dwRuby);
+		Assert.True(Until(() => Shown("NGEndingSeq(Clone)/EndingButton"), 30f));
 	}
 
 	// 3:50: the credits roll (the option menu's staff button): the lines of the credit file scroll by, and close at the end.

@@ -8,7 +8,7 @@ using Xunit;
 public class ScheduleTests : GameTest
 {
 	// The planner's card of a schedule (its name label is what the player reads).
-	static string Card(int key)
+	internal static string Card(int key)
 	{
 		NGScheduleItem item = UnityEngine.Object.FindObjectsOfType<NGScheduleItem>().First(i => i.nScheduleIndex == key && i.gameObject.activeInHierarchy);
 		return item.transform.parent.name + "/" + item.name + "/BG";
@@ -115,25 +115,8 @@ public class ScheduleTests : GameTest
 		Assert.True(Until(() => a.completedQuests.Contains(3), 120f));
 		Assert.Equal(gold - 400 + 200, a.gold);		// ten days of the lesson at 40, the quest's 200 gold
 		Assert.Contains("퀘스트 보상", Player.Show());
+		Assert.True(Until(() => Label("StatusGold_text") == a.gold.ToString("N0"), 5f));
 		Assert.True(Until(() => a.quests.ContainsKey(4), 5f));		// its follow-up starts once it is done
-	}
-
-	[Fact]
-	public void ALockedJobAsksBeforeSpendingRubiesOnItsAgeLimit()
-	{
-		Account a = EnterRoom(dataDir);
-		a.info.dwRuby = 5;
-		Player.Click("Status_Anchor(Clone)/Calendar");
-		Player.Click("Menu/Alba");
-		Player.Click(Card(11001));
-		Player.Click("MessageBox(Clone)/Cancel");
-		Player.Wait(1);
-		Assert.Equal(5, a.info.dwRuby);
-		Player.Click(Card(11001));
-		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => Managers.FamilyData.dwBreakAgeFlag == 1 << 10, 5f));
-		Assert.Equal(2, a.info.dwRuby);
-		Assert.Null(Player.Find(Card(11001).Replace("/BG", "/Disable")));
 	}
 
 	// The run of a job: each day goes well while she meets its requirement (here half of its strength 40), the job pays its

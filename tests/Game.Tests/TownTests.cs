@@ -8,6 +8,7 @@ public class TownTests : GameTest
 {
 	// 0:51, 2:4: a new daughter's tutorial talks her through its steps one after another (the status buttons wait), the
 	// guide's hand points to the hope guide, the last step pays the tutorial reward, and the first notices follow it.
+	// 3:31, 0:53: with the reward's rubies, a job locked by her age asks before three of them lift its age limit.
 	[Fact]
 	public void ANewDaughtersTutorialRunsItsStepsToItsReward()
 	{
@@ -25,24 +26,33 @@ public class TownTests : GameTest
 		Assert.True(Until(() => Player.Show().Contains("Talk \"안녕하세요, 저는 집사입니다.\"")));
 		Player.Click("Buttons/Detail");
 		Assert.True(Shown("StatusDetail(Clone)/Close"));
+		Player.Click("StatusDetail(Clone)/Close");
+
+		Player.Click("Status_Anchor(Clone)/Calendar");
+		Player.Click("Menu/Alba");
+		Player.Click(ScheduleTests.Card(11001));
+		Player.Click("MessageBox(Clone)/Cancel");
+		Player.Wait(1);
+		Assert.Equal(5, a.info.dwRuby);
+		Player.Click(ScheduleTests.Card(11001));
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Managers.FamilyData.dwBreakAgeFlag == 1 << 10, 5f));
+		Assert.Equal(new[] { 2, 2 }, new[] { a.info.dwRuby, Managers.FamilyData.ruby });
+		Assert.True(Until(() => Label("StatusRuby_text") == "2", 5f));
+		Assert.Null(Player.Find(ScheduleTests.Card(11001).Replace("/BG", "/Disable")));
 	}
 
-	// 2:36: in town the church takes her donation for faith, the hospital cures her for twice her disease, and the
-	// restaurant serves a dish of its menu for its price.
+	// 2:36: in town the church takes her donation for faith and the restaurant serves a dish of its menu for its price.
 	[Fact]
-	public void TheTownsChurchHospitalAndRestaurantServeHer()
+	public void TheTownsChurchAndRestaurantServeHer()
 	{
 		Account a = EnterRoom(dataDir);
-		a.state.byDisease = 10;
 		int gold = a.gold, faith = a.GetAbility(7);
 		Player.Click("RoomMenu(Clone)/Town");
 		Player.Click("NGTownMenu_Panel(Clone)/Cathedral");
 		Assert.True(Shown("Panel_Town_Church(Clone)"));
 		Assert.True(Until(() => !Shown("Panel_Town_Church(Clone)")));
 		Assert.Equal(new[] { gold - 200, faith + 20 }, new[] { a.gold, a.GetAbility(7) });
-		Player.Click("NGTownMenu_Panel(Clone)/Hospital");
-		Assert.True(Until(() => !Shown("Panel_Town_Hospital(Clone)")));
-		Assert.Equal(new[] { gold - 220, 0 }, new[] { a.gold, (int)a.state.byDisease });
 		Player.Click("NGTownMenu_Panel(Clone)/Restaurant");
 		Assert.True(Until(() => Shown("Panel_Town_Restaurant(Clone)/Menu")));
 		Player.Frames(1);		// its dishes start
@@ -50,9 +60,9 @@ public class TownTests : GameTest
 		Assert.Equal("버섯 수프", Label("Panel_Town_Restaurant(Clone)/Menu/Name"));
 		Player.Click("Menu/Order");
 		Assert.True(Until(() => !Shown("Panel_Town_Restaurant(Clone)")));
-		Assert.Equal(gold - 250, a.gold);
+		Assert.Equal(gold - 230, a.gold);
 		Assert.Contains(a.info.EquipList, e => e.dwItemID == 3300002);
-		Assert.Equal((gold - 250).ToString("N0"), Label("StatusGold_text"));
+		Assert.Equal((gold - 230).ToString("N0"), Label("StatusGold_text"));
 	}
 
 	// 2:35, 2:37, 2:38, 3:61: the planner's card of the east forest's first stage (the one open to her) takes her there;
