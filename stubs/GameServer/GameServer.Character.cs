@@ -56,8 +56,11 @@ public partial class GameServer
 		c.socket.Send(answer.Data);
 	}
 
-	// A new family and daughter, as the player made them: names, birthday, father type, hope; she starts in her room
-	// (zone 2) at ten, with the first tutorial step ahead unless she skipped it.
+	// A new family and daughter, as the player made them: names, birthday, father type, hope, and a blood type of her
+	// own (the creation does not ask one: 1-4, StringDefine.BloodName); she starts in her room (zone 2) at ten, on the
+	// calendar's first day, with the first tutorial step ahead unless she skipped it.
+	static readonly System.Random bloodRandom = new System.Random();
+
 	[Packet(0x01, 0x03)]
 	void CharacterCreate(Conn c, revPacket packet)
 	{
@@ -71,7 +74,7 @@ public partial class GameServer
 				sid = world.NewId(), ucid = world.NewId(), ufid = world.NewId(),
 				byParentNameLen = Len(req.f2name), parentName = req.f2name, parentAge = req.page, parentM = req.pmon, parentD = req.pday,
 				byChildNameLen = Len(req.name), childName = req.name, childAge = 10, childM = req.mon, childD = req.day,
-				blood = req.bg, horoscope = Horoscope(req.mon, req.day), faceType = req.faceType, hairType = req.hairType,
+				blood = req.bg != 0 ? req.bg : (byte)bloodRandom.Next(1, 5), horoscope = Horoscope(req.mon, req.day), faceType = req.faceType, hairType = req.hairType,
 				hairColor = req.hairColor, skinColor = req.skinColor, eyeColor = req.eyeColor, byTatooType = req.tatooType,
 				nTargetEnding = req.TEndIndex, zoneid = 2, byFamilyRanking = 1,
 				byMaxInvenSlot = 30, byPetInvenSlot = 4, byEquipPetSlot = 100, bySex = req.bySex, byPrefer = req.byPrefer,
@@ -94,10 +97,10 @@ public partial class GameServer
 				a.info.sEndingSlotCount = family.sEndingSlotCount;
 				a.left = a.monthEnded = false;
 				a.months = 0;
-				a.dayIndex = 1;
 				a.ending = null;
 				System.Array.Clear(a.schedules);
 			}
+			SetDay(a, 1);
 		}
 		Reply(c, 0x01, 0x03, new revPck_CharacterCreate { nUID = a.info.ufid, byFamilyNameLength = Len(a.info.szCFamilyName), strFamilyName = a.info.szCFamilyName, byNameLength = Len(a.info.childName), strName = a.info.childName });
 	}
@@ -137,7 +140,8 @@ public partial class GameServer
 		c.socket.Send(answer.Data);
 	}
 
-	// The game start: her abilities, then the family and daughter (the client enters her zone on the latter).
+	// The game start: her abilities and today (her status shows its day as the room opens), then the family and
+	// daughter (the client enters her zone on the latter).
 	[Packet(0x07)]
 	void GameStart(Conn c, revPacket packet)
 	{
@@ -145,6 +149,7 @@ public partial class GameServer
 		if (a == null || a.info == null) return;
 		a.info.itemcount = (short)a.info.EquipList.Count;
 		Reply(c, 0x08, 0x04, a.state);
+		Reply(c, 0x1D, 3, new revPck_DayIndex { dwDayIndex = a.dayIndex });
 		SendShopLogin(c);
 		SendPetLogin(c);
 		SendKFLogin(c);

@@ -44,7 +44,8 @@ public partial class GameServer
 
 	void SendActingPower(Conn c)
 	{
-		Reply(c, 0x1D, 5, new revPck_ScheduleActPower { wActingPower = c.account.actingPower, wMaxActingPower = c.account.maxActingPower });
+		short remain = (short)c.account.TiaraRemain();
+		Reply(c, 0x1D, 5, new revPck_ScheduleActPower { wActingPower = c.account.actingPower, wMaxActingPower = c.account.maxActingPower, wRemainSec = remain });
 	}
 
 	// 라이벌은 딸이 가장 잘하는 종목 (전투, 댄스, 요리 가운데) 으로 도전한다

@@ -90,7 +90,12 @@ public partial class GameServer
 		foreach (revPck_CurrQuest q in a.quests.Values) Reply(c, 0x65, 0x02, Copy(q, 1));
 		foreach (var row in Tables.Rows(world.gameDir, "Quest").Where(r => r.Int("bQuestStartType01") == 0 && r.Int("bQuestType") != 5 && r.Int("dServerIndex") != 1))
 			StartQuest(c, row.Int("dServerIndex"));
-		foreach (revPck_MainQuestInfo m in a.mainQuests) Reply(c, 0x65, 0x21, m);
+		// the main quests, each with the count of main quests done (the quest box's count); none: an empty slot with it
+		foreach (revPck_MainQuestInfo m in a.mainQuests.DefaultIfEmpty(new revPck_MainQuestInfo { bySlot = 1, byState = 1 }))
+		{
+			m.byCompleteQuestCont = (byte)a.mainQuestsDone;
+			Reply(c, 0x65, 0x21, m);
+		}
 	}
 
 	// Back in the room: the quests, and once the month's schedules are all run, the month's end.

@@ -78,22 +78,30 @@ public partial class GameServer
 		ReplyBytes(c, 0x59, 0x46, (byte)(ok ? 1 : 0));
 	}
 
-	// The month's last schedule: her stamina changes by her diet (robust +2, modest -1, diet -2) and one ability grows by
-	// her blood type (A morality, B sensitivity, O strength, AB intelligence). The client keeps both changes and tells
-	// them in the chat once she is home (GameRoom.funcMonthlyStat); her abilities with them go out at the month's end.
-	static readonly int[] DIET_STAMINA = { 0, 0, 2, -1, -2 }, BLOOD_ABILITY = { 0, MORALITY, 9, 2, 3 };
+	// The month's last schedule: her stamina changes by her diet (robust +2, modest -1, diet -2) and her abilities by her
+	// blood type as the growth report tells it (NGMonthlyResult: A morality +3 and stress +2, B stress -2, O nothing, AB
+	// sensitivity +2). The client keeps both changes and tells them in the chat once she is home (GameRoom.funcMonthlyStat);
+	// her abilities with them go out at the month's end.
+	static readonly int[] DIET_STAMINA = { 0, 0, 2, -1, -2 };
+	static readonly int[][] BLOOD_ABILITY = { new int[0], new[] { MORALITY, 3, STRESS, 2 }, new[] { STRESS, -2 }, new int[0], new[] { 9, 2 } };
 
 	void MonthlyStats(Conn c)
 	{
 		Account a = c.account;
 		int stamina = a.info.byDietType < DIET_STAMINA.Length ? DIET_STAMINA[a.info.byDietType] : 0;
-		int ability = a.info.blood < BLOOD_ABILITY.Length ? BLOOD_ABILITY[a.info.blood] : 0;
+		int[] blood = a.info.blood < BLOOD_ABILITY.Length ? BLOOD_ABILITY[a.info.blood] : new int[0];
+		var update = new revPck_UpdateAbility { byType = 1 };
+		for (int i = 0; i < blood.Length; i += 2)
+		{
+			int value = Math.Max(blood[i + 1], -a.GetAbility(blood[i]));		// no ability below 0
+			if (value != 0) update.UpdateAbilityList.Add(new UpdateAbility { byAbilityIndex = (byte)blood[i], sValue = (short)value });
+		}
+		update.byCount = (byte)update.UpdateAbilityList.Count;
 		if (stamina != 0) Reply(c, 0x1D, 12, new revPck_ScheduleMonthlyStamina { nValue = stamina });
-		if (ability != 0)
-			Reply(c, 0x1D, 6, new revPck_UpdateAbility { byType = 1, byCount = 1, UpdateAbilityList = { new UpdateAbility { byAbilityIndex = (byte)ability, sValue = 1 } } });
+		if (update.byCount != 0) Reply(c, 0x1D, 6, update);
 		a.AddAbility(1, stamina);
-		if (ability != 0) a.AddAbility(ability, 1);
-		a.monthlyStats = stamina != 0 || ability != 0;
+		foreach (UpdateAbility u in update.UpdateAbilityList) a.AddAbility(u.byAbilityIndex, u.sValue);
+		a.monthlyStats = stamina != 0 || update.byCount != 0;
 	}
 
 	void MonthlyStatsKept(Conn c)

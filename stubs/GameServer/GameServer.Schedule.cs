@@ -1,5 +1,5 @@
 // Stand-in for the game server: the monthly schedule (a month costs a tiara), its run (success days, stat changes and pay from the schedule
-// table), the town's church and hospital, and the calendar.
+// table), her condition (sick, misbehaving), the town's church and hospital, and the calendar.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,10 +42,10 @@ public partial class GameServer
 		Reply(c, 0x1D, 32, new revPck_ScheduleProgressCheck { byResult = 1, byType = (byte)(a.curSchedule / 10000), byKind = (byte)(a.curSchedule % 10000 / 100), byKind2 = (byte)(a.curSchedule % 100) });
 	}
 
-	// Runs one schedule: each of its days succeeds while the daughter meets its required abilities (the share of the
-	// requirement she has), and a helper friend's day (after them) succeeds; the abilities grow by the table's values for
-	// the share of days that succeeded (losses in full); a job pays its cost per day that succeeded, a lesson costs it per
-	// day, resting costs by family rank and age.
+	// Runs one schedule: its success rate (SuccessRate, as its card shows it) is the share of its days that succeed, and
+	// a helper friend's day (after them) succeeds; the abilities grow by the table's values for the share of days that
+	// succeeded (losses in full); a job pays its cost per day that succeeded, a lesson costs it per day, resting costs by
+	// family rank and age. The month's last one judges her condition.
 	// A field schedule takes her to the field instead (GameServer.Field.cs).
 	[Packet(0x1D, 52)]
 	void ScheduleProgress(Conn c, revPacket packet)
@@ -56,12 +56,8 @@ public partial class GameServer
 		int id = req.byType * 10000 + req.byKind * 100 + req.byKind2;
 		var row = Tables.Row(world.gameDir, "Schedule", id);
 		if (row == null) return;
-		float share = 1f;
-		for (int i = 1; i <= 2; i++)
-			if (row.Int("byreqability" + i) != 0 && row.Int("wreqvalue" + i) > 0)
-				share = Math.Min(share, (float)a.GetAbility(row.Int("byreqability" + i)) / row.Int("wreqvalue" + i));
-		if (a.rubySchedule) share = 1f;		// a month run with a ruby: every day goes well
-		int success = (int)Math.Round(ScheduleDays * Math.Max(0f, share)), help = a.helper != null ? 1 : 0;
+		int rate = a.rubySchedule ? 100 : SuccessRate(a, row);		// a month run with a ruby: every day goes well
+		int success = (int)Math.Round(ScheduleDays * rate / 100f), help = a.helper != null ? 1 : 0;
 		for (int i = 1; i <= 6; i++)
 		{
 			int ability = row.Int("byability" + i), value = row.Int("nmaxvalue" + i);
@@ -78,21 +74,58 @@ public partial class GameServer
 		else cost *= -ScheduleDays;
 		a.gold += cost;
 		a.scheduleRuns[type] = a.scheduleRuns.GetValueOrDefault(type) + 1;
-		if (id == SickSchedule) a.state.byDisease = 0;		// the days ill at home heal her
-		a.dayIndex += ScheduleDays;
+		if (id == SickSchedule && a.state.byDisease > 0) { a.state.byDisease = 0; SendCondition(c); }		// the days ill at home heal her
+		SetDay(a, a.dayIndex + ScheduleDays);
 		int slot = Array.IndexOf(a.schedules, id);
 		if (slot >= 0) a.schedules[slot] = 0;
 		Reply(c, 0x1D, 52, new revPck_ScheduleProgress { byType = req.byType, byKind = req.byKind, byKind2 = req.byKind2, nCost = cost,
 			byDayCount = (byte)(ScheduleDays + help), byRealDayCount = ScheduleDays, dwSuccessFlag = (1 << success) - 1 | help << ScheduleDays });
 		a.monthEnded = a.schedules.All(s => s == 0);
 		if (a.monthEnded) a.rubySchedule = false;
-		if (a.monthEnded) MonthlyStats(c);
+		if (a.monthEnded) { Condition(c); MonthlyStats(c); }
 		if (type == 1 && success == ScheduleDays)		// a job done well every day: its employer's event follows it
 		{
 			a.events.Add(EmployerEvent);
 			Reply(c, 0x57, 8, new revPck_EventStart { dwEventIndex = EmployerEvent, dwNPCID = Employer, byEventNPCType = 1 });
 		}
 		ScheduleDone(c, type, id);
+	}
+
+	// Today: the calendar table's day (its key), which friends see as her date (growupM, growupD).
+	void SetDay(Account a, int dayIndex)
+	{
+		a.dayIndex = dayIndex;
+		var day = Tables.Row(world.gameDir, "Calendar", dayIndex);
+		if (a.info != null && day != null) { a.info.growupM = (byte)day.Int("byMonth"); a.info.growupD = (byte)day.Int("byDay"); }
+	}
+
+	// The share of days that go well, as the schedule's card shows it (NGScheduleTooltip): for a job the mean of what
+	// she has of each required ability (each up to all of it), for the rest what her stress leaves of the most (100).
+	static int SuccessRate(Account a, Dictionary<string, string> row)
+	{
+		if (row.Int("bytype") != 1) return Math.Max(0, Math.Min(100, 100 - a.GetAbility(STRESS)));
+		var shares = Enumerable.Range(1, 2).Where(i => row.Int("byreqability" + i) != 0 && row.Int("wreqvalue" + i) > 0)
+			.Select(i => Math.Max(0, Math.Min(100, a.GetAbility(row.Int("byreqability" + i)) * 100 / row.Int("wreqvalue" + i)))).ToList();
+		return shares.Count == 0 ? 100 : shares.Sum() / shares.Count;
+	}
+
+	// Her condition at the month's end follows her stress: sick by what it passes her stamina, misbehaving by what it
+	// passes her morality (the planner warns of both, a sick daughter spends her next schedule ill at home, the hospital
+	// cures her for twice her disease); a change is told to her (0x1D/10).
+	void Condition(Conn c)
+	{
+		Account a = c.account;
+		int stress = a.GetAbility(STRESS);
+		byte disease = (byte)Math.Max(0, Math.Min(255, stress - a.GetAbility(1))), misdeed = (byte)Math.Max(0, Math.Min(255, stress - a.GetAbility(MORALITY)));
+		if (disease == a.state.byDisease && misdeed == a.state.byMisdeed) return;
+		a.state.byDisease = disease;
+		a.state.byMisdeed = misdeed;
+		SendCondition(c);
+	}
+
+	void SendCondition(Conn c)
+	{
+		Reply(c, 0x1D, 10, new revPck_ScheduleState { bySickState = c.account.state.byDisease, byBadState = c.account.state.byMisdeed, byLoveState = c.account.state.byLove });
 	}
 
 	// Today (asked at login), with the tiaras she has to plan a month.
@@ -162,6 +195,7 @@ public partial class GameServer
 			a.state.byDisease = 0;
 			result = (byte)GameRoom.cureRes.enum_cureRes.eSUCCESS;
 			SendMoney(c);
+			SendCondition(c);
 		}
 		Reply(c, 0x1D, 17, new revPck_Cure { byResult = result });
 	}

@@ -375,7 +375,7 @@ public partial class GameServer
 		if (ok)
 		{
 			a.info.dwRuby -= 5;
-			if (abil == 10) a.AddAbility(10, -a.GetAbility(10)); else a.AddAbility(77, -a.GetAbility(77));
+			if (abil == 10) { a.AddAbility(10, -a.GetAbility(10)); Condition(c); } else a.AddAbility(77, -a.GetAbility(77));
 			SendMoney(c);
 			Reply(c, 0x08, 0x04, a.state);
 		}

@@ -110,6 +110,9 @@ public partial class GameServer
 				lock (world) Dispatch(c, data);
 			}
 			if (!any) Thread.Sleep(1);
+			// a tiara that comes back on its time is told at once (the client counts down to it)
+			foreach (Account due in list.Where(c => !c.session && c.account?.info != null && c.account.tiaraAt != default(DateTime) && DateTime.Now >= c.account.tiaraAt).Select(c => c.account).Distinct().ToList())
+				lock (world) foreach (Conn c in list.Where(c => !c.session && c.account == due)) SendActingPower(c);
 		}
 	}
 

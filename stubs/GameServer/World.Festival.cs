@@ -6,6 +6,7 @@ using System.Collections.Generic;
 public partial class Account
 {
 	public short actingPower = 10, maxActingPower = 10;	// 티아라 (행동력)
+	public DateTime tiaraAt;							// 다음 티아라가 차는 때 (최대보다 적을 때)
 	public byte festivalType, festivalRival;			// 수확제에 고른 종목, 라이벌의 종목
 	public int festivalYear = -1;						// 수확제에 나간 해 (딸 나이)
 	public int[] bracket;								// 전투 토너먼트 대진표 (sid), 진 라운드 + 1, 딸의 라운드, 치른 라운드
@@ -22,6 +23,15 @@ public partial class Account
 	public bool kfRewardTaken;
 	public int kfRankRewards;
 	public readonly List<byte[]> seseseLogs = new List<byte[]>();
+
+	// 티아라는 최대보다 적으면 TIARA_SECONDS 마다 하나씩 찬다. 다음 것까지 남은 초 (최대면 0)
+	public int TiaraRemain()
+	{
+		if (actingPower < maxActingPower && tiaraAt == default(DateTime)) tiaraAt = DateTime.Now.AddSeconds(World.TIARA_SECONDS);
+		for (; actingPower < maxActingPower && DateTime.Now >= tiaraAt; tiaraAt = tiaraAt.AddSeconds(World.TIARA_SECONDS)) actingPower++;
+		if (actingPower >= maxActingPower) tiaraAt = default(DateTime);
+		return tiaraAt == default(DateTime) ? 0 : (int)Math.Ceiling((tiaraAt - DateTime.Now).TotalSeconds);
+	}
 
 	// 주가 바뀌었으면 이번 주 기록이 지난주 기록이 된다
 	public void KFWeekCheck()
@@ -46,5 +56,6 @@ public partial class Account
 
 public partial class World
 {
+	public const int TIARA_SECONDS = 600;		// 티아라 하나가 차는 시간
 	public static int Week { get { return (int)((DateTime.Now - new DateTime(2000, 1, 3)).TotalDays / 7); } }
 }

@@ -391,19 +391,23 @@ public class RoomTests : GameTest
 		Assert.Equal("침대는 이미 빌려 쓰고 있습니다.", Label("MessageBox(Clone)/Text"));
 	}
 
-	// The month's food and her blood type change her (robust food: stamina +2; blood type B: sensitivity +1); home
-	// again, the chat tells it.
+	// 0:22: the month's food and the blood type her daughter was given change her (robust food: stamina +2; her blood
+	// type as the growth report tells it); home again, the chat tells it, and the report names her blood type.
 	[Fact]
 	public void TheMonthsFoodAndBloodTypeChangesAreToldInTheChatAtHome()
 	{
-		Account a = EnterRoom(dataDir, me => { me.info.byDietType = 2; me.info.blood = 2; });
+		Account a = EnterRoom(dataDir, me => me.info.byDietType = 2);
 		ScheduleTests.Plan(20101, 20201, 10101);
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Assert.True(Until(() => UIManager.Inst.ngMonthlyResult.gameObject.activeSelf, 120f));
 		string chat = string.Join("\n", Player.Find("Chat_Panel(Clone)").GetComponentsInChildren<UILabel>(true).Select(l => l.text));
 		Assert.Contains("체력 2 상승", chat);
-		Assert.Contains("감수성 1 상승", chat);
-		Assert.Equal((short)a.GetAbility(9), Managers.FamilyData.child.ability.GetAbility(9));
+		string[] told = { null, "도덕 3 상승, 스트레스 2 상승", "스트레스 -2 감소", null, "감수성 2 상승" };		// A, B, O (nothing), AB
+		Assert.InRange(a.info.blood, 1, 4);
+		if (told[a.info.blood] != null) Assert.Contains(told[a.info.blood], chat);
+		Assert.Equal(new[] { "A형", "B형", "O형", "AB형" }[a.info.blood - 1], Label("NGMonthlyResult(Clone)/BloodName"));
+		Assert.Equal(new short[] { (short)a.GetAbility(6), (short)a.GetAbility(9), (short)a.GetAbility(10) },
+			new[] { 6, 9, 10 }.Select(n => (short)Managers.FamilyData.child.ability.GetAbility(n)));
 	}
 
 	// While she works the status adds each day's share of the schedule's changes, and shows a job's required abilities.
@@ -420,7 +424,7 @@ public class RoomTests : GameTest
 		Assert.True(Until(() => bar("기품") == 30, 60f));
 		Assert.True(Until(() => Shown("Status_Anchor(Clone)/Req1"), 60f));	// the farm job asks stamina and strength
 		Assert.Equal("체력", Label("Status_Anchor(Clone)/Req1/labelName"));
-		Assert.True(Until(() => bar("근력") == 22, 60f));	// strength +5 for 4 days of 10 that went well
+		Assert.True(Until(() => bar("근력") == 23, 60f));	// strength +5 for 6 days of 10 that went well
 	}
 
 	// Her room as the season has it: April's flowers and spring music; a precious bed (rate above 3) sparkles.

@@ -30,19 +30,37 @@ public class ScheduleTests : GameTest
 
 	static string Delta(int ability) { return Player.Find("Abilities/Grid/AbilityType" + ability.ToString("00")).transform.Find("Delta").GetComponent<UILabel>().text; }
 
+	// A month of a dance lesson, school and the farm job: a tiara spent (the status counts down to the next, which comes
+	// back on its time), her abilities change as the tables say and the report adds up what the month cost and paid.
+	// Launched again, the calendar and the quest box are as they were.
 	[Fact]
 	public void AMonthOfThreeSchedulesEndsInAGrowthReportOfTheTablesChanges()
 	{
 		Account a = EnterRoom(dataDir);
 		Plan(20101, 20201, 10101);
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
+		Assert.True(Until(() => Label("StatusTiarra_text").StartsWith("09:5"), 5f));
+		lock (Player.server.world) a.tiaraAt = DateTime.Now;		// ten minutes on
+		Assert.True(Until(() => Label("StatusTiarra_text") == "MAX", 5f));
 		Assert.True(Until(() => UIManager.Inst.ngMonthlyResult.gameObject.activeSelf, 120f));
-		// dance: grace +10, charm +5, stamina -5; school: intelligence +10, morality +3, stamina -3; the farm job asks
-		// stamina 50 / strength 30 and she has 22 / 20: 4 days of 10 go well, so stamina and strength +5*4/10, grace -2
-		Assert.Equal(new[] { "-6", "+2", "+10", "+8", "+5", "+3" }, Enumerable.Range(1, 6).Select(Delta).ToArray());
-		Assert.Equal(new short[] { 24, 22, 30, 28, 25, 13 }, a.state.arState4.Take(6).ToArray());
+		// dance: grace +10, charm +5, stamina -5, stress +12; school goes well on 88% of its days (her stress 12): 9 days of
+		// intelligence +10, stamina -3; the farm job asks stamina 50 / strength 30 and she has 22 / 20 (44% and 66%: 6 days
+		// of 10 go well), so stamina and strength +5*6/10, grace -2
+		Assert.Equal(new[] { "-5", "+3", "+9", "+8", "+5" }, Enumerable.Range(1, 5).Select(Delta).ToArray());
+		Assert.Equal(new short[] { 25, 23, 29, 28, 25 }, a.state.arState4.Take(5).ToArray());
 		Assert.Equal(new DateTime(1200, 5, 1), Managers.FamilyData.child.curDate);
 		Assert.Equal("4월 성장보고서", Player.Find("NGMonthlyResult(Clone)/Title").GetComponent<UILabel>().text);
+		Player.Wait(3f);		// the lessons cost 500 and 400; the farm's mini-game paid 600 and the lesson's quest 200 (and the month's quests)
+		int[] money = new[] { "Income", "Expenditure", "Sum" }.Select(n => int.Parse(Label("NGMonthlyResult(Clone)/" + n))).ToArray();
+		Assert.InRange(money[0], 800, 1000);
+		Assert.Equal(new[] { -900, money[0] - 900 }, money.Skip(1));
+		Assert.Equal(a.gold.ToString("N0"), Label("StatusGold_text"));
+		Player.Click("NGMonthlyResult(Clone)/Close");
+		Player.Wait(3f);
+		Assert.Equal("퀘스트 보상 상자 : 2 / 10", UIManager.Inst.ngQuest.labelQuestReword.text);		// the dance's and the farm's
+		Restart(dataDir);
+		Assert.Equal("월", Label("CalendarWeek"));
+		Assert.Equal("퀘스트 보상 상자 : 2 / 10", UIManager.Inst.ngQuest.labelQuestReword.text);
 	}
 
 	// 1:2: the planner's quest tab shows the schedules of the month's main quests; a tap on one plans it.

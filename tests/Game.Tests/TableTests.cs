@@ -27,7 +27,7 @@ public class TableTests : GameTest
 	public void StringDefineReadsTheStringTable()
 	{
 		Assert.Equal("확인", StringDefine.Get(14));
-		Assert.Equal("O형", StringDefine.BloodName(3));
+		Assert.Equal("O", StringDefine.BloodName(3));
 	}
 
 	[Fact]

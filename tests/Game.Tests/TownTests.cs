@@ -130,29 +130,59 @@ public class TownTests : GameTest
 	{
 		Account a = EnterRoom(dataDir);
 		int gold = a.gold;
-		ScheduleTests.Plan(10101);
+		Player.Click("Status_Anchor(Clone)/Calendar");
+		Player.Click("Menu/Alba");
+		// her stamina 30 of the farm's 50 and strength 20 of its 30: the card's 63% of its days go well
+		Assert.Equal("[00FF0E]63%", Label(ScheduleTests.Card(10101).Replace("/BG", "/Rate")));
+		Player.Click(ScheduleTests.Card(10101));
+		Player.Click("MonthlySchedule_Panel(Clone)/Back");
+		Player.Click("Menu/Confirm");
 		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Assert.True(Until(() => Shown("NGScheduleMiniGame(Clone)")));
 		Assert.True(Until(() => Shown("Result(Clone)/Money") && Label("Result(Clone)/Money") != "0"));
-		// her stamina 30 of the farm's 50 makes 6 days of 10 go well: 12 draws of its reward 60 at least, paid up to 600
+		// 6 days of 10: 12 draws of its reward 60 at least, paid up to 600
 		Assert.Equal("600", Label("Result(Clone)/Money"));
 		Assert.Equal(gold + 600, a.gold);
 	}
 
-	// 3:34: a sick daughter spends the days of what was planned ill at home (the server's condition schedule) under the
-	// notice that she is ill, which leaves as those days end; they heal her.
+	// 3:34, 3:35, 2:36: two dance lessons and the farm in a month stress her past her stamina: she is sick. The next
+	// month's plan warns of it, its first schedule is spent ill at home under the notice that she is ill (the days heal
+	// her), the rest of the month makes her sick again, and the town's hospital cures her for twice her disease.
 	[Fact]
-	public void ASickDaughterStaysHomeUnderItsNotice()
+	public void AStressedDaughterFallsSickStaysHomeUnderItsNoticeAndIsCuredAtTheHospital()
 	{
-		Account a = EnterRoom(dataDir, w => w.state.byDisease = 10);
-		ScheduleTests.Plan(20101);
-		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
-		Player.Click("MonthlySchedule_Panel(Clone)/Start");
-		Assert.True(Until(() => Shown("ScheduleNotice(Clone)/Notice") && Label("ScheduleNotice(Clone)/Notice") == StringDefine.Get(5007)));
-		Assert.Equal(GameServer.SickSchedule, Managers.scheduleDialog.nTableIdx);
-		Assert.True(Until(() => !Shown("ScheduleNotice(Clone)")));
-		Assert.Equal(0, a.state.byDisease);
+		Account a = EnterRoom(dataDir);
+		for (int month = 1; month <= 2; month++)
+		{
+			ScheduleTests.Plan(20101, 20101, 10101);
+			if (month == 2)
+			{
+				Assert.Equal(a.info.childName + "이(가) 아파요!", Label("MonthlySchedule_Popup(Clone)/Sick/Top"));
+				Player.Click("MonthlySchedule_Popup(Clone)/OK");		// go on all the same
+				Player.Click("MonthlySchedule_Popup(Clone)/OK");		// with little gold
+			}
+			Player.Click("MonthlySchedule_Panel(Clone)/Start");
+			if (month == 2)
+			{
+				Assert.True(Until(() => Shown("ScheduleNotice(Clone)/Notice") && Label("ScheduleNotice(Clone)/Notice") == StringDefine.Get(5007)));
+				Assert.Equal(GameServer.SickSchedule, Managers.scheduleDialog.nTableIdx);
+				Assert.True(Until(() => !Shown("ScheduleNotice(Clone)")));
+			}
+			Assert.True(Until(() => UIManager.Inst.ngMonthlyResult.gameObject.activeSelf, 120f));
+			Player.Click("NGMonthlyResult(Clone)/Close");
+			Assert.True(Until(() => Player.Show().Contains("Label \"질병\""), 10f));		// her stress past her stamina
+			Assert.Equal(new[] { a.state.byDisease, a.state.byDisease }, new[] { Managers.FamilyData.child.Disease, (byte)(a.GetAbility(10) - a.GetAbility(1) - (a.info.blood == 1 ? 2 : a.info.blood == 2 ? -2 : 0)) });
+			Assert.Equal(a.state.byMisdeed, Managers.FamilyData.child.Misdeed);		// and misbehaving: her stress past her morality
+			Assert.NotEqual(0, a.state.byMisdeed);
+		}
+		int gold = a.gold, cost = a.state.byDisease * 2;
+		Player.Click("SpecialPurchase(Clone)/GiveUp");		// the month's special offer
+		Player.Wait(2f);
+		Player.Click("RoomMenu(Clone)/Town");
+		Player.Click("NGTownMenu_Panel(Clone)/Hospital");
+		Assert.True(Until(() => !Shown("Panel_Town_Hospital(Clone)")));
+		Assert.Equal(new[] { gold - cost, 0, 0 }, new[] { a.gold, a.state.byDisease, Managers.FamilyData.child.Disease });
 	}
 
 	// 0:48: a job that went well every day brings its employer's event after it: his script weighs her gold for what he
@@ -168,7 +198,8 @@ public class TownTests : GameTest
 		Assert.True(Until(() => Player.Show().Contains("Name \"농장 주인\"")));
 		Assert.True(Until(() => Player.Show().Contains("Talk \"자, 수고비다. 살림에 보태렴.\"")));		// 1,600 gold after the mini-game: under 2,000
 		Assert.True(Until(() => Player.Show().Contains("Title \"이벤트 보상\"")));
-		Assert.Equal(new[] { gold + 600 + 100, morality + 5 }, new[] { a.gold, a.GetAbility(6) });
+		Assert.Equal(gold + 600 + 100, a.gold);
+		Assert.Equal(morality + 5 + (a.info.blood == 1 ? 3 : 0), a.GetAbility(6));		// and her blood type A's at the month's end
 		Assert.True(Until(() => !a.events.Contains(GameServer.EmployerEvent)));
 	}
 

@@ -507,6 +507,7 @@ public partial class PacketHandler : MonoBehaviour
 		revPck_ScheduleProgress revPck_ScheduleProgress = new revPck_ScheduleProgress();
 		packet.makeClass(revPck_ScheduleProgress);
 		Managers.FamilyData.gold += revPck_ScheduleProgress.nCost;
+		Managers.FamilyData.child.monthData.AddGold(revPck_ScheduleProgress.nCost);
 		Managers.scheduleDialog.parserScheduleSet(revPck_ScheduleProgress);
 		Managers.Packet.sendMyInfoStateReq();
 	}

@@ -247,6 +247,7 @@ public class GameSchedule : MonoBehaviour
 	public void parserScheduleResultMiniGame(revPck_ScheduleResultMiniGame data)
 	{
 		Managers.FamilyData.gold += (int)data.wMoney;
+		Managers.FamilyData.child.monthData.AddGold(data.wMoney);
 		Managers.FamilyData.familyPoint += (int)data.wFamilyPoint;
 
 		UIManager.Inst.ngScheduleResult.SetMiniGameSuccessCount(data);
