@@ -34,10 +34,15 @@ public partial class GameServer
 			double key = share >= 1 ? 1e9 + need : (need == 0 ? 0 : (double)have / need);
 			if (key > bestKey) { bestKey = key; best = row; }
 		}
+		// the report's details (NGEndingEstimateDetail): 0-5 the daughter's first abilities, 9-11 the job's abilities
 		var end = new revPck_Ending { wEndingId = (short)best.Int("dwID") };
-		for (int i = 0; i < EndingColumns.Length; i++)
-			if (best.Int(string.Format("bAbilityType{0:00}", i + 1)) != 0) end.nJobScore += a.GetAbility(EndingAbilities[i]);
-		for (int i = 0; i < 18; i++) end.DetailScore[i] = a.GetAbility(EndingAbilities[i]);
+		for (int i = 0, job = 9; i < EndingColumns.Length; i++)
+			if (best.Int(string.Format("bAbilityType{0:00}", i + 1)) != 0)
+			{
+				end.nJobScore += a.GetAbility(EndingAbilities[i]);
+				if (job < 12) end.DetailScore[job++] = a.GetAbility(EndingAbilities[i]);
+			}
+		for (int i = 0; i < 6; i++) end.DetailScore[i] = a.GetAbility(EndingAbilities[i]);
 		end.nBasicScore = Enumerable.Range(1, 9).Sum(a.GetAbility);
 		end.nDaughterScore = end.nBasicScore;
 		end.nItemScore = a.info == null ? 0 : a.info.EquipList.Count;
@@ -67,7 +72,8 @@ public partial class GameServer
 		Reply(c, 0x1E, 5, c.account.ending);
 	}
 
-	// The ending is kept: the daughter goes into the album with her ending and score, which grows the family's egg.
+	// The ending is kept: the daughter goes into the album with her ending and score, which grows the family's egg; her
+	// album record has her abilities as they go on (her ending's reward with them).
 	[Packet(0x1E, 1)]
 	void EndingStart(Conn c, revPacket packet)
 	{
@@ -75,7 +81,7 @@ public partial class GameServer
 		if (a.ending == null) a.ending = ChooseEnding(a);
 		if (!a.albums.Exists(x => x.name == a.info?.childName))
 		{
-			a.albums.Add(new Album { name = a.info?.childName ?? "", endingId = a.ending.wEndingId, score = a.ending.nTotalScore, age = a.Age, state = Copy(a.state) });
+			a.albums.Add(new Album { name = a.info?.childName ?? "", endingId = a.ending.wEndingId, score = a.ending.nTotalScore, age = a.Age, state = a.state });
 			a.endings.Add(a.ending.wEndingId);
 			if (a.info != null) { a.info.endingid = a.ending.wEndingId; a.info.endingDaughterCount++; }
 			HatchEgg(c, a.ending.nTotalScore);
@@ -220,9 +226,13 @@ public partial class GameServer
 		Album album = a.albums.Find(x => x.name == name);
 		if (album != null && a.info != null)
 		{
-			var now = new Album { name = a.info.childName, endingId = a.info.endingid, age = a.Age, state = a.state, score = a.albums.Find(x => x.name == a.info.childName)?.score ?? 0 };
-			a.albums.Remove(album);
-			if (!a.albums.Exists(x => x.name == now.name)) a.albums.Add(now);
+			// the one raised until now keeps her album record (her score) with her abilities as they are (her ending's
+			// reward with them); a grown daughter stays in the album while she is in the room, the growing one leaves it
+			Album now = a.albums.Find(x => x.name == a.info.childName);
+			if (now == null) a.albums.Add(now = new Album { name = a.info.childName, endingId = a.info.endingid });
+			now.age = a.Age;
+			now.state = a.state;
+			if (album.endingId == 0) a.albums.Remove(album);
 			a.info.childName = album.name;
 			a.info.byChildNameLen = Len(album.name);
 			a.info.endingid = a.info.dwEndingIndex = album.endingId;
@@ -268,11 +278,5 @@ public partial class GameServer
 		}
 		res.byCount = (byte)res.listEndingRank.Count;
 		Reply(c, 0x5E, 0x25, res);
-	}
-
-	static revPck_MyInfoState Copy(revPck_MyInfoState s)
-	{
-		return new revPck_MyInfoState { arState = (short[])s.arState.Clone(), arState2 = (int[])s.arState2.Clone(), arState3 = (short[])s.arState3.Clone(),
-			arState4 = (short[])s.arState4.Clone(), byObesity = s.byObesity, byDisease = s.byDisease, byMisdeed = s.byMisdeed, byLove = s.byLove };
 	}
 }

@@ -55,6 +55,11 @@ public partial class GameServer
 			short slot = a.FreeSlot();
 			if (slot < 0) return false;
 			a.info.EquipList.Add(item = new EquipItem { sSlot = slot, dwItemID = itemID, byAbilIndex1 = abil, sAblity1 = value });
+			if (abil == 0 && row.Int("byItemType") >= (int)UIIconType.WallSlot && row.Int("byItemType") <= (int)UIIconType.Window02Slot)	// 가구는 테이블의 기본 옵션을 지닌다 (가구 카드, 가문 버프)
+			{
+				item.byAbilIndex1 = (byte)row.Int("bBasicOptionType01"); item.sAblity1 = (short)row.Int("IBasicOptionValue01");
+				item.byAbilIndex2 = (byte)row.Int("bBasicOptionType02"); item.sAblity2 = (short)row.Int("IBasicOptionValue02");
+			}
 		}
 		item.sItemCount += (short)count;
 		SendMove(c, INVEN, item.sSlot, INVEN, item.sSlot);
@@ -466,6 +471,9 @@ public partial class GameServer
 		if (ok)
 		{
 			if (a.info.dwMailCount > 0) a.info.dwMailCount--; else { a.info.dwRuby--; SendMoney(c); }
+			var free = new sendPacket(0x4A, 0x4D);		// 남은 무료 개수 (ParserGPSCoin -> FamilyData.dwMailCount)
+			free.InsertDWORD(a.info.dwMailCount);
+			c.socket.Send(free.Data);
 			Post(friend, new Letter { wType = 1, byNotice = 1, strSenderAccount = a.id, strSenderName = a.FamilyName, strMsg = msg });
 		}
 		Reply(c, W2C_FRIEND, (int)FRIEND_TYPE.SEND_LETTER, new revPck_SendLetter { byResult = (byte)(ok ? 1 : 0) });

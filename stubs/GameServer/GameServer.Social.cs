@@ -463,7 +463,8 @@ public partial class GameServer
 		var req = Read<InviteDaughterUpdateInfo>(packet);
 		Account me = c.account;
 		if (me == null) return;
-		bool ok = req.byInviteNum < RoomInvite.MAX_MY_DAUGHTER + RoomInvite.MAX_FRIEND_DAUGHTER && !me.roomInvites.ContainsKey(req.byInviteNum);
+		bool ok = req.byInviteNum < RoomInvite.MAX_MY_DAUGHTER + RoomInvite.MAX_FRIEND_DAUGHTER && !me.roomInvites.ContainsKey(req.byInviteNum)
+			&& world.Find(req.strAccount)?.albums.Exists(x => x.name == req.strDaughter) == true;		// a daughter of her family's album
 		var info = new InviteDaughterInfo { byInviteNum = req.byInviteNum, byMyDaughter = req.byMyDaughter, strAccount = req.strAccount, strFamilyName = req.strFamilyName,
 			strDaughter = req.strDaughter, fPoint1 = req.fPoint1, fPoint2 = req.fPoint2, byPlayAni = req.byPlayAni };
 		if (ok) me.roomInvites[req.byInviteNum] = Sized(info);

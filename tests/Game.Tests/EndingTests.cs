@@ -38,6 +38,9 @@ public class EndingTests : GameTest
 			Assert.Equal("기사", Label("EndingResult_Panel(Clone)/Job/Estimate"));
 			Assert.False(Shown("Status_Anchor(Clone)"));		// hidden while the ending runs
 			Assert.Equal(a.ending.nJobScore.ToString("N0"), Label("EndingResult_Panel(Clone)/Job/Score"));
+			Player.Click("EndingResult_Panel(Clone)/Help/Job");		// the job's score: the abilities a knight needs
+			Assert.Equal(new[] { a.GetAbility(1), a.GetAbility(2) }.Select(v => v.ToString("N0")), new[] { "1", "2" }.Select(n => Label("EndingResult_Panel(Clone)/Detail/" + n)));
+			Player.Click("EndingResult_Panel(Clone)/Detail");
 			Assert.True(File.Exists(Path.Combine(dataDir, "capture_for_post_story.png")));		// 0:50, her card for a story post
 
 			// 1:12: boasting to a Kakao friend
@@ -72,6 +75,7 @@ public class EndingTests : GameTest
 			Player.Click("NGEndDirect(Clone)/Reward/OK");
 			Assert.True(Until(() => !Managers.FamilyData.bEndingMode && Shown("RoomMenu(Clone)/Album") && Shown("Status_Anchor(Clone)"), 20f));
 			Assert.Equal(stamina + 1, a.GetAbility(1));
+			Assert.Equal(stamina + 1, a.albums.Single(x => x.name == a.info.childName).state.arState4[0]);	// her album record has it too
 		}
 		finally { lock (KakaoJavaSide.friends) KakaoJavaSide.friends.Remove(kakaoFriend); }
 	}
@@ -92,6 +96,11 @@ public class EndingTests : GameTest
 		string raised = a.info.childName;
 		Player.Click("RoomMenu(Clone)/Album");
 		Assert.True(Until(() => Shown("Collection/Cards/Grid/0_001001/Group"), 5f));		// the queen's group: taken
+		Player.Click("NGAlbum(Clone)/Invite");		// no daughter of the album chosen: nobody comes to the room
+		Player.Wait(1f);
+		Assert.Empty(EntityMgr.Instance.dicInviteChar);
+		Player.Click("RoomMenu(Clone)/Album");
+		Assert.True(Until(() => Shown("Collection/Cards/Grid/0_001001/Group"), 5f));
 		Assert.True(Shown("Collection/Cards/Grid/1_002002/NoCard"));						// the knight's: not yet
 		Player.Click("Collection/Cards/Grid/0_001001");
 		Player.Click("JobRank/Wheel/3");
@@ -117,12 +126,18 @@ public class EndingTests : GameTest
 		Player.Click("NGAlbum(Clone)/Select");
 		Player.Click("MessageBox(Clone)/OK");
 		Assert.True(Until(() => Shown("Status_Anchor(Clone)/My/StatusRank_userName") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == "하나", 20f));
-		Assert.Equal(new[] { raised }, a.albums.Select(x => x.name));
+		Assert.Equal(new[] { "하나", raised }, a.albums.Select(x => x.name));		// a grown daughter stays in the album
 		Player.Boot(dataDir);		// the game launched again: an album daughter's room has the way back to the growing one
 		Assert.True(Until(() => Shown("Status_Anchor(Clone)/Back"), 20f));
 		Player.Click("Status_Anchor(Clone)/Back");
 		Assert.True(Until(() => Shown("Status_Anchor(Clone)/My/StatusRank_userName") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == raised, 20f));
 		Assert.Equal(new[] { "하나" }, a.albums.Select(x => x.name));
+		Player.Wait(2f);
+		Player.Click("RoomMenu(Clone)/Album");		// the queens' ranking still has her score
+		Assert.True(Until(() => Shown("Collection/Cards/Grid/0_001001/Group"), 5f));
+		Player.Click("Collection/Cards/Grid/0_001001");
+		Player.Click("NGAlbum(Clone)/Rank");
+		Assert.True(Until(() => UnityEngine.Object.FindObjectsOfType<ERCardItem>().SingleOrDefault(c => c.friendData.szUserID == a.id)?.labelXP.text == "3,000", 10f));
 	}
 
 	// 3:51, 3:52: her bubble asks for pocket money (a dialog it starts at once); the question shows its answers, and

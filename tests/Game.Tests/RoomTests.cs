@@ -359,18 +359,29 @@ public class RoomTests : GameTest
 		Assert.True(Shown("Shop(Clone)/Ruby"));
 	}
 
-	// In a friend's room her furniture's tag offers its design for 3 ruby, or to rent it as a family buff (once).
+	// In a friend's room her furniture's tag offers its design for 3 ruby, or to rent it as a family buff (once); her bed,
+	// bought in the shop and placed from the storage, has the table's option (stamina +2), which the rented buff keeps.
 	[Fact]
 	public void AFriendsFurnitureIsCopiedForRubyOrRentedAsAFamilyBuff()
 	{
-		Func<EquipItem> bed = () => new EquipItem { sSlot = 13, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 3001001, sItemCount = 1, byAbilIndex1 = 1, sAblity1 = 2 };
 		AloneInTheWorld();
 		Account friend = NewFamily(dataDir + "/a", "한가");
-		friend.info.EquipList.Add(bed());
-		EnterRoom(dataDir + "/b", a => { a.info.EquipList.Add(bed()); a.info.dwRuby = 5; }, "두가");
+		Player.Wait(5);		// her first day's attendance: 1000 gold
+		Player.Click("RoomMenu(Clone)/Shop");
+		Player.Click("Shop(Clone)/Tabs/Furniture");
+		Player.Frames(1);
+		Player.Click("Shop(Clone)/Furniture/Grid/00");		// 원목 침대, 1000 골드
+		Player.Click("Shop(Clone)/ItemInfo/Buy");
+		Player.Wait(1);
+		Player.Click("Shop(Clone)/Storage");
+		Player.Click("Storage(Clone)/Inven/Grid/000");
+		Player.Click("Storage(Clone)/EquipButton");
+		Assert.True(Until(() => friend.Slot((byte)DEPOSITORY_TYPE.EQUIP, 13)?.dwItemID == 3001001, 5f));
+		EnterRoom(dataDir + "/b", a => { a.info.EquipList.Add(new EquipItem { sSlot = 13, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 3001001, sItemCount = 1 }); a.info.dwRuby = 5; }, "두가");
 		Visit(friend);
 		Player.Click("RoomInput(Clone)");
 		Player.Click("Group/Furniture");
+		Assert.Equal("[80ff40]체력+2 ", Label("FurnitureInfo/Furniture/침대/Option1"));
 		Player.Click("FurnitureInfo/Furniture/침대");
 		Player.Click("FriendMenu/Buy");
 		Player.Click("MessageBox(Clone)/OK");

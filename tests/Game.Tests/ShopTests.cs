@@ -90,7 +90,7 @@ public class ShopTests : GameTest
 		Assert.Equal(21041, EntityMgr.Instance.playerInventory.EquipItemList[(short)UIIconType.Dress].dwItemID);
 		Assert.Equal((byte)DEPOSITORY_TYPE.EQUIP, Held(() => a.info.EquipList.Single().byItemState));
 
-		Buy("Furniture", "00");					// 원목 침대, 1200 골드
+		Buy("Furniture", "00");					// 원목 침대, 1000 골드
 		Assert.Equal("골드가 부족합니다. 골드 상점으로 이동하시겠습니까?", Text("MessageBox(Clone)/Text"));
 		Player.Click("MessageBox(Clone)/OK");
 		Buy("Dress", "01");						// 분홍 드레스, 30 루비
@@ -296,13 +296,17 @@ public class ShopTests : GameTest
 	[Fact]
 	public void AMessageSentToAFriendIsReadFromHerMailbox()
 	{
+		AloneInTheWorld();
 		Account a = NewPlayer(dataDir + "/a", "올리브");
 		Account b = NewPlayer(dataDir + "/b", "루나");
 		UIManager.Inst.ngMailSend.Write(a.FamilyName, a.id, string.Empty);
 		Player.Type("MailSend(Clone)/Message", "내일 축제에서 만나요");
 		Player.Click("MailSend(Clone)/Send");
 		Player.Wait(1);
-		Assert.Equal(9, b.info.dwMailCount);	// ten free a day
+		Assert.Equal(new[] { 9, 9 }, new[] { b.info.dwMailCount, Managers.FamilyData.dwMailCount });	// ten free a day
+		Player.Click("MessageBox(Clone)/OK");		// sent
+		Visit(a);		// her room's header: her day (her daughter's calendar: the first, 4월 1일)
+		Assert.Equal(new[] { "4월", "1" }, new[] { Text("Status_Anchor(Clone)/Friend/labelMonth"), Text("Status_Anchor(Clone)/Friend/labelDay") });
 		Letter sent = Held(() => a.mailbox.Single());
 		Assert.Equal(new object[] { b.id, "내일 축제에서 만나요", (byte)1 }, new object[] { sent.strSenderAccount, sent.strMsg, sent.byNotice });
 

@@ -26,7 +26,7 @@ public class SocialTests : GameTest
 	{
 		Account a = World.GetOrCreate(new System.Random().Next(100000000, 999999999).ToString());
 		a.info = new revPck_MyInfoCharacter { szCFamilyName = family, parentName = family, childName = "소피아", childAge = 12, childM = 5, childD = 20,
-			growupM = 4, growupD = 1, bySex = 2, byPrefer = 1, byFamilyRanking = 1, nTargetEnding = 1, ufid = 77, fFamilyPoint = familyPoint };
+			bySex = 2, byPrefer = 1, byFamilyRanking = 1, nTargetEnding = 1, ufid = 77, fFamilyPoint = familyPoint };
 		a.state.arState2 = new[] { 80, 85, 140, 35 };
 		a.lastPlayTime = World.Now();
 		if (kakao) World.SyncKakaoFriends("http://127.0.0.1:" + Player.server.WebPort);
@@ -394,7 +394,7 @@ public class SocialTests : GameTest
 	[Fact]
 	public void AnInvitedDaughterStaysInTheRoom()
 	{
-		Account b = NewPlayer(dataDir);
+		Account b = NewPlayer(dataDir, me => me.albums.Add(new Album { name = "루나", endingId = 1, age = 18, state = new revPck_MyInfoState() }));
 		Managers.Packet.SendInviteRoomListInsert(0, 1, b.id, b.FamilyName, "루나", 32f, 32f, 1);
 		Player.Wait(1f);
 		Assert.Equal("루나", b.roomInvites[0].strDaughter);
