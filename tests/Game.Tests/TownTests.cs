@@ -71,7 +71,7 @@ public class TownTests : GameTest
 	[Fact]
 	public void AFieldCardTakesHerToAFieldWhoseGateLeadsOn()
 	{
-		Account a = EnterRoom(dataDir, w => w.completedQuests.UnionWith(new[] { 3, 4 }));
+		Account a = EnterRoom(dataDir, w => { foreach (int q in new[] { 3, 4 }) { w.quests.Remove(q); w.completedQuests.Add(q); } });
 		Player.Click("Status_Anchor(Clone)/Calendar");
 		Player.Click("Menu/Field");
 		Assert.True(Shown("Field2/StageLock"));
