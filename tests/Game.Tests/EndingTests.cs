@@ -43,6 +43,9 @@ public class EndingTests : GameTest
 		Assert.Equal("기사", Label("EndingResult_Panel(Clone)/Job/Estimate"));
 		Assert.False(Shown("Status_Anchor(Clone)"));		// hidden while the ending runs
 		Assert.Equal(a.ending.nJobScore.ToString("N0"), Label("EndingResult_Panel(Clone)/Job/Score"));
+		Player.Click("EndingResult_Panel(Clone)/Help/Job");		// the job's score: the abilities a knight needs
+		Assert.Equal(new[] { a.GetAbility(1), a.GetAbility(2) }.Select(v => v.ToString("N0")), new[] { "1", "2" }.Select(n => Label("EndingResult_Panel(Clone)/Detail/" + n)));
+		Player.Click("EndingResult_Panel(Clone)/Detail");
 		Assert.True(File.Exists(Path.Combine(dataDir, "capture_for_post_story.png")));		// 0:50, her card for a story post
 
 		// 1:12: boasting to a Kakao friend
@@ -86,6 +89,7 @@ public class EndingTests : GameTest
 		Assert.True(Until(() => !Managers.FamilyData.bEndingMode && Shown("RoomMenu(Clone)/Album") && Shown("Status_Anchor(Clone)"), 20f));
 		Assert.True(Until(() => InTheRoom(a.info.childName), 10f));
 		Assert.Equal(stamina + 1, a.GetAbility(1));
+		Assert.Equal(stamina + 1, a.albums.Single(x => x.name == a.info.childName).state.arState4[0]);	// her album record has it too
 	}
 
 	// 0:54, 1:8, 3:49, 3:7, 2:8: the album from the room menu: the job collection, a job rank's card opening its
@@ -104,6 +108,11 @@ public class EndingTests : GameTest
 		string raised = a.info.childName;
 		Player.Click("RoomMenu(Clone)/Album");
 		Assert.True(Until(() => Shown("Collection/Cards/Grid/0_001001/Group"), 5f));		// the queen's group: taken
+		Player.Click("NGAlbum(Clone)/Invite");		// no daughter of the album chosen: nobody comes to the room
+		Player.Wait(1f);
+		Assert.Empty(EntityMgr.Instance.dicInviteChar);
+		Player.Click("RoomMenu(Clone)/Album");
+		Assert.True(Until(() => Shown("Collection/Cards/Grid/0_001001/Group"), 5f));
 		Assert.True(Shown("Collection/Cards/Grid/1_002002/NoCard"));						// the knight's: not yet
 		Player.Click("Collection/Cards/Grid/0_001001");
 		Assert.True(Shown("JobRank/Wheel/2/NoCard") && !Shown("JobRank/Wheel/3/NoCard"));		// the queen's job rank: taken
@@ -130,10 +139,16 @@ public class EndingTests : GameTest
 		Player.Click("NGAlbum(Clone)/Select");
 		Player.Click("MessageBox(Clone)/OK");
 		Assert.True(Until(() => InTheRoom("하나") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == "하나", 20f));
-		Assert.Equal(new[] { raised }, a.albums.Select(x => x.name));
+		Assert.Equal(new[] { "하나", raised }, a.albums.Select(x => x.name));		// a grown daughter stays in the album
 		Player.Click("Status_Anchor(Clone)/Back");		// an album daughter's room has the way back to the growing one
 		Assert.True(Until(() => InTheRoom(raised) && Label("Status_Anchor(Clone)/My/StatusRank_userName") == raised, 20f));
 		Assert.Equal(new[] { "하나" }, a.albums.Select(x => x.name));
+		Player.Wait(2f);
+		Player.Click("RoomMenu(Clone)/Album");		// the queens' ranking still has her score
+		Assert.True(Until(() => Shown("Collection/Cards/Grid/0_001001/Group"), 5f));
+		Player.Click("Collection/Cards/Grid/0_001001");
+		Player.Click("NGAlbum(Clone)/Rank");
+		Assert.True(Until(() => UnityEngine.Object.FindObjectsOfType<ERCardItem>().SingleOrDefault(c => c.friendData.szUserID == a.id)?.labelXP.text == "3,000", 10f));
 	}
 
 	// 3:51, 3:52: her bubble asks for pocket money (a dialog it starts at once); the question shows its answers, and
@@ -182,20 +197,18 @@ public class EndingTests : GameTest
 		}
 	}
 
+	// 0:55: an immediate ending from the hope guide (her hope's abilities reached) takes ten rubies, told at once, and her
+	// ending begins.
 	[Fact]
-	public void AnImmediateEndingCostsTenRubies()
+	public void AnImmediateEndingTakesTenRubiesAndBeginsHerEnding()
 	{
-		using (var c = new RawClient())
-		{
-			lock (Player.server.world) c.account.info.dwRuby = 9;
-			c.Send(0x1E, 4);
-			Assert.Equal(0, c.Next(0x1E, 4).ReadBYTE());
-			lock (Player.server.world) c.account.info.dwRuby = 12;
-			c.Send(0x1E, 4);
-			Assert.Equal(1, c.Next(0x1E, 4).ReadBYTE());
-			Assert.NotNull(c.Next(0x1E, 3));
-			Assert.Equal(2, c.account.info.dwRuby);
-		}
+		Account a = EnterRoom(dataDir, me => { me.AddAbility(3, 80); me.AddAbility(4, 80); me.info.dwRuby = 12; });
+		Player.Click("RoomMenu(Clone)/HopeGuide");
+		Player.Click("StatusDetail_HopeGuide(Clone)/ImmEnding");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Label("StatusRuby_text") == "2", 5f));
+		Assert.Equal(2, a.info.dwRuby);
+		Assert.True(Until(() => Shown("NGEndingSeq(Clone)/EndingButton"), 30f));
 	}
 
 	// 3:50: the credits roll (the option menu's staff button): the lines of the credit file scroll by, and close at the end.

@@ -9,6 +9,7 @@ public class TownTests : GameTest
 {
 	// 0:51, 2:4: a new daughter's tutorial talks her through its steps one after another (the status buttons wait), the
 	// guide's hand points to the hope guide, the last step pays the tutorial reward, and the first notices follow it.
+	// 3:31, 0:53: with the reward's rubies, a job locked by her age asks before three of them lift its age limit.
 	[Fact]
 	public void ANewDaughtersTutorialRunsItsStepsToItsReward()
 	{
@@ -30,6 +31,21 @@ public class TownTests : GameTest
 		Assert.Equal(new[] { GameText(233), GameText(4006) }, new[] { Label("PersonalConnection/labelTitle"), Label("StatusDetail(Clone)/labelTitleHoroscope") });
 		Assert.False(File.Exists(Path.Combine(dataDir, "ClientLog.txt")));		// no exception in the game's log (0:41: the chat lines)
 
+		Player.Click("StatusDetail(Clone)/Close");
+
+		Player.Click("Status_Anchor(Clone)/Calendar");
+		Player.Click("Menu/Alba");
+		Player.Click(ScheduleTests.Card(11001));
+		Player.Click("MessageBox(Clone)/Cancel");
+		Player.Wait(1);
+		Assert.Equal(5, a.info.dwRuby);
+		Player.Click(ScheduleTests.Card(11001));
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => Managers.FamilyData.dwBreakAgeFlag == 1 << 10, 5f));
+		Assert.Equal(new[] { 2, 2 }, new[] { a.info.dwRuby, Managers.FamilyData.ruby });
+		Assert.True(Until(() => Label("StatusRuby_text") == "2", 5f));
+		Assert.Null(Player.Find(ScheduleTests.Card(11001).Replace("/BG", "/Disable")));
+
 		// 2:45, 2:48: the next launch shows the marketing pop-ups (today's sale; its Shop button opens the shop's pop-up).
 		Restart(dataDir);
 		Assert.True(Until(() => Shown("MarketingEvent(Clone)/SalesPromotion/Message"), 5f));
@@ -38,22 +54,17 @@ public class TownTests : GameTest
 		Assert.True(Shown("ShopPopup(Clone)/MaxInven/OK"));
 	}
 
-	// 2:36: in town the church takes her donation for faith, the hospital cures her for twice her disease, and the
-	// restaurant serves a dish of its menu for its price.
+	// 2:36: in town the church takes her donation for faith and the restaurant serves a dish of its menu for its price.
 	[Fact]
-	public void TheTownsChurchHospitalAndRestaurantServeHer()
+	public void TheTownsChurchAndRestaurantServeHer()
 	{
 		Account a = EnterRoom(dataDir);
-		a.state.byDisease = 10;
 		int gold = a.gold, faith = a.GetAbility(7);
 		Player.Click("RoomMenu(Clone)/Town");
 		Player.Click("NGTownMenu_Panel(Clone)/Cathedral");
 		Assert.True(Shown("Panel_Town_Church(Clone)"));
 		Assert.True(Until(() => !Shown("Panel_Town_Church(Clone)")));
 		Assert.Equal(new[] { gold - 200, faith + 20 }, new[] { a.gold, a.GetAbility(7) });
-		Player.Click("NGTownMenu_Panel(Clone)/Hospital");
-		Assert.True(Until(() => !Shown("Panel_Town_Hospital(Clone)")));
-		Assert.Equal(new[] { gold - 220, 0 }, new[] { a.gold, (int)a.state.byDisease });
 		Player.Click("NGTownMenu_Panel(Clone)/Restaurant");
 		Assert.True(Until(() => Shown("Panel_Town_Restaurant(Clone)/Menu")));
 		Player.Frames(1);		// its dishes start
@@ -61,9 +72,9 @@ public class TownTests : GameTest
 		Assert.Equal("버섯 수프", Label("Panel_Town_Restaurant(Clone)/Menu/Name"));
 		Player.Click("Menu/Order");
 		Assert.True(Until(() => !Shown("Panel_Town_Restaurant(Clone)")));
-		Assert.Equal(gold - 250, a.gold);
+		Assert.Equal(gold - 230, a.gold);
 		Assert.Contains(a.info.EquipList, e => e.dwItemID == 3300002);
-		Assert.Equal((gold - 250).ToString("N0"), Label("StatusGold_text"));
+		Assert.Equal((gold - 230).ToString("N0"), Label("StatusGold_text"));
 	}
 
 	// 2:35, 2:37, 2:38, 3:61: the planner's card of the east forest's first stage (the one open to her) takes her there;
@@ -128,31 +139,61 @@ public class TownTests : GameTest
 	{
 		Account a = EnterRoom(dataDir);
 		int gold = a.gold;
-		ScheduleTests.Plan(10101);
+		Player.Click("Status_Anchor(Clone)/Calendar");
+		Player.Click("Menu/Alba");
+		// her stamina 30 of the farm's 50 and strength 20 of its 30: the card's 63% of its days go well
+		Assert.Equal("[00FF0E]63%", Label(ScheduleTests.Card(10101).Replace("/BG", "/Rate")));
+		Player.Click(ScheduleTests.Card(10101));
+		Player.Click("MonthlySchedule_Panel(Clone)/Back");
+		Player.Click("Menu/Confirm");
 		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Assert.True(Until(() => Shown("NGScheduleMiniGame(Clone)")));
 		Assert.True(Until(() => Shown("Result(Clone)/Money") && Label("Result(Clone)/Money") != "0"));
-		// her stamina 30 of the farm's 50 makes 6 days of 10 go well: 12 draws of its reward 60 at least, paid up to 600
+		// 6 days of 10: 12 draws of its reward 60 at least, paid up to 600
 		Assert.Equal("600", Label("Result(Clone)/Money"));
 		Assert.Equal(gold + 600, a.gold);
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Shown("RoomMenu(Clone)/Album")));
 		Assert.False(Shown("NGScheduleMiniGame(Clone)"));		// closed with the result
 	}
 
-	// 3:34: a sick daughter spends the days of what was planned ill at home (the server's condition schedule) under the
-	// notice that she is ill, which leaves as those days end; they heal her.
+	// 3:34, 3:35, 2:36: two dance lessons and the farm in a month stress her past her stamina: she is sick. The next
+	// month's plan warns of it, its first schedule is spent ill at home under the notice that she is ill (the days heal
+	// her), the rest of the month makes her sick again, and the town's hospital cures her for twice her disease.
 	[Fact]
-	public void ASickDaughterStaysHomeUnderItsNotice()
+	public void AStressedDaughterFallsSickStaysHomeUnderItsNoticeAndIsCuredAtTheHospital()
 	{
-		Account a = EnterRoom(dataDir, w => w.state.byDisease = 10);
-		ScheduleTests.Plan(20101);
-		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
-		Player.Click("MonthlySchedule_Panel(Clone)/Start");
-		Assert.True(Until(() => Shown("ScheduleNotice(Clone)/Notice") && Label("ScheduleNotice(Clone)/Notice") == GameText(5007)));
-		Assert.Equal(GameServer.SickSchedule, Managers.scheduleDialog.nTableIdx);
-		Assert.True(Until(() => !Shown("ScheduleNotice(Clone)")));
-		Assert.Equal(0, a.state.byDisease);
+		Account a = EnterRoom(dataDir);
+		for (int month = 1; month <= 2; month++)
+		{
+			ScheduleTests.Plan(20101, 20101, 10101);
+			if (month == 2)
+			{
+				Assert.Equal(string.Format(GameText(15050), a.info.childName), Label("MonthlySchedule_Popup(Clone)/Sick/Top"));
+				Player.Click("MonthlySchedule_Popup(Clone)/OK");		// go on all the same
+				Player.Click("MonthlySchedule_Popup(Clone)/OK");		// with little gold
+			}
+			Player.Click("MonthlySchedule_Panel(Clone)/Start");
+			if (month == 2)
+			{
+				Assert.True(Until(() => Shown("ScheduleNotice(Clone)/Notice") && Label("ScheduleNotice(Clone)/Notice") == GameText(5007)));
+				Assert.Equal(GameServer.SickSchedule, Managers.scheduleDialog.nTableIdx);
+				Assert.True(Until(() => !Shown("ScheduleNotice(Clone)")));
+			}
+			Assert.True(MonthEnd());
+			Player.Click("NGMonthlyResult(Clone)/Close");
+			Assert.True(Until(() => Player.Show().Contains("Label \"질병\""), 10f));		// her stress past her stamina
+			Assert.Equal(new[] { a.state.byDisease, a.state.byDisease }, new[] { Managers.FamilyData.child.Disease, (byte)(a.GetAbility(10) - a.GetAbility(1) - (a.info.blood == 1 ? 2 : a.info.blood == 2 ? -2 : 0)) });
+			Assert.Equal(a.state.byMisdeed, Managers.FamilyData.child.Misdeed);		// and misbehaving: her stress past her morality
+			Assert.NotEqual(0, a.state.byMisdeed);
+		}
+		int gold = a.gold, cost = a.state.byDisease * 2;
+		Player.Click("SpecialPurchase(Clone)/GiveUp");		// the month's special offer
+		Player.Wait(2f);
+		Player.Click("RoomMenu(Clone)/Town");
+		Player.Click("NGTownMenu_Panel(Clone)/Hospital");
+		Assert.True(Until(() => !Shown("Panel_Town_Hospital(Clone)")));
+		Assert.Equal(new[] { gold - cost, 0, 0 }, new[] { a.gold, a.state.byDisease, Managers.FamilyData.child.Disease });
 	}
 
 	// 0:48: a job that went well every day brings its employer's event after it: his script weighs her gold for what he
@@ -168,7 +209,8 @@ public class TownTests : GameTest
 		Assert.True(Until(() => Player.Show().Contains("Name \"농장 주인\"")));
 		Assert.True(Until(() => Player.Show().Contains("Talk \"자, 수고비다. 살림에 보태렴.\"")));		// 1,600 gold after the mini-game: under 2,000
 		Assert.True(Until(() => Player.Show().Contains("Title \"이벤트 보상\"")));
-		Assert.Equal(new[] { gold + 600 + 100, morality + 5 }, new[] { a.gold, a.GetAbility(6) });
+		Assert.Equal(gold + 600 + 100, a.gold);
+		Assert.Equal(morality + 5 + (a.info.blood == 1 ? 3 : 0), a.GetAbility(6));		// and her blood type A's at the month's end
 		Assert.True(Until(() => !a.events.Contains(GameServer.EmployerEvent)));
 	}
 
