@@ -42,6 +42,8 @@ public class ScheduleTests : GameTest
 		Assert.True(Until(() => Label("StatusTiarra_text").StartsWith("09:5"), 5f));
 		lock (Player.server.world) a.tiaraAt = DateTime.Now;		// ten minutes on
 		Assert.True(Until(() => Label("StatusTiarra_text") == "MAX", 5f));
+		Assert.True(Until(() => a.rewardOffer != null, 120f));
+		int[] box = a.rewardOffer[0];
 		Assert.True(MonthEnd());
 		// dance: grace +10, charm +5, stamina -5, stress +12; school goes well on 88% of its days (her stress 12): 9 days of
 		// intelligence +10, stamina -3; the farm job asks stamina 50 / strength 30 and she has 22 / 20 (44% and 66%: 6 days
@@ -50,9 +52,10 @@ public class ScheduleTests : GameTest
 		Assert.Equal(new short[] { 25, 23, 29, 28, 25 }, a.state.arState4.Take(5).ToArray());
 		Assert.Equal(new DateTime(1200, 5, 1), Managers.FamilyData.child.curDate);
 		Assert.Equal("4월 성장보고서", Player.Find("NGMonthlyResult(Clone)/Title").GetComponent<UILabel>().text);
-		Player.Wait(3f);		// the lessons cost 500 and 400; the farm's mini-game paid 600 and the lesson's quest 200 (and the month's quests)
+		Player.Wait(3f);		// the lessons cost 500 and 400; the farm's mini-game paid 600, the lesson's quest 200 (and the month's quests), the box its gold
 		int[] money = new[] { "Income", "Expenditure", "Sum" }.Select(n => int.Parse(Label("NGMonthlyResult(Clone)/" + n))).ToArray();
-		Assert.InRange(money[0], 800, 1000);
+		int boxGold = box[0] == 1 ? box[1] : 0;
+		Assert.InRange(money[0], 800 + boxGold, 1000 + boxGold);
 		Assert.Equal(new[] { -900, money[0] - 900 }, money.Skip(1));
 		Assert.Equal(a.gold.ToString("N0"), Label("StatusGold_text"));
 		Player.Click("NGMonthlyResult(Clone)/Close");
