@@ -24,7 +24,7 @@ public static class Player
 		foreach (var a in typeof(Player).Assembly.GetReferencedAssemblies()) System.Reflection.Assembly.Load(a);	// the scene table and views name their types
 		FreshStatics();
 		if (server != null) CEncrypt.ASEInitKey();	// the servers in this process share the game's classes: their packet key stays
-		Application.RegisterLogCallback(null);		// nor the last run's log file
+		Application.RegisterLogCallback(null);		// the log callback is the engine's: not the last run's log file
 		Directory.CreateDirectory(dataDir);
 		Application.persistentDataPath = Path.GetFullPath(dataDir);
 		if (startServers && server == null) server = GameServer.Start(Application.dataPath);
@@ -55,8 +55,8 @@ public static class Player
 	static void FreshStatics()
 	{
 		const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
-		var types = GameTypes();
 		if (!initialized) return;
+		var types = GameTypes();
 		var fields = types.ToDictionary(t => t, t => t.GetFields(all).Where(f => !f.IsLiteral && !f.IsInitOnly).ToArray());
 		var last = fields.ToDictionary(e => e.Key, e => e.Value.Select(f => f.GetValue(null)).ToArray());
 		foreach (var e in fields)
