@@ -187,14 +187,10 @@ public partial class GameServer
 	{
 		Account a = c.account;
 		a.battle = null;
-		int slot = Array.IndexOf(a.schedules, a.curSchedule);
-		if (a.curSchedule / 10000 == 5 && slot >= 0)
+		if (a.curSchedule / 10000 == 5 && Array.IndexOf(a.schedules, a.curSchedule) >= 0)
 		{
-			a.schedules[slot] = 0;
-			a.dayIndex += ScheduleDays;
 			a.zone = a.info.zoneid = 2;
-			a.monthEnded = a.schedules.All(s => s == 0);
-			if (a.monthEnded) MonthlyStats(c);
+			DaysOver(c, a.curSchedule);
 			ScheduleDone(c, 5, a.curSchedule);
 		}
 		Reply(c, 0x1D, 33, null);

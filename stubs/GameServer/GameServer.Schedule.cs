@@ -75,20 +75,27 @@ public partial class GameServer
 		a.gold += cost;
 		a.scheduleRuns[type] = a.scheduleRuns.GetValueOrDefault(type) + 1;
 		if (id == SickSchedule && a.state.byDisease > 0) { a.state.byDisease = 0; SendCondition(c); }		// the days ill at home heal her
-		SetDay(a, a.dayIndex + ScheduleDays);
-		int slot = Array.IndexOf(a.schedules, id);
-		if (slot >= 0) a.schedules[slot] = 0;
 		Reply(c, 0x1D, 52, new revPck_ScheduleProgress { byType = req.byType, byKind = req.byKind, byKind2 = req.byKind2, nCost = cost,
 			byDayCount = (byte)(ScheduleDays + help), byRealDayCount = ScheduleDays, dwSuccessFlag = (1 << success) - 1 | help << ScheduleDays });
-		a.monthEnded = a.schedules.All(s => s == 0);
-		if (a.monthEnded) a.rubySchedule = false;
-		if (a.monthEnded) { Condition(c); MonthlyStats(c); }
+		DaysOver(c, id);
 		if (type == 1 && success == ScheduleDays)		// a job done well every day: its employer's event follows it
 		{
 			a.events.Add(EmployerEvent);
 			Reply(c, 0x57, 8, new revPck_EventStart { dwEventIndex = EmployerEvent, dwNPCID = Employer, byEventNPCType = 1 });
 		}
 		ScheduleDone(c, type, id);
+	}
+
+	// A planned schedule's days are over: its slot is emptied and the calendar moves on; the month's last one ends the
+	// month's ruby run, judges her condition and makes the month's changes.
+	void DaysOver(Conn c, int id)
+	{
+		Account a = c.account;
+		SetDay(a, a.dayIndex + ScheduleDays);
+		int slot = Array.IndexOf(a.schedules, id);
+		if (slot >= 0) a.schedules[slot] = 0;
+		a.monthEnded = a.schedules.All(s => s == 0);
+		if (a.monthEnded) { a.rubySchedule = false; Condition(c); MonthlyStats(c); }
 	}
 
 	// Today: the calendar table's day (its key), which friends see as her date (growupM, growupD).

@@ -30,10 +30,11 @@ public static class Player
 		if (startServers && server == null) server = GameServer.Start(Application.dataPath);
 		ConfigMgr.SetString("ServerAddress", "127.0.0.1");
 		ConfigMgr.SetString("ServerPort", server != null ? server.SessionPort.ToString() : "");
-		ConfigMgr.SetString("WebAddress", "http://127.0.0.1:" + (server != null ? server.WebPort : GameServer.FixedWebPort));
+		string web = "http://127.0.0.1:" + (server != null ? server.WebPort : GameServer.FixedWebPort);
+		ConfigMgr.SetString("WebAddress", web);
 		ConfigMgr.ReadConfig();
 		KakaoJavaSide.Register();
-		KakaoJavaSide.pictureUrl = "http://127.0.0.1:" + (server != null ? server.WebPort : GameServer.FixedWebPort) + "/profile.png";
+		KakaoJavaSide.pictureUrl = web + "/profile.png";
 		LoadSceneTable(Path.Combine(AppContext.BaseDirectory, "scenes.txt"));
 		Application.LoadLevel(firstScene);
 		EngineLoop.Frame();

@@ -23,8 +23,6 @@ public static class KakaoJavaSide
 		public string nickname;
 		public string imageUrl = "";
 		public bool appUser = true;			// plays the game (app friend) or not (a Kakao friend to invite)
-		public bool messageBlocked;
-		public bool supportDevice = true;
 	}
 
 	// The signed-in user's Kakao friends: the setting kakao_friends.txt of the player's data folder, one friend a line,
@@ -140,19 +138,17 @@ public static class KakaoJavaSide
 			case "CallAppFriends":
 				Send("ClearFriends", "appFriends");
 				foreach (Friend f in Friends().Where(f => f.appUser))
-					Send("AddAppFriends", string.Join(",", f.userId, Clean(f.nickname), f.imageUrl, f.messageBlocked ? "1" : "0"));
+					Send("AddAppFriends", string.Join(",", f.userId, Clean(f.nickname), f.imageUrl, "0"));	// messages not blocked
 				break;
 			case "CallFriends":
 				Send("ClearFriends", "Friends");
 				foreach (Friend f in Friends().Where(f => !f.appUser))
-					Send("AddFriends", string.Join(",", f.userId, Clean(f.nickname), f.imageUrl, f.messageBlocked ? "1" : "0", f.supportDevice ? "1" : "0"));
+					Send("AddFriends", string.Join(",", f.userId, Clean(f.nickname), f.imageUrl, "0", "1"));	// not blocked, a device that takes the invitation
 				break;
 			case "CallSendMessage":
 			case "CallSendLinkMessage":
 				{
 					string to = (string)args[0];
-					Friend f = Friends().FirstOrDefault(x => x.userId == to.TrimStart('-'));
-					if (f != null && f.messageBlocked) { Send("msg_error", "-17"); break; }
 					lock (sentMessages) sentMessages.Add(new KeyValuePair<string, string>(to.TrimStart('-'), (string)args[1]));
 					Send("msg_result", to);
 				}

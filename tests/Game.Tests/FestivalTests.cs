@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -110,7 +109,6 @@ public class FestivalTests : GameTest
 	{
 		Account friend = NewFamily(dataDir + "/b", "이가");
 		LastWeek(friend, 100, 200);
-		Directory.CreateDirectory(dataDir + "/a");
 		KakaoFriend(dataDir + "/a", friend.id, "이가");		// friends from her first login on
 		EnterRoom(dataDir + "/a", a => LastWeek(a, 300, 400), "박가");
 		Player.Click("RoomMenu(Clone)/Town");

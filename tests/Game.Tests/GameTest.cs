@@ -88,6 +88,7 @@ public abstract class GameTest : IDisposable
 	// A Kakao friend of the device on a data folder (its setting kakao_friends.txt): one who has the game, or one to invite.
 	protected static void KakaoFriend(string dir, string id, string nickname, bool hasGame = true)
 	{
+		Directory.CreateDirectory(dir);		// before the device's first launch, too
 		File.AppendAllText(Path.Combine(dir, "kakao_friends.txt"), id + "," + nickname + (hasGame ? "" : ",0") + "\n");
 	}
 

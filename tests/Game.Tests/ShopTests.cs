@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -341,7 +340,6 @@ public class ShopTests : GameTest
 	{
 		AloneInTheWorld();
 		Account a = NewPlayer(dataDir + "/a", "올리브");
-		Directory.CreateDirectory(dataDir + "/b");
 		KakaoFriend(dataDir + "/b", a.id, a.FamilyName);	// her Kakao friend
 		Account b = NewPlayer(dataDir + "/b", "루나");
 		Player.Click("RoomMenu(Clone)/Friend");
