@@ -60,6 +60,7 @@ public partial class GameServer
 	// own (the creation does not ask one: 1-4, StringDefine.BloodName); she starts in her room (zone 2) at ten, on the
 	// calendar's first day, with the first tutorial step ahead unless she skipped it.
 	static readonly System.Random bloodRandom = new System.Random();
+	const int BasicUnderwear = 23001;	// what a new daughter wears (FriendRoomData waits for a worn part to load)
 
 	[Packet(0x01, 0x03)]
 	void CharacterCreate(Conn c, revPacket packet)
@@ -80,6 +81,7 @@ public partial class GameServer
 				byMaxInvenSlot = 30, byPetInvenSlot = 4, byEquipPetSlot = 100, bySex = req.bySex, byPrefer = req.byPrefer,
 				byCFamilyNameLen = Len(req.fname), szCFamilyName = req.fname, byTutorialStep = (byte)(req.byTutoSkip != 0 ? 10 : 0), sEndingSlotCount = AlbumSlots,
 			};
+			a.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.Underwear, byItemState = EQUIP, dwItemID = BasicUnderwear, sItemCount = 1 });
 			a.state = new revPck_MyInfoState();
 			short[] first = { 30, 20, 20, 20, 20, 10, 10, 10, 10 };	// 체력 근력 지능 기품 매력 도덕 신앙 업보 감수성
 			first.CopyTo(a.state.arState, 0);

@@ -201,7 +201,6 @@ public class PetTests : GameTest
 			PlacedPetAndFood(a);
 			a.petFoods[0] = new PetFood { bySlot = 0, dwTime = World.Now() + 3000, dwExp = 100 };
 			KakaoFriend(dataDir + "/a", friend.id, "이가");
-			a.info.EquipList.Add(new EquipItem { sSlot = 4, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 22031, sItemCount = 1 });	// her daughter dressed
 		}, "박가");
 		Assert.True(Until(() => Shown(Bubble + "/Remain"), 5f));
 		Player.Click(Bubble);

@@ -67,7 +67,7 @@ public class ShopTests : GameTest
 
 		Assert.Equal(650, a.gold);
 		Assert.Equal("650", Text("Shop(Clone)/Top/Gold"));
-		Assert.Equal(new[] { 22021, 22031 }, Held(() => a.info.EquipList.Select(e => e.dwItemID).ToArray()));
+		Assert.Equal(new[] { 23001, 22021, 22031 }, Held(() => a.info.EquipList.Select(e => e.dwItemID).ToArray()));	// after the underwear she starts in
 		Player.Click("Shop(Clone)/Storage");
 		Assert.Equal("22021", Slot("Inven/Grid/000").sprImage.spriteName);
 		Assert.Equal("22031", Slot("Inven/Grid/001").sprImage.spriteName);
@@ -84,7 +84,7 @@ public class ShopTests : GameTest
 		Player.Click("MessageBox(Clone)/OK");
 		Player.Wait(1);
 		Assert.Equal(21041, EntityMgr.Instance.playerInventory.EquipItemList[(short)UIIconType.Dress].dwItemID);
-		Assert.Equal((byte)DEPOSITORY_TYPE.EQUIP, Held(() => a.info.EquipList.Single().byItemState));
+		Assert.Equal((byte)DEPOSITORY_TYPE.EQUIP, Held(() => a.info.EquipList.Single(e => e.dwItemID == 21041).byItemState));
 
 		Buy("Furniture", "00");					// 원목 침대, 1000 골드
 		Assert.Equal("골드가 부족합니다. 골드 상점으로 이동하시겠습니까?", Text("MessageBox(Clone)/Text"));
@@ -93,7 +93,7 @@ public class ShopTests : GameTest
 		Assert.StartsWith("루비가 부족합니다.", Text("MessageBox(Clone)/Text"));
 		Player.Click("MessageBox(Clone)/OK");
 		Assert.Equal(500, a.gold);
-		Assert.Equal(1, Held(() => a.info.EquipList.Count));
+		Assert.Equal(2, Held(() => a.info.EquipList.Count));		// the dress and the underwear she starts in
 	}
 
 	[Fact]
@@ -108,7 +108,7 @@ public class ShopTests : GameTest
 		Player.Wait(1);
 		Assert.Equal("결제가 완료되지 않았습니다.", Text("MessageBox(Clone)/Text"));
 		Player.Click("MessageBox(Clone)/OK");
-		Assert.Equal(0, Held(() => a.info.EquipList.Count));
+		Assert.Equal(1, Held(() => a.info.EquipList.Count));		// the underwear she starts in
 		Assert.Equal(1000, a.gold);
 
 		GoogleIAB.testPurchaseSucceeds = true;
@@ -119,7 +119,7 @@ public class ShopTests : GameTest
 			Player.Wait(1);
 		}
 		finally { GoogleIAB.testPurchaseSucceeds = false; }
-		Assert.Equal(9000001, Held(() => a.info.EquipList.Single().dwItemID));
+		Assert.Equal(9000001, Held(() => a.info.EquipList.Last().dwItemID));
 		Assert.Equal(9000001, EntityMgr.Instance.playerInventory.InvenList[0].dwItemID);
 	}
 
@@ -135,7 +135,7 @@ public class ShopTests : GameTest
 		Player.Wait(1);
 		Assert.Equal("22021", Slot("Equip/3").sprImage.spriteName);
 		Assert.Equal("", Slot("Inven/Grid/000").sprImage.spriteName ?? "");
-		Assert.Equal(new short[] { 20, 3 }, new short[] { a.info.EquipList[0].byItemState, a.info.EquipList[0].sSlot });
+		Assert.Equal(new short[] { 20, 3 }, new short[] { a.info.EquipList[1].byItemState, a.info.EquipList[1].sSlot });
 
 		Player.Click("Storage(Clone)/Equip/3");
 		Player.Click("Storage(Clone)/UnEquip");
@@ -147,7 +147,7 @@ public class ShopTests : GameTest
 		Player.Wait(1);
 		Assert.Equal(900, a.gold);
 		Assert.Equal("900", Text("Storage(Clone)/Top/Gold"));
-		Assert.Equal(0, Held(() => a.info.EquipList.Count));
+		Assert.Equal(1, Held(() => a.info.EquipList.Count));		// the underwear she starts in
 		Assert.Equal("0/31", Text("Storage(Clone)/Top/Bag"));
 	}
 
@@ -235,7 +235,7 @@ public class ShopTests : GameTest
 		Player.Click("Storage(Clone)/Equip/29");
 		Player.Click("Storage(Clone)/UnEquip");
 		Player.Wait(1);
-		Assert.Empty(Held(() => a.info.EquipList));
+		Assert.Single(Held(() => a.info.EquipList));		// the underwear she starts in
 		Assert.Equal(0, EntityMgr.Instance.playerInventory.FBuffList[0].dwItemID);
 		Assert.Equal("", Slot("Equip/29").sprImage.spriteName ?? "");
 		Assert.Equal("0/31", Text("Storage(Clone)/Top/Bag"));
@@ -274,7 +274,7 @@ public class ShopTests : GameTest
 		Player.Click("Storage(Clone)/Inven/Grid/000");
 		Player.Click("Storage(Clone)/EquipButton");
 		Player.Wait(1);
-		Assert.Equal(new short[] { 20, (short)UIIconType.Dress }, Held(() => new[] { a.info.EquipList[0].byItemState, a.info.EquipList[0].sSlot }));
+		Assert.Equal(new short[] { 20, (short)UIIconType.Dress }, Held(() => new[] { a.info.EquipList[1].byItemState, a.info.EquipList[1].sSlot }));
 	}
 
 	[Fact]
@@ -310,7 +310,7 @@ public class ShopTests : GameTest
 		Player.Wait(4);							// the board turns for three seconds
 		Assert.Equal("룰렛 보상", Text("Reward(Clone)/Title"));
 		Assert.InRange(a.info.byRulletCoin, 2, 3);	// one spent (and one back if that was the prize)
-		Assert.Equal(new[] { a.gold, a.info.dwRuby, a.info.byRulletCoin, Held(() => a.info.EquipList.Count) },
+		Assert.Equal(new[] { a.gold, a.info.dwRuby, a.info.byRulletCoin, Held(() => a.info.EquipList.Count(e => e.byItemState == (byte)DEPOSITORY_TYPE.INVEN)) },
 			new[] { Managers.FamilyData.gold, Managers.FamilyData.ruby, Managers.FamilyData.rulletCoin, EntityMgr.Instance.playerInventory.InvenList.Count });
 		Assert.Equal(Managers.FamilyData.rulletCoin.ToString(), Text("Roulette(Clone)/Top/Coin"));
 
@@ -428,7 +428,7 @@ public class ShopTests : GameTest
 		Player.Click("Storage(Clone)/Inven/Grid/001");
 		Player.Click("Storage(Clone)/EquipButton");
 		Player.Wait(1);
-		Assert.Equal(new[] { "4001001x2" }, Held(() => a.info.EquipList.Select(e => e.dwItemID + "x" + e.sItemCount).ToArray()));
+		Assert.Equal(new[] { "23001x1", "4001001x2" }, Held(() => a.info.EquipList.Select(e => e.dwItemID + "x" + e.sItemCount).ToArray()));
 		Assert.Equal("체력 물약", Text("Reward(Clone)/Item(Clone)/Name"));
 		Assert.Equal("2", Text("Reward(Clone)/Item(Clone)/Value"));
 		Assert.Equal("2", Slot("Inven/Grid/000").labelItemCount.text);
@@ -477,7 +477,7 @@ public class ShopTests : GameTest
 		Player.Click("Shop(Clone)/Storage");
 		Player.Click("Storage(Clone)/Align");
 		Player.Wait(1);
-		Assert.Equal(new[] { "0:22021", "1:22031" }, Held(() => a.info.EquipList.OrderBy(e => e.sSlot).Select(e => e.sSlot + ":" + e.dwItemID).ToArray()));
+		Assert.Equal(new[] { "0:22021", "1:22031", "7:23001" }, Held(() => a.info.EquipList.OrderBy(e => e.sSlot).Select(e => e.sSlot + ":" + e.dwItemID).ToArray()));
 		Assert.Equal(new[] { "22021", "22031" }, new[] { Slot("Inven/Grid/000").sprImage.spriteName, Slot("Inven/Grid/001").sprImage.spriteName });
 	}
 
