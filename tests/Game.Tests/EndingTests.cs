@@ -152,12 +152,19 @@ public class EndingTests : GameTest
 	}
 
 	// 3:51, 3:52: her bubble asks for pocket money (a dialog it starts at once); the question shows its answers, and
-	// the one clicked runs the dialog it names.
+	// the one clicked runs the dialog it names. Before it, the bubbles of her sickness and of her thinness on a diet
+	// (20 kg): each tells it, and her click turns the bubble to the next.
 	[Fact]
 	public void HerPocketMoneyQuestionTakesTheAnswerClicked()
 	{
-		EnterRoom(dataDir, a => { a.info.childAge = 12; a.state.arState4[9] = 60; a.dayIndex = 5; a.info.byDietType = 4; });
+		EnterRoom(dataDir, a => { a.info.childAge = 12; a.state.arState4[9] = 60; a.dayIndex = 5; a.info.byDietType = 4; a.state.byDisease = 10; a.state.arState2[3] = 20000; });
 		int gold = Me.gold;
+		foreach (var (bubble, talk) in new[] { ("질병", "아빠, 몸이 아파요... 병원에 데려가 주세요."), ("마름", "요즘 너무 말랐다는 말을 들어요.") })
+		{
+			Assert.True(Until(() => Label("RoomInfo/Bubble/labelBubble") == bubble, 25f));
+			Player.Click("RoomInfo/Bubble");
+			Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == talk, 5f));
+		}
 		Assert.True(Until(() => Label("RoomInfo/Bubble/labelBubble") == "용돈", 25f));
 		Player.Click("RoomInfo/Bubble");
 		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "아빠, 용돈 조금만 주시면 안 돼요?", 5f));

@@ -301,7 +301,14 @@ public class RoomTests : GameTest
 		Assert.Equal(1, Me.GetAbility(75));		// 인맥
 		Assert.True(Until(() => Label("Other/O3/Value") == "1", 3f));
 		Player.Click("NGDialog(Clone)/Screen");		// and the meeting is not offered again this month
-		Assert.True(Until(() => Shown("RoomInfo/Bubble/labelBubble") && Label("RoomInfo/Bubble/labelBubble") != "왕성", 5f));
+		// then her weight (130 cm, 30 kg), which she tells, and a talk with her father on the month's first day
+		Assert.True(Until(() => Label("RoomInfo/Bubble/labelBubble") == "비만", 15f));
+		Player.Click("RoomInfo/Bubble");
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "아빠, 요즘 옷이 꽉 껴요...", 5f));
+		Assert.True(Until(() => Label("RoomInfo/Bubble/labelBubble") == "대화", 5f));
+		Player.Click("RoomInfo/Bubble");
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "아빠랑 이야기해서 기분이 좋아요.", 5f));
+		Assert.Equal(Me.dayIndex, Me.info.nCommunicationDate);
 	}
 
 	[Fact]

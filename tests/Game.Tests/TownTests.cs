@@ -194,6 +194,15 @@ public class TownTests : GameTest
 		Player.Click("NGTownMenu_Panel(Clone)/Hospital");
 		Assert.True(Until(() => !Shown("Panel_Town_Hospital(Clone)")));
 		Assert.Equal(new[] { gold - cost, 0, 0 }, new[] { a.gold, a.state.byDisease, Managers.FamilyData.child.Disease });
+		// cured, her bubble shows her misbehaving: she talks back, and her father's preaching mends it by a step
+		int misdeed = a.state.byMisdeed;
+		Assert.True(Until(() => Label("RoomInfo/Bubble/labelBubble") == "불량", 25f));
+		Player.Click("RoomInfo/Bubble");
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "흥, 저한테 신경 쓰지 마세요!", 5f));
+		Assert.True(Until(() => Shown("NGDialog(Clone)/Answer/Grid/0"), 5f));
+		Player.Click("NGDialog(Clone)/Answer/Grid/0");
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "잘못했어요. 앞으로 조심할게요.", 5f));
+		Assert.Equal(misdeed - 1, a.state.byMisdeed);
 	}
 
 	// 0:48: a job that went well every day brings its employer's event after it: his script weighs her gold for what he
