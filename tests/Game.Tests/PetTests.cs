@@ -170,6 +170,9 @@ public class PetTests : GameTest
 		Assert.Contains("Icon [MUI_helpicon12]", Player.Show());
 		Player.Click(Bubble);
 		Player.Click("Pet_SNGMenu(Clone)/Menu");
+		Player.Click("Pet_SNG_Dialog(Clone)/Right/Food/Food2");		// none of the better food in the bag
+		Assert.Equal(GameText(1414), Label("MessageBox(Clone)/Text"));
+		Player.Click("MessageBox(Clone)/OK");
 		Player.Click("Pet_SNG_Dialog(Clone)/Right/Food/Food1");
 		Assert.True(Until(() => Shown(Bubble + "/Remain"), 3f));
 		Assert.Equal("00:59", Label(Bubble + "/Remain"));

@@ -51,7 +51,7 @@ public class NGPetSNGMenuSelect : MonoBehaviour
 		EquipItem item = EntityMgr.Instance.playerInventory.GetSlotItem(itemID);
 		if (item == null)
 		{
-			NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(1413), NGMessageBox.eMessageBoxType.okey, null);
+			NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(1414), NGMessageBox.eMessageBoxType.okey, null);
 			return;
 		}
 		Managers.Packet.SendAddPetFood((byte)item.sSlot, itemID, (byte)sPetSlot);
