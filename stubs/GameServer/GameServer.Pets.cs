@@ -165,7 +165,7 @@ public partial class GameServer
 		Reply(c, PET, (int)ProtocolCTOS.CTOS.PET_ADD_PET_FOOD, new revPck_PetAddPetFood { byResult = (byte)(ok ? 1 : 0), byPetSlot = req.byPetSlot, dwItemID = req.dwItemID });
 	}
 
-	// 다 먹었으면 (아니면 루비를 내고) 경험치를 펫에게
+	// 다 먹었으면 (아니면 루비를 내고) 경험치를 펫에게: Pet 표의 그 펫 행 중 누적 경험치(dwLevelExp)가 닿은 가장 높은 레벨이 된다
 	[Packet(PET, (int)ProtocolCTOS.CTOS.PET_FOOD_GET)]
 	void PetFoodGet(Conn c, revPacket packet)
 	{
@@ -177,7 +177,10 @@ public partial class GameServer
 		if (ok)
 		{
 			if (food.dwTime > World.Now()) { a.info.dwRuby -= req.dwUseRuby; SendMoney(c); }
-			Pet(a, req.bySlot).dwExp += food.dwExp;
+			EquipItem pet = Pet(a, req.bySlot);
+			pet.dwExp += food.dwExp;
+			pet.byLevel = (byte)Tables.Rows(world.gameDir, "Pet").Where(r => r.Int("dwPetID") == pet.dwItemID && r.Int("dwLevelExp") <= pet.dwExp)
+				.Select(r => r.Int("bPetLv")).Append(pet.byLevel).Max();
 			a.petFoods.Remove(req.bySlot);
 			SendPets(c);
 		}

@@ -189,6 +189,9 @@ public class PetTests : GameTest
 		Assert.True(Until(() => Me.pets[0].dwExp == 100, 3f));
 		Assert.Empty(Me.petFoods);
 		Assert.True(Until(() => Player.Show().Contains(GameText(1409)), 3f));
+		Assert.Equal(2, Me.pets[0].byLevel);		// the Pet table's experience for Lv.2
+		OpenPets();
+		Assert.Equal("Lv.2", Label("Pet_Panel(Clone)/Grid/000/Level"));
 	}
 
 	// 2:42, 1:18, 1:45: asked for help (a Kakao message tells her), a friend visits, helps the eating pet from its bubble
