@@ -177,11 +177,12 @@ public partial class GameServer
 		if (ok)
 		{
 			if (food.dwTime > World.Now()) { a.info.dwRuby -= req.dwUseRuby; SendMoney(c); }
-			EquipItem pet = Pet(a, req.bySlot);
-			pet.dwExp += food.dwExp;
-			pet.byLevel = (byte)Tables.Rows(world.gameDir, "Pet").Where(r => r.Int("dwPetID") == pet.dwItemID && r.Int("dwLevelExp") <= pet.dwExp)
-				.Select(r => r.Int("bPetLv")).Append(pet.byLevel).Max();
 			a.petFoods.Remove(req.bySlot);
+			EquipItem pet = Pet(a, req.bySlot);
+			int exp = pet.dwExp + food.dwExp;
+			pet.byLevel = (byte)Tables.Rows(world.gameDir, "Pet").Where(r => r.Int("dwPetID") == pet.dwItemID && r.Int("dwLevelExp") <= exp)
+				.Select(r => r.Int("bPetLv")).Append(pet.byLevel).Max();
+			pet.dwExp = exp;
 			SendPets(c);
 		}
 		Reply(c, PET, (int)ProtocolCTOS.CTOS.PET_FOOD_GET, new revPck_PetFoodGet { byResult = (byte)(ok ? 1 : 0), bySlot = req.bySlot });
