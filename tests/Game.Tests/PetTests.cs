@@ -18,6 +18,16 @@ public class PetTests : GameTest
 		Assert.True(Until(() => Shown("Pet_Panel(Clone)/Menu"), 2f));
 	}
 
+	// Bought from the shop's Consumption tab, where the pet window sends her, and the shop closed again.
+	static void BuyConsumption(string cell)
+	{
+		Assert.True(Until(() => Shown("Shop(Clone)/Consumption/Grid/" + cell), 2f));
+		Player.Click("Shop(Clone)/Consumption/Grid/" + cell);
+		Player.Click("Shop(Clone)/ItemInfo/Buy");
+		Player.Wait(1);
+		Player.Click("Shop(Clone)/Close");
+	}
+
 	[Fact]
 	public void EnchantingAPetCostsTheTablesGoldAndAStone()
 	{
@@ -45,16 +55,17 @@ public class PetTests : GameTest
 	}
 
 	// 2:39: an option-change scroll draws the pet's two added options anew, shown before and after, and is used up.
+	// Without one, the pet window sends her to the shop, which sells it for rubies.
 	[Fact]
 	public void AnOptionChangeScrollDrawsThePetsOptionsAnew()
 	{
-		EnterRoom(dataDir, a =>
-		{
-			a.pets[0] = Pet(0, level: 5);
-			a.info.EquipList.Add(new EquipItem { sSlot = 0, dwItemID = 2000001, sItemCount = 1 });
-		});
+		EnterRoom(dataDir, a => { a.pets[0] = Pet(0, level: 5); a.info.dwRuby = 3; });
 		OpenPets();
 		Player.Click("Pet_Panel(Clone)/Grid/000");
+		Player.Click("Pet_Panel(Clone)/Menu/OptionChange");
+		Player.Click("MessageBox(Clone)/OK");
+		BuyConsumption("06");		// 옵션 변경 주문서, 3 루비
+		Assert.True(Until(() => Me.info.dwRuby == 0 && EntityMgr.Instance.playerInventory.GetSlotItem(2000001) != null, 3f));
 		Player.Click("Pet_Panel(Clone)/Menu/OptionChange");
 		Player.Click("Pet_Panel(Clone)/Enchant/Go");
 		Assert.True(Until(() => Shown("Pet_Panel(Clone)/Result/Success/After"), 5f));	// the options before and after
@@ -252,5 +263,11 @@ public class PetTests : GameTest
 		Player.Wait(1.5f);
 		Assert.Equal(1000, Me.gold);
 		Assert.Equal(0, Me.pets[0].dwPosEnchant);
+		Player.Click("MessageBox(Clone)/OK");		// the shop sells the stone; with it the enchant goes on to its result
+		BuyConsumption("05");		// 펫 강화석, 100 골드
+		Player.Click("Pet_Panel(Clone)/Enchant/Go");
+		Assert.True(Until(() => Shown("Pet_Panel(Clone)/Result/Name"), 5f));
+		Assert.Equal(800, Me.gold);
+		Assert.DoesNotContain(Me.info.EquipList, i => i.dwItemID == 2005003);
 	}
 }
