@@ -204,13 +204,14 @@ public class EndingTests : GameTest
 		}
 	}
 
-	// 0:55: an immediate ending from the hope guide (her hope's abilities reached) takes ten rubies, told at once, and her
-	// ending begins.
+	// 0:55: an immediate ending from the hope guide (her hope's abilities reached: the worker's, the tutorial's hope)
+	// takes ten rubies, told at once, and her ending begins.
 	[Fact]
 	public void AnImmediateEndingTakesTenRubiesAndBeginsHerEnding()
 	{
-		Account a = EnterRoom(dataDir, me => { me.AddAbility(3, 80); me.AddAbility(4, 80); me.info.dwRuby = 12; });
+		Account a = EnterRoom(dataDir, me => { me.AddAbility(1, 70); me.AddAbility(2, 80); me.info.dwRuby = 12; }, hope: "000아직 정하지 않음");
 		Player.Click("RoomMenu(Clone)/HopeGuide");
+		Assert.Equal("[ffff00]일꾼 [ffffff]가이드", Label("StatusDetail_HopeGuide(Clone)/Title"));
 		Player.Click("StatusDetail_HopeGuide(Clone)/ImmEnding");
 		Player.Click("MessageBox(Clone)/OK");
 		Assert.True(Until(() => Label("StatusRuby_text") == "2", 5f));

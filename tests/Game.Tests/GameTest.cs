@@ -40,8 +40,8 @@ public abstract class GameTest : IDisposable
 	}
 
 	// A new player on a fresh folder (a device with its own Kakao user): Kakao login, the prologue, the family (a name
-	// of its own) and daughter made as the start makes them, in her room.
-	protected static Account NewFamily(string dir, string family = "김", string child = "올리브")
+	// of its own) and daughter made as the start makes them (her hope the queen, or the tutorial's), in her room.
+	protected static Account NewFamily(string dir, string family = "김", string child = "올리브", string hope = "001여왕")
 	{
 		Player.Boot(dir);
 		Assert.True(Until(() => Shown("KakaoLogin")));
@@ -49,7 +49,7 @@ public abstract class GameTest : IDisposable
 		Player.Click("KakaoLogin");
 		Assert.True(Until(() => AssetBundleManager.Instance != null && Managers.table != null && !AssetBundleManager.Instance.loadingEnable));
 		foreach (string p in new[] { "Prologue_1", "Prologue_2", "Prologue_3" }) Player.Click(p);
-		Create(family + Guid.NewGuid().ToString("N").Substring(0, 4), child, "001여왕");
+		Create(family + Guid.NewGuid().ToString("N").Substring(0, 4), child, hope);
 		return Me;
 	}
 
@@ -74,7 +74,7 @@ public abstract class GameTest : IDisposable
 		Assert.True(Until(() => Shown(hope)));
 		atHopes?.Invoke();
 		Player.Click(hope);
-		Player.Click("MessageBox(Clone)/OK");
+		if (Shown("MessageBox(Clone)/OK")) Player.Click("MessageBox(Clone)/OK");		// asked, unless it is the tutorial's
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Player.Show().Contains(child)));
 	}
 
@@ -121,9 +121,9 @@ public abstract class GameTest : IDisposable
 
 	// A new family; her tutorial done (as the server keeps it) and what the test sets up meanwhile, the game launched
 	// again into her room.
-	protected static Account EnterRoom(string dir, Action<Account> world = null, string family = "김")
+	protected static Account EnterRoom(string dir, Action<Account> world = null, string family = "김", string hope = "001여왕")
 	{
-		Account a = NewFamily(dir, family);
+		Account a = NewFamily(dir, family, hope: hope);
 		a.info.byTutorialStep = GameServer.TutorialLastStep;
 		world?.Invoke(a);
 		Restart(dir);
