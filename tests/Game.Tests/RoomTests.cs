@@ -459,15 +459,25 @@ public class RoomTests : GameTest
 	}
 
 	// Her room as the season has it: April's flowers and spring music; a bed worn from the storage stands in its slot,
-	// and a precious one (rate above 3) sparkles.
+	// and a precious one (rate above 3) sparkles. A fireplace bought and worn stands in its slot, open from the
+	// family's second rank.
 	[Fact]
 	public void TheRoomHasTheSeasonsFlowersAndMusicAndAPreciousBedSparkles()
 	{
-		EnterRoom(dataDir, a => a.info.EquipList.Add(new EquipItem { sSlot = 0, byItemState = (byte)DEPOSITORY_TYPE.INVEN, dwItemID = 3001002, sItemCount = 1 }));
-		Player.Click("RoomMenu(Clone)/Storage");
-		Player.Click("Storage(Clone)/Inven/Grid/000");
-		Player.Click("Storage(Clone)/EquipButton");
-		Assert.True(Until(() => Shown("MyRoom/Slot_0/Prefab_Bed_3001002(Clone)"), 5f));
+		EnterRoom(dataDir, a => { a.info.EquipList.Add(new EquipItem { sSlot = 0, byItemState = (byte)DEPOSITORY_TYPE.INVEN, dwItemID = 3001002, sItemCount = 1 }); a.info.byFamilyRanking = 2; });
+		Player.Click("RoomMenu(Clone)/Shop");
+		Player.Click("Shop(Clone)/Tabs/Furniture");
+		Player.Frames(1);
+		Player.Click("Shop(Clone)/Furniture/Grid/02");		// 벽돌 벽난로, 600 골드
+		Player.Click("Shop(Clone)/ItemInfo/Buy");
+		Player.Wait(1);
+		Player.Click("Shop(Clone)/Storage");
+		foreach (var (cell, model) in new[] { ("001", "Slot_4/Prefab_Fireplace_3005001"), ("000", "Slot_0/Prefab_Bed_3001002") })
+		{
+			Player.Click("Storage(Clone)/Inven/Grid/" + cell);
+			Player.Click("Storage(Clone)/EquipButton");
+			Assert.True(Until(() => Shown("MyRoom/" + model + "(Clone)"), 5f));
+		}
 		Assert.True(Until(() => Shown("MyRoom/Slot_0/FX_Room_00_Bed(Clone)"), 10f));
 		Assert.Equal("Flower_01_tga", Player.Find("MyRoom/Flower_01").GetComponent<MeshRenderer>().material.mainTexture.name);
 		Assert.Equal("BG_Room_Spring", Managers.Audio._strCurSceneBGM);
