@@ -152,12 +152,19 @@ public class EndingTests : GameTest
 	}
 
 	// 3:51, 3:52: her bubble asks for pocket money (a dialog it starts at once); the question shows its answers, and
-	// the one clicked runs the dialog it names.
+	// the one clicked runs the dialog it names. Before it, the bubbles of her sickness and of her thinness on a diet
+	// (20 kg): each tells it, and her click turns the bubble to the next.
 	[Fact]
 	public void HerPocketMoneyQuestionTakesTheAnswerClicked()
 	{
-		EnterRoom(dataDir, a => { a.info.childAge = 12; a.state.arState4[9] = 60; a.dayIndex = 5; a.info.byDietType = 4; });
+		EnterRoom(dataDir, a => { a.info.childAge = 12; a.state.arState4[9] = 60; a.dayIndex = 5; a.info.byDietType = 4; a.state.byDisease = 10; a.state.arState2[3] = 20000; });
 		int gold = Me.gold;
+		foreach (var (bubble, talk) in new[] { ("질병", "아빠, 몸이 아파요... 병원에 데려가 주세요."), ("마름", "요즘 너무 말랐다는 말을 들어요.") })
+		{
+			Assert.True(Until(() => Label("RoomInfo/Bubble/labelBubble") == bubble, 25f));
+			Player.Click("RoomInfo/Bubble");
+			Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == talk, 5f));
+		}
 		Assert.True(Until(() => Label("RoomInfo/Bubble/labelBubble") == "용돈", 25f));
 		Player.Click("RoomInfo/Bubble");
 		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "아빠, 용돈 조금만 주시면 안 돼요?", 5f));
@@ -197,13 +204,14 @@ public class EndingTests : GameTest
 		}
 	}
 
-	// 0:55: an immediate ending from the hope guide (her hope's abilities reached) takes ten rubies, told at once, and her
-	// ending begins.
+	// 0:55: an immediate ending from the hope guide (her hope's abilities reached: the worker's, the tutorial's hope)
+	// takes ten rubies, told at once, and her ending begins.
 	[Fact]
 	public void AnImmediateEndingTakesTenRubiesAndBeginsHerEnding()
 	{
-		Account a = EnterRoom(dataDir, me => { me.AddAbility(3, 80); me.AddAbility(4, 80); me.info.dwRuby = 12; });
+		Account a = EnterRoom(dataDir, me => { me.AddAbility(1, 70); me.AddAbility(2, 80); me.info.dwRuby = 12; }, hope: "000아직 정하지 않음");
 		Player.Click("RoomMenu(Clone)/HopeGuide");
+		Assert.Equal("[ffff00]일꾼 [ffffff]가이드", Label("StatusDetail_HopeGuide(Clone)/Title"));
 		Player.Click("StatusDetail_HopeGuide(Clone)/ImmEnding");
 		Player.Click("MessageBox(Clone)/OK");
 		Assert.True(Until(() => Label("StatusRuby_text") == "2", 5f));
