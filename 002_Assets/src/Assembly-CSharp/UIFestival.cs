@@ -200,7 +200,7 @@ public class UIFestival
 		}
 		else if( strid == "restment")
 		{
-			Managers.uiDialog.InsertSpeech( (short)10000, "refuse" );
+			Managers.uiDialog.InsertSpeech( (short)10000, "refuse", true );
 		}
 		else if( strid == "rest")
 		{
@@ -212,7 +212,7 @@ public class UIFestival
 		}
 		else if( strid == "meetment" )
 		{
-			Managers.uiDialog.InsertSpeech( 0, "rivalaccept" );
+			Managers.uiDialog.InsertSpeech( 0, "rivalaccept", true );
 		}
 		else if( strid == "meet" )
 		{
@@ -221,7 +221,7 @@ public class UIFestival
 		}
 		else if( strid == "avoidment" )
 		{
-			Managers.uiDialog.InsertSpeech( 0, "rivalrefuse" );
+			Managers.uiDialog.InsertSpeech( 0, "rivalrefuse", true );
 		}
 		else if( strid == "avoid" )
 		{
