@@ -122,5 +122,6 @@ public class NGCreate : MonoBehaviour
 		pck.bySex = Managers.FamilyData.Sex;
 		pck.byPrefer = Managers.FamilyData.byPrefer;
 		Managers.Packet.sendCharacterCreate(pck);
+		szChildName = string.Empty;		// 같은 실행에서 다시 키우는 딸은 이름과 생일부터 정한다 (GameCreate)
 	}
 }
