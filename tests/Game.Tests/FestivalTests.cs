@@ -185,6 +185,17 @@ public class FestivalTests : GameTest
 	}
 	static void FirstOfOctober(Account a) { a.dayIndex = 541; a.Age = 11; }
 
+	// A subject other than the rival's picked: she tells of the rival's subject and asks to change to it; the answer
+	// clicked (0 meets the rival there, 1 keeps her own subject) and what she says to it.
+	static void AnswerTheRival(string subject, string rival, int answer, string says)
+	{
+		Player.Click("NGFestivalSubject(Clone)/" + subject);
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "라이벌 " + rival + " 종목에 나온대요. 종목을 바꿀까요?", 5f));
+		Player.Click("NGDialog(Clone)/Answer/Grid/" + answer);
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == says, 3f));
+		Player.Click("NGDialog(Clone)/Screen");
+	}
+
 	[Fact]
 	public void TheHarvestFestivalRanksTheDaughterByHerAbilities()
 	{
@@ -192,7 +203,7 @@ public class FestivalTests : GameTest
 		AnswerTheFestival(0);
 		Assert.Equal(300, Me.gold);		// the salary of her family's rank
 		Assert.True(Until(() => Shown("NGFestivalSubject(Clone)/Dance") && FestivalData.festivalTypeRival == FestivalType.DANCE, 5f));
-		Player.Click("NGFestivalSubject(Clone)/Dance");
+		AnswerTheRival("Picture", "무희 세레나는 무용", 0, "좋아요, 라이벌과 겨뤄 볼게요!");	// she changes to the rival's dance
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameFestival) && FestivalData.athletes.Count == 5, 5f));
 		Player.Click("NGDialog(Clone)/Screen");	// the announcer: the contest starts
 		Assert.True(Until(() => FestivalData.rathletes.Count == 5, 3f));
@@ -207,7 +218,11 @@ public class FestivalTests : GameTest
 		Assert.Equal(9, Me.actingPower);
 		Player.Click("NGFestival(Clone)/Dance/Ranking");		// the judges' words, then the reward, and home
 		Assert.True(Until(() => Shown("NGFestival(Clone)/Dance/Appraiser"), 3f));
+		Assert.Equal("라이벌을 꺾고 우승했군요! 정말 훌륭해요.", Label("NGFestival(Clone)/Dance/Appraiser/3/Talk"));	// she beat the rival
 		Player.Click("NGFestival(Clone)/Dance/Appraiser");
+		Assert.True(Until(() => Shown("Reward(Clone)"), 1f));		// her reward: the gold and art of first place
+		Assert.Contains("Name \"골드\"\n        Value \"1,000\"\n", Player.Show());
+		Assert.Contains("Name \"예술\"\n        Value \"10\"\n", Player.Show());
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Me.festivalType == 0, 20f));
 		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "올해 월급은 벌써 받았어요.", 20f));	// home on 1 October: not paid, nor asked, again
 		Assert.Equal(1300, Me.gold);
@@ -215,13 +230,14 @@ public class FestivalTests : GameTest
 
 	// The battle tournament: she beats the fighters of rounds 1 and 2 by her attack, and the boss 10003 beats her in the
 	// final; the bracket shows who is out, and the final ranking and her reward come from the server's bracket.
-	// Into the battle tournament from her room (attack skill 60, power 10: the rival fights too), up to the first round.
+	// Into the battle tournament from her room (attack skill 60, power 10; grace 200: the rival dances, and she keeps to
+	// the battle), up to the first round.
 	void ToTournament()
 	{
-		EnterRoom(dataDir, a => { a.state.arState4[10] = 60; a.state.arState4[11] = 10; a.gold = 0; FirstOfOctober(a); });
+		EnterRoom(dataDir, a => { a.state.arState4[10] = 60; a.state.arState4[11] = 10; a.state.arState4[3] = 200; a.gold = 0; FirstOfOctober(a); });
 		AnswerTheFestival(0);
-		Assert.True(Until(() => Shown("NGFestivalSubject(Clone)/Battle") && FestivalData.festivalTypeRival == FestivalType.BATTLE, 5f));
-		Player.Click("NGFestivalSubject(Clone)/Battle");
+		Assert.True(Until(() => Shown("NGFestivalSubject(Clone)/Battle") && FestivalData.festivalTypeRival == FestivalType.DANCE, 5f));
+		AnswerTheRival("Battle", "무희 세레나는 무용", 1, "라이벌은 피해서 나갈게요.");
 		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameFestival) && FestivalData.athletes.Count == 8, 5f));
 		Assert.True(Shown("NGFestival(Clone)/Battle/Title"));
 		Player.Click("NGDialog(Clone)/Screen");	// the announcer's welcome
@@ -267,18 +283,28 @@ public class FestivalTests : GameTest
 		Assert.Equal(1, Me.festivalRound);
 	}
 
-	// Without a tiara her answer asks for the shop, and without going there she is asked again; the server refuses a
-	// family without a tiara or in the festival this year already.
+	// Without a tiara her answer asks for the shop, and without going there she is asked again; from the shop, with the
+	// tiaras bought there, she is asked again and her rest is answered; the server refuses a family without a tiara or
+	// in the festival this year already.
 	[Fact]
 	public void TheFestivalRefusesAFamilyWithoutATiaraOrAlreadyIn()
 	{
-		EnterRoom(dataDir, a => { a.actingPower = 0; FirstOfOctober(a); });
+		EnterRoom(dataDir, a => { a.actingPower = 0; a.info.dwRuby = 5; FirstOfOctober(a); });
 		AnswerTheFestival(0);
 		Assert.True(Until(() => Label("MessageBox(Clone)/Text") == GameText(1106), 5f));
 		Player.Click("MessageBox(Clone)/Cancel");
 		AnswerTheFestival(1);
 		Assert.True(Until(() => Label("MessageBox(Clone)/Text") == GameText(1106), 5f));
-		Player.Click("MessageBox(Clone)/Cancel");
+		Player.Click("MessageBox(Clone)/OK");
+		Player.Click("Shop(Clone)/Tabs/Tiara");
+		Player.Frames(1);
+		Player.Click("Shop(Clone)/Tiara/Grid/00");	// 티아라 5개, 5 루비
+		Player.Click("Shop(Clone)/ItemInfo/Buy");
+		Assert.True(Until(() => Me.actingPower == 5, 3f));
+		Player.Click("Shop(Clone)/Close");
+		AnswerTheFestival(1);
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "아쉽네요. 내년에 또 만나요.", 3f));
+		Me.actingPower = 0;		// the server's own checks, as before: no tiara, then in this year already
 		Managers.FamilyData.child.festivalType = (int)FestivalType.PICTURE;
 		Managers.Packet.SendTgCheck((byte)FestivalType.PICTURE);
 		Assert.True(Until(() => Shown("MessageBox(Clone)/OK"), 3f));
