@@ -14,8 +14,19 @@ public class EndingTests : GameTest
 		return e != null && e.IsShapeLoad && e.entityGO.name == name;
 	}
 
+	// 3:65: a daughter raised again from the hope guide (asked first), named and born afresh, in her room.
+	static void RaiseAgain(Account a, string name)
+	{
+		Player.Click("RoomMenu(Clone)/HopeGuide");
+		Player.Click("StatusDetail_HopeGuide(Clone)/ReNurture");
+		Player.Click("MessageBox(Clone)/OK");
+		Create(a.info.szCFamilyName, name, "000여왕");
+		Assert.True(Until(() => InTheRoom(name), 10f));
+	}
+
 	// A month past her seventeenth year (stamina and strength 600: a knight) her ending begins; an app friend's
-	// daughter became a knight too, with 9000 points.
+	// daughter became a knight too, with 9000 points. She is the family's second daughter, raised again in this launch,
+	// and after her ending a third is raised in the same launch: the album swaps between the two and back (0:54).
 	[Fact]
 	public void AtEighteenHerEndingIsChosenReportedRankedKeptAndRewarded()
 	{
@@ -28,6 +39,7 @@ public class EndingTests : GameTest
 		}
 		EnterRoom(dataDir, me => KakaoFriend(dataDir, friend.id, friend.info.szCFamilyName));
 		Account a = Me;
+		RaiseAgain(a, "새봄");
 		lock (Player.server.world) { a.Age = 17; a.months = 11; a.state.arState4[0] = a.state.arState4[1] = 600; }
 		ScheduleTests.Plan(20101, 20201, 10101);
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
@@ -90,6 +102,23 @@ public class EndingTests : GameTest
 		Assert.True(Until(() => InTheRoom(a.info.childName), 10f));
 		Assert.Equal(stamina + 1, a.GetAbility(1));
 		Assert.Equal(stamina + 1, a.albums.Single(x => x.name == a.info.childName).state.arState4[0]);	// her album record has it too
+
+		RaiseAgain(a, "다온");
+		Assert.True(Until(() => Label("Status_Anchor(Clone)/My/StatusRank_userName") == "다온", 5f));
+		Assert.Equal("새봄", a.albums.Single().name);
+		Player.Click("SpecialPurchase(Clone)/GiveUp");		// the ending month's special offer, still open
+		Player.Click("MessageBox(Clone)/OK");
+		Player.Wait(1f);		// the room menu back: its buttons wait a second
+		Player.Click("RoomMenu(Clone)/Album");
+		Assert.True(Until(() => Shown("Collection/Cards/Grid/0_002002/Group"), 5f));		// the knights' card: 새봄's
+		Player.Click("Collection/Cards/Grid/0_002002");
+		Player.Click("JobRank/Wheel/3");
+		Assert.Equal("새봄", Label("NGAlbum(Clone)/DaughterName"));
+		Player.Click("NGAlbum(Clone)/Select");
+		Player.Click("MessageBox(Clone)/OK");
+		Assert.True(Until(() => InTheRoom("새봄") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == "새봄", 20f));
+		Player.Click("Status_Anchor(Clone)/Back");
+		Assert.True(Until(() => InTheRoom("다온") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == "다온", 20f));
 	}
 
 	// 0:54, 1:8, 3:49, 3:7, 2:8: the album from the room menu: the job collection, a job rank's card opening its
