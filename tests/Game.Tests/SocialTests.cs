@@ -331,8 +331,15 @@ public class SocialTests : GameTest
 		Player.Click("FriendInfo(Clone)/TabRecommend");
 		Player.Wait(1f);
 		Assert.Equal("수락 대기 1/30", Label("FriendInfo(Clone)/Recommend/AcceptWait"));
+		Player.Type("FriendInfo(Clone)/Recommend/Find", b.FamilyName);	// she asks back, but b asked first: a one-button box
+		Player.Click("FriendInfo(Clone)/Recommend/Search");
+		Player.Wait(1f);
+		Player.Click("listenerFriendInvite");
+		OK();
+		Assert.Equal(string.Format(GameText(20080), b.FamilyName), Label("MessageBox(Clone)/Text"));
+		OK();
 		Player.Click("listenerChoice");
-		Assert.Equal("수락", Label("MessageBox(Clone)/OK/Label"));
+		Assert.Equal(new[] { "수락", "거절" }, new[] { Label("MessageBox(Clone)/OK/Label"), Label("MessageBox(Clone)/Cancel/Label") });
 		OK();
 		Assert.Contains(b.id, a.gameFriends);
 		Assert.Contains(a.id, b.gameFriends);
@@ -345,6 +352,7 @@ public class SocialTests : GameTest
 		OK();
 		Assert.Empty(a.gameFriends);
 		Assert.False(Shown("Item " + b.id));
+		Assert.Single(Player.Find("FriendInfo(Clone)/Game/Scroll/Grid").GetComponentsInChildren<FriendItem>());	// her own row, once
 	}
 
 	// 0:10, 3:28: a Kakao friend of the device who does not have the game.

@@ -174,6 +174,8 @@ public class UIGridReuse : UIGrid
 		if(!itemUnused.Peek().CheckValidItem(idx))
 			return;
 
+		DelItem(idx);		// 강제 갱신: 그 자리의 항목은 돌려놓고 새로 채운다
+
 		UIDragScrollViewReuse obj = itemUnused.Dequeue();
 		obj.Init();
 		obj.gameObject.SetActive(true);

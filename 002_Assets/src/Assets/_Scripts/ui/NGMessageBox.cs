@@ -65,11 +65,6 @@ public class NGMessageBox : MonoBehaviour {
 		labelTitle.text = title;
 		labelText.text = UICommon.Postposition(message);
 		
-		if( btnName.Length == 2 ) {
-			labelOK.text = btnName[0];
-			labelCancel.text = btnName[1];
-		}
-		else
 		switch( type ) {
 		case eMessageBoxType.okey:
 			Vector3 p = listenerOK.gameObject.transform.localPosition;
@@ -99,6 +94,10 @@ public class NGMessageBox : MonoBehaviour {
 			labelOK.text = StringDefine.Get(14);
 			labelCancel.text = StringDefine.Get(72);
 			break;
+		}
+		if( btnName.Length == 2 ) {		// 버튼 배치는 type대로, 이름만 바꾼다.
+			labelOK.text = btnName[0];
+			labelCancel.text = btnName[1];
 		}
 
 		StartCoroutine(OpenMessageBox(callback));
