@@ -148,6 +148,7 @@ public partial class GameServer
 		Account a = c.account;
 		if (a == null || a.info == null) return;
 		a.info.itemcount = (short)a.info.EquipList.Count;
+		a.info.byInviteCount = (byte)a.kakaoInvited.Count;
 		Reply(c, 0x08, 0x04, a.state);
 		Reply(c, 0x1D, 3, new revPck_DayIndex { dwDayIndex = a.dayIndex });
 		SendShopLogin(c);

@@ -177,7 +177,8 @@ public partial class GameServer
 		return items;
 	}
 
-	// A Kakao invitation went out to a friend who does not play: once a friend, at most 40 a month.
+	// A Kakao invitation went out to a friend who does not play: once a friend, at most 40 a month. Each one counts
+	// (0x4F: the invite tab's count) and brings a tiara by mail (the letter the count's box tells of).
 	[Packet(Soc.FRIEND, 0x44)]
 	void FriendInvitation(Conn c, revPacket packet)
 	{
@@ -187,6 +188,11 @@ public partial class GameServer
 		byte result = me.kakaoInvited.Contains(id) ? (byte)2 : me.kakaoInvited.Count >= 40 ? (byte)3 : (byte)1;
 		if (result == 1) me.kakaoInvited.Add(id);
 		Reply(c, Soc.FRIEND, 0x44, new revPck_FriendInvitation { byResult = result });
+		if (result != 1) return;
+		Post(me, new Letter { wType = 111, strSenderAccount = "운영자", strSenderName = "운영자", dwTiara = 1 });
+		var count = new sendPacket(Soc.FRIEND, 0x4F);
+		count.InsertWORD((short)me.kakaoInvited.Count);
+		c.socket.Send(count.Data);
 	}
 
 	[Packet(Soc.FRIEND, 0x45)]

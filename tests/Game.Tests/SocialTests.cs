@@ -363,15 +363,24 @@ public class SocialTests : GameTest
 		OpenFriends();
 		Player.Click("FriendInfo(Clone)/TabInvite");
 		Player.Wait(1f);
+		Assert.Equal("카카오톡 친구 초대 현재 0명", Label("FriendInfo(Clone)/Invite/Count"));
 		Assert.Equal("민지", Label("FriendInfo(Clone)/Invite/Grid/Item 민지/labelFamilyName"));
 		Player.Click("listenerFriendInvite");
 		Assert.Equal(string.Format(GameText(15038), "민지"), Label("MessageBox(Clone)/Text"));
 		OK();
 		Assert.Contains(KakaoJavaSide.sentMessages, m => m.Key == "555000111" && m.Value == GameText(5));
 		Assert.Contains("555000111", b.kakaoInvited);
+		Assert.Equal("친구 초대 1명 완료!\n티아라1개가 지급 되었습니다.", Label("MessageBox(Clone)/Text"));
+		Assert.Equal(1, b.mailbox.Single().dwTiara);
+		OK();
 
-		Managers.Packet.sendFriendInvitation("555000111");
+		Restart(dataDir);		// counted from the login too
+		OpenFriends();
+		Player.Click("FriendInfo(Clone)/TabInvite");
 		Player.Wait(1f);
+		Assert.Equal("카카오톡 친구 초대 현재 1명", Label("FriendInfo(Clone)/Invite/Count"));
+		Player.Click("listenerFriendInvite");
+		OK();
 		Assert.Equal(GameText(200209), Label("MessageBox(Clone)/Text"));
 	}
 
