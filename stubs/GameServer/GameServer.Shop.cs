@@ -86,6 +86,7 @@ public partial class GameServer
 				if (type == RewardType.eSociality) a.info.fSociality += value; else a.info.fFamilyPoint += value;
 				Reply(c, 0x02, 0x05, new revPck_CharacterFamilyPoint { fFamilyPoint = a.info.fFamilyPoint, fSociality = a.info.fSociality, byFamilyRank = a.Grade });
 				FamilyRankCheck(c);
+				if (type == RewardType.eExp) SendRankMyScore(c);
 				break;
 			default:
 				if (!GiveItem(c, value, 1)) Post(a, new Letter { wType = 100, strSenderAccount = "운영자", strSenderName = "운영자", strMsg = "보상", dwItem1 = value });

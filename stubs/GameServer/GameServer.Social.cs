@@ -524,6 +524,13 @@ public partial class GameServer
 			pck.RankScoreList.Add(new revPck_RankScore.RankScore { szAccount = f.id, dwWeeklyScore = f.WeeklyScore, dwAccrueScore = f.info == null ? 0 : (int)f.info.fFamilyPoint,
 				bySex = f.info == null ? (byte)0 : f.info.bySex, byGrade = f.Grade, byTiaraFlag = f.tiaraFlag });
 		Reply(c, Soc.RANK, 0x12, Sized(pck));
+		SendRankMyScore(c);
+	}
+
+	// My weekly score (at login, and whenever family points come: my own rows in the friend list and the ranking)
+	void SendRankMyScore(Conn c)
+	{
+		Account me = c.account;
 		Reply(c, Soc.RANK, 0x14, new revPck_RankMyScore { dwWeeklyScore = me.WeeklyScore, byGrade = me.Grade, byRankRefreshRemainDay = (byte)((8 - (int)DateTime.Now.DayOfWeek) % 7) });
 	}
 

@@ -343,8 +343,8 @@ public class ShopTests : GameTest
 		KakaoFriend(dataDir + "/b", a.id, a.FamilyName);	// her Kakao friend
 		Account b = NewPlayer(dataDir + "/b", "루나");
 		Player.Click("RoomMenu(Clone)/Friend");
-		Assert.True(Until(() => Shown("Item " + a.id + "/Message"), 5f));
-		Player.Click("Item " + a.id + "/Message");
+		Assert.True(Until(() => Shown("Item " + a.id + "/BestFriend/Message"), 5f));
+		Player.Click("Item " + a.id + "/BestFriend/Message");
 		Player.Type("MailSend(Clone)/Message", "내일 축제에서 만나요");
 		Player.Click("MailSend(Clone)/Send");
 		Player.Wait(1);

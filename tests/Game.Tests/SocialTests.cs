@@ -93,12 +93,17 @@ public class SocialTests : GameTest
 
 		KakaoFriend(dataDir + "/a", b.id, "나");
 		Restart(dataDir + "/a");
+		OpenFriends();
+		Assert.Equal(b.FamilyName, Label("Item " + b.id + "/labelFamilyName"));
+		Assert.Empty(Player.Find("FriendInfo(Clone)/Kakao/Scroll/Grid/Item").GetComponentsInChildren<UIButtonMessage>());	// no letter to herself
 		Player.Click("NGHelpOut(Clone)/List/벽난로/Who");
 		Player.Wait(1f);
 		Assert.Equal(10f, a.info.fFamilyPoint);
 		Assert.StartsWith("10 / ", Label("My/FamilyPoint/labelSliderFamilyPoint"));
-		OpenFriends();
-		Assert.Equal(b.FamilyName, Label("Item " + b.id + "/labelFamilyName"));
+		Assert.Equal("10", Label("FriendInfo(Clone)/Kakao/Scroll/Grid/Item/labelXP"));	// her own row, as her points grow
+		Player.Click("Status_Anchor(Clone)/Buttons/Family");
+		Player.Wait(1f);
+		Assert.Equal("10", Label("FamilyInfo(Clone)/Ranking/Friends/Grid/Item/labelXP"));
 	}
 
 	[Fact]

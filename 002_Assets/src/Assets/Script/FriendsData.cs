@@ -447,6 +447,12 @@ public class FriendsData
 
     public void UpdateMyPoint()
     {
+        myData.dwWeeklyScore = Managers.FamilyData.WeeklyScore;    // 친구 목록과 친구 랭킹의 내 줄
+        if (UIManager.Inst.ngFriendInfo != null)
+        {
+            UIManager.Inst.ngFriendInfo.panelMyFriendKakao.UpdateFriend(myData);
+            UIManager.Inst.ngFriendInfo.panelMyFriendGame.UpdateFriend(myData);
+        }
         FriendData fdMyData = new FriendData();
         for (int i = 0; i < listRankData.Count; i++)
         {
