@@ -445,15 +445,14 @@ public partial class GameServer
 		Reply(c, ITEM, 32, new revPck_ItemBuyRulletCoin { bySuccess = (byte)(ok ? 1 : 0) });
 	}
 
-	// 결제가 끝났다는 기기의 알림 (PAY 테이블 번호): 현금 탭에서 그 상품으로 파는 아이템 (값이 PAY 번호인 현금 아이템) 이 있으면
-	// 그 아이템을, 없으면 루비를, PAY 의 개수만큼 준다
+	// 결제가 끝났다는 기기의 알림 (PAY 테이블 번호): PAY 의 아이콘이 아이템 (결혼 허가증) 이면 그 아이템을, 아니면 (루비 상품,
+	// 특별 구매) 루비를, PAY 의 개수만큼 준다
 	[Packet(ITEM, 38)]
 	void ItemBuyItemPay(Conn c, revPacket packet)
 	{
 		int pay = packet.ReadDWORD();
 		Dictionary<string, string> product = Tables.Row(world.gameDir, "Pay", pay);
-		Dictionary<string, string> item = Tables.Rows(world.gameDir, "Store").Where(r => r.Int("bItemTapType") == (int)NGShop.eShopTab.CashItem).Select(r => ItemRow(r.Int("dwItemIndex")))
-			.FirstOrDefault(i => i.Int("bCostType") == (int)GameMain.eCOSTTYPE.CASH && i.Int("dwBuyPrice") == pay);
+		Dictionary<string, string> item = ItemRow(product.Int("dPayIconID"));
 		int count = product.Int("dPayCount");
 		bool ok = count > 0 && (item == null || GiveItem(c, item.Int("dwID"), count));
 		if (ok && item == null) GiveReward(c, RewardType.eRuby, count);

@@ -103,6 +103,7 @@ public class ShopTests : GameTest
 		Player.Click("RoomMenu(Clone)/Shop");
 		Player.Click("Shop(Clone)/Tabs/Event");
 		Player.Frames(1);
+		Assert.True(Shown("Shop(Clone)/Tabs/Ruby"));	// a tab among the others
 		Player.Click("Shop(Clone)/Event/Grid/00");	// 결혼 허가증 (PAY 1)
 		Player.Click("Shop(Clone)/ItemInfo/Buy");
 		Player.Wait(1);
@@ -117,10 +118,13 @@ public class ShopTests : GameTest
 			Player.Click("Shop(Clone)/Event/Grid/00");
 			Player.Click("Shop(Clone)/ItemInfo/Buy");
 			Player.Wait(1);
+			Buy("Ruby", "01");						// 루비 30개 (PAY 2)
 		}
 		finally { GoogleIAB.testPurchaseSucceeds = false; }
 		Assert.Equal(9000001, Held(() => a.info.EquipList.Single().dwItemID));
 		Assert.Equal(9000001, EntityMgr.Instance.playerInventory.InvenList[0].dwItemID);
+		Assert.Equal(new[] { 30, 30 }, new[] { a.info.dwRuby, Managers.FamilyData.ruby });
+		Assert.Equal("30", Text("Shop(Clone)/Top/Ruby"));
 	}
 
 	[Fact]
