@@ -419,7 +419,10 @@ public class ShopTests : GameTest
 		Account a = NewPlayer(dataDir);
 		Player.Click("RoomMenu(Clone)/Shop");
 		Buy("Consumption", "03");				// 체력 차: 체력 +5
-		Buy("Consumption", "04");				// 선물 상자: 체력 물약 두 병
+		Player.Click("Shop(Clone)/Consumption/Grid/04");	// 선물 상자: 체력 물약 두 병
+		Assert.Equal(new[] { "", "[FFFFFF]열면 체력 물약 두 병이 가방에 들어온다." }, new[] { Text("Shop(Clone)/ItemInfo/labelBaseOption1") ?? "", Text("Shop(Clone)/ItemInfo/Info") });
+		Player.Click("Shop(Clone)/ItemInfo/Buy");
+		Player.Wait(1);
 		Assert.Equal("[FFFFFF]체력 물약 두 병이 든 상자.", Text("Shop(Clone)/Consumption/Grid/04/Option"));	// its contents are no option
 		Player.Click("Shop(Clone)/Storage");
 		Player.Click("Storage(Clone)/Inven/Grid/000");

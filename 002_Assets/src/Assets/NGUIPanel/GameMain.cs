@@ -17,8 +17,8 @@ public class GameMain
 		WEAPON_BOOK,
 		SUPPLY,				// 루비 소모품
 		FOODCOURT,
-		RANDOM_BOX,
-		RANDOM_BOX_LIMIT,
+		RANDOM_BOX = 69,	// 물건 상자 (UIIconType.Gacha): 기본 옵션이 (개수, 아이템 번호) 라서 옵션으로 보이지 않는다
+		RANDOM_BOX_LIMIT = 206,
 		RANDOM_BOX_UNLIMIT,
 		CASH = 78,			// 결혼권 (결제 아이템, ITEM_TABLE.byItemType 78)
 	}
