@@ -305,15 +305,19 @@ public class ShopTests : GameTest
 	[Fact]
 	public void TheRouletteSpendsACoinAndItsPrizeLandsInTheWorldAndOnScreenAndRubyBuysCoinsTiarasAndGold()
 	{
-		Account a = EnterRoom(dataDir, w => { w.info.byRulletCoin = 3; w.info.dwRuby = 20; });
+		Account a = EnterRoom(dataDir, w => { w.info.byRulletCoin = 5; w.info.dwRuby = 20; });
 		Player.Click("RoomMenu(Clone)/Town");
 		Player.Click("NGTownMenu_Panel(Clone)/Roulette");
 		Player.Frames(1);
-		Assert.Equal("3", Text("Roulette(Clone)/Top/Coin"));
+		Assert.Equal("5", Text("Roulette(Clone)/Top/Coin"));
 		Player.Click("Roulette(Clone)/Start");
 		Player.Wait(4);							// the board turns for three seconds
 		Assert.Equal("룰렛 보상", Text("Reward(Clone)/Title"));
-		Assert.InRange(a.info.byRulletCoin, 2, 3);	// one spent (and one back if that was the prize)
+		Assert.InRange(a.info.byRulletCoin, 4, 5);	// one spent (and one back if that was the prize)
+		Func<RewardItem[]> won = () => Player.Find("Roulette(Clone)/Won/Grid").GetComponentsInChildren<RewardItem>();
+		for (int spin = 0; spin < 3 && won().Length == 0; spin++) { Player.Click("Roulette(Clone)/Start"); Player.Wait(4); }	// family points and coins have no row
+		Assert.NotEmpty(won());
+		Assert.All(won(), i => Assert.NotEmpty(i.labelTitle.text));	// gold, tiaras, rubies and items named from the item table
 		Assert.Equal(new[] { a.gold, a.info.dwRuby, a.info.byRulletCoin, Held(() => a.info.EquipList.Count) },
 			new[] { Managers.FamilyData.gold, Managers.FamilyData.ruby, Managers.FamilyData.rulletCoin, EntityMgr.Instance.playerInventory.InvenList.Count });
 		Assert.Equal(Managers.FamilyData.rulletCoin.ToString(), Text("Roulette(Clone)/Top/Coin"));
