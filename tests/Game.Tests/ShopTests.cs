@@ -183,7 +183,7 @@ public class ShopTests : GameTest
 	{
 		Player.Click(info + "/RandomBoxType/2");
 		Assert.Equal("근력에 랜덤 옵션이 붙습니다.", Text(info + "/RandomBoxLabel"));
-		Player.Click(info + "/Buy");				// 3 루비
+		Player.Click(info + "/Buy");				// 5 루비
 		Assert.True(Until(() => Shown("Reward(Clone)/RandomBox"), 5f));
 		EquipItem won = Held(() => a.info.EquipList.Last());
 		Assert.Equal(2, won.byAbilIndex1);
@@ -208,7 +208,7 @@ public class ShopTests : GameTest
 		Account a = EnterRoom(dataDir, w =>
 		{
 			w.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.WallSlot, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = EnvHouseCommon.DefaultWall_ID, sItemCount = 1 });
-			w.info.dwRuby = 6;
+			w.info.dwRuby = 10;
 		});
 		Player.Click("RoomInput(Clone)");
 		Player.Click("Group/Furniture");
@@ -216,9 +216,10 @@ public class ShopTests : GameTest
 		Player.Click("Grid/MyRoom_WallBG02");
 		Player.Click("ChangeWnd/Tab1");			// 뽑기: its list once
 		Assert.Single(Player.Find("ChangeWnd/Random_Panel/Grid").GetComponentsInChildren<ShopItem>());
+		Assert.Equal("x5", Text("ChangeWnd/Ruby"));
 		Player.Click("ChangeWnd/Random");
 		RandomWallpaper(a, "ChangeWnd/ItemInfo");
-		Assert.Equal(3, a.info.dwRuby);
+		Assert.Equal(5, a.info.dwRuby);
 		Player.Click("ChangeWnd/Cancel");
 
 		Player.Click("RoomMenu(Clone)/Shop");
