@@ -370,6 +370,7 @@ public class ShopTests : GameTest
 		Player.Click("NGMail_Panel(Clone)/List/Grid/Mail(Clone)");
 		Assert.Equal("내일 축제에서 만나요", Player.Find("MailSend(Clone)/Message").GetComponent<UIInput>().value);
 		Assert.Equal("From. " + b.FamilyName, Text("MailSend(Clone)/From"));
+		Assert.Equal("메세지 보기", Text("MailSend(Clone)/Title"));
 		Assert.True(Until(() => Held(() => a.mailbox.Count) == 0, 3f));	// deleted a second after it is read
 	}
 

@@ -38,7 +38,7 @@ public class NGMailSend : MonoBehaviour
 		}
 	}
 
-	void Start()
+	void Awake()
 	{
 		InitMailSend();
 	}
