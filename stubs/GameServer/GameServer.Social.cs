@@ -62,9 +62,11 @@ public partial class GameServer
 
 	revPck_FriendList.FriendInfo FriendEntry(Account me, Account f)
 	{
+		f.KFWeekCheck();
 		return new revPck_FriendList.FriendInfo { strAccount = f.id, strFamilyName = f.FamilyName, friendType = (byte)(me.kakaoFriends.Contains(f.id) ? TYPE_FRIEND.KAKAO : TYPE_FRIEND.GAME),
 			gender = f.info == null ? (byte)0 : f.info.bySex, familyGrade = f.Grade, tiaraFlag = f.tiaraFlag, amblem = f.info == null ? (byte)0 : f.info.byPrefer,
-			byLoginState = (byte)(Online(f.id).Any() ? 1 : 0), weeklyScore = f.WeeklyScore, dwLastPlayTime = f.lastPlayTime };
+			byLoginState = (byte)(Online(f.id).Any() ? 1 : 0), weeklyScore = f.WeeklyScore, dwLastPlayTime = f.lastPlayTime,
+			dwKFGame1_Score = f.kfScore[1], dwKFGame2_Score = f.kfScore[2], strKFGame1DaughterName = f.kfGirl[1], strKFGame2DaughterName = f.kfGirl[2] };
 	}
 
 	void PushFriend(Account to, Account friend)

@@ -38,7 +38,10 @@ public class FestivalTests : GameTest
 	[Fact]
 	public void ClayShootingRecordsTheBestScoreAndTheBoardShowsItBack()
 	{
-		Account friend = NewFamily(dataDir + "/b", "가가");	// ahead of her on the board while both have no score
+		Account friend = NewFamily(dataDir + "/b", "가가", "루나");	// her week's best: 1 point with 루나, ahead of her at first
+		friend.kfWeek = World.Week;
+		friend.kfScore[(int)eKFGameType.PangPang] = 1;
+		friend.kfGirl[(int)eKFGameType.PangPang] = "루나";
 		ToLobby(a => KakaoFriend(dataDir + "/a", friend.id, "가가"), dataDir + "/a", "하가");
 		Assert.Contains("Family \"" + Me.FamilyName + "\"", Player.Show());
 		PlayPangPang();
@@ -46,7 +49,8 @@ public class FestivalTests : GameTest
 		Assert.True(score > 0);
 		Assert.True(Until(() => Me.kfScore[(int)eKFGameType.PangPang] == score, 5f));
 		Assert.Equal("올리브", Me.kfGirl[(int)eKFGameType.PangPang]);
-		Assert.Equal(9, Me.actingPower);
+		Assert.True(Until(() => Me.kfRankRewards == 1, 5f));	// passing her friend's score: the rank-up tiara
+		Assert.Equal(10, Me.actingPower);						// for the one the game took
 		Player.Click("PangPang/Result/Exit");
 		Assert.True(Until(() => Shown("KFLobby/Ranking/Start")));
 		Player.Click("KFLobby/Ranking/TabPangPang");
@@ -54,6 +58,7 @@ public class FestivalTests : GameTest
 		Assert.Equal(score.ToString("N0"), mine.txtScore.text);
 		Assert.Equal(1, mine.ranking);
 		KFScoreItem theirs = Player.Find("KFLobby/Ranking/PangPang/List").GetComponentsInChildren<KFScoreItem>().Single(i => i.friendData.szUserID == friend.id);
+		Assert.Equal(new[] { "1", "루나" }, new[] { theirs.txtScore.text, theirs.txtCharacterName.text });
 		Assert.True(Until(() => mine.transform.localPosition.y > theirs.transform.localPosition.y && mine.transform.localPosition.x == 0f, 10f));	// she overtakes the friend
 		Assert.Equal(1, Managers.FriendsData.myData.dwKF_TotalRank);
 	}
