@@ -62,9 +62,11 @@ public partial class GameServer
 
 	revPck_FriendList.FriendInfo FriendEntry(Account me, Account f)
 	{
+		f.KFWeekCheck();
 		return new revPck_FriendList.FriendInfo { strAccount = f.id, strFamilyName = f.FamilyName, friendType = (byte)(me.kakaoFriends.Contains(f.id) ? TYPE_FRIEND.KAKAO : TYPE_FRIEND.GAME),
 			gender = f.info == null ? (byte)0 : f.info.bySex, familyGrade = f.Grade, tiaraFlag = f.tiaraFlag, amblem = f.info == null ? (byte)0 : f.info.byPrefer,
-			byLoginState = (byte)(Online(f.id).Any() ? 1 : 0), weeklyScore = f.WeeklyScore, dwLastPlayTime = f.lastPlayTime };
+			byLoginState = (byte)(Online(f.id).Any() ? 1 : 0), weeklyScore = f.WeeklyScore, dwLastPlayTime = f.lastPlayTime,
+			dwKFGame1_Score = f.kfScore[1], dwKFGame2_Score = f.kfScore[2], strKFGame1DaughterName = f.kfGirl[1], strKFGame2DaughterName = f.kfGirl[2] };
 	}
 
 	void PushFriend(Account to, Account friend)
@@ -177,7 +179,8 @@ public partial class GameServer
 		return items;
 	}
 
-	// A Kakao invitation went out to a friend who does not play: once a friend, at most 40 a month.
+	// A Kakao invitation went out to a friend who does not play: once a friend, at most 40 a month. Each one counts
+	// (0x4F: the invite tab's count) and brings a tiara by mail (the letter the count's box tells of).
 	[Packet(Soc.FRIEND, 0x44)]
 	void FriendInvitation(Conn c, revPacket packet)
 	{
@@ -187,6 +190,11 @@ public partial class GameServer
 		byte result = me.kakaoInvited.Contains(id) ? (byte)2 : me.kakaoInvited.Count >= 40 ? (byte)3 : (byte)1;
 		if (result == 1) me.kakaoInvited.Add(id);
 		Reply(c, Soc.FRIEND, 0x44, new revPck_FriendInvitation { byResult = result });
+		if (result != 1) return;
+		Post(me, new Letter { wType = 111, strSenderAccount = "운영자", strSenderName = "운영자", dwTiara = 1 });
+		var count = new sendPacket(Soc.FRIEND, 0x4F);
+		count.InsertWORD((short)me.kakaoInvited.Count);
+		c.socket.Send(count.Data);
 	}
 
 	[Packet(Soc.FRIEND, 0x45)]
@@ -518,6 +526,13 @@ public partial class GameServer
 			pck.RankScoreList.Add(new revPck_RankScore.RankScore { szAccount = f.id, dwWeeklyScore = f.WeeklyScore, dwAccrueScore = f.info == null ? 0 : (int)f.info.fFamilyPoint,
 				bySex = f.info == null ? (byte)0 : f.info.bySex, byGrade = f.Grade, byTiaraFlag = f.tiaraFlag });
 		Reply(c, Soc.RANK, 0x12, Sized(pck));
+		SendRankMyScore(c);
+	}
+
+	// My weekly score (at login, and whenever family points come: my own rows in the friend list and the ranking)
+	void SendRankMyScore(Conn c)
+	{
+		Account me = c.account;
 		Reply(c, Soc.RANK, 0x14, new revPck_RankMyScore { dwWeeklyScore = me.WeeklyScore, byGrade = me.Grade, byRankRefreshRemainDay = (byte)((8 - (int)DateTime.Now.DayOfWeek) % 7) });
 	}
 

@@ -103,6 +103,7 @@ public class ShopTests : GameTest
 		Player.Click("RoomMenu(Clone)/Shop");
 		Player.Click("Shop(Clone)/Tabs/Event");
 		Player.Frames(1);
+		Assert.True(Shown("Shop(Clone)/Tabs/Ruby"));	// a tab among the others
 		Player.Click("Shop(Clone)/Event/Grid/00");	// 결혼 허가증 (PAY 1)
 		Player.Click("Shop(Clone)/ItemInfo/Buy");
 		Player.Wait(1);
@@ -117,10 +118,13 @@ public class ShopTests : GameTest
 			Player.Click("Shop(Clone)/Event/Grid/00");
 			Player.Click("Shop(Clone)/ItemInfo/Buy");
 			Player.Wait(1);
+			Buy("Ruby", "01");						// 루비 30개 (PAY 2)
 		}
 		finally { GoogleIAB.testPurchaseSucceeds = false; }
 		Assert.Equal(9000001, Held(() => a.info.EquipList.Last().dwItemID));
 		Assert.Equal(9000001, EntityMgr.Instance.playerInventory.InvenList[0].dwItemID);
+		Assert.Equal(new[] { 30, 30 }, new[] { a.info.dwRuby, Managers.FamilyData.ruby });
+		Assert.Equal("30", Text("Shop(Clone)/Top/Ruby"));
 	}
 
 	[Fact]
@@ -179,7 +183,7 @@ public class ShopTests : GameTest
 	{
 		Player.Click(info + "/RandomBoxType/2");
 		Assert.Equal("근력에 랜덤 옵션이 붙습니다.", Text(info + "/RandomBoxLabel"));
-		Player.Click(info + "/Buy");				// 3 루비
+		Player.Click(info + "/Buy");				// 5 루비
 		Assert.True(Until(() => Shown("Reward(Clone)/RandomBox"), 5f));
 		EquipItem won = Held(() => a.info.EquipList.Last());
 		Assert.Equal(2, won.byAbilIndex1);
@@ -204,7 +208,7 @@ public class ShopTests : GameTest
 		Account a = EnterRoom(dataDir, w =>
 		{
 			w.info.EquipList.Add(new EquipItem { sSlot = (short)UIIconType.WallSlot, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = EnvHouseCommon.DefaultWall_ID, sItemCount = 1 });
-			w.info.dwRuby = 6;
+			w.info.dwRuby = 10;
 		});
 		Player.Click("RoomInput(Clone)");
 		Player.Click("Group/Furniture");
@@ -212,9 +216,10 @@ public class ShopTests : GameTest
 		Player.Click("Grid/MyRoom_WallBG02");
 		Player.Click("ChangeWnd/Tab1");			// 뽑기: its list once
 		Assert.Single(Player.Find("ChangeWnd/Random_Panel/Grid").GetComponentsInChildren<ShopItem>());
+		Assert.Equal("x5", Text("ChangeWnd/Ruby"));
 		Player.Click("ChangeWnd/Random");
 		RandomWallpaper(a, "ChangeWnd/ItemInfo");
-		Assert.Equal(3, a.info.dwRuby);
+		Assert.Equal(5, a.info.dwRuby);
 		Player.Click("ChangeWnd/Cancel");
 
 		Player.Click("RoomMenu(Clone)/Shop");
@@ -301,15 +306,19 @@ public class ShopTests : GameTest
 	[Fact]
 	public void TheRouletteSpendsACoinAndItsPrizeLandsInTheWorldAndOnScreenAndRubyBuysCoinsTiarasAndGold()
 	{
-		Account a = EnterRoom(dataDir, w => { w.info.byRulletCoin = 3; w.info.dwRuby = 20; });
+		Account a = EnterRoom(dataDir, w => { w.info.byRulletCoin = 5; w.info.dwRuby = 20; });
 		Player.Click("RoomMenu(Clone)/Town");
 		Player.Click("NGTownMenu_Panel(Clone)/Roulette");
 		Player.Frames(1);
-		Assert.Equal("3", Text("Roulette(Clone)/Top/Coin"));
+		Assert.Equal("5", Text("Roulette(Clone)/Top/Coin"));
 		Player.Click("Roulette(Clone)/Start");
 		Player.Wait(4);							// the board turns for three seconds
 		Assert.Equal("룰렛 보상", Text("Reward(Clone)/Title"));
-		Assert.InRange(a.info.byRulletCoin, 2, 3);	// one spent (and one back if that was the prize)
+		Assert.InRange(a.info.byRulletCoin, 4, 5);	// one spent (and one back if that was the prize)
+		Func<RewardItem[]> won = () => Player.Find("Roulette(Clone)/Won/Grid").GetComponentsInChildren<RewardItem>();
+		for (int spin = 0; spin < 3 && won().Length == 0; spin++) { Player.Click("Roulette(Clone)/Start"); Player.Wait(4); }	// family points and coins have no row
+		Assert.NotEmpty(won());
+		Assert.All(won(), i => Assert.NotEmpty(i.labelTitle.text));	// gold, tiaras, rubies and items named from the item table
 		Assert.Equal(new[] { a.gold, a.info.dwRuby, a.info.byRulletCoin, Held(() => a.info.EquipList.Count(e => e.byItemState == (byte)DEPOSITORY_TYPE.INVEN)) },
 			new[] { Managers.FamilyData.gold, Managers.FamilyData.ruby, Managers.FamilyData.rulletCoin, EntityMgr.Instance.playerInventory.InvenList.Count });
 		Assert.Equal(Managers.FamilyData.rulletCoin.ToString(), Text("Roulette(Clone)/Top/Coin"));
@@ -343,8 +352,8 @@ public class ShopTests : GameTest
 		KakaoFriend(dataDir + "/b", a.id, a.FamilyName);	// her Kakao friend
 		Account b = NewPlayer(dataDir + "/b", "루나");
 		Player.Click("RoomMenu(Clone)/Friend");
-		Assert.True(Until(() => Shown("Item " + a.id + "/Message"), 5f));
-		Player.Click("Item " + a.id + "/Message");
+		Assert.True(Until(() => Shown("Item " + a.id + "/BestFriend/Message"), 5f));
+		Player.Click("Item " + a.id + "/BestFriend/Message");
 		Player.Type("MailSend(Clone)/Message", "내일 축제에서 만나요");
 		Player.Click("MailSend(Clone)/Send");
 		Player.Wait(1);
@@ -361,6 +370,7 @@ public class ShopTests : GameTest
 		Player.Click("NGMail_Panel(Clone)/List/Grid/Mail(Clone)");
 		Assert.Equal("내일 축제에서 만나요", Player.Find("MailSend(Clone)/Message").GetComponent<UIInput>().value);
 		Assert.Equal("From. " + b.FamilyName, Text("MailSend(Clone)/From"));
+		Assert.Equal("메세지 보기", Text("MailSend(Clone)/Title"));
 		Assert.True(Until(() => Held(() => a.mailbox.Count) == 0, 3f));	// deleted a second after it is read
 	}
 
@@ -415,7 +425,10 @@ public class ShopTests : GameTest
 		Account a = NewPlayer(dataDir);
 		Player.Click("RoomMenu(Clone)/Shop");
 		Buy("Consumption", "03");				// 체력 차: 체력 +5
-		Buy("Consumption", "04");				// 선물 상자: 체력 물약 두 병
+		Player.Click("Shop(Clone)/Consumption/Grid/04");	// 선물 상자: 체력 물약 두 병
+		Assert.Equal(new[] { "", "[FFFFFF]열면 체력 물약 두 병이 가방에 들어온다." }, new[] { Text("Shop(Clone)/ItemInfo/labelBaseOption1") ?? "", Text("Shop(Clone)/ItemInfo/Info") });
+		Player.Click("Shop(Clone)/ItemInfo/Buy");
+		Player.Wait(1);
 		Assert.Equal("[FFFFFF]체력 물약 두 병이 든 상자.", Text("Shop(Clone)/Consumption/Grid/04/Option"));	// its contents are no option
 		Player.Click("Shop(Clone)/Storage");
 		Player.Click("Storage(Clone)/Inven/Grid/000");

@@ -93,12 +93,17 @@ public class SocialTests : GameTest
 
 		KakaoFriend(dataDir + "/a", b.id, "나");
 		Restart(dataDir + "/a");
+		OpenFriends();
+		Assert.Equal(b.FamilyName, Label("Item " + b.id + "/labelFamilyName"));
+		Assert.Empty(Player.Find("FriendInfo(Clone)/Kakao/Scroll/Grid/Item").GetComponentsInChildren<UIButtonMessage>());	// no letter to herself
 		Player.Click("NGHelpOut(Clone)/List/벽난로/Who");
 		Player.Wait(1f);
 		Assert.Equal(10f, a.info.fFamilyPoint);
 		Assert.StartsWith("10 / ", Label("My/FamilyPoint/labelSliderFamilyPoint"));
-		OpenFriends();
-		Assert.Equal(b.FamilyName, Label("Item " + b.id + "/labelFamilyName"));
+		Assert.Equal("10", Label("FriendInfo(Clone)/Kakao/Scroll/Grid/Item/labelXP"));	// her own row, as her points grow
+		Player.Click("Status_Anchor(Clone)/Buttons/Family");
+		Player.Wait(1f);
+		Assert.Equal("10", Label("FamilyInfo(Clone)/Ranking/Friends/Grid/Item/labelXP"));
 	}
 
 	[Fact]
@@ -331,8 +336,15 @@ public class SocialTests : GameTest
 		Player.Click("FriendInfo(Clone)/TabRecommend");
 		Player.Wait(1f);
 		Assert.Equal("수락 대기 1/30", Label("FriendInfo(Clone)/Recommend/AcceptWait"));
+		Player.Type("FriendInfo(Clone)/Recommend/Find", b.FamilyName);	// she asks back, but b asked first: a one-button box
+		Player.Click("FriendInfo(Clone)/Recommend/Search");
+		Player.Wait(1f);
+		Player.Click("listenerFriendInvite");
+		OK();
+		Assert.Equal(string.Format(GameText(20080), b.FamilyName), Label("MessageBox(Clone)/Text"));
+		OK();
 		Player.Click("listenerChoice");
-		Assert.Equal("수락", Label("MessageBox(Clone)/OK/Label"));
+		Assert.Equal(new[] { "수락", "거절" }, new[] { Label("MessageBox(Clone)/OK/Label"), Label("MessageBox(Clone)/Cancel/Label") });
 		OK();
 		Assert.Contains(b.id, a.gameFriends);
 		Assert.Contains(a.id, b.gameFriends);
@@ -345,6 +357,7 @@ public class SocialTests : GameTest
 		OK();
 		Assert.Empty(a.gameFriends);
 		Assert.False(Shown("Item " + b.id));
+		Assert.Single(Player.Find("FriendInfo(Clone)/Game/Scroll/Grid").GetComponentsInChildren<FriendItem>());	// her own row, once
 	}
 
 	// 0:10, 3:28: a Kakao friend of the device who does not have the game.
@@ -355,15 +368,24 @@ public class SocialTests : GameTest
 		OpenFriends();
 		Player.Click("FriendInfo(Clone)/TabInvite");
 		Player.Wait(1f);
+		Assert.Equal("카카오톡 친구 초대 현재 0명", Label("FriendInfo(Clone)/Invite/Count"));
 		Assert.Equal("민지", Label("FriendInfo(Clone)/Invite/Grid/Item 민지/labelFamilyName"));
 		Player.Click("listenerFriendInvite");
 		Assert.Equal(string.Format(GameText(15038), "민지"), Label("MessageBox(Clone)/Text"));
 		OK();
 		Assert.Contains(KakaoJavaSide.sentMessages, m => m.Key == "555000111" && m.Value == GameText(5));
 		Assert.Contains("555000111", b.kakaoInvited);
+		Assert.Equal("친구 초대 1명 완료!\n티아라1개가 지급 되었습니다.", Label("MessageBox(Clone)/Text"));
+		Assert.Equal(1, b.mailbox.Single().dwTiara);
+		OK();
 
-		Managers.Packet.sendFriendInvitation("555000111");
+		Restart(dataDir);		// counted from the login too
+		OpenFriends();
+		Player.Click("FriendInfo(Clone)/TabInvite");
 		Player.Wait(1f);
+		Assert.Equal("카카오톡 친구 초대 현재 1명", Label("FriendInfo(Clone)/Invite/Count"));
+		Player.Click("listenerFriendInvite");
+		OK();
 		Assert.Equal(GameText(200209), Label("MessageBox(Clone)/Text"));
 	}
 
