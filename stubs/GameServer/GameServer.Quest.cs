@@ -272,6 +272,7 @@ public partial class GameServer
 			a.actingPower += reward.byTiara;
 			a.gold += reward.dwMoney;
 			SendMoney(c);
+			SendActingPower(c);
 			Reply(c, 0x65, 0x13, reward);
 		}
 	}

@@ -24,6 +24,7 @@ public class TownTests : GameTest
 		Assert.True(Until(() => Player.Show().Contains("튜토리얼보상")));
 		Assert.True(Until(() => a.info.byTutorialStep == GameServer.TutorialLastStep + 1, 5f));	// and the event after it told
 		Assert.Equal(new[] { gold + 1000, 5 }, new[] { a.gold, a.info.dwRuby });
+		Assert.True(Until(() => Label("StatusTiarra_text") == "x15", 5f));		// its five tiaras past her ten
 		Assert.True(Until(() => Player.Show().Contains("Talk \"안녕하세요, 저는 집사입니다.\"")));
 		Player.Click("Buttons/Detail");
 		Assert.True(Shown("StatusDetail(Clone)/Close"));
