@@ -37,6 +37,7 @@ public class ScheduleTests : GameTest
 	public void AMonthOfThreeSchedulesEndsInAGrowthReportOfTheTablesChanges()
 	{
 		Account a = EnterRoom(dataDir);
+		int gold = int.Parse(Label("StatusGold_text"), System.Globalization.NumberStyles.AllowThousands);
 		Plan(20101, 20201, 10101);
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Assert.True(Until(() => Label("StatusTiarra_text").StartsWith("09:5"), 5f));
@@ -52,12 +53,12 @@ public class ScheduleTests : GameTest
 		Assert.Equal(new short[] { 25, 23, 29, 28, 25 }, a.state.arState4.Take(5).ToArray());
 		Assert.Equal(new DateTime(1200, 5, 1), Managers.FamilyData.child.curDate);
 		Assert.Equal("4월 성장보고서", Player.Find("NGMonthlyResult(Clone)/Title").GetComponent<UILabel>().text);
-		Player.Wait(3f);		// the lessons cost 500 and 400; the farm's mini-game paid 600, the lesson's quest 200 (and the month's quests), the box its gold
+		Player.Wait(3f);		// the lessons cost 500 and 400; the farm's mini-game paid 600, the lesson's quest 200, the month's two main quests 100 each, the box its gold
 		int[] money = new[] { "Income", "Expenditure", "Sum" }.Select(n => int.Parse(Label("NGMonthlyResult(Clone)/" + n))).ToArray();
 		int boxGold = box[0] == 1 ? box[1] : 0;
-		Assert.InRange(money[0], 800 + boxGold, 1000 + boxGold);
-		Assert.Equal(new[] { -900, money[0] - 900 }, money.Skip(1));
+		Assert.Equal(new[] { 1000 + boxGold, -900, 100 + boxGold }, money);
 		Assert.Equal(a.gold.ToString("N0"), Label("StatusGold_text"));
+		Assert.Equal(gold + money[2], int.Parse(Label("StatusGold_text"), System.Globalization.NumberStyles.AllowThousands));		// the month's whole change of her gold
 		Player.Click("NGMonthlyResult(Clone)/Close");
 		Player.Wait(3f);
 		Assert.Equal("퀘스트 보상 상자 : 2 / 10", UIManager.Inst.ngQuest.labelQuestReword.text);		// the dance's and the farm's
@@ -123,16 +124,16 @@ public class ScheduleTests : GameTest
 	public void AQuestOnALessonPaysItsRewardOnceTheLessonIsRun()
 	{
 		Account a = EnterRoom(dataDir);
-		Assert.True(Until(() => a.quests.ContainsKey(3), 5f));		// given on entering the room
+		Assert.True(Until(() => a.quests.ContainsKey(5), 5f));		// given on entering the room
 		int gold = a.gold;
 		Plan(20201);
 		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
-		Assert.True(Until(() => a.completedQuests.Contains(3), 120f));
+		Assert.True(Until(() => a.completedQuests.Contains(5), 120f));
 		Assert.Equal(gold - 400 + 200, a.gold);		// ten days of the lesson at 40, the quest's 200 gold
 		Assert.Contains("퀘스트 보상", Player.Show());
 		Assert.True(Until(() => Label("StatusGold_text") == a.gold.ToString("N0"), 5f));
-		Assert.True(Until(() => a.quests.ContainsKey(4), 5f));		// its follow-up starts once it is done
+		Assert.True(Until(() => a.quests.ContainsKey(6), 5f));		// its follow-up starts once it is done
 	}
 
 	// The run of a job: each day goes well while she meets its requirement (here half of its strength 40), the job pays its

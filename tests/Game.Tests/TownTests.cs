@@ -85,7 +85,7 @@ public class TownTests : GameTest
 	[Fact]
 	public void AFieldCardTakesHerToAFieldWhoseGateLeadsOn()
 	{
-		Account a = EnterRoom(dataDir, w => { w.completedQuests.UnionWith(new[] { 3, 4 }); w.quests.Clear(); });
+		Account a = EnterRoom(dataDir, w => { w.completedQuests.UnionWith(new[] { 5, 6 }); w.quests.Clear(); });
 		Player.Click("Status_Anchor(Clone)/Calendar");
 		Player.Click("Menu/Field");
 		Assert.True(Shown("Field2/StageLock"));
