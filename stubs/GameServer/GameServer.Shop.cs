@@ -369,7 +369,7 @@ public partial class GameServer
 		Reply(c, ITEM, 36, new revPck_ItemAddMaxInvenSlot { byResult = (byte)(ok ? 1 : 0), byMaxInvenSlot = a.info.byMaxInvenSlot });
 	}
 
-	// 루비 5 로 스트레스(10) 를 없애거나 과식(74: 비만도 77) 을 푼다
+	// 루비 5 로 스트레스(10) 를 10 낮추거나 과식(74: 비만도 77) 을 푼다
 	[Packet(ITEM, 0x5C)]
 	void ItemChangeStress(Conn c, revPacket packet)
 	{
@@ -379,7 +379,7 @@ public partial class GameServer
 		if (ok)
 		{
 			a.info.dwRuby -= 5;
-			if (abil == 10) { a.AddAbility(10, -a.GetAbility(10)); Condition(c); } else a.AddAbility(77, -a.GetAbility(77));
+			if (abil == 10) { a.AddAbility(10, -10); Condition(c); } else a.AddAbility(77, -a.GetAbility(77));
 			SendMoney(c);
 			Reply(c, 0x08, 0x04, a.state);
 		}

@@ -38,6 +38,7 @@ public partial class Account
 
 	public void AddAbility(int index, int delta)
 	{
+		if (index == 10) delta = Math.Max(delta, -GetAbility(10));	// stress stops at 0
 		int value = GetAbility(index) + delta;
 		short s = (short)Math.Max(short.MinValue, Math.Min(short.MaxValue, value));
 		if (index >= 1 && index <= 30) { state.arState4[index - 1] = s; state.arState[index - 1] = (short)(state.arState[index - 1] + delta); }

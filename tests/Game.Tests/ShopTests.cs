@@ -241,16 +241,17 @@ public class ShopTests : GameTest
 		Assert.Equal("0/31", Text("Storage(Clone)/Top/Bag"));
 	}
 
+	// Five rubies lower her stress by 10, as the warning says (15049).
 	[Fact]
-	public void HerStressIsTakenAwayForFiveRubyWhenTheMonthIsPlannedForAMisbehavingDaughter()
+	public void HerStressIsLoweredForFiveRubyWhenTheMonthIsPlannedForAMisbehavingDaughter()
 	{
 		Account a = EnterRoom(dataDir, w => { w.state.byMisdeed = 60; w.AddAbility(10, 40); w.info.dwRuby = 6; });
 		ScheduleTests.Plan(20101, 20201, 10101);
-		Assert.Equal(GameText(15046), Text("MonthlySchedule_Popup(Clone)/Bad/Top"));
+		Assert.Equal(new[] { GameText(15046), GameText(15049) }, new[] { Text("MonthlySchedule_Popup(Clone)/Bad/Top"), Text("MonthlySchedule_Popup(Clone)/Bad/Mid") });
 		Player.Click("MonthlySchedule_Popup(Clone)/Ruby");
 		Player.Wait(1);
-		Assert.Equal(new[] { 0, 1 }, Held(() => new[] { a.GetAbility(10), a.info.dwRuby }));
-		Assert.Equal(new[] { 0, 1 }, new[] { (short)Managers.FamilyData.child.ability.GetAbility(10), Managers.FamilyData.ruby });
+		Assert.Equal(new[] { 30, 1 }, Held(() => new[] { a.GetAbility(10), a.info.dwRuby }));
+		Assert.Equal(new[] { 30, 1 }, new[] { (short)Managers.FamilyData.child.ability.GetAbility(10), Managers.FamilyData.ruby });
 	}
 
 	[Fact]
