@@ -90,7 +90,10 @@ public partial class GameServer
 		foreach (revPck_CurrQuest q in a.quests.Values) Reply(c, 0x65, 0x02, Copy(q, 1));
 		foreach (var row in Tables.Rows(world.gameDir, "Quest").Where(r => r.Int("bQuestStartType01") == 0 && r.Int("bQuestType") != 5 && r.Int("dServerIndex") != 1))
 			StartQuest(c, row.Int("dServerIndex"));
-		// the main quests, each with the count of main quests done (the quest box's count); none: an empty slot with it
+		// the main quests, each with the count of main quests done (the quest box's count); none: an empty slot with it. Once
+		// a connection: the client keeps them, and one told again shows its reward again (AddNewMainQuest)
+		if (c.mainQuestsSent) return;
+		c.mainQuestsSent = true;
 		foreach (revPck_MainQuestInfo m in a.mainQuests.DefaultIfEmpty(new revPck_MainQuestInfo { bySlot = 1, byState = 1 }))
 		{
 			m.byCompleteQuestCont = (byte)a.mainQuestsDone;

@@ -86,8 +86,9 @@ public partial class GameServer
 		ScheduleDone(c, type, id);
 	}
 
-	// A planned schedule's days are over: its slot is emptied and the calendar moves on; the month's last one ends the
-	// month's ruby run, judges her condition and makes the month's changes.
+	// A planned schedule's days are over: its slot is emptied and the calendar moves on; the month's last one passes the
+	// days the plan left (the client ends a month on the next one's first day), ends the month's ruby run, judges her
+	// condition and makes the month's changes.
 	void DaysOver(Conn c, int id)
 	{
 		Account a = c.account;
@@ -95,6 +96,8 @@ public partial class GameServer
 		int slot = Array.IndexOf(a.schedules, id);
 		if (slot >= 0) a.schedules[slot] = 0;
 		a.monthEnded = a.schedules.All(s => s == 0);
+		var first = a.monthEnded ? Tables.Rows(world.gameDir, "Calendar").FirstOrDefault(r => r.Int("byDay") == 1 && r.Int("dwID") >= a.dayIndex) : null;
+		if (first != null) SetDay(a, first.Int("dwID"));
 		if (a.monthEnded) { a.rubySchedule = false; Condition(c); MonthlyStats(c); }
 	}
 

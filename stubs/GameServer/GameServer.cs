@@ -25,6 +25,7 @@ public class Conn
 	public readonly APISocket socket;
 	public readonly bool session;
 	public Account account;
+	public bool mainQuestsSent;		// the month's main quests told to this client (at its first room entry)
 	public Conn(Socket s, bool session) { socket = new APISocket(s); this.session = session; }
 }
 

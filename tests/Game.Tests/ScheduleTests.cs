@@ -67,17 +67,26 @@ public class ScheduleTests : GameTest
 		Assert.Equal("퀘스트 보상 상자 : 2 / 10", UIManager.Inst.ngQuest.labelQuestReword.text);
 	}
 
-	// 1:2: the planner's quest tab shows the schedules of the month's main quests; a tap on one plans it.
+	// 1:2: the planner's quest tab shows the schedules of the month's main quests; a tap on one plans it. A month of that
+	// one rest, run in her room, ends on the next month's first day with its box and report; her stress stays at 0.
 	[Fact]
 	public void TheQuestTabListsTheMainQuestsSchedulesToPlan()
 	{
-		EnterRoom(dataDir, a => { foreach (var (type, id) in new[] { (2, 20201), (1, 10101), (3, 30101) }) a.mainQuests.Add(new revPck_MainQuestInfo { bySlot = (byte)(a.mainQuests.Count + 1), byType = (byte)type, byState = 1, dwTargetIndex = id, dwTargetCnt = 1 }); });
+		Account a = EnterRoom(dataDir, w => { foreach (var (type, id) in new[] { (2, 20201), (1, 10101), (3, 30101) }) w.mainQuests.Add(new revPck_MainQuestInfo { bySlot = (byte)(w.mainQuests.Count + 1), byType = (byte)type, byState = 1, dwTargetIndex = id, dwTargetCnt = 1 }); });
 		Player.Click("Status_Anchor(Clone)/Calendar");
 		Player.Click("Menu/Quest");
 		Transform tab = Player.Find("MonthlySchedule_Panel(Clone)/Quest").transform;
 		Assert.Equal(new[] { "농장 아르바이트", "학교(초급)", "휴식" }, tab.GetComponentsInChildren<UILabel>().Where(l => l.name == "Name").Select(l => l.text).OrderBy(n => n).ToArray());
 		Player.Click("Quest/ScheduleItemRest(Clone)(Clone)/BG");
 		Assert.Equal("Sch_Rest", Player.Find("MonthlySchedule_Panel(Clone)/Calendar/Day1").GetComponent<UISprite>().spriteName);
+		Player.Click("MonthlySchedule_Panel(Clone)/Back");
+		Player.Click("Menu/Confirm");
+		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
+		Player.Click("MonthlySchedule_Panel(Clone)/Start");
+		Assert.True(MonthEnd());
+		Assert.Equal(new DateTime(1200, 5, 1), Managers.FamilyData.child.curDate);
+		Transform stress = Player.Find("Status_Anchor(Clone)/Other").GetComponentsInChildren<UILabel>().First(l => l.name == "Label" && l.text == "스트레스").transform.parent;
+		Assert.Equal(new[] { "0", "0" }, new[] { stress.Find("Value").GetComponent<UILabel>().text, a.GetAbility(10).ToString() });
 	}
 
 	// 2:31: the planner's last step lists her Kakao friends who play, with what each one's help adds; the one she ticks

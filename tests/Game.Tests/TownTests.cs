@@ -105,7 +105,10 @@ public class TownTests : GameTest
 		Assert.True(Until(() => a.zone == 11 && Managers.Procedure.sCurZoneID == 11 && GameObject.Find("PMO_Field_West") != null));
 		Player.Click("FieldMenu(Clone)/Home");
 		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && a.months == 1 && !Managers.uiDialog.active));
+		Assert.True(MonthEnd());		// her month of ten days ends on the next one's first day
+		Assert.Equal(1, a.months);
+		Player.Click("NGMonthlyResult(Clone)/Close");
+		Player.Wait(1f);
 		Player.Click("Status_Anchor(Clone)/Calendar");
 		Assert.True(UIManager.Inst.ngMonthlySchedule.gameObject.activeSelf);
 		Assert.Equal(2, a.zone);

@@ -54,6 +54,16 @@ public class ScheduleDialog
 		Managers.Packet.sendReqSchedule(pck);
 	}
 
+	// 방에서 보낸 날들의 끝: 다음 스케줄이 없으면 (달의 끝) 스케줄 씬에서 돌아올 때처럼 (GameSchedule.GoMainRoom) 방에 다시
+	// 들어간다 (페이드가 걷히고, 방은 서버에 돌아왔다고 알려 달의 끝을 받는다)
+	static void funcRoomScheduleEnd()
+	{
+		bool bRoom = Managers.Procedure.CurrentStateType == typeof(GameRoom);	// 스케줄 씬에서 이어졌으면 그 씬이 방으로 돌아간다
+		GameSchedule.funcScheduleEnd();
+		if (bRoom && !Managers.FamilyData.IsNextSchedule())
+			Managers.Procedure.ZoneChange(2, 0);
+	}
+
 	public static string GetDialogName(int index)
 	{
 		int subType = index % 10000 / 100;
@@ -80,7 +90,7 @@ public class ScheduleDialog
 			for (int i = 1; i < nRealDayCount; i++)
 				Managers.FamilyData.child.AddDate();
 			Managers.uiDialog.SetDialog(GetDialogName(nTableIdx), DialogExcuteType.AddExcute);
-			Managers.uiDialog.SetDialogEndFunc(GameSchedule.funcScheduleEnd);
+			Managers.uiDialog.SetDialogEndFunc(funcRoomScheduleEnd);
 			return;
 		}
 
