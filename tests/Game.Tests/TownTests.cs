@@ -97,6 +97,10 @@ public class TownTests : GameTest
 		Assert.True(Until(() => GameObject.Find("PMO_Field_East") != null && EntityMgr.Instance.GetEntityMySelf() != null && EntityMgr.Instance.GetEntityMySelf().IsShapeLoad));
 		Assert.Equal(10, a.zone);
 		Assert.True(Until(() => Label("Other/O1/Value") == a.MaxHP.ToString() && Label("Other/O2/Value") == a.MaxMP.ToString(), 3f));
+		Assert.Equal(string.Format(GameText(142), 10), Label("Other/O3/Label"));		// her field schedule's ten days
+		Player.Click("FieldMenu(Clone)/Tent");
+		Assert.Equal(GameText(3002), Label("MessageBox(Clone)/Text"));		// more than a day left: the tent may go up
+		Player.Click("MessageBox(Clone)/Cancel");
 		Light sun = GameObject.Find("Directional light").GetComponent<Light>();
 		Player.Click("PMO_Field_East/DarkForest");
 		Assert.True(Until(() => sun.intensity < 0.31f));

@@ -21,11 +21,12 @@ public class EnvManager : MonoBehaviour
 	public string curMonster = string.Empty;	// 상대 이름
 	public bool bForeceReturnHome;			// 다음 갱신에 집으로 돌아간다
 
-	// 필드(무사 수행): 남은 날, 오늘 남은 시간(시간 단위)
+	// 필드(무사 수행): 남은 날, 남은 시간과 그 스케줄의 전체 시간 (시간 단위: 텐트는 하루보다 많이 남았을 때, NGFieldMenu)
 	public int RemainDate;
 	public float _curRemainTime;
 	public float MxaTime = 24f;
 	const float HOUR_PER_SECOND = 1f / 60f;	// 실제 1초에 흐르는 필드 시간
+	const int FIELD_DAYS = 10;				// 필드 스케줄 하나의 날 (달력 한 칸, 서버도 스케줄마다 열흘)
 
 	// 방
 	public byte byRoomPictureValue;
@@ -58,17 +59,18 @@ public class EnvManager : MonoBehaviour
 				Managers.FamilyData.ReturnHome();
 		}
 
-		if (Managers.Procedure.CurrentStateType == typeof(GameField) && MxaTime > 0f)
+		if (Managers.Procedure.CurrentStateType == typeof(GameField) && _curRemainTime > 0f)
 		{
-			_curRemainTime -= Time.deltaTime * HOUR_PER_SECOND;
-			if (_curRemainTime <= 0f && RemainDate > 0)
-			{
-				RemainDate--;
-				_curRemainTime += MxaTime;
-			}
-			if (_curRemainTime < 0f)
-				_curRemainTime = 0f;
+			_curRemainTime = Mathf.Max(0f, _curRemainTime - Time.deltaTime * HOUR_PER_SECOND);
+			RemainDate = Mathf.CeilToInt(_curRemainTime / 24f);
 		}
+	}
+
+	// 필드 스케줄이 시작된다: 그 날들이 모두 남는다
+	public void StartFieldDays()
+	{
+		RemainDate = FIELD_DAYS;
+		MxaTime = _curRemainTime = FIELD_DAYS * 24f;
 	}
 
 	#region Room

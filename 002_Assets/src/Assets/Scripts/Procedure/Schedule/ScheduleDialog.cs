@@ -51,6 +51,8 @@ public class ScheduleDialog
 		pck.byType = byType;
 		pck.byKind = byKind;
 		pck.byKind2 = byKind2;
+		if (byType == 5)	// 필드 스케줄 (50000 + ..): 서버가 필드로 데려간다
+			Managers.evnMgr.StartFieldDays();
 		Managers.Packet.sendReqSchedule(pck);
 	}
 
