@@ -84,7 +84,8 @@ public partial class GameServer
 			short[] first = { 30, 20, 20, 20, 20, 10, 10, 10, 10 };	// 체력 근력 지능 기품 매력 도덕 신앙 업보 감수성
 			first.CopyTo(a.state.arState, 0);
 			first.CopyTo(a.state.arState4, 0);
-			a.state.arState2[0] = a.state.arState2[1] = 1;		// 가슴, 엉덩이 유형
+			a.state.arState2[0] = 6300;							// 가슴 (cm x 100, NGStatusDetail)
+			a.state.arState2[1] = 6600;							// 엉덩이 (cm x 100; 허리는 그 0.7)
 			a.state.arState2[2] = 13000;						// 키 (cm x 100)
 			a.state.arState2[3] = 30000;						// 몸무게 (g)
 			if (family != null)		// a daughter raised again: the family keeps what it has, her months start anew

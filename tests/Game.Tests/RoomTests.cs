@@ -19,6 +19,7 @@ public class RoomTests : GameTest
 		Assert.Contains("labelName \"올리브\"", screen);
 		Assert.Contains("labelJob \"여왕\"", screen);
 		Assert.Contains("47", Label("StatusDetail(Clone)/Intelligence/labelValue"));
+		Assert.Equal(new[] { "63", "46", "66" }, new[] { "Breast", "Waist", "Hip" }.Select(n => Label("StatusDetail(Clone)/" + n + "/labelValue")));	// a new daughter's sizes
 		Player.Click("StatusDetail(Clone)/Close");
 		Assert.False(Shown("StatusDetail(Clone)/Intelligence"));
 	}
