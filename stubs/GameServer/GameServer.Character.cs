@@ -115,6 +115,14 @@ public partial class GameServer
 		Reply(c, 0x01, 0x28, null);
 	}
 
+	// Withdrawal (the options' 탈퇴): the account ends with its family and daughter; the client then leaves Kakao too.
+	[Packet(0x01, 0x2D)]
+	void BlockAccount(Conn c, revPacket packet)
+	{
+		world.accounts.Remove(c.account.id);
+		Reply(c, 0x01, 0x2D, null);
+	}
+
 	// The star sign of a birthday (BirthStar: from month/day 01 to month/day 02).
 	byte Horoscope(byte month, byte day)
 	{

@@ -131,6 +131,18 @@ public class RoomTests : GameTest
 		Player.Click("NGOption(Clone)/Dlg/Cancel");
 		Player.Click("NGOption(Clone)/Close");
 		Assert.False(Shown("NGOption(Clone)/Close"));
+
+		// the withdrawal: her account ends and the device leaves Kakao, so the next login is a new user's start
+		string me = KakaoJavaSide.UserId;
+		Player.Click("Buttons/System");
+		Player.Click("NGOption(Clone)/Dropout");
+		Player.Click("NGOption(Clone)/Dlg/Ok");
+		Assert.True(Until(() => Shown("KakaoLogin"), 10f));
+		Assert.False(Player.server.world.accounts.ContainsKey(me));
+		Player.Click("AgreeCheck");
+		Player.Click("KakaoLogin");
+		Assert.True(Until(() => Shown("NGPrefer(Clone)/Select")));
+		Assert.NotEqual(me, KakaoJavaSide.UserId);
 	}
 
 	[Fact]

@@ -34,6 +34,7 @@ public partial class PacketHandler
 		((byte)CG.CHARACTER, 0x28, nameof(ParserCharacterLeave)),
 		((byte)CG.CHARACTER, 0x29, nameof(ParserCharacterReCreate)),
 		((byte)CG.CHARACTER, 0x2B, nameof(ParserReqCharaterSID)),
+		((byte)CG.CHARACTER, (int)CG_CHARACTER.BLOCK_ACCOUNT, nameof(ParserBlockAccount)),
 		(0x02, 0x04, nameof(ParserCharacterStatusUpdate)),
 		(0x02, 0x05, nameof(ParserCharacterFamilyPoint)),
 
@@ -436,5 +437,11 @@ public partial class PacketHandler
 	public void sendBlockAccount()
 	{
 		SendPacket("sendBlockAccount", (byte)CG.CHARACTER, (byte)CG_CHARACTER.BLOCK_ACCOUNT);
+	}
+
+	// 서버가 계정을 지웠다: 카카오에서도 탈퇴한다 (다음 실행은 새 사용자)
+	public void ParserBlockAccount(revPacket packet)
+	{
+		KakaoManager.Instance.CallUnregister();
 	}
 }

@@ -122,5 +122,6 @@ public class NGCreate : MonoBehaviour
 		pck.bySex = Managers.FamilyData.Sex;
 		pck.byPrefer = Managers.FamilyData.byPrefer;
 		Managers.Packet.sendCharacterCreate(pck);
+		szChildName = string.Empty;		// 이름은 이 생성에만: 다음 생성 (탈퇴 뒤의 새 사용자, 다시 키우기) 은 아빠 유형부터
 	}
 }
