@@ -167,7 +167,8 @@ public class TownTests : GameTest
 
 	// 3:34, 3:35, 2:36: two dance lessons and the farm in a month stress her past her stamina: she is sick. The next
 	// month's plan warns of it, its first schedule is spent ill at home under the notice that she is ill (the days heal
-	// her), the rest of the month makes her sick again, and the town's hospital cures her for twice her disease.
+	// her), the rest of the month makes her sick again, and the town's hospital cures her for twice her disease: her
+	// disease's icon goes, and home again her room's menu is back.
 	[Fact]
 	public void AStressedDaughterFallsSickStaysHomeUnderItsNoticeAndIsCuredAtTheHospital()
 	{
@@ -196,13 +197,20 @@ public class TownTests : GameTest
 			Assert.NotEqual(0, a.state.byMisdeed);
 		}
 		int gold = a.gold, cost = a.state.byDisease * 2;
+		Assert.Contains("MUI_Buff0", Buffs());
 		Player.Click("SpecialPurchase(Clone)/GiveUp");		// the month's special offer
 		Player.Wait(2f);
 		Player.Click("RoomMenu(Clone)/Town");
 		Player.Click("NGTownMenu_Panel(Clone)/Hospital");
 		Assert.True(Until(() => !Shown("Panel_Town_Hospital(Clone)")));
 		Assert.Equal(new[] { gold - cost, 0, 0 }, new[] { a.gold, a.state.byDisease, Managers.FamilyData.child.Disease });
+		Assert.DoesNotContain("MUI_Buff0", Buffs());
+		Player.Click("NGTownMenu_Panel(Clone)/ToHome");
+		Assert.True(Shown("RoomMenu(Clone)/Town"));
 	}
+
+	// The status's condition and buff icons.
+	static string[] Buffs() { return Player.Find("Status_Anchor(Clone)/Buff").GetComponentsInChildren<UISprite>().Select(s => s.spriteName).ToArray(); }
 
 	// 0:48: a job that went well every day brings its employer's event after it: his script weighs her gold for what he
 	// says, her choice takes the event table's effect (100 gold, morality +5), and the event's reward shows it.

@@ -69,6 +69,7 @@ public class NGTownMenu : MonoBehaviour
             Managers.Audio.PushButtonSnd();
 
         Show(false);
+        UIManager.Inst.ngRoomMenu.Show(true);   // 마을에서의 대화가 가려 둔 방 메뉴
     }
     public void OnBtnHospital()
     {

@@ -152,6 +152,8 @@ public partial class PacketHandler : MonoBehaviour
 		Managers.FamilyData.child.Disease = pck.bySickState;
 		Managers.FamilyData.child.Misdeed = pck.byBadState;
 		Managers.FamilyData.child.Love = pck.byLoveState;
+		if (UIManager.Inst.ngBuff != null)
+			UIManager.Inst.ngBuff.Refresh();
 		
 		EntityMyself myselfEntity = EntityMgr.Instance.GetEntityMySelf();
 		if (myselfEntity != null)
