@@ -122,7 +122,8 @@ public class ScheduleTests : GameTest
 	public void PlanningWithAnEmptySlotAndLittleGoldWarns()
 	{
 		EnterRoom(dataDir);
-		Plan(20101, 20201);
+		Plan(0, 20101, 20201);		// a blank card first (a job the table lacks): it plans nothing
+		Assert.Equal("Sch_Dance", Player.Find("MonthlySchedule_Panel(Clone)/Calendar/Day1").GetComponent<UISprite>().spriteName);
 		Assert.True(Player.Find("MonthlySchedule_Popup(Clone)/NoMoney").activeInHierarchy);
 		Assert.Equal(new[] { string.Format(GameText(15053), Managers.FamilyData.gold), GameText(15054) },
 			new[] { Label("MonthlySchedule_Popup(Clone)/NoMoney/Top"), Label("MonthlySchedule_Popup(Clone)/NoMoney/Mid") });

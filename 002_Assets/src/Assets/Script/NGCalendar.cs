@@ -61,7 +61,7 @@ public class NGCalendar : MonoBehaviour
 
 	public void SetSchedule(int index, string szIcon)
 	{
-		if (bConfirmMode)
+		if (bConfirmMode || index == 0)	// 표에 없는 스케줄의 빈 카드
 			return;
 		if (listSchedule.Count >= MAX_SCHEDULE)
 			listSchedule.RemoveAt(MAX_SCHEDULE - 1);
