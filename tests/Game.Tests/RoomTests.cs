@@ -19,6 +19,7 @@ public class RoomTests : GameTest
 		Assert.Contains("labelName \"올리브\"", screen);
 		Assert.Contains("labelJob \"여왕\"", screen);
 		Assert.Contains("47", Label("StatusDetail(Clone)/Intelligence/labelValue"));
+		Assert.Equal(new[] { "63", "46", "66" }, new[] { "Breast", "Waist", "Hip" }.Select(n => Label("StatusDetail(Clone)/" + n + "/labelValue")));	// a new daughter's sizes
 		Player.Click("StatusDetail(Clone)/Close");
 		Assert.False(Shown("StatusDetail(Clone)/Intelligence"));
 	}
@@ -130,6 +131,18 @@ public class RoomTests : GameTest
 		Player.Click("NGOption(Clone)/Dlg/Cancel");
 		Player.Click("NGOption(Clone)/Close");
 		Assert.False(Shown("NGOption(Clone)/Close"));
+
+		// the withdrawal: her account ends and the device leaves Kakao, so the next login is a new user's start
+		string me = KakaoJavaSide.UserId;
+		Player.Click("Buttons/System");
+		Player.Click("NGOption(Clone)/Dropout");
+		Player.Click("NGOption(Clone)/Dlg/Ok");
+		Assert.True(Until(() => Shown("KakaoLogin"), 10f));
+		Assert.False(Player.server.world.accounts.ContainsKey(me));
+		Player.Click("AgreeCheck");
+		Player.Click("KakaoLogin");
+		Assert.True(Until(() => Shown("NGPrefer(Clone)/Select")));
+		Assert.NotEqual(me, KakaoJavaSide.UserId);
 	}
 
 	[Fact]

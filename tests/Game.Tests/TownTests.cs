@@ -24,6 +24,7 @@ public class TownTests : GameTest
 		Assert.True(Until(() => Player.Show().Contains("튜토리얼보상")));
 		Assert.True(Until(() => a.info.byTutorialStep == GameServer.TutorialLastStep + 1, 5f));	// and the event after it told
 		Assert.Equal(new[] { gold + 1000, 5 }, new[] { a.gold, a.info.dwRuby });
+		Assert.True(Until(() => Label("StatusTiarra_text") == "x15", 5f));		// its five tiaras past her ten
 		Assert.True(Until(() => Player.Show().Contains("Talk \"안녕하세요, 저는 집사입니다.\"")));
 		Player.Click("Buttons/Detail");
 		Assert.True(Shown("StatusDetail(Clone)/Close"));
@@ -84,7 +85,7 @@ public class TownTests : GameTest
 	[Fact]
 	public void AFieldCardTakesHerToAFieldWhoseGateLeadsOn()
 	{
-		Account a = EnterRoom(dataDir, w => { w.completedQuests.UnionWith(new[] { 3, 4 }); w.quests.Clear(); });
+		Account a = EnterRoom(dataDir, w => { w.completedQuests.UnionWith(new[] { 5, 6 }); w.quests.Clear(); });
 		Player.Click("Status_Anchor(Clone)/Calendar");
 		Player.Click("Menu/Field");
 		Assert.True(Shown("Field2/StageLock"));
@@ -96,6 +97,10 @@ public class TownTests : GameTest
 		Assert.True(Until(() => GameObject.Find("PMO_Field_East") != null && EntityMgr.Instance.GetEntityMySelf() != null && EntityMgr.Instance.GetEntityMySelf().IsShapeLoad));
 		Assert.Equal(10, a.zone);
 		Assert.True(Until(() => Label("Other/O1/Value") == a.MaxHP.ToString() && Label("Other/O2/Value") == a.MaxMP.ToString(), 3f));
+		Assert.Equal(string.Format(GameText(142), 10), Label("Other/O3/Label"));		// her field schedule's ten days
+		Player.Click("FieldMenu(Clone)/Tent");
+		Assert.Equal(GameText(3002), Label("MessageBox(Clone)/Text"));		// more than a day left: the tent may go up
+		Player.Click("MessageBox(Clone)/Cancel");
 		Light sun = GameObject.Find("Directional light").GetComponent<Light>();
 		Player.Click("PMO_Field_East/DarkForest");
 		Assert.True(Until(() => sun.intensity < 0.31f));
@@ -104,7 +109,10 @@ public class TownTests : GameTest
 		Assert.True(Until(() => a.zone == 11 && Managers.Procedure.sCurZoneID == 11 && GameObject.Find("PMO_Field_West") != null));
 		Player.Click("FieldMenu(Clone)/Home");
 		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && a.months == 1 && !Managers.uiDialog.active));
+		Assert.True(MonthEnd());		// her month of ten days ends on the next one's first day
+		Assert.Equal(1, a.months);
+		Player.Click("NGMonthlyResult(Clone)/Close");
+		Player.Wait(1f);
 		Player.Click("Status_Anchor(Clone)/Calendar");
 		Assert.True(UIManager.Inst.ngMonthlySchedule.gameObject.activeSelf);
 		Assert.Equal(2, a.zone);
@@ -159,7 +167,8 @@ public class TownTests : GameTest
 
 	// 3:34, 3:35, 2:36: two dance lessons and the farm in a month stress her past her stamina: she is sick. The next
 	// month's plan warns of it, its first schedule is spent ill at home under the notice that she is ill (the days heal
-	// her), the rest of the month makes her sick again, and the town's hospital cures her for twice her disease.
+	// her), the rest of the month makes her sick again, and the town's hospital cures her for twice her disease: her
+	// disease's icon goes, and home again her room's menu is back.
 	[Fact]
 	public void AStressedDaughterFallsSickStaysHomeUnderItsNoticeAndIsCuredAtTheHospital()
 	{
@@ -188,12 +197,16 @@ public class TownTests : GameTest
 			Assert.NotEqual(0, a.state.byMisdeed);
 		}
 		int gold = a.gold, cost = a.state.byDisease * 2;
+		Assert.Contains("MUI_Buff0", Buffs());
 		Player.Click("SpecialPurchase(Clone)/GiveUp");		// the month's special offer
 		Player.Wait(2f);
 		Player.Click("RoomMenu(Clone)/Town");
 		Player.Click("NGTownMenu_Panel(Clone)/Hospital");
 		Assert.True(Until(() => !Shown("Panel_Town_Hospital(Clone)")));
 		Assert.Equal(new[] { gold - cost, 0, 0 }, new[] { a.gold, a.state.byDisease, Managers.FamilyData.child.Disease });
+		Assert.DoesNotContain("MUI_Buff0", Buffs());
+		Player.Click("NGTownMenu_Panel(Clone)/ToHome");
+		Assert.True(Shown("RoomMenu(Clone)/Town"));
 		// cured, her bubble shows her misbehaving: she talks back, and her father's preaching mends it by a step
 		int misdeed = a.state.byMisdeed;
 		Assert.True(Until(() => Label("RoomInfo/Bubble/labelBubble") == "불량", 25f));
@@ -204,6 +217,9 @@ public class TownTests : GameTest
 		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "잘못했어요. 앞으로 조심할게요.", 5f));
 		Assert.Equal(misdeed - 1, a.state.byMisdeed);
 	}
+
+	// The status's condition and buff icons.
+	static string[] Buffs() { return Player.Find("Status_Anchor(Clone)/Buff").GetComponentsInChildren<UISprite>().Select(s => s.spriteName).ToArray(); }
 
 	// 0:48: a job that went well every day brings its employer's event after it: his script weighs her gold for what he
 	// says, her choice takes the event table's effect (100 gold, morality +5), and the event's reward shows it.
