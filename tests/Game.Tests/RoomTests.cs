@@ -296,6 +296,7 @@ public class RoomTests : GameTest
 		Assert.Equal(gold - 120, Me.gold);
 		Assert.Equal(gold - 120, Managers.FamilyData.gold);
 		Assert.Equal(48, Me.GetAbility(10));
+		Assert.True(Until(() => Label("Other/O1/Value") == "48", 3f));		// the status's stress eased at once
 		Assert.True(Managers.FamilyData.child.bPocketMoney);
 		Assert.Equal(Me.dayIndex, Me.info.nMoneyDate);
 	}
