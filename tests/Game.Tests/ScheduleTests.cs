@@ -68,11 +68,12 @@ public class ScheduleTests : GameTest
 	}
 
 	// 1:2: the planner's quest tab shows the schedules of the month's main quests; a tap on one plans it. A month of that
-	// one rest, run in her room, ends on the next month's first day with its box and report; her stress stays at 0.
+	// one rest, run in her room, ends on the next month's first day with its box and report; her stress stays at 0 (blood type O
+	// changes nothing at the month's end).
 	[Fact]
 	public void TheQuestTabListsTheMainQuestsSchedulesToPlan()
 	{
-		Account a = EnterRoom(dataDir, w => { foreach (var (type, id) in new[] { (2, 20201), (1, 10101), (3, 30101) }) w.mainQuests.Add(new revPck_MainQuestInfo { bySlot = (byte)(w.mainQuests.Count + 1), byType = (byte)type, byState = 1, dwTargetIndex = id, dwTargetCnt = 1 }); });
+		Account a = EnterRoom(dataDir, w => { w.info.blood = 3; foreach (var (type, id) in new[] { (2, 20201), (1, 10101), (3, 30101) }) w.mainQuests.Add(new revPck_MainQuestInfo { bySlot = (byte)(w.mainQuests.Count + 1), byType = (byte)type, byState = 1, dwTargetIndex = id, dwTargetCnt = 1 }); });
 		Player.Click("Status_Anchor(Clone)/Calendar");
 		Player.Click("Menu/Quest");
 		Transform tab = Player.Find("MonthlySchedule_Panel(Clone)/Quest").transform;
