@@ -55,7 +55,8 @@ public class TownTests : GameTest
 		Assert.True(Shown("ShopPopup(Clone)/MaxInven/OK"));
 	}
 
-	// 2:36: in town the church takes her donation for faith and the restaurant serves a dish of its menu for its price.
+	// 2:36: in town the church takes her donation for faith, the restaurant serves a dish of its menu for its price and the
+	// palace holds the meeting where she makes friends.
 	[Fact]
 	public void TheTownsChurchAndRestaurantServeHer()
 	{
@@ -76,6 +77,14 @@ public class TownTests : GameTest
 		Assert.Equal(gold - 230, a.gold);
 		Assert.Contains(a.info.EquipList, e => e.dwItemID == 3300002);
 		Assert.Equal((gold - 230).ToString("N0"), Label("StatusGold_text"));
+		Player.Click("NGTownMenu_Panel(Clone)/RoyalPalace");		// the palace's meeting: a talk there grows her connections
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "왕궁에서 사교 모임이 열린대요. 다녀올게요!", 5f));
+		Player.Click("NGDialog(Clone)/Screen");
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "오늘은 사교 모임에 다녀왔어요.", 5f));
+		Player.Click("NGDialog(Clone)/Screen");
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "모임에서 새 친구를 사귀었어요.", 5f));
+		Assert.Equal(1, a.GetAbility(75));		// 인맥
+		Assert.True(Until(() => Label("Other/O3/Value") == "1", 3f));
 	}
 
 	// 2:35, 2:37, 2:38, 3:61: the planner's card of the east forest's first stage (the one open to her) takes her there;
