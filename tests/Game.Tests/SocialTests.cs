@@ -491,8 +491,9 @@ public class SocialTests : GameTest
 			else if (v is byte by) packet.InsertBYTE(by);
 			else packet.InsertDWORD((int)v);
 		socket.Send(packet.Data);
-		Player.Wait(0.5f);
-		return Received(socket);
+		var got = new List<revPacket>();
+		for (int i = 0; i < 15 || (i < 60 && got.Count == 0); i++) { Player.Frames(1); got.AddRange(Received(socket)); }	// its answer, on a busy machine too
+		return got;
 	}
 
 	static T Answer<T>(List<revPacket> got, byte id, int sub) where T : new()
