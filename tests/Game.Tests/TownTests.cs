@@ -225,6 +225,7 @@ public class TownTests : GameTest
 		Player.Click("NGDialog(Clone)/Answer/Grid/0");
 		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "잘못했어요. 앞으로 조심할게요.", 5f));
 		Assert.Equal(misdeed - 1, a.state.byMisdeed);
+		Assert.True(Until(() => Managers.FamilyData.child.Misdeed == misdeed - 1, 3f));		// the status's condition told at once
 	}
 
 	// The status's condition and buff icons.
