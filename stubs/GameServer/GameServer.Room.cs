@@ -186,7 +186,7 @@ public partial class GameServer
 		var req = Read<sendPck_PocketMoney>(packet);
 		Account a = c.account;
 		bool ok = a?.info != null && req.nMoney > 0 && a.gold >= req.nMoney;
-		if (ok) { a.gold -= req.nMoney; a.info.nMoneyDate = a.dayIndex; a.AddAbility(STRESS, -Math.Min(a.GetAbility(STRESS), req.nMoney / 10)); Reply(c, 0x08, 0x04, a.state); }
+		if (ok) { a.gold -= req.nMoney; a.info.nMoneyDate = a.dayIndex; a.AddAbility(STRESS, -req.nMoney / 10); Reply(c, 0x08, 0x04, a.state); }
 		Reply(c, 0x1D, 19, new revPck_PocketMoney { byResult = (byte)(ok ? 1 : 0), nMoney = req.nMoney });
 	}
 
@@ -215,7 +215,7 @@ public partial class GameServer
 		var req = Read<sendPck_Talk>(packet);
 		Account a = c.account;
 		bool ok = a?.info != null;
-		if (ok) { a.info.nCommunicationDate = a.dayIndex; a.AddAbility(FATHER, 1); a.AddAbility(STRESS, -Math.Min(a.GetAbility(STRESS), 5)); Reply(c, 0x08, 0x04, a.state); }
+		if (ok) { a.info.nCommunicationDate = a.dayIndex; a.AddAbility(FATHER, 1); a.AddAbility(STRESS, -5); Reply(c, 0x08, 0x04, a.state); }
 		Reply(c, 0x1D, 21, new revPck_Talk { byResult = (byte)(ok ? 1 : 0), byTalkType = req.byTalkType });
 	}
 
