@@ -27,7 +27,8 @@ public partial class GameServer
 	}
 
 	// The next planned schedule of the month: which slot it was in (a sick daughter spends its days ill at home instead:
-	// the condition schedule SickSchedule), then the check that lets the client ask for its run.
+	// the condition schedule SickSchedule, unless it is a rest, which her own rest list holds), then the check that lets
+	// the client ask for its run.
 	[Packet(0x1D, 65)]
 	void DoNextSchedule(Conn c, revPacket packet)
 	{
@@ -35,7 +36,7 @@ public partial class GameServer
 		int slot = Array.FindIndex(a.schedules, s => s != 0);
 		if (slot < 0) return;
 		int planned = a.schedules[slot];
-		if (a.state.byDisease > 0) a.schedules[slot] = SickSchedule;
+		if (a.state.byDisease > 0 && planned / 10000 != 3) a.schedules[slot] = SickSchedule;
 		a.curSchedule = a.schedules[slot];
 		Reply(c, 0x1D, 3, new revPck_DayIndex { dwDayIndex = a.dayIndex });
 		Reply(c, 0x1D, 65, new revPck_DoNextSchedule { byIndex = (byte)(slot + 1), dwScheduleBefore = planned, dwScheduleAfter = a.curSchedule });

@@ -77,7 +77,7 @@ public class ScheduleTests : GameTest
 		Player.Click("Status_Anchor(Clone)/Calendar");
 		Player.Click("Menu/Quest");
 		Transform tab = Player.Find("MonthlySchedule_Panel(Clone)/Quest").transform;
-		Assert.Equal(new[] { "농장 아르바이트", "학교(초급)", "휴식" }, tab.GetComponentsInChildren<UILabel>().Where(l => l.name == "Name").Select(l => l.text).OrderBy(n => n).ToArray());
+		Assert.Equal(new[] { "농장 아르바이트", "봄 바다 여행", "학교(초급)" }, tab.GetComponentsInChildren<UILabel>().Where(l => l.name == "Name").Select(l => l.text).OrderBy(n => n).ToArray());
 		Player.Click("Quest/ScheduleItemRest(Clone)(Clone)/BG");
 		Assert.Equal("Sch_Rest", Player.Find("MonthlySchedule_Panel(Clone)/Calendar/Day1").GetComponent<UISprite>().spriteName);
 		Player.Click("MonthlySchedule_Panel(Clone)/Back");
@@ -88,6 +88,79 @@ public class ScheduleTests : GameTest
 		Assert.Equal(new DateTime(1200, 5, 1), Managers.FamilyData.child.curDate);
 		Transform stress = Player.Find("Status_Anchor(Clone)/Other").GetComponentsInChildren<UILabel>().First(l => l.name == "Label" && l.text == "스트레스").transform.parent;
 		Assert.Equal(new[] { "0", "0" }, new[] { stress.Find("Value").GetComponent<UILabel>().text, a.GetAbility(10).ToString() });
+	}
+
+	// The calendar table's key of the first of a month in her first years.
+	static int FirstOf(int month) { return Tables.Rows(Player.server.world.gameDir, "Calendar").First(r => r.Int("byMonth") == month && r.Int("byDay") == 1).Int("dwID"); }
+
+	// Runs the planned month to its report and closes it.
+	static void RunMonth()
+	{
+		Player.Click("MonthlySchedule_Panel(Clone)/Start");
+		Assert.True(MonthEnd());
+		Player.Click("NGMonthlyResult(Clone)/Close");
+		Player.Wait(2f);
+		if (Shown("SpecialPurchase(Clone)/GiveUp")) Player.Click("SpecialPurchase(Clone)/GiveUp");
+	}
+
+	// 1:1: the rest list holds a rest, free time and the trips of her month's season, and every list the schedules of the
+	// family's rank (their keys move by 10 a rank): a rest run in autumn, winter and, at the second rank, summer, with
+	// dance and the farm. Opened again after a month, the lesson list is laid out afresh: each lesson once, its own count.
+	[Fact]
+	public void TheListsFollowTheSeasonAndTheFamilysRank()
+	{
+		Account a = EnterRoom(dataDir, w => { w.dayIndex = FirstOf(11); w.gold = 5000; w.actingPower = 5; });
+		Player.Click("Status_Anchor(Clone)/Calendar");
+		Player.Click("Menu/Rest");
+		Assert.Equal(new[] { "휴식", "자유 행동", "가을 바다 여행", "가을 산 여행" }, Enumerable.Range(1, 4).Select(i => Label("MonthlySchedule_Panel(Clone)/Rest/Rest" + i + "/Name")).ToArray());
+		Player.Click("MonthlySchedule_Panel(Clone)/Back");
+		Plan(20101, 30103);
+		RunMonth();
+		Assert.Equal(new DateTime(1200, 12, 1), Managers.FamilyData.child.curDate);
+		Player.Click("Status_Anchor(Clone)/Calendar");
+		Player.Click("Menu/Edu");
+		NGScheduleItem[] lessons = Player.Find("MonthlySchedule_Panel(Clone)/Edu").GetComponentsInChildren<NGScheduleItem>().Where(i => i.nScheduleIndex != 0).ToArray();
+		Assert.Equal(new[] { 20101, 20201 }, lessons.Select(i => i.nScheduleIndex).OrderBy(k => k).ToArray());
+		Assert.Equal(new[] { "횟수: 1", "횟수: 0" }, lessons.OrderBy(i => i.nScheduleIndex).Select(i => i.uiLabelCount.text).ToArray());
+		Player.Click("MonthlySchedule_Panel(Clone)/Back");
+		Plan(30104);
+		RunMonth();
+		Assert.Equal(new DateTime(1201, 1, 1), Managers.FamilyData.child.curDate);
+		Assert.Equal(2, a.scheduleRuns[3]);
+
+		lock (Player.server.world) { a.dayIndex = FirstOf(7); a.info.byFamilyRanking = 2; a.info.fFamilyPoint = 1000; }
+		Restart(dataDir);
+		Plan(20112, 10112, 30112);
+		RunMonth();
+		Assert.Equal(new[] { 2, 1, 3 }, new[] { a.GetAbility(61), a.GetAbility(31), a.scheduleRuns[3] });		// dance's and the farm's counts, the rests
+	}
+
+	// A sick daughter (her disease 10 or more) plans from the sick list, and a misbehaving one from hers (the rest list
+	// and a time of good behaviour); each rest eases her condition by what its row changes (the month's end judges it).
+	[Fact]
+	public void ASickAndAMisbehavingDaughterRestFromTheirOwnLists()
+	{
+		Account a = EnterRoom(dataDir, w => { w.info.blood = 3; w.gold = 5000; w.actingPower = 5; w.state.arState4[9] = 50; w.state.arState4[0] = 20; w.state.arState4[5] = 0; w.state.byDisease = 30; w.state.byMisdeed = 50; });
+		Player.Click("Status_Anchor(Clone)/Calendar");
+		Player.Click("Menu/Rest");
+		Assert.Equal(new[] { "요양", "온천 요양", "약초 치료" }, Player.Find("MonthlySchedule_Panel(Clone)/Rest").GetComponentsInChildren<NGScheduleItem>().Select(i => i.uiLabelName.text).ToArray());
+		Player.Click(Card(30301));
+		Player.Click("MonthlySchedule_Panel(Clone)/Back");
+		Player.Click("Menu/Confirm");
+		while (Shown("MonthlySchedule_Popup(Clone)/OK")) Player.Click("MonthlySchedule_Popup(Clone)/OK");
+		RunMonth();
+		Assert.Equal(30301, Managers.scheduleDialog.nTableIdx);		// rested as planned, not ill at home
+		Assert.Equal(new byte[] { 0, 0 }, new[] { a.state.byDisease, Managers.FamilyData.child.Disease });		// stress 20, stamina 20 + 20 * 5 / 10
+		Assert.Equal(new byte[] { 20, 20 }, new[] { a.state.byMisdeed, Managers.FamilyData.child.Misdeed });
+		Player.Click("Status_Anchor(Clone)/Calendar");
+		Player.Click("Menu/Rest");
+		Assert.Equal(new[] { "휴식", "자유 행동", "봄 바다 여행", "봄 산 여행", "근신" }, Player.Find("MonthlySchedule_Panel(Clone)/Rest").GetComponentsInChildren<NGScheduleItem>().Select(i => i.uiLabelName.text).ToArray());
+		Player.Click(Card(30201));
+		Player.Click("MonthlySchedule_Panel(Clone)/Back");
+		Player.Click("Menu/Confirm");
+		while (Shown("MonthlySchedule_Popup(Clone)/OK")) Player.Click("MonthlySchedule_Popup(Clone)/OK");
+		RunMonth();
+		Assert.Equal(new byte[] { 0, 0 }, new[] { a.state.byMisdeed, Managers.FamilyData.child.Misdeed });		// stress 10, morality 15 * 8 / 10
 	}
 
 	// 2:31: the planner's last step lists her Kakao friends who play, with what each one's help adds; the one she ticks

@@ -28,6 +28,7 @@ public class NGScheduleCheck : MonoBehaviour
 				{
 					if (listScheduleItem[i].gameObject)
 					{
+						listScheduleItem[i].transform.parent = null;	// 지우는 카드는 이름으로 다시 찾지 않게
 						GameObject.Destroy(listScheduleItem[i].gameObject);
 					}
 				}
@@ -40,6 +41,7 @@ public class NGScheduleCheck : MonoBehaviour
 	{
 		if (panelGO != null)
 		{
+			ClearAllScheduleItem();	// 열 때마다 새로 깐다: 표에 없는 스케줄 자리에 전에 깐 카드가 남지 않게
 			switch (state)
 			{
 			case NGMonthlySchedule.eMenuState.Alba:
