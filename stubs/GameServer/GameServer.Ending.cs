@@ -14,8 +14,9 @@ public partial class GameServer
 		"wSocialEstimate", "wHouseworkEstimate", "wManner", "wArt", "wSpeech", "wCook", "wCleaning", "wPersonality" };
 	static readonly int[] EndingAbilities = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 22, 23, 24, 25, 26 };
 
-	// The ending: of the rows whose required abilities (those marked in bAbilityTypeNN) she all meets, the one asking
-	// most; if she meets none, the one she is nearest to. Job score: her marked abilities; basic score: the first nine.
+	// The ending: of the rows whose required abilities (those marked in bAbilityTypeNN) she all meets, her hope's, else
+	// the one asking most; if she meets none, the one she is nearest to. Job score: her marked abilities; basic score:
+	// the first nine.
 	revPck_Ending ChooseEnding(Account a)
 	{
 		Dictionary<string, string> best = null;
@@ -31,7 +32,7 @@ public partial class GameServer
 				have += Math.Min(a.GetAbility(EndingAbilities[i]), row.Int(EndingColumns[i]));
 				share = Math.Min(share, (double)a.GetAbility(EndingAbilities[i]) / row.Int(EndingColumns[i]));
 			}
-			double key = share >= 1 ? 1e9 + need : (need == 0 ? 0 : (double)have / need);
+			double key = share >= 1 ? (row.Int("dwID") == a.info?.nTargetEnding ? 2e9 : 1e9) + need : (need == 0 ? 0 : (double)have / need);
 			if (key > bestKey) { bestKey = key; best = row; }
 		}
 		// the report's details (NGEndingEstimateDetail): 0-5 the daughter's first abilities, 9-11 the job's abilities

@@ -206,46 +206,50 @@ public class EndingTests : GameTest
 		Assert.Equal(gold - 120, Me.gold);
 	}
 
-	static revPck_Ending EndingFor(RawClient c, short stamina, short strength, short intelligence)
+	static revPck_Ending EndingFor(RawClient c, short stamina, short strength, short intelligence, short grace = 0)
 	{
 		lock (Player.server.world)
 		{
 			c.account.state.arState4[0] = stamina;
 			c.account.state.arState4[1] = strength;
 			c.account.state.arState4[2] = intelligence;
+			c.account.state.arState4[3] = grace;
 		}
 		c.Send(0x1E, 5);
 		return c.Next<revPck_Ending>(0x1E, 5);
 	}
 
-	// Of the endings whose abilities she meets the one asking most, else the one she is nearest to (EndingAbility.txt:
-	// queen stamina 300 + intelligence 500, knight stamina 500 + strength 500, cook stamina 200 + intelligence 200).
+	// Of the endings whose abilities she meets (she hopes for none) the one asking most, else the one she is nearest to
+	// (EndingAbility.txt: queen intelligence 100 + grace 100, knight stamina 500 + strength 500, cook stamina 200 +
+	// intelligence 200).
 	[Fact]
 	public void HerEndingIsChosenFromHerAbilitiesByTheEndingTable()
 	{
 		using (var c = new RawClient())
 		{
 			Assert.Equal(2, EndingFor(c, 500, 500, 100).wEndingId);
-			revPck_Ending queen = EndingFor(c, 300, 0, 600);
+			revPck_Ending queen = EndingFor(c, 100, 0, 600, 100);
 			Assert.Equal(1, queen.wEndingId);
-			Assert.Equal(900, queen.nJobScore);
-			Assert.Equal(3, EndingFor(c, 100, 0, 100).wEndingId);
+			Assert.Equal(700, queen.nJobScore);
+			Assert.Equal(3, EndingFor(c, 150, 0, 150).wEndingId);
 		}
 	}
 
-	// 0:55: an immediate ending from the hope guide (her hope's abilities reached: the worker's, the tutorial's hope)
-	// takes ten rubies, told at once, and her ending begins.
+	// 0:55: an immediate ending from the hope guide (her hope's goals met: the queen's intelligence and grace; the
+	// cook's stamina and intelligence too) takes ten rubies, told at once, and her ending begins: her hope's, the queen.
 	[Fact]
 	public void AnImmediateEndingTakesTenRubiesAndBeginsHerEnding()
 	{
-		Account a = EnterRoom(dataDir, me => { me.AddAbility(1, 70); me.AddAbility(2, 80); me.info.dwRuby = 12; }, hope: "000아직 정하지 않음");
+		Account a = EnterRoom(dataDir, me => { me.AddAbility(1, 170); me.AddAbility(3, 180); me.AddAbility(4, 80); me.info.dwRuby = 12; });
 		Player.Click("RoomMenu(Clone)/HopeGuide");
-		Assert.Equal("[ffff00]일꾼 [ffffff]가이드", Label("StatusDetail_HopeGuide(Clone)/Title"));
 		Player.Click("StatusDetail_HopeGuide(Clone)/ImmEnding");
 		Player.Click("MessageBox(Clone)/OK");
 		Assert.True(Until(() => Label("StatusRuby_text") == "2", 5f));
 		Assert.Equal(2, a.info.dwRuby);
 		Assert.True(Until(() => Shown("NGEndingSeq(Clone)/EndingButton"), 30f));
+		Player.Click("NGEndingSeq(Clone)/EndingButton");
+		Assert.True(Until(() => !string.IsNullOrEmpty(Label("EndingResult_Panel(Clone)/Job/Estimate")), 20f));
+		Assert.Equal("여왕", Label("EndingResult_Panel(Clone)/Job/Estimate"));
 	}
 
 	// 3:50: the credits roll (the option menu's staff button): the lines of the credit file scroll by, and close at the end.
