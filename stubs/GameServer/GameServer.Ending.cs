@@ -82,7 +82,7 @@ public partial class GameServer
 		if (a.ending == null) a.ending = ChooseEnding(a);
 		if (!a.albums.Exists(x => x.name == a.info?.childName))
 		{
-			a.albums.Add(new Album { name = a.info?.childName ?? "", endingId = a.ending.wEndingId, score = a.ending.nTotalScore, age = a.Age, state = a.state });
+			a.albums.Add(new Album { name = a.info?.childName ?? "", endingId = a.ending.wEndingId, score = a.ending.nTotalScore, age = a.Age, state = a.state, birth = Birth(a.info) });
 			a.endings.Add(a.ending.wEndingId);
 			if (a.info != null) { a.info.endingid = a.ending.wEndingId; a.info.endingDaughterCount++; }
 			HatchEgg(c, a.ending.nTotalScore);
@@ -221,6 +221,8 @@ public partial class GameServer
 	[Packet(0x20, 0x0A)]
 	void SwapGrowing(Conn c, revPacket packet) { Swap(c, c.account.albums.Find(x => x.endingId == 0)?.name); }
 
+	static byte[] Birth(revPck_MyInfoCharacter i) { return i == null ? null : new[] { i.childM, i.childD, i.blood, i.horoscope }; }
+
 	void Swap(Conn c, string name)
 	{
 		Account a = c.account;
@@ -228,17 +230,20 @@ public partial class GameServer
 		if (album != null && a.info != null)
 		{
 			// the one raised until now keeps her album record (her score) with her abilities as they are (her ending's
-			// reward with them); a grown daughter stays in the album while she is in the room, the growing one leaves it
+			// reward with them) and her birthday, blood type and star sign; a grown daughter stays in the album while she
+			// is in the room, the growing one leaves it
 			Album now = a.albums.Find(x => x.name == a.info.childName);
 			if (now == null) a.albums.Add(now = new Album { name = a.info.childName, endingId = a.info.endingid });
 			now.age = a.Age;
 			now.state = a.state;
+			now.birth = Birth(a.info);
 			if (album.endingId == 0) a.albums.Remove(album);
 			a.info.childName = album.name;
 			a.info.byChildNameLen = Len(album.name);
 			a.info.endingid = a.info.dwEndingIndex = album.endingId;
 			a.Age = album.age;
 			a.state = album.state;
+			if (album.birth != null) { a.info.childM = album.birth[0]; a.info.childD = album.birth[1]; a.info.blood = album.birth[2]; a.info.horoscope = album.birth[3]; }
 		}
 		var p = new sendPacket(0x20, 0x09);
 		p.InsertDWORD(album != null ? 1 : 0);

@@ -59,4 +59,5 @@ public class Album
 	public byte age;
 	public bool read;
 	public revPck_MyInfoState state;	// her abilities at the ending
+	public byte[] birth;				// her birthday (month, day), blood type and star sign
 }

@@ -15,18 +15,19 @@ public class EndingTests : GameTest
 	}
 
 	// 3:65: a daughter raised again from the hope guide (asked first), named and born afresh, in her room.
-	static void RaiseAgain(Account a, string name)
+	static void RaiseAgain(Account a, string name, string month = "3")
 	{
 		Player.Click("RoomMenu(Clone)/HopeGuide");
 		Player.Click("StatusDetail_HopeGuide(Clone)/ReNurture");
 		Player.Click("MessageBox(Clone)/OK");
-		Create(a.info.szCFamilyName, name, "000여왕");
+		Create(a.info.szCFamilyName, name, "000여왕", month: month);
 		Assert.True(Until(() => InTheRoom(name), 10f));
 	}
 
 	// A month past her seventeenth year (stamina and strength 600: a knight) her ending begins; an app friend's
-	// daughter became a knight too, with 9000 points. She is the family's second daughter, raised again in this launch,
-	// and after her ending a third is raised in the same launch: the album swaps between the two and back (0:54).
+	// daughter became a knight too, with 9000 points. She is the family's second daughter, raised again in this launch
+	// (born in August), and after her ending a third (in March) is raised in the same launch: the album swaps between
+	// the two and back (0:54).
 	[Fact]
 	public void AtEighteenHerEndingIsChosenReportedRankedKeptAndRewarded()
 	{
@@ -39,7 +40,7 @@ public class EndingTests : GameTest
 		}
 		EnterRoom(dataDir, me => KakaoFriend(dataDir, friend.id, friend.info.szCFamilyName));
 		Account a = Me;
-		RaiseAgain(a, "새봄");
+		RaiseAgain(a, "새봄", "8");
 		lock (Player.server.world) { a.Age = 17; a.months = 11; a.state.arState4[0] = a.state.arState4[1] = 600; }
 		ScheduleTests.Plan(20101, 20201, 10101);
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
@@ -117,6 +118,7 @@ public class EndingTests : GameTest
 		Player.Click("NGAlbum(Clone)/Select");
 		Player.Click("MessageBox(Clone)/OK");
 		Assert.True(Until(() => InTheRoom("새봄") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == "새봄", 20f));
+		Assert.Equal("사자자리", Label("Status_Anchor(Clone)/My/StatusStar_name"));		// her own star sign, not 다온's
 		Player.Click("Status_Anchor(Clone)/Back");
 		Assert.True(Until(() => InTheRoom("다온") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == "다온", 20f));
 	}

@@ -54,8 +54,8 @@ public abstract class GameTest : IDisposable
 	}
 
 	// The creation as a player goes through it, into her room: the father type, the family and daughter names, her
-	// birthday, her hope (what the test does first on the hopes' screen, then).
-	protected static void Create(string family, string child, string hope, Action atHopes = null)
+	// birthday (the 15th of the month given), her hope (what the test does first on the hopes' screen, then).
+	protected static void Create(string family, string child, string hope, Action atHopes = null, string month = "3")
 	{
 		Assert.True(Until(() => Shown("NGPrefer(Clone)/Select")));
 		Player.Click("Select");
@@ -68,7 +68,7 @@ public abstract class GameTest : IDisposable
 			Player.Click("CreateOK");
 		}
 		Assert.True(Until(() => Shown("BirthMonth")));
-		Player.Type("BirthMonth", "3");
+		Player.Type("BirthMonth", month);
 		Player.Type("BirthDay", "15");
 		Player.Click("CreateOK");
 		Assert.True(Until(() => Shown(hope)));
