@@ -14,8 +14,9 @@ public partial class GameServer
 		"wSocialEstimate", "wHouseworkEstimate", "wManner", "wArt", "wSpeech", "wCook", "wCleaning", "wPersonality" };
 	static readonly int[] EndingAbilities = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 22, 23, 24, 25, 26 };
 
-	// The ending: of the rows whose required abilities (those marked in bAbilityTypeNN) she all meets, the one asking
-	// most; if she meets none, the one she is nearest to. Job score: her marked abilities; basic score: the first nine.
+	// The ending: of the rows whose required abilities (those marked in bAbilityTypeNN) she all meets, her hope's, else
+	// the one asking most; if she meets none, the one she is nearest to. Job score: her marked abilities; basic score:
+	// the first nine.
 	revPck_Ending ChooseEnding(Account a)
 	{
 		Dictionary<string, string> best = null;
@@ -31,7 +32,7 @@ public partial class GameServer
 				have += Math.Min(a.GetAbility(EndingAbilities[i]), row.Int(EndingColumns[i]));
 				share = Math.Min(share, (double)a.GetAbility(EndingAbilities[i]) / row.Int(EndingColumns[i]));
 			}
-			double key = share >= 1 ? 1e9 + need : (need == 0 ? 0 : (double)have / need);
+			double key = share >= 1 ? (row.Int("dwID") == a.info?.nTargetEnding ? 2e9 : 1e9) + need : (need == 0 ? 0 : (double)have / need);
 			if (key > bestKey) { bestKey = key; best = row; }
 		}
 		// the report's details (NGEndingEstimateDetail): 0-5 the daughter's first abilities, 9-11 the job's abilities
@@ -81,7 +82,7 @@ public partial class GameServer
 		if (a.ending == null) a.ending = ChooseEnding(a);
 		if (!a.albums.Exists(x => x.name == a.info?.childName))
 		{
-			a.albums.Add(new Album { name = a.info?.childName ?? "", endingId = a.ending.wEndingId, score = a.ending.nTotalScore, age = a.Age, state = a.state });
+			a.albums.Add(new Album { name = a.info?.childName ?? "", endingId = a.ending.wEndingId, score = a.ending.nTotalScore, age = a.Age, state = a.state, birth = Birth(a.info) });
 			a.endings.Add(a.ending.wEndingId);
 			if (a.info != null) { a.info.endingid = a.ending.wEndingId; a.info.endingDaughterCount++; }
 			HatchEgg(c, a.ending.nTotalScore);
@@ -220,6 +221,8 @@ public partial class GameServer
 	[Packet(0x20, 0x0A)]
 	void SwapGrowing(Conn c, revPacket packet) { Swap(c, c.account.albums.Find(x => x.endingId == 0)?.name); }
 
+	static byte[] Birth(revPck_MyInfoCharacter i) { return i == null ? null : new[] { i.childM, i.childD, i.blood, i.horoscope }; }
+
 	void Swap(Conn c, string name)
 	{
 		Account a = c.account;
@@ -227,17 +230,20 @@ public partial class GameServer
 		if (album != null && a.info != null)
 		{
 			// the one raised until now keeps her album record (her score) with her abilities as they are (her ending's
-			// reward with them); a grown daughter stays in the album while she is in the room, the growing one leaves it
+			// reward with them) and her birthday, blood type and star sign; a grown daughter stays in the album while she
+			// is in the room, the growing one leaves it
 			Album now = a.albums.Find(x => x.name == a.info.childName);
 			if (now == null) a.albums.Add(now = new Album { name = a.info.childName, endingId = a.info.endingid });
 			now.age = a.Age;
 			now.state = a.state;
+			now.birth = Birth(a.info);
 			if (album.endingId == 0) a.albums.Remove(album);
 			a.info.childName = album.name;
 			a.info.byChildNameLen = Len(album.name);
 			a.info.endingid = a.info.dwEndingIndex = album.endingId;
 			a.Age = album.age;
 			a.state = album.state;
+			if (album.birth != null) { a.info.childM = album.birth[0]; a.info.childD = album.birth[1]; a.info.blood = album.birth[2]; a.info.horoscope = album.birth[3]; }
 		}
 		var p = new sendPacket(0x20, 0x09);
 		p.InsertDWORD(album != null ? 1 : 0);

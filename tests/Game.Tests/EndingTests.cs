@@ -15,18 +15,19 @@ public class EndingTests : GameTest
 	}
 
 	// 3:65: a daughter raised again from the hope guide (asked first), named and born afresh, in her room.
-	static void RaiseAgain(Account a, string name)
+	static void RaiseAgain(Account a, string name, string month = "3")
 	{
 		Player.Click("RoomMenu(Clone)/HopeGuide");
 		Player.Click("StatusDetail_HopeGuide(Clone)/ReNurture");
 		Player.Click("MessageBox(Clone)/OK");
-		Create(a.info.szCFamilyName, name, "000여왕");
+		Create(a.info.szCFamilyName, name, "000여왕", month: month);
 		Assert.True(Until(() => InTheRoom(name), 10f));
 	}
 
 	// A month past her seventeenth year (stamina and strength 600: a knight) her ending begins; an app friend's
-	// daughter became a knight too, with 9000 points. She is the family's second daughter, raised again in this launch,
-	// and after her ending a third is raised in the same launch: the album swaps between the two and back (0:54).
+	// daughter became a knight too, with 9000 points. She is the family's second daughter, raised again in this launch
+	// (born in August), and after her ending a third (in March) is raised in the same launch: the album swaps between
+	// the two and back (0:54).
 	[Fact]
 	public void AtEighteenHerEndingIsChosenReportedRankedKeptAndRewarded()
 	{
@@ -39,7 +40,7 @@ public class EndingTests : GameTest
 		}
 		EnterRoom(dataDir, me => KakaoFriend(dataDir, friend.id, friend.info.szCFamilyName));
 		Account a = Me;
-		RaiseAgain(a, "새봄");
+		RaiseAgain(a, "새봄", "8");
 		lock (Player.server.world) { a.Age = 17; a.months = 11; a.state.arState4[0] = a.state.arState4[1] = 600; }
 		ScheduleTests.Plan(20101, 20201, 10101);
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
@@ -117,6 +118,7 @@ public class EndingTests : GameTest
 		Player.Click("NGAlbum(Clone)/Select");
 		Player.Click("MessageBox(Clone)/OK");
 		Assert.True(Until(() => InTheRoom("새봄") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == "새봄", 20f));
+		Assert.Equal("사자자리", Label("Status_Anchor(Clone)/My/StatusStar_name"));		// her own star sign, not 다온's
 		Player.Click("Status_Anchor(Clone)/Back");
 		Assert.True(Until(() => InTheRoom("다온") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == "다온", 20f));
 	}
@@ -206,46 +208,50 @@ public class EndingTests : GameTest
 		Assert.Equal(gold - 120, Me.gold);
 	}
 
-	static revPck_Ending EndingFor(RawClient c, short stamina, short strength, short intelligence)
+	static revPck_Ending EndingFor(RawClient c, short stamina, short strength, short intelligence, short grace = 0)
 	{
 		lock (Player.server.world)
 		{
 			c.account.state.arState4[0] = stamina;
 			c.account.state.arState4[1] = strength;
 			c.account.state.arState4[2] = intelligence;
+			c.account.state.arState4[3] = grace;
 		}
 		c.Send(0x1E, 5);
 		return c.Next<revPck_Ending>(0x1E, 5);
 	}
 
-	// Of the endings whose abilities she meets the one asking most, else the one she is nearest to (EndingAbility.txt:
-	// queen stamina 300 + intelligence 500, knight stamina 500 + strength 500, cook stamina 200 + intelligence 200).
+	// Of the endings whose abilities she meets (she hopes for none) the one asking most, else the one she is nearest to
+	// (EndingAbility.txt: queen intelligence 100 + grace 100, knight stamina 500 + strength 500, cook stamina 200 +
+	// intelligence 200).
 	[Fact]
 	public void HerEndingIsChosenFromHerAbilitiesByTheEndingTable()
 	{
 		using (var c = new RawClient())
 		{
 			Assert.Equal(2, EndingFor(c, 500, 500, 100).wEndingId);
-			revPck_Ending queen = EndingFor(c, 300, 0, 600);
+			revPck_Ending queen = EndingFor(c, 100, 0, 600, 100);
 			Assert.Equal(1, queen.wEndingId);
-			Assert.Equal(900, queen.nJobScore);
-			Assert.Equal(3, EndingFor(c, 100, 0, 100).wEndingId);
+			Assert.Equal(700, queen.nJobScore);
+			Assert.Equal(3, EndingFor(c, 150, 0, 150).wEndingId);
 		}
 	}
 
-	// 0:55: an immediate ending from the hope guide (her hope's abilities reached: the worker's, the tutorial's hope)
-	// takes ten rubies, told at once, and her ending begins.
+	// 0:55: an immediate ending from the hope guide (her hope's goals met: the queen's intelligence and grace; the
+	// cook's stamina and intelligence too) takes ten rubies, told at once, and her ending begins: her hope's, the queen.
 	[Fact]
 	public void AnImmediateEndingTakesTenRubiesAndBeginsHerEnding()
 	{
-		Account a = EnterRoom(dataDir, me => { me.AddAbility(1, 70); me.AddAbility(2, 80); me.info.dwRuby = 12; }, hope: "000아직 정하지 않음");
+		Account a = EnterRoom(dataDir, me => { me.AddAbility(1, 170); me.AddAbility(3, 180); me.AddAbility(4, 80); me.info.dwRuby = 12; });
 		Player.Click("RoomMenu(Clone)/HopeGuide");
-		Assert.Equal("[ffff00]일꾼 [ffffff]가이드", Label("StatusDetail_HopeGuide(Clone)/Title"));
 		Player.Click("StatusDetail_HopeGuide(Clone)/ImmEnding");
 		Player.Click("MessageBox(Clone)/OK");
 		Assert.True(Until(() => Label("StatusRuby_text") == "2", 5f));
 		Assert.Equal(2, a.info.dwRuby);
 		Assert.True(Until(() => Shown("NGEndingSeq(Clone)/EndingButton"), 30f));
+		Player.Click("NGEndingSeq(Clone)/EndingButton");
+		Assert.True(Until(() => !string.IsNullOrEmpty(Label("EndingResult_Panel(Clone)/Job/Estimate")), 20f));
+		Assert.Equal("여왕", Label("EndingResult_Panel(Clone)/Job/Estimate"));
 	}
 
 	// 3:50: the credits roll (the option menu's staff button): the lines of the credit file scroll by, and close at the end.
