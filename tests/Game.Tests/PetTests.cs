@@ -203,6 +203,8 @@ public class PetTests : GameTest
 		Assert.Equal(2, Me.pets[0].byLevel);		// the Pet table's experience for Lv.2
 		OpenPets();
 		Assert.Equal("Lv.2", Label("Pet_Panel(Clone)/Grid/000/Level"));
+		Assert.Equal("Lv.2", Label("Pet_Status(Clone)/Level"));		// the pop-up her tap opened, with the meal's answer
+		Assert.Equal("100", Label("Pet_Status(Clone)/Exp"));
 	}
 
 	// 2:42, 1:18, 1:45: asked for help (a Kakao message tells her), a friend visits, helps the eating pet from its bubble

@@ -1000,6 +1000,12 @@ public class PetContainer
 				}
 			}
 		}
+
+		// 누를 때 연 상태 창에도 먹이를 먹은 뒤의 레벨, 경험치
+		if (UIManager.Inst.ngPetStatus && UIManager.Inst.ngPetStatus.gameObject.activeSelf)
+		{
+			this.SetPetStatus(slot);
+		}
 	}
 
 	public void PetFoodDelete(short slot)
