@@ -80,7 +80,7 @@ public partial class GameServer
 		if (ok)
 		{
 			c.account.info.byEquipPetSlot = req.bySlot;
-			pet.dwPosEnchant %= 100;	// 데리고 다니는 펫은 방에 놓여 있지 않다
+			pet.dwPosEnchant = Account.Enchant(pet.dwPosEnchant);	// 데리고 다니는 펫은 방에 놓여 있지 않다
 			SendPets(c);
 		}
 		Reply(c, 0x59, 67, new revPck_ItemPetSummon { byResult = (byte)(ok ? 1 : 0), bySlot = req.bySlot });
@@ -91,10 +91,10 @@ public partial class GameServer
 	{
 		var req = Read<sendPck_ItemPetPosition>(packet);
 		EquipItem pet = Pet(c.account, req.bySlot);
-		bool ok = pet != null && req.bySlot != c.account.EquipPetSlot && req.nPosX > 0;
+		bool ok = pet != null && req.bySlot != c.account.EquipPetSlot && req.nPosX != 0;
 		if (ok)
 		{
-			pet.dwPosEnchant = Account.PosEnchant(req.nPosX, req.nPosY, pet.dwPosEnchant % 100);
+			pet.dwPosEnchant = Account.PosEnchant(req.nPosX, req.nPosY, Account.Enchant(pet.dwPosEnchant));
 			SendPets(c);
 		}
 		Reply(c, 0x59, 64, new revPck_ItemPetPosition { byResult = (byte)(ok ? 1 : 0), bySlot = req.bySlot, nPosX = req.nPosX, nPosY = req.nPosY });
@@ -108,7 +108,7 @@ public partial class GameServer
 		Account a = c.account;
 		EquipItem pet = req.byStorageType == (byte)DEPOSITORY_TYPE.PET ? Pet(a, req.wSlot) : null;
 		Dictionary<string, string> row = pet == null ? null : Tables.Rows(world.gameDir, "PetUpgrade")
-			.FirstOrDefault(r => r.Int("dwPetID") == pet.dwItemID && r.Int("bUpgradeValue") == pet.dwPosEnchant % 100 + 1);
+			.FirstOrDefault(r => r.Int("dwPetID") == pet.dwItemID && r.Int("bUpgradeValue") == Account.Enchant(pet.dwPosEnchant) + 1);
 		bool ruby = req.byRuby == 2;
 		bool ok = row != null && a.gold >= row.Int("wUpgradeMoney") && (!ruby || a.info.dwRuby >= row.Int("bRubyCount"))
 			&& a.info.EquipList.Any(i => i.byItemState == INVEN && i.dwItemID == ENCHANT_STONE);
@@ -120,7 +120,7 @@ public partial class GameServer
 			if (ruby) a.info.dwRuby -= row.Int("bRubyCount");
 			SendMoney(c);
 			success = petRandom.Next(100) < row.Int("bUpgradeProbability") + (ruby ? row.Int("sUpgradeString") : 0);
-			if (success) pet.dwPosEnchant++;
+			if (success) pet.dwPosEnchant += pet.dwPosEnchant < 0 ? -1 : 1;
 			SendPets(c);
 		}
 		Reply(c, 0x59, 58, new revPck_ItemPetUpgrade { byResult = (byte)(ok ? 1 : 0), bySuccess = (byte)(success ? 1 : 0) });
@@ -135,7 +135,7 @@ public partial class GameServer
 		EquipItem src = Pet(a, req.wSlot), mat = req.wSlot2 == req.wSlot ? null : Pet(a, req.wSlot2);
 		Dictionary<string, string> row = src == null || mat == null ? null : Tables.Rows(world.gameDir, "PetCompose")
 			.FirstOrDefault(r => r.Int("dcomposepet1") == src.dwItemID && r.Int("dcomposepet2") == mat.dwItemID);
-		bool ok = row != null && mat.byLevel >= 20 && mat.dwPosEnchant % 100 >= 5 && Grade(mat.dwItemID) == Grade(src.dwItemID)
+		bool ok = row != null && mat.byLevel >= 20 && Account.Enchant(mat.dwPosEnchant) >= 5 && Grade(mat.dwItemID) == Grade(src.dwItemID)
 			&& a.gold >= row.Int("dcomposemoney");
 		if (ok)
 		{

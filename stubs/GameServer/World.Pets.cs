@@ -15,6 +15,12 @@ public partial class Account
 	public byte PetSlotMax { get { return info != null ? info.byPetInvenSlot : (byte)0; } }
 	public byte EquipPetSlot { get { return info != null ? info.byEquipPetSlot : (byte)100; } }
 
-	// 강화 단계와 방 안 위치가 한 값에 (x*100 은 100000 자리, y*100 은 100 자리, 강화는 두 자리): 클라이언트가 그렇게 푼다
-	public static int PosEnchant(int posX, int posY, int enchant) { return posX * 100000 + Math.Min(Math.Max(posY, 0), 999) * 100 + enchant; }
+	// 강화 단계와 방 안 위치가 한 값에 (x*100 은 100000 자리, y*100 은 100 자리, 강화는 두 자리): 클라이언트가 그렇게 푼다.
+	// 방 가운데 왼쪽 (x < 0) 은 값 전체가 음수: 클라이언트는 0 쪽으로 잘라 x 를 풀고 y 는 음수로 푸니, 그쪽 y 는 0 (바닥)
+	public static int PosEnchant(int posX, int posY, int enchant)
+	{
+		int value = Math.Abs(posX) * 100000 + (posX < 0 ? 0 : Math.Min(Math.Max(posY, 0), 999)) * 100 + enchant;
+		return posX < 0 ? -value : value;
+	}
+	public static int Enchant(int posEnchant) { return Math.Abs(posEnchant % 100); }
 }

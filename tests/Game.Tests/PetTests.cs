@@ -134,9 +134,9 @@ public class PetTests : GameTest
 	[Fact]
 	public void PlacedPetsKeepTheirPlacesAfterARestart()
 	{
-		EnterRoom(dataDir, a => { a.pets[0] = Pet(0); a.pets[1] = Pet(1, 7000002); });
+		EnterRoom(dataDir, a => { a.pets[0] = Pet(0, enchant: 3); a.pets[1] = Pet(1, 7000002); });
 		var placed = new float[2];
-		foreach (var (slot, dx) in new[] { (0, 1f), (1, 2f) })
+		foreach (var (slot, dx) in new[] { (0, -1f), (1, 2f) })		// the cat left of the room's middle (x < 0)
 		{
 			OpenPets();
 			Player.Click("Pet_Panel(Clone)/Grid/00" + slot);
@@ -144,10 +144,13 @@ public class PetTests : GameTest
 			placed[slot] = DragAndDrop(dx);
 			Assert.Equal(placed[slot], Me.pets[(short)slot].dwPosEnchant / 100000 / 100f, 0.01);
 		}
+		Assert.True(placed[0] < 0);
 		Restart(dataDir);
 		Assert.True(Until(() => EntityMgr.Instance.petContainer.GetPetInfo(1) != null && EntityMgr.Instance.petContainer.GetPetInfo(1).petObj != null, 5f));
 		Assert.Equal(placed[0], EntityMgr.Instance.petContainer.GetPetInfo(0).petObj.transform.position.x, 0.01);
 		Assert.Equal(placed[1], EntityMgr.Instance.petContainer.GetPetInfo(1).petObj.transform.position.x, 0.01);
+		OpenPets();
+		Assert.Equal("+3", Label("Pet_Panel(Clone)/Grid/000/Enchant"));
 	}
 
 	// 1:19: the option of the Pet table's row for her level (a grown cat, Lv.20).

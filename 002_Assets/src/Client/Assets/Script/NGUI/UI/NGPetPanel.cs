@@ -96,7 +96,7 @@ public class NGPetPanel : MonoBehaviour
 		foreach (KeyValuePair<short, EquipItem> pair in EntityMgr.Instance.playerInventory.PetItemList)
 		{
 			EquipItem item = pair.Value;
-			PetData data = new PetData(item, item.dwPosEnchant % 100, item.dwPosEnchant / 100000 / 100f,
+			PetData data = new PetData(item, Mathf.Abs(item.dwPosEnchant % 100), item.dwPosEnchant / 100000 / 100f,
 				item.dwPosEnchant % 100000 / 100 / 100f, (byte)DEPOSITORY_TYPE.PET);
 			data.bSelect = pair.Key == Managers.FamilyData.byEquipPetSlot;
 			datas[pair.Key] = data;
