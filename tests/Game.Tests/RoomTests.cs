@@ -395,6 +395,7 @@ public class RoomTests : GameTest
 
 	// In a friend's room her furniture's tag offers its design for 3 ruby, or to rent it as a family buff (once); her bed,
 	// bought in the shop and placed from the storage, has the table's option (stamina +2), which the rented buff keeps.
+	// Her underwear, taken off and worn again there, lets her room finish loading.
 	[Fact]
 	public void AFriendsFurnitureIsCopiedForRubyOrRentedAsAFamilyBuff()
 	{
@@ -411,6 +412,12 @@ public class RoomTests : GameTest
 		Player.Click("Storage(Clone)/Inven/Grid/000");
 		Player.Click("Storage(Clone)/EquipButton");
 		Assert.True(Until(() => friend.Slot((byte)DEPOSITORY_TYPE.EQUIP, 13)?.dwItemID == 3001001, 5f));
+		Player.Click("Storage(Clone)/Equip/7");			// her underwear taken off and worn again (her room loads on it)
+		Player.Click("Storage(Clone)/UnEquip");
+		Assert.True(Until(() => friend.Slot((byte)DEPOSITORY_TYPE.EQUIP, 7) == null, 5f));
+		Player.Click("Storage(Clone)/Inven/Grid/000");
+		Player.Click("Storage(Clone)/EquipButton");
+		Assert.True(Until(() => friend.Slot((byte)DEPOSITORY_TYPE.EQUIP, 7)?.dwItemID == 23001, 5f));
 		EnterRoom(dataDir + "/b", a => { a.info.EquipList.Add(new EquipItem { sSlot = 13, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 3001001, sItemCount = 1 }); a.info.dwRuby = 5; KakaoFriend(dataDir + "/b", friend.id, "한가"); }, "두가");
 		Visit(friend);
 		Player.Click("RoomInput(Clone)");
