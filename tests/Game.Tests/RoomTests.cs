@@ -414,7 +414,7 @@ public class RoomTests : GameTest
 		Assert.True(Until(() => friend.Slot((byte)DEPOSITORY_TYPE.EQUIP, 13)?.dwItemID == 3001001, 5f));
 		Player.Click("Storage(Clone)/Equip/7");			// her underwear taken off and worn again (her room loads on it)
 		Player.Click("Storage(Clone)/UnEquip");
-		Assert.True(Until(() => friend.Slot((byte)DEPOSITORY_TYPE.EQUIP, 7) == null, 5f));
+		Assert.True(Until(() => EntityMgr.Instance.playerInventory.InvenList.Values.Any(i => i.dwItemID == 23001), 5f));
 		Player.Click("Storage(Clone)/Inven/Grid/000");
 		Player.Click("Storage(Clone)/EquipButton");
 		Assert.True(Until(() => friend.Slot((byte)DEPOSITORY_TYPE.EQUIP, 7)?.dwItemID == 23001, 5f));
