@@ -174,7 +174,7 @@ public class FestivalTests : GameTest
 		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
 		Player.Click("MonthlySchedule_Panel(Clone)/RubyStart");
 		Assert.True(Until(() => Label("Result(Clone)/Success") != null, 60f));
-		Assert.Equal(new[] { "8", "0" }, new[] { Label("Result(Clone)/Success"), Label("Result(Clone)/Fail") });	// 10 days, 2 Sundays off
+		Assert.Equal(new[] { "9", "0" }, new[] { Label("Result(Clone)/Success"), Label("Result(Clone)/Fail") });	// 10 days, a Sunday off (4월 4일)
 		Assert.True(GameSchedule.s_bRubySchedule);
 		Assert.Equal(1, a.info.dwRuby);
 		Assert.Equal("1", Label("Status_Anchor(Clone)/My/StatusRuby_text"));

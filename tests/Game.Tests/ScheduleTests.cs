@@ -51,7 +51,7 @@ public class ScheduleTests : GameTest
 		// of 10 go well), so stamina and strength +5*6/10, grace -2
 		Assert.Equal(new[] { "-5", "+3", "+9", "+8", "+5" }, Enumerable.Range(1, 5).Select(Delta).ToArray());
 		Assert.Equal(new short[] { 25, 23, 29, 28, 25 }, a.state.arState4.Take(5).ToArray());
-		Assert.Equal(new DateTime(1200, 5, 1), Managers.FamilyData.child.curDate);
+		Assert.Equal(new DateTime(1210, 5, 1), Managers.FamilyData.child.curDate);
 		Assert.Equal("4월 성장보고서", Player.Find("NGMonthlyResult(Clone)/Title").GetComponent<UILabel>().text);
 		Player.Wait(3f);		// the lessons cost 500 and 400; the farm's mini-game paid 600, the lesson's quest 200, the month's two main quests 100 each, the box its gold
 		int[] money = new[] { "Income", "Expenditure", "Sum" }.Select(n => int.Parse(Label("NGMonthlyResult(Clone)/" + n))).ToArray();
@@ -63,7 +63,7 @@ public class ScheduleTests : GameTest
 		Player.Wait(3f);
 		Assert.Equal("퀘스트 보상 상자 : 2 / 10", UIManager.Inst.ngQuest.labelQuestReword.text);		// the dance's and the farm's
 		Restart(dataDir);
-		Assert.Equal("월", Label("CalendarWeek"));
+		Assert.Equal("토", Label("CalendarWeek"));
 		Assert.Equal("퀘스트 보상 상자 : 2 / 10", UIManager.Inst.ngQuest.labelQuestReword.text);
 	}
 
@@ -85,7 +85,7 @@ public class ScheduleTests : GameTest
 		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Assert.True(MonthEnd());
-		Assert.Equal(new DateTime(1200, 5, 1), Managers.FamilyData.child.curDate);
+		Assert.Equal(new DateTime(1210, 5, 1), Managers.FamilyData.child.curDate);
 		Transform stress = Player.Find("Status_Anchor(Clone)/Other").GetComponentsInChildren<UILabel>().First(l => l.name == "Label" && l.text == "스트레스").transform.parent;
 		Assert.Equal(new[] { "0", "0" }, new[] { stress.Find("Value").GetComponent<UILabel>().text, a.GetAbility(10).ToString() });
 	}

@@ -362,10 +362,12 @@ public class ShopTests : GameTest
 		Player.Click("MessageBox(Clone)/OK");		// sent
 		Visit(a);		// her room's header: her day (her daughter's calendar: the first, 4월 1일)
 		Assert.Equal(new[] { "4월", "1" }, new[] { Text("Status_Anchor(Clone)/Friend/labelMonth"), Text("Status_Anchor(Clone)/Friend/labelDay") });
+		string weekday = Text("Status_Anchor(Clone)/Friend/labelWeek");
 		Letter sent = Held(() => a.mailbox.Single());
 		Assert.Equal(new object[] { b.id, "내일 축제에서 만나요", (byte)1 }, new object[] { sent.strSenderAccount, sent.strMsg, sent.byNotice });
 
 		Relaunch(dataDir + "/a");
+		Assert.Equal(weekday, Text("Status_Anchor(Clone)/Calendar/CalendarWeek"));		// the same day's weekday in her own room
 		Player.Click("Status_Anchor(Clone)/Buttons/Mail");
 		Player.Click("NGMail_Panel(Clone)/Tab2");
 		Player.Click("NGMail_Panel(Clone)/List/Grid/Mail(Clone)");
