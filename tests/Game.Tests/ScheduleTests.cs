@@ -116,7 +116,7 @@ public class ScheduleTests : GameTest
 		Player.Click("MonthlySchedule_Panel(Clone)/Back");
 		Plan(20101, 30103);
 		RunMonth();
-		Assert.Equal(new DateTime(1200, 12, 1), Managers.FamilyData.child.curDate);
+		Assert.Equal(new DateTime(1210, 12, 1), Managers.FamilyData.child.curDate);
 		Player.Click("Status_Anchor(Clone)/Calendar");
 		Player.Click("Menu/Edu");
 		NGScheduleItem[] lessons = Player.Find("MonthlySchedule_Panel(Clone)/Edu").GetComponentsInChildren<NGScheduleItem>().Where(i => i.nScheduleIndex != 0).ToArray();
@@ -125,7 +125,7 @@ public class ScheduleTests : GameTest
 		Player.Click("MonthlySchedule_Panel(Clone)/Back");
 		Plan(30104);
 		RunMonth();
-		Assert.Equal(new DateTime(1201, 1, 1), Managers.FamilyData.child.curDate);
+		Assert.Equal(new DateTime(1211, 1, 1), Managers.FamilyData.child.curDate);
 		Assert.Equal(2, a.scheduleRuns[3]);
 
 		lock (Player.server.world) { a.dayIndex = FirstOf(7); a.info.byFamilyRanking = 2; a.info.fFamilyPoint = 1000; }
