@@ -178,7 +178,8 @@ public partial class GameServer
 	}
 
 	// The conversations keep their day (the calendar key of today) for the next login: pocket money, preaching, talk, the
-	// man-connection meeting. What they change reaches the status at once (her abilities, her condition).
+	// man-connection meeting. What they change reaches the status at once (her abilities, then her condition, on which the
+	// status redraws its buff icons: her stress among them).
 	// 0x1D/19: pocket money out of the family's gold eases her stress (1 a 10 gold).
 	[Packet(0x1D, 19)]
 	void RoomSchedulePocketMoney(Conn c, revPacket packet)
@@ -186,7 +187,7 @@ public partial class GameServer
 		var req = Read<sendPck_PocketMoney>(packet);
 		Account a = c.account;
 		bool ok = a?.info != null && req.nMoney > 0 && a.gold >= req.nMoney;
-		if (ok) { a.gold -= req.nMoney; a.info.nMoneyDate = a.dayIndex; a.AddAbility(STRESS, -req.nMoney / 10); Reply(c, 0x08, 0x04, a.state); }
+		if (ok) { a.gold -= req.nMoney; a.info.nMoneyDate = a.dayIndex; a.AddAbility(STRESS, -req.nMoney / 10); Reply(c, 0x08, 0x04, a.state); SendCondition(c); }
 		Reply(c, 0x1D, 19, new revPck_PocketMoney { byResult = (byte)(ok ? 1 : 0), nMoney = req.nMoney });
 	}
 
@@ -215,7 +216,7 @@ public partial class GameServer
 		var req = Read<sendPck_Talk>(packet);
 		Account a = c.account;
 		bool ok = a?.info != null;
-		if (ok) { a.info.nCommunicationDate = a.dayIndex; a.AddAbility(FATHER, 1); a.AddAbility(STRESS, -5); Reply(c, 0x08, 0x04, a.state); }
+		if (ok) { a.info.nCommunicationDate = a.dayIndex; a.AddAbility(FATHER, 1); a.AddAbility(STRESS, -5); Reply(c, 0x08, 0x04, a.state); SendCondition(c); }
 		Reply(c, 0x1D, 21, new revPck_Talk { byResult = (byte)(ok ? 1 : 0), byTalkType = req.byTalkType });
 	}
 

@@ -121,13 +121,14 @@ public partial class GameServer
 
 	// Her condition at the month's end follows her stress: sick by what it passes her stamina, misbehaving by what it
 	// passes her morality (the planner warns of both, a sick daughter spends her next schedule ill at home, the hospital
-	// cures her for twice her disease); a change is told to her (0x1D/10).
-	void Condition(Conn c)
+	// cures her for twice her disease); a change is told to her (0x1D/10), or always when told (the status redraws its
+	// buff icons on it, her stress among them).
+	void Condition(Conn c, bool tell = false)
 	{
 		Account a = c.account;
 		int stress = a.GetAbility(STRESS);
 		byte disease = (byte)Math.Max(0, Math.Min(255, stress - a.GetAbility(1))), misdeed = (byte)Math.Max(0, Math.Min(255, stress - a.GetAbility(MORALITY)));
-		if (disease == a.state.byDisease && misdeed == a.state.byMisdeed) return;
+		if (!tell && disease == a.state.byDisease && misdeed == a.state.byMisdeed) return;
 		a.state.byDisease = disease;
 		a.state.byMisdeed = misdeed;
 		SendCondition(c);

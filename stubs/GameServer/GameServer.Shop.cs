@@ -380,9 +380,10 @@ public partial class GameServer
 		if (ok)
 		{
 			a.info.dwRuby -= 5;
-			if (abil == 10) { a.AddAbility(10, -10); Condition(c); } else a.AddAbility(77, -a.GetAbility(77));
+			if (abil == 10) a.AddAbility(10, -10); else a.AddAbility(77, -a.GetAbility(77));
 			SendMoney(c);
 			Reply(c, 0x08, 0x04, a.state);
+			if (abil == 10) Condition(c, true);
 		}
 		ReplyBytes(c, ITEM, 0x5C, (byte)(ok ? 1 : 0));
 	}

@@ -204,6 +204,7 @@ public class EndingTests : GameTest
 		Player.Click("NGDialog(Clone)/Answer/Grid/0");
 		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "용돈 고마워요!", 5f));
 		Assert.Equal(gold - 120, Me.gold);
+		Assert.True(Until(() => StressIcon() == "48", 3f));
 	}
 
 	static revPck_Ending EndingFor(RawClient c, short stamina, short strength, short intelligence)

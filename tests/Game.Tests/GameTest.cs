@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +31,8 @@ public abstract class GameTest : IDisposable
 	protected static bool Shown(string path) { return Player.Find(path) != null; }
 	protected static string Label(string path) { return Player.Find(path)?.GetComponent<UILabel>().text; }
 	protected static Account Me { get { return Player.server.world.accounts[KakaoJavaSide.UserId]; } }
+	// The status's stress icon (MUI_Buff4): its count, null while it is not shown.
+	protected static string StressIcon() { return Player.Find("Status_Anchor(Clone)/Buff").GetComponentsInChildren<UISprite>().FirstOrDefault(s => s.spriteName == "MUI_Buff4")?.GetComponentInChildren<UILabel>().text; }
 
 	// A text of the String table, as the game shows it: a check against it fails on a blank one.
 	protected static string GameText(int id)

@@ -304,7 +304,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void TheBubbleSendsHerToTheManConnectionMeeting()
 	{
-		EnterRoom(dataDir);
+		EnterRoom(dataDir, a => a.state.arState4[9] = 20);		// stress
 		Assert.True(Until(() => Label("RoomInfo/Bubble/labelBubble") == "왕성", 12f));
 		Player.Click("RoomInfo/Bubble");
 		Assert.True(Until(() => !UIManager.Inst.ngStatus.conversationBubble.bBubbleSend, 5f));
@@ -323,6 +323,7 @@ public class RoomTests : GameTest
 		Player.Click("RoomInfo/Bubble");
 		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "아빠랑 이야기해서 기분이 좋아요.", 5f));
 		Assert.Equal(Me.dayIndex, Me.info.nCommunicationDate);
+		Assert.True(Until(() => StressIcon() == "15", 3f));		// the talk eased her stress by 5
 	}
 
 	[Fact]

@@ -257,6 +257,7 @@ public class ShopTests : GameTest
 		Player.Wait(1);
 		Assert.Equal(new[] { 30, 1 }, Held(() => new[] { a.GetAbility(10), a.info.dwRuby }));
 		Assert.Equal(new[] { 30, 1 }, new[] { (short)Managers.FamilyData.child.ability.GetAbility(10), Managers.FamilyData.ruby });
+		Assert.Equal("30", StressIcon());
 	}
 
 	[Fact]
