@@ -231,12 +231,13 @@ public partial class GameServer
 		Reply(c, 0x1D, 18, new revPck_Diet { byResult = (byte)(ok ? 1 : 0), byDietType = i?.byDietType ?? 0 });
 	}
 
-	// 0x1D/13: she enters the man-connection meeting; the prince receives her once her connections reach 100.
+	// 0x1D/13: she enters the man-connection meeting (the room's or the palace's), once a day; the prince receives her
+	// once her connections reach 100.
 	[Packet(0x1D, 13)]
 	void RoomScheduleEnterManConnection(Conn c, revPacket packet)
 	{
 		Account a = c.account;
-		bool ok = a?.info != null;
+		bool ok = a?.info != null && a.info.nManConnectionDate != a.dayIndex;
 		if (ok) a.info.nManConnectionDate = a.dayIndex;
 		Reply(c, 0x1D, 13, new revPck_EnterManConnection { byResult = (byte)(ok ? 1 : 0), byPrince = (byte)(ok && a.GetAbility(PERSONAL) >= 100 ? 1 : 0) });
 	}

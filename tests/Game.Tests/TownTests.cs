@@ -85,6 +85,12 @@ public class TownTests : GameTest
 		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "모임에서 새 친구를 사귀었어요.", 5f));
 		Assert.Equal(1, a.GetAbility(75));		// 인맥
 		Assert.True(Until(() => Label("Other/O3/Value") == "1", 3f));
+		Player.Click("NGDialog(Clone)/Screen");		// a second meeting the same day is refused
+		Player.Click("NGTownMenu_Panel(Clone)/RoyalPalace");
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "왕궁에서 사교 모임이 열린대요. 다녀올게요!", 5f));
+		Player.Click("NGDialog(Clone)/Screen");
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "오늘은 모임에 들어갈 수 없대요.", 5f));
+		Assert.Equal(1, a.GetAbility(75));
 	}
 
 	// 2:35, 2:37, 2:38, 3:61: the planner's card of the east forest's first stage (the one open to her) takes her there;
