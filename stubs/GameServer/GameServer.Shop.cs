@@ -83,7 +83,7 @@ public partial class GameServer
 			case RewardType.eRouletteCoin: a.info.byRulletCoin = (byte)Math.Min(255, a.info.byRulletCoin + value); SendMoney(c); break;
 			case RewardType.eTiara: a.actingPower += (short)value; SendActingPower(c); break;
 			case RewardType.eSociality: case RewardType.eExp:
-				if (type == RewardType.eSociality) a.info.fSociality += value; else a.info.fFamilyPoint += value;
+				if (type == RewardType.eSociality) a.info.fSociality += value; else { a.info.fFamilyPoint += value; a.weekPoints = a.WeeklyScore + value; }
 				Reply(c, 0x02, 0x05, new revPck_CharacterFamilyPoint { fFamilyPoint = a.info.fFamilyPoint, fSociality = a.info.fSociality, byFamilyRank = a.Grade });
 				FamilyRankCheck(c);
 				if (type == RewardType.eExp) SendRankMyScore(c);

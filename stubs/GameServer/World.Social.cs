@@ -24,6 +24,7 @@ public partial class Account
 	public byte tiaraFlag, gpsFlag, kakaoMsgBlock, privateProfile;	// tiaraFlag 1: takes no tiaras; gpsFlag 0: shown to all
 	public float gpsX, gpsY;
 	public int chatChannel, lastPlayTime, lastRewardWeek;
+	public int rankWeek, weekPoints;	// the ranking's week (World.Week) and the family points she earned in it
 	// Letters waiting in the mail box (tiara gifts, pester requests, rewards); the mail handlers read and delete them.
 	public readonly List<Letter> mailbox = new List<Letter>();
 
@@ -31,7 +32,9 @@ public partial class Account
 	public bool IsFriend(string id) { return kakaoFriends.Contains(id) || gameFriends.Contains(id); }
 	public string FamilyName { get { return info == null ? id : (info.szCFamilyName ?? "").Length > 0 ? info.szCFamilyName : info.parentName; } }
 	public byte Grade { get { return info == null ? (byte)1 : Math.Max((byte)1, info.byFamilyRanking); } }
-	public int WeeklyScore { get { return info == null ? 0 : (int)info.fFamilyPoint; } }
+	// The ranking's score: what her family earned this week. The week begins on the Monday that the ranking's countdown
+	// (byRankRefreshRemainDay, D-N) reaches; her family points (the accrued score) go on.
+	public int WeeklyScore { get { if (rankWeek != World.Week) { rankWeek = World.Week; weekPoints = 0; } return weekPoints; } }
 }
 
 public partial class World

@@ -29,6 +29,8 @@ public class SocialTests : GameTest
 			bySex = 2, byPrefer = 1, byFamilyRanking = 1, nTargetEnding = 1, ufid = 77, fFamilyPoint = familyPoint };
 		a.state.arState2 = new[] { 80, 85, 140, 35 };
 		a.lastPlayTime = World.Now();
+		a.rankWeek = World.Week;	// her points earned this week
+		a.weekPoints = (int)familyPoint;
 		if (kakao) KakaoFriend(Application.persistentDataPath, a.id, family);
 		return a;
 	}
@@ -265,12 +267,19 @@ public class SocialTests : GameTest
 	public void TheRankingRanksFriendsByWeeklyScoreAndRewardsLastWeeksTopThree()
 	{
 		Account a = null;
-		Account b = NewPlayer(dataDir, me => a = Other(Unique("김"), familyPoint: 500f));
+		Account b = NewPlayer(dataDir, me =>
+		{
+			a = Other(Unique("김"), familyPoint: 500f);
+			me.info.fFamilyPoint = me.weekPoints = 300;	// earned last week: the countdown has ended since
+			me.rankWeek = World.Week - 1;
+		});
 		Player.Click("Status_Anchor(Clone)/Buttons/Family");
 		Player.Wait(1f);
 		Assert.Equal(a.FamilyName, Label("FamilyInfo(Clone)/Ranking/Friends/Grid/Item 0000001/labelFamilyName"));
 		Assert.Equal("500", Label("Item 0000001/labelXP"));
-		Assert.Equal("-", Label("FamilyInfo(Clone)/Ranking/Friends/Grid/Item/labelRanking"));	// no points yet
+		Assert.Equal("-", Label("FamilyInfo(Clone)/Ranking/Friends/Grid/Item/labelRanking"));	// no points yet this week
+		Assert.Equal("0", Label("FamilyInfo(Clone)/Ranking/Friends/Grid/Item/labelXP"));
+		Assert.StartsWith("300 / ", Label("FamilyInfo(Clone)/labelSliderFamilyPoint"));	// beside her accrued points
 
 		Managers.Packet.sendReqRankScore();
 		Player.Wait(1f);
