@@ -83,7 +83,7 @@ public partial class GameServer
 			case RewardType.eRouletteCoin: a.info.byRulletCoin = (byte)Math.Min(255, a.info.byRulletCoin + value); SendMoney(c); break;
 			case RewardType.eTiara: a.actingPower += (short)value; SendActingPower(c); break;
 			case RewardType.eSociality: case RewardType.eExp:
-				if (type == RewardType.eSociality) a.info.fSociality += value; else a.info.fFamilyPoint += value;
+				if (type == RewardType.eSociality) a.info.fSociality += value; else { a.info.fFamilyPoint += value; a.weekPoints = a.WeeklyScore + value; }
 				Reply(c, 0x02, 0x05, new revPck_CharacterFamilyPoint { fFamilyPoint = a.info.fFamilyPoint, fSociality = a.info.fSociality, byFamilyRank = a.Grade });
 				FamilyRankCheck(c);
 				if (type == RewardType.eExp) SendRankMyScore(c);
@@ -380,9 +380,10 @@ public partial class GameServer
 		if (ok)
 		{
 			a.info.dwRuby -= 5;
-			if (abil == 10) { a.AddAbility(10, -10); Condition(c); } else a.AddAbility(77, -a.GetAbility(77));
+			if (abil == 10) a.AddAbility(10, -10); else a.AddAbility(77, -a.GetAbility(77));
 			SendMoney(c);
 			Reply(c, 0x08, 0x04, a.state);
+			if (abil == 10) Condition(c, true);
 		}
 		ReplyBytes(c, ITEM, 0x5C, (byte)(ok ? 1 : 0));
 	}
