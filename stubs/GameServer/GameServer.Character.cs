@@ -151,8 +151,9 @@ public partial class GameServer
 		c.socket.Send(answer.Data);
 	}
 
-	// The game start: her abilities and today (her status shows its day as the room opens), then the family and
-	// daughter (the client enters her zone on the latter).
+	// The game start: her abilities and today (her status shows its day as the room opens), the month's schedules still
+	// to run (the calendar runs them on; a field schedule under way is hers until she goes home from it), then the family
+	// and daughter (the client enters her zone on the latter).
 	[Packet(0x07)]
 	void GameStart(Conn c, revPacket packet)
 	{
@@ -162,6 +163,8 @@ public partial class GameServer
 		a.info.byInviteCount = (byte)a.kakaoInvited.Count;
 		Reply(c, 0x08, 0x04, a.state);
 		Reply(c, 0x1D, 3, new revPck_DayIndex { dwDayIndex = a.dayIndex });
+		int[] left = a.schedules.Select(s => s == a.curSchedule && s / 10000 == 5 ? 0 : s).ToArray();
+		Reply(c, 0x1D, 63, new revPck_MonthlySchedule { dwSchedule1 = left[0], dwSchedule2 = left[1], dwSchedule3 = left[2] });
 		SendShopLogin(c);
 		SendPetLogin(c);
 		SendKFLogin(c);

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -90,7 +91,8 @@ public class TownTests : GameTest
 	// 2:35, 2:37, 2:38, 3:61: the planner's card of the east forest's first stage (the one open to her) takes her there;
 	// its dark wood dims the sun while she is in it, its gate to the west takes her to the west field (her tutorial
 	// quests done: gates stay shut during them), and the field menu takes her home, which ends her field schedule: the
-	// status shows her HP and MP there, and at home her month (this one schedule) ends and the calendar plans the next.
+	// status shows her HP and MP there; launched again in the field, her days are as they were; at home the month's rest
+	// runs, her month ends and the calendar plans the next.
 	[Fact]
 	public void AFieldCardTakesHerToAFieldWhoseGateLeadsOn()
 	{
@@ -100,13 +102,19 @@ public class TownTests : GameTest
 		Assert.True(Shown("Field2/StageLock"));
 		Player.Click("Field1/Stage");
 		Player.Click("MonthlySchedule_Panel(Clone)/Back");
+		Player.Click("Menu/Rest");
+		Player.Click(ScheduleTests.Card(30101));
+		Player.Click("MonthlySchedule_Panel(Clone)/Back");
 		Player.Click("Menu/Confirm");
 		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
-		Assert.True(Until(() => GameObject.Find("PMO_Field_East") != null && EntityMgr.Instance.GetEntityMySelf() != null && EntityMgr.Instance.GetEntityMySelf().IsShapeLoad));
+		Func<bool> inField = () => GameObject.Find("PMO_Field_East") != null && EntityMgr.Instance.GetEntityMySelf() != null && EntityMgr.Instance.GetEntityMySelf().IsShapeLoad;
+		Assert.True(Until(inField));
 		Assert.Equal(10, a.zone);
 		Assert.True(Until(() => Label("Other/O1/Value") == a.MaxHP.ToString() && Label("Other/O2/Value") == a.MaxMP.ToString(), 3f));
-		Assert.Equal(string.Format(GameText(142), 10), Label("Other/O3/Label"));		// her field schedule's ten days
+		Player.Boot(dataDir);		// launched again inside the field
+		Assert.True(Until(inField));
+		Assert.True(Until(() => Label("Other/O3/Label") == string.Format(GameText(142), 10), 3f), Label("Other/O3/Label"));		// her field schedule's ten days
 		Player.Click("FieldMenu(Clone)/Tent");
 		Assert.Equal(GameText(3002), Label("MessageBox(Clone)/Text"));		// more than a day left: the tent may go up
 		Player.Click("MessageBox(Clone)/Cancel");
@@ -118,7 +126,7 @@ public class TownTests : GameTest
 		Assert.True(Until(() => a.zone == 11 && Managers.Procedure.sCurZoneID == 11 && GameObject.Find("PMO_Field_West") != null));
 		Player.Click("FieldMenu(Clone)/Home");
 		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(MonthEnd());		// her month of ten days ends on the next one's first day
+		Assert.True(MonthEnd());		// her month's rest runs at home, and the month ends on the next one's first day
 		Assert.Equal(1, a.months);
 		Player.Click("NGMonthlyResult(Clone)/Close");
 		Player.Wait(1f);

@@ -24,9 +24,10 @@ public class EnvManager : MonoBehaviour
 	// 필드(무사 수행): 남은 날, 남은 시간과 그 스케줄의 전체 시간 (시간 단위: 텐트는 하루보다 많이 남았을 때, NGFieldMenu)
 	public int RemainDate;
 	public float _curRemainTime;
-	public float MxaTime = 24f;
 	const float HOUR_PER_SECOND = 1f / 60f;	// 실제 1초에 흐르는 필드 시간
 	const int FIELD_DAYS = 10;				// 필드 스케줄 하나의 날 (달력 한 칸, 서버도 스케줄마다 열흘)
+	public float MxaTime = FIELD_DAYS * 24f;
+	const string FIELD_KEY = "FieldRemainTime";	// 기기에 남긴 남은 시간: 필드 안에서 다시 켜도 그 날들이 이어진다
 
 	// 방
 	public byte byRoomPictureValue;
@@ -45,6 +46,7 @@ public class EnvManager : MonoBehaviour
 	void Awake()
 	{
 		nFlag = PlayerPrefs.GetInt(FLAG_KEY, 0);
+		SetFieldTime(PlayerPrefs.GetFloat(FIELD_KEY, 0f));
 	}
 
 	void Update()
@@ -61,16 +63,24 @@ public class EnvManager : MonoBehaviour
 
 		if (Managers.Procedure.CurrentStateType == typeof(GameField) && _curRemainTime > 0f)
 		{
-			_curRemainTime = Mathf.Max(0f, _curRemainTime - Time.deltaTime * HOUR_PER_SECOND);
-			RemainDate = Mathf.CeilToInt(_curRemainTime / 24f);
+			int nHour = (int)_curRemainTime;
+			SetFieldTime(Mathf.Max(0f, _curRemainTime - Time.deltaTime * HOUR_PER_SECOND));
+			if ((int)_curRemainTime != nHour)	// 한 시간마다 기기에 남긴다
+				PlayerPrefs.SetFloat(FIELD_KEY, _curRemainTime);
 		}
 	}
 
 	// 필드 스케줄이 시작된다: 그 날들이 모두 남는다
 	public void StartFieldDays()
 	{
-		RemainDate = FIELD_DAYS;
-		MxaTime = _curRemainTime = FIELD_DAYS * 24f;
+		SetFieldTime(MxaTime);
+		PlayerPrefs.SetFloat(FIELD_KEY, MxaTime);
+	}
+
+	void SetFieldTime(float fTime)
+	{
+		_curRemainTime = fTime;
+		RemainDate = Mathf.CeilToInt(fTime / 24f);
 	}
 
 	#region Room
