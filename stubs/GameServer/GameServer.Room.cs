@@ -78,11 +78,12 @@ public partial class GameServer
 		ReplyBytes(c, 0x59, 0x46, (byte)(ok ? 1 : 0));
 	}
 
-	// The month's last schedule: her stamina changes by her diet (robust +2, modest -1, diet -2) and her abilities by her
+	// The month's last schedule: her stamina and weight change by her diet (robust +2 and 1 kg, modest -1 and -0.5 kg,
+	// diet -2 and -1 kg: kept long enough, a diet makes her thin, as her room's bubble says) and her abilities by her
 	// blood type as the growth report tells it (NGMonthlyResult: A morality +3 and stress +2, B stress -2, O nothing, AB
 	// sensitivity +2). The client keeps both changes and tells them in the chat once she is home (GameRoom.funcMonthlyStat);
 	// her abilities with them go out at the month's end.
-	static readonly int[] DIET_STAMINA = { 0, 0, 2, -1, -2 };
+	static readonly int[] DIET_STAMINA = { 0, 0, 2, -1, -2 }, DIET_WEIGHT = { 0, 0, 1000, -500, -1000 };
 	static readonly int[][] BLOOD_ABILITY = { new int[0], new[] { MORALITY, 3, STRESS, 2 }, new[] { STRESS, -2 }, new int[0], new[] { 9, 2 } };
 
 	void MonthlyStats(Conn c)
@@ -100,6 +101,7 @@ public partial class GameServer
 		if (stamina != 0) Reply(c, 0x1D, 12, new revPck_ScheduleMonthlyStamina { nValue = stamina });
 		if (update.byCount != 0) Reply(c, 0x1D, 6, update);
 		a.AddAbility(1, stamina);
+		a.AddAbility(74, a.info.byDietType < DIET_WEIGHT.Length ? DIET_WEIGHT[a.info.byDietType] : 0);
 		foreach (UpdateAbility u in update.UpdateAbilityList) a.AddAbility(u.byAbilityIndex, u.sValue);
 		a.monthlyStats = stamina != 0 || update.byCount != 0;
 	}

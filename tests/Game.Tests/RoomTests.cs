@@ -267,16 +267,30 @@ public class RoomTests : GameTest
 		Assert.False(Shown("NGDialogBG(Clone)/BG"));
 	}
 
+	// The body-type button puts her on a diet; a month of it takes 1 kg off her (130 cm, 23.5 kg), and her room's bubble
+	// says she is thin (after the month's first day's meeting, which it offers first).
 	[Fact]
 	public void TheBodyTypeButtonPutsHerOnADiet()
 	{
-		EnterRoom(dataDir);
+		EnterRoom(dataDir, a => a.state.arState2[3] = 23500);
 		Player.Click("Buttons/BodyType");
 		Assert.True(Until(() => Shown("NGDialog(Clone)/Talk") && Label("NGDialog(Clone)/Talk") == "이번 달부터 다이어트를 할게요.", 3f));
 		Player.Click("NGDialog(Clone)/Screen");
 		Assert.True(Until(() => Me.info.byDietType == 4, 5f));
 		Assert.True(Until(() => Shown("NGDialog(Clone)/Talk") && Label("NGDialog(Clone)/Talk") == "식단을 바꿨어요.", 5f));
 		Assert.Equal(4, Managers.FamilyData.child.byDietType);
+		Player.Click("NGDialog(Clone)/Screen");
+		ScheduleTests.Plan(30101);
+		Player.Click("MonthlySchedule_Popup(Clone)/OK");
+		Player.Click("MonthlySchedule_Panel(Clone)/Start");
+		Assert.True(MonthEnd());
+		Player.Click("NGMonthlyResult(Clone)/Close");
+		Assert.Equal(22500, Me.GetAbility(74));
+		Assert.True(Until(() => Label("RoomInfo/Bubble/labelBubble") == "왕성", 15f));
+		Player.Click("RoomInfo/Bubble");
+		Assert.True(Until(() => Label("NGDialog(Clone)/Talk") == "모임에서 새 친구를 사귀었어요.", 10f));
+		Player.Click("NGDialog(Clone)/Screen");
+		Assert.True(Until(() => Label("RoomInfo/Bubble/labelBubble") == "마름", 15f));
 	}
 
 	[Fact]
