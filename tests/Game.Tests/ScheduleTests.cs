@@ -93,9 +93,20 @@ public class ScheduleTests : GameTest
 	// The calendar table's key of the first of a month in her first years.
 	static int FirstOf(int month) { return Tables.Rows(Player.server.world.gameDir, "Calendar").First(r => r.Int("byMonth") == month && r.Int("byDay") == 1).Int("dwID"); }
 
-	// Runs the planned month to its report and closes it.
+	// The names on the planner's rest list as it opens.
+	static string[] RestList()
+	{
+		Player.Click("Status_Anchor(Clone)/Calendar");
+		Player.Click("Menu/Rest");
+		string[] names = Player.Find("MonthlySchedule_Panel(Clone)/Rest").GetComponentsInChildren<NGScheduleItem>().Select(i => i.uiLabelName.text).ToArray();
+		Player.Click("MonthlySchedule_Panel(Clone)/Back");
+		return names;
+	}
+
+	// Runs the planned month (past the planner's warnings) to its report and closes it.
 	static void RunMonth()
 	{
+		while (Shown("MonthlySchedule_Popup(Clone)/OK")) Player.Click("MonthlySchedule_Popup(Clone)/OK");
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Assert.True(MonthEnd());
 		Player.Click("NGMonthlyResult(Clone)/Close");
@@ -110,10 +121,7 @@ public class ScheduleTests : GameTest
 	public void TheListsFollowTheSeasonAndTheFamilysRank()
 	{
 		Account a = EnterRoom(dataDir, w => { w.dayIndex = FirstOf(11); w.gold = 5000; w.actingPower = 5; });
-		Player.Click("Status_Anchor(Clone)/Calendar");
-		Player.Click("Menu/Rest");
-		Assert.Equal(new[] { "휴식", "자유 행동", "가을 바다 여행", "가을 산 여행" }, Enumerable.Range(1, 4).Select(i => Label("MonthlySchedule_Panel(Clone)/Rest/Rest" + i + "/Name")).ToArray());
-		Player.Click("MonthlySchedule_Panel(Clone)/Back");
+		Assert.Equal(new[] { "휴식", "자유 행동", "가을 바다 여행", "가을 산 여행" }, RestList());
 		Plan(20101, 30103);
 		RunMonth();
 		Assert.Equal(new DateTime(1210, 12, 1), Managers.FamilyData.child.curDate);
@@ -141,24 +149,14 @@ public class ScheduleTests : GameTest
 	public void ASickAndAMisbehavingDaughterRestFromTheirOwnLists()
 	{
 		Account a = EnterRoom(dataDir, w => { w.info.blood = 3; w.gold = 5000; w.actingPower = 5; w.state.arState4[9] = 50; w.state.arState4[0] = 20; w.state.arState4[5] = 0; w.state.byDisease = 30; w.state.byMisdeed = 50; });
-		Player.Click("Status_Anchor(Clone)/Calendar");
-		Player.Click("Menu/Rest");
-		Assert.Equal(new[] { "요양", "온천 요양", "약초 치료" }, Player.Find("MonthlySchedule_Panel(Clone)/Rest").GetComponentsInChildren<NGScheduleItem>().Select(i => i.uiLabelName.text).ToArray());
-		Player.Click(Card(30301));
-		Player.Click("MonthlySchedule_Panel(Clone)/Back");
-		Player.Click("Menu/Confirm");
-		while (Shown("MonthlySchedule_Popup(Clone)/OK")) Player.Click("MonthlySchedule_Popup(Clone)/OK");
+		Assert.Equal(new[] { "요양", "온천 요양", "약초 치료" }, RestList());
+		Plan(30301);
 		RunMonth();
 		Assert.Equal(30301, Managers.scheduleDialog.nTableIdx);		// rested as planned, not ill at home
 		Assert.Equal(new byte[] { 0, 0 }, new[] { a.state.byDisease, Managers.FamilyData.child.Disease });		// stress 20, stamina 20 + 20 * 5 / 10
 		Assert.Equal(new byte[] { 20, 20 }, new[] { a.state.byMisdeed, Managers.FamilyData.child.Misdeed });
-		Player.Click("Status_Anchor(Clone)/Calendar");
-		Player.Click("Menu/Rest");
-		Assert.Equal(new[] { "휴식", "자유 행동", "봄 바다 여행", "봄 산 여행", "근신" }, Player.Find("MonthlySchedule_Panel(Clone)/Rest").GetComponentsInChildren<NGScheduleItem>().Select(i => i.uiLabelName.text).ToArray());
-		Player.Click(Card(30201));
-		Player.Click("MonthlySchedule_Panel(Clone)/Back");
-		Player.Click("Menu/Confirm");
-		while (Shown("MonthlySchedule_Popup(Clone)/OK")) Player.Click("MonthlySchedule_Popup(Clone)/OK");
+		Assert.Equal(new[] { "휴식", "자유 행동", "봄 바다 여행", "봄 산 여행", "근신" }, RestList());
+		Plan(30201);
 		RunMonth();
 		Assert.Equal(new byte[] { 0, 0 }, new[] { a.state.byMisdeed, Managers.FamilyData.child.Misdeed });		// stress 10, morality 15 * 8 / 10
 	}
