@@ -52,11 +52,13 @@ public partial class GameServer
 		return end;
 	}
 
-	// A month has passed: every twelfth she is a year older; at the ending age her ending begins.
+	// A month has passed: at a new year she is a year older (her year is 1200 + her age, as a friend's room reads her
+	// day); at the ending age her ending begins.
 	void AgeUp(Conn c)
 	{
 		Account a = c.account;
-		if (++a.months % 12 == 0)
+		a.months++;
+		if (Tables.Row(world.gameDir, "Calendar", a.dayIndex).Int("byMonth") == 1)
 		{
 			a.Age++;
 			var p = new sendPacket(0x1D, 7);

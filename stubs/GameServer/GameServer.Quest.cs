@@ -205,7 +205,7 @@ public partial class GameServer
 		CheckQuests(c);
 	}
 
-	// The month's schedules are all run: a new month begins (its first day, a year older every twelfth), a month-end
+	// The month's schedules are all run: a new month begins (its first day, a year older at a new year), a month-end
 	// reward box is due, and the month-end event, whose dialog offers the box and then shows the growth report.
 	void MonthEnd(Conn c)
 	{

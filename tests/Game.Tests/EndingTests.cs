@@ -24,7 +24,7 @@ public class EndingTests : GameTest
 		Assert.True(Until(() => InTheRoom(name), 10f));
 	}
 
-	// A month past her seventeenth year (stamina and strength 600: a knight) her ending begins; an app friend's
+	// At the new year that makes her 18 (stamina and strength 600: a knight) her ending begins; an app friend's
 	// daughter became a knight too, with 9000 points. She is the family's second daughter, raised again in this launch
 	// (born in August), and after her ending a third (in March) is raised in the same launch: the album swaps between
 	// the two and back (0:54).
@@ -41,7 +41,7 @@ public class EndingTests : GameTest
 		EnterRoom(dataDir, me => KakaoFriend(dataDir, friend.id, friend.info.szCFamilyName));
 		Account a = Me;
 		RaiseAgain(a, "새봄", "8");
-		lock (Player.server.world) { a.Age = 17; a.months = 11; a.state.arState4[0] = a.state.arState4[1] = 600; }
+		lock (Player.server.world) { a.Age = 17; a.months = 92; a.dayIndex = Tables.Rows(Player.server.world.gameDir, "Calendar").Last(r => r.Int("byMonth") == 12 && r.Int("byDay") == 1).Int("dwID"); a.state.arState4[0] = a.state.arState4[1] = 600; }
 		ScheduleTests.Plan(20101, 20201, 10101);
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Assert.True(Until(() => Player.Show().Contains("UIMessageBox \"퀘스트가 완료 되었습니다.\""), 120f));	// 2:8, the IMGUI notice

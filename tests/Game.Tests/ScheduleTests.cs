@@ -134,6 +134,7 @@ public class ScheduleTests : GameTest
 		Plan(30104);
 		RunMonth();
 		Assert.Equal(new DateTime(1211, 1, 1), Managers.FamilyData.child.curDate);
+		Assert.Equal(11, Managers.FamilyData.child.age);		// a year older at the new year: her year is 1200 + her age, as a friend's room reads it
 		Assert.Equal(2, a.scheduleRuns[3]);
 
 		lock (Player.server.world) { a.dayIndex = FirstOf(7); a.info.byFamilyRanking = 2; a.info.fFamilyPoint = 1000; }
