@@ -105,6 +105,7 @@ public partial class GameServer
 		Account me = c.account;
 		if (me == null) return;
 		me.lastPlayTime = World.Now();
+		me.NewDay(Today());
 		var list = new revPck_FriendList();
 		var bf = new revPck_ResultBFList();
 		foreach (Account f in me.Friends.Select(world.Find).Where(f => f != null))
@@ -139,6 +140,7 @@ public partial class GameServer
 		Account me = c.account, t = world.Find(ReadB(packet));
 		if (me == null || t == null || t.info == null) return;
 		me.visiting = t == me ? null : t.id;
+		me.NewDay(Today());
 		if (t != me)
 		{
 			if (t.visitDay != Today()) { t.visitDay = Today(); t.visitFriendToday = t.visitGuestToday = 0; }
@@ -227,6 +229,7 @@ public partial class GameServer
 		Account me = c.account, t = world.Find(ReadB(packet));
 		byte kind = (byte)packet.ReadDWORD();
 		if (me == null || t == null || !me.IsFriend(t.id)) return;
+		me.NewDay(Today());
 		HashSet<byte> kinds;
 		if (!me.pesterSent.TryGetValue(t.id, out kinds)) me.pesterSent[t.id] = kinds = new HashSet<byte>();
 		if (!kinds.Add(kind)) return;
@@ -409,6 +412,8 @@ public partial class GameServer
 		Account me = c.account, t = world.Find(ReadB(packet));
 		byte kind = packet.ReadBYTE();
 		if (me == null || t == null) return;
+		me.NewDay(Today());
+		t.NewDay(Today());
 		byte[] sent;
 		if (!me.helpSent.TryGetValue(t.id, out sent)) me.helpSent[t.id] = sent = new byte[3];
 		int slot = Array.IndexOf(sent, (byte)0);
@@ -440,6 +445,7 @@ public partial class GameServer
 		string id = ReadB(packet);
 		byte slot = packet.ReadBYTE();
 		byte[] got;
+		if (me != null) me.NewDay(Today());
 		if (me == null || !me.helpReceived.TryGetValue(id, out got)) return;
 		bool ok = slot >= 1 && slot <= 3 && got[slot - 1] != 0 && got[slot - 1] < 100;
 		const byte point = 10;
@@ -533,7 +539,7 @@ public partial class GameServer
 	void SendRankMyScore(Conn c)
 	{
 		Account me = c.account;
-		Reply(c, Soc.RANK, 0x14, new revPck_RankMyScore { dwWeeklyScore = me.WeeklyScore, byGrade = me.Grade, byRankRefreshRemainDay = (byte)((8 - (int)DateTime.Now.DayOfWeek) % 7) });
+		Reply(c, Soc.RANK, 0x14, new revPck_RankMyScore { dwWeeklyScore = me.WeeklyScore, byGrade = me.Grade, byRankRefreshRemainDay = (byte)((7 - (int)DateTime.Now.DayOfWeek) % 7 + 1) });
 	}
 
 	// Last week's place among my friends: the top three get their family rank's salary (divided by the place) by mail, once a week.

@@ -238,12 +238,13 @@ public class EndingTests : GameTest
 		}
 	}
 
-	// 0:55: an immediate ending from the hope guide (her hope's goals met: the queen's intelligence and grace; the
-	// cook's stamina and intelligence too) takes ten rubies, told at once, and her ending begins: her hope's, the queen.
+	// 0:55: an immediate ending from the hope guide (her hope's goals met: the tutorial's worker, stamina and strength;
+	// the queen's and the cook's too) takes ten rubies, told at once, and her ending begins: her hope's, the worker, whose
+	// report names what her daughter became.
 	[Fact]
 	public void AnImmediateEndingTakesTenRubiesAndBeginsHerEnding()
 	{
-		Account a = EnterRoom(dataDir, me => { me.AddAbility(1, 170); me.AddAbility(3, 180); me.AddAbility(4, 80); me.info.dwRuby = 12; });
+		Account a = EnterRoom(dataDir, me => { me.AddAbility(1, 170); me.AddAbility(2, 100); me.AddAbility(3, 180); me.AddAbility(4, 80); me.info.dwRuby = 12; }, hope: "000아직 정하지 않음");
 		Player.Click("RoomMenu(Clone)/HopeGuide");
 		Player.Click("StatusDetail_HopeGuide(Clone)/ImmEnding");
 		Player.Click("MessageBox(Clone)/OK");
@@ -252,7 +253,8 @@ public class EndingTests : GameTest
 		Assert.True(Until(() => Shown("NGEndingSeq(Clone)/EndingButton"), 30f));
 		Player.Click("NGEndingSeq(Clone)/EndingButton");
 		Assert.True(Until(() => !string.IsNullOrEmpty(Label("EndingResult_Panel(Clone)/Job/Estimate")), 20f));
-		Assert.Equal("여왕", Label("EndingResult_Panel(Clone)/Job/Estimate"));
+		Assert.Equal("일꾼", Label("EndingResult_Panel(Clone)/Job/Estimate"));
+		Assert.Equal("마을의 든든한 일손", Label("EndingResult_Panel(Clone)/Daughter/Estimate"));
 	}
 
 	// 3:50: the credits roll (the option menu's staff button): the lines of the credit file scroll by, and close at the end.

@@ -410,7 +410,7 @@ public class RoomTests : GameTest
 
 	// In a friend's room her furniture's tag offers its design for 3 ruby, or to rent it as a family buff (once); her bed,
 	// bought in the shop and placed from the storage, has the table's option (stamina +2), which the rented buff keeps.
-	// Her underwear, taken off and worn again there, lets her room finish loading.
+	// Her underwear is taken off, worn again and taken off again there: her room finishes loading with nothing worn.
 	[Fact]
 	public void AFriendsFurnitureIsCopiedForRubyOrRentedAsAFamilyBuff()
 	{
@@ -427,14 +427,19 @@ public class RoomTests : GameTest
 		Player.Click("Storage(Clone)/Inven/Grid/000");
 		Player.Click("Storage(Clone)/EquipButton");
 		Assert.True(Until(() => friend.Slot((byte)DEPOSITORY_TYPE.EQUIP, 13)?.dwItemID == 3001001, 5f));
-		Player.Click("Storage(Clone)/Equip/7");			// her underwear taken off and worn again (her room loads on it)
+		Player.Click("Storage(Clone)/Equip/7");			// her underwear taken off and worn again
 		Player.Click("Storage(Clone)/UnEquip");
 		Assert.True(Until(() => EntityMgr.Instance.playerInventory.InvenList.Values.Any(i => i.dwItemID == 23001), 5f));
 		Player.Click("Storage(Clone)/Inven/Grid/000");
 		Player.Click("Storage(Clone)/EquipButton");
 		Assert.True(Until(() => friend.Slot((byte)DEPOSITORY_TYPE.EQUIP, 7)?.dwItemID == 23001, 5f));
+		Player.Wait(1);
+		Player.Click("Storage(Clone)/Equip/7");
+		Player.Click("Storage(Clone)/UnEquip");
+		Assert.True(Until(() => friend.Slot((byte)DEPOSITORY_TYPE.EQUIP, 7) == null, 5f));
 		EnterRoom(dataDir + "/b", a => { a.info.EquipList.Add(new EquipItem { sSlot = 13, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 3001001, sItemCount = 1 }); a.info.dwRuby = 5; KakaoFriend(dataDir + "/b", friend.id, "한가"); }, "두가");
 		Visit(friend);
+		Assert.True(Until(UIManager.Inst.ngEventFade.IsEnd, 5f));		// her room loaded: the fade clears
 		Player.Click("RoomInput(Clone)");
 		Player.Click("Group/Furniture");
 		Assert.Equal("[80ff40]체력+2 ", Label("FurnitureInfo/Furniture/침대/Option1"));

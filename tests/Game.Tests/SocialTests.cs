@@ -106,6 +106,14 @@ public class SocialTests : GameTest
 		Player.Click("Status_Anchor(Clone)/Buttons/Family");
 		Player.Wait(1f);
 		Assert.Equal("10", Label("FamilyInfo(Clone)/Ranking/Friends/Grid/Item/labelXP"));
+
+		// the next day (the server's day of their help-out gone by) she helps with the fireplace again
+		lock (World) a.helpDay = b.helpDay = 0;
+		Restart(dataDir + "/b");
+		Visit(a);
+		Player.Click("NGHelpOut(Clone)/List/벽난로/Work");
+		Player.Wait(3f);
+		Assert.Equal(20f, b.info.fFamilyPoint);
 	}
 
 	[Fact]
@@ -280,6 +288,8 @@ public class SocialTests : GameTest
 		Assert.Equal("-", Label("FamilyInfo(Clone)/Ranking/Friends/Grid/Item/labelRanking"));	// no points yet this week
 		Assert.Equal("0", Label("FamilyInfo(Clone)/Ranking/Friends/Grid/Item/labelXP"));
 		Assert.StartsWith("300 / ", Label("FamilyInfo(Clone)/labelSliderFamilyPoint"));	// beside her accrued points
+		DateTime weekEnd = new DateTime(2000, 1, 3).AddDays(7 * (World.Week + 1));	// the Monday 00:00 her week turns at
+		Assert.Equal("D-" + Math.Ceiling((weekEnd - DateTime.Now).TotalDays), Label("FamilyInfo(Clone)/Ranking/RemainDay"));
 
 		Managers.Packet.sendReqRankScore();
 		Player.Wait(1f);

@@ -1029,7 +1029,7 @@ public class FriendRoomData
         {
             this.bFirstLoad = false;
             byte itemType = 0;
-            int equipsCount = 0;
+            int equipsCount = 0, worn = 0;
             SimpleItemData[] itemArray = this.data.equipItem;
             if (this.szDaughterName == this.dataInAlbum.szDName)
             {
@@ -1061,13 +1061,16 @@ public class FriendRoomData
                     this.friendMyself.gen.currentUnderIdx = itemID;
                 }
                 this.friendMyself.gen.EquipItem((short)itemType, itemID);
+                if (itemType == 7 || itemType == 3 || itemType == 4 || itemType == 8 || itemType == 32)
+                    worn++;     // 입는 옷: 다 읽히면 알려 온다
                 if (itemType == 8 || itemType == 32)
                 {
                     equipsCount++;
                     this.bDress = true;
                 }
             }
-            this.nEquipCount = equipsCount;
+            if (worn > 0)   // 아무것도 입지 않았으면 몸이 다 읽힌 것으로 끝난다 (가구는 입지 않는다)
+                this.nEquipCount = equipsCount;
             this.scale = EntityPlayer.GetEntityScaleState(this.nHeight, this.nWeight);
             EntityMgr.Instance.charcterAnimationMgr.boneScaler.SetBoneScale(this.nHeight, CharacterCommon.idleClip, this.scale, this.dwChest);
             EntityMgr.Instance.charcterAnimationMgr.boneScaler.SetGameObjectScale(this.nHeight, this.friendMyself.gen.character, this.scale);
