@@ -143,7 +143,7 @@ public partial class GameServer
 		me.NewDay(Today());
 		if (t != me)
 		{
-			if (t.visitDay != Today()) { t.visitDay = Today(); t.visitFriendToday = t.visitGuestToday = 0; }
+			t.NewDay(Today());
 			t.visitTotal++;
 			if (t.IsFriend(me.id)) t.visitFriendToday++; else t.visitGuestToday++;
 			Push(t.id, Soc.FAMILY, 0x40, VisitorCount(t));
@@ -445,7 +445,7 @@ public partial class GameServer
 		string id = ReadB(packet);
 		byte slot = packet.ReadBYTE();
 		byte[] got;
-		if (me != null) me.NewDay(Today());
+		me?.NewDay(Today());
 		if (me == null || !me.helpReceived.TryGetValue(id, out got)) return;
 		bool ok = slot >= 1 && slot <= 3 && got[slot - 1] != 0 && got[slot - 1] < 100;
 		const byte point = 10;
@@ -619,7 +619,7 @@ public partial class GameServer
 
 	revPck_GuestBookVisitorCount VisitorCount(Account a)
 	{
-		if (a.visitDay != Today()) { a.visitDay = Today(); a.visitFriendToday = a.visitGuestToday = 0; }
+		a.NewDay(Today());
 		return Sized(new revPck_GuestBookVisitorCount { dwTotalCount = a.visitTotal, dwFriendTodayCount = a.visitFriendToday, dwGuestTodayCount = a.visitGuestToday,
 			dwTotalMessageCount = a.guestBook.Count, szNotice = a.guestBookNotice });
 	}

@@ -19,7 +19,7 @@ public partial class Account
 	public readonly List<PckGuestBookText> guestBook = new List<PckGuestBookText>();	// newest last
 	public readonly Dictionary<int, InviteDaughterInfo> roomInvites = new Dictionary<int, InviteDaughterInfo>();
 	public string guestBookNotice = "";
-	public int visitTotal, visitFriendToday, visitGuestToday, visitDay, helpDay;
+	public int visitTotal, visitFriendToday, visitGuestToday, day;	// day: the day her daily counts are of (NewDay)
 	public string visiting;	// the friend whose room she is in (her furniture can be rented)
 	public byte tiaraFlag, gpsFlag, kakaoMsgBlock, privateProfile;	// tiaraFlag 1: takes no tiaras; gpsFlag 0: shown to all
 	public float gpsX, gpsY;
@@ -32,10 +32,17 @@ public partial class Account
 	public bool IsFriend(string id) { return kakaoFriends.Contains(id) || gameFriends.Contains(id); }
 	public string FamilyName { get { return info == null ? id : (info.szCFamilyName ?? "").Length > 0 ? info.szCFamilyName : info.parentName; } }
 	public byte Grade { get { return info == null ? (byte)1 : Math.Max((byte)1, info.byFamilyRanking); } }
+	// Her visits counted today, help-out and the pester start anew each day: what she sent, what was sent to her, the
+	// kinds she asked for.
+	public void NewDay(int today)
+	{
+		if (day == today) return;
+		day = today;
+		visitFriendToday = visitGuestToday = 0;
+		helpSent.Clear(); helpReceived.Clear(); pesterSent.Clear();
+	}
 	// The ranking's score: what her family earned this week. The week begins on the Monday that the ranking's countdown
 	// (byRankRefreshRemainDay, D-N) reaches; her family points (the accrued score) go on.
-	// Help-out and the pester start anew each day: what she sent, what was sent to her, the kinds she asked for.
-	public void NewDay(int day) { if (helpDay != day) { helpDay = day; helpSent.Clear(); helpReceived.Clear(); pesterSent.Clear(); } }
 	public int WeeklyScore { get { if (rankWeek != World.Week) { rankWeek = World.Week; weekPoints = 0; } return weekPoints; } }
 }
 

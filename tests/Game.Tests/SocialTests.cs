@@ -108,7 +108,7 @@ public class SocialTests : GameTest
 		Assert.Equal("10", Label("FamilyInfo(Clone)/Ranking/Friends/Grid/Item/labelXP"));
 
 		// the next day (the server's day of their help-out gone by) she helps with the fireplace again
-		lock (World) a.helpDay = b.helpDay = 0;
+		lock (World) a.day = b.day = 0;
 		Restart(dataDir + "/b");
 		Visit(a);
 		Player.Click("NGHelpOut(Clone)/List/벽난로/Work");
