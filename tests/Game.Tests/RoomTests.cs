@@ -415,7 +415,7 @@ public class RoomTests : GameTest
 	public void AFriendsFurnitureIsCopiedForRubyOrRentedAsAFamilyBuff()
 	{
 		AloneInTheWorld();
-		Account friend = NewFamily(dataDir + "/a", "한가");
+		Account friend = NewFamily(dataDir + "/a", "한가", "보라");
 		Player.Wait(5);		// her first day's attendance: 1000 gold
 		Player.Click("RoomMenu(Clone)/Shop");
 		Player.Click("Shop(Clone)/Tabs/Furniture");
@@ -437,9 +437,12 @@ public class RoomTests : GameTest
 		Player.Click("Storage(Clone)/Equip/7");
 		Player.Click("Storage(Clone)/UnEquip");
 		Assert.True(Until(() => friend.Slot((byte)DEPOSITORY_TYPE.EQUIP, 7) == null, 5f));
-		EnterRoom(dataDir + "/b", a => { a.info.EquipList.Add(new EquipItem { sSlot = 13, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 3001001, sItemCount = 1 }); a.info.dwRuby = 5; KakaoFriend(dataDir + "/b", friend.id, "한가"); }, "두가");
+		EnterRoom(dataDir + "/b", a => { a.info.EquipList.Add(new EquipItem { sSlot = 13, byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = 3001001, sItemCount = 1 }); a.info.dwRuby = 5; KakaoFriend(dataDir + "/b", friend.id, "한가");
+			foreach (int id in new[] { 21041, 22021 })	// a dress and a hat on her, no underwear
+				friend.info.EquipList.Add(new EquipItem { sSlot = TableHelper.GetItemType(id), byItemState = (byte)DEPOSITORY_TYPE.EQUIP, dwItemID = id, sItemCount = 1 }); }, "두가");
 		Visit(friend);
 		Assert.True(Until(UIManager.Inst.ngEventFade.IsEnd, 5f));		// her room loaded: the fade clears
+		Assert.True(Shown("보라/girl/Bip01/Dress_21041") && Shown("보라/girl/Bip01/Bip01 Head/ACC_Slot_Hair/Cap_22021"));
 		Player.Click("RoomInput(Clone)");
 		Player.Click("Group/Furniture");
 		Assert.Equal("[80ff40]체력+2 ", Label("FurnitureInfo/Furniture/침대/Option1"));

@@ -80,7 +80,8 @@ public class SocialTests : GameTest
 		Player.Click("Storage(Clone)/Inven/Grid/000");
 		Player.Click("Storage(Clone)/EquipButton");
 		Player.Wait(1f);
-		Account b = NewPlayer(dataDir + "/b", me => KakaoFriend(dataDir + "/b", a.id, "가"));
+		Account b = NewPlayer(dataDir + "/b", me => { KakaoFriend(dataDir + "/b", a.id, "가");
+			EquipItem worn = a.info.EquipList.Single(e => e.dwItemID == 23001); worn.dwItemID = 21041; worn.sSlot = 8; });	// a dress on her, no underwear
 		OpenFriends();
 		Assert.Equal(b.FamilyName, Label("FriendInfo(Clone)/Kakao/Scroll/Grid/Item/labelFamilyName"));
 		Assert.Equal(a.FamilyName, Label("Item " + a.id + "/labelFamilyName"));
@@ -88,6 +89,7 @@ public class SocialTests : GameTest
 		Assert.True(Until(() => KakaoManager.Instance.dicProfileImg.ContainsKey(a.id)));
 		Assert.True(File.Exists(Path.Combine(dataDir, "b", "temp", ".profile.png")));
 		Visit(a);
+		Assert.True(Until(UIManager.Inst.ngEventFade.IsEnd, 5f) && Shown("girl/Bip01/Dress_21041"));	// her room loaded, her daughter in her dress
 		Player.Click("NGHelpOut(Clone)/List/벽난로/Work");
 		Player.Wait(3f);
 		Assert.Equal(10f, b.info.fFamilyPoint);

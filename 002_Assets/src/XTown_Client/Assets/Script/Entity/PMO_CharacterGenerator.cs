@@ -14,7 +14,7 @@ public class PMO_CharacterGenerator : MonoBehaviour
 	public EntityPlayer owner;
 
 	int nBodyIdx, nFaceIdx, nHairIdx;
-	bool bConfigured;
+	bool bConfigured, bLoadReported;
 	Dictionary<short, int> equips = new Dictionary<short, int>();
 	Dictionary<short, GameObject> parts = new Dictionary<short, GameObject>();
 
@@ -42,6 +42,12 @@ public class PMO_CharacterGenerator : MonoBehaviour
 
 	void Update()
 	{
+		if (character != null && !bLoadReported)
+		{	// 모델이 다 읽혔다는 알림은 다음 프레임에: 모델을 기다리던 코루틴(옷 벗기기)이 그 사이에 먼저 돈다
+			bLoadReported = true;
+			if (OnCharacterLoadComplete != null)
+				OnCharacterLoadComplete();
+		}
 		if (character != null || generator == null || !CharacterGenerator.ReadyToUse)
 			return;
 
@@ -71,8 +77,6 @@ public class PMO_CharacterGenerator : MonoBehaviour
 
 		if (owner != null)
 			owner.OnShapeLoaded();
-		if (OnCharacterLoadComplete != null)
-			OnCharacterLoadComplete();
 	}
 
 	// 모델을 다시 조립한다 (머리 모양 등 요소가 바뀌었을 때)
@@ -84,6 +88,7 @@ public class PMO_CharacterGenerator : MonoBehaviour
 			character = null;
 		}
 		parts.Clear();
+		bLoadReported = false;
 	}
 
 	public void ChangeElement(string category, int nIdx)
@@ -176,7 +181,7 @@ public class PMO_CharacterGenerator : MonoBehaviour
 		part.transform.localPosition = Vector3.zero;
 		part.transform.localRotation = Quaternion.identity;
 		parts[equip.Key] = part;
-		if (OnCharacterLoadComplete != null)	// 입은 부위 하나가 다 읽혔다
+		if (bLoadReported && OnCharacterLoadComplete != null)	// 입은 부위 하나가 다 읽혔다
 			OnCharacterLoadComplete();
 	}
 
