@@ -1069,8 +1069,7 @@ public class FriendRoomData
                     this.bDress = true;
                 }
             }
-            if (worn > 0)   // 입은 옷이 다 읽히면 끝난다; 아무것도 입지 않았으면 몸이 다 읽힌 것으로 끝난다 (가구는 입지 않는다)
-                this.nEquipCount = (this.bDress ? 3 : 1) - worn;
+            this.nEquipCount = (this.bDress ? 3 : 1) - worn;  // 입은 옷이 다 읽히면 끝난다 (아무것도 입지 않았으면 지금; 가구는 입지 않는다)
             this.scale = EntityPlayer.GetEntityScaleState(this.nHeight, this.nWeight);
             EntityMgr.Instance.charcterAnimationMgr.boneScaler.SetBoneScale(this.nHeight, CharacterCommon.idleClip, this.scale, this.dwChest);
             EntityMgr.Instance.charcterAnimationMgr.boneScaler.SetGameObjectScale(this.nHeight, this.friendMyself.gen.character, this.scale);
