@@ -141,9 +141,10 @@ public class UIMacro
 		if (width <= 1.0f) {
 			GL.Begin(GL.LINES);
 
-			foreach(Vector2 pos in listPos)
+			for (int i = 0; i < listPos.Count - 1; ++i)
 			{
-				GL.Vertex(pos);
+				GL.Vertex(listPos[i]);
+				GL.Vertex(listPos[i + 1]);
 			}
 		} else {
 			GL.Begin(GL.QUADS);
