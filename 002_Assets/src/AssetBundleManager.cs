@@ -537,6 +537,11 @@ public class AssetBundleManager : MonoBehaviour
             {
 
                 
+                if (ze.IsDirectory || !Path.GetFullPath(unZipTargetFolderPath + ze.Name).StartsWith(Path.GetFullPath(unZipTargetFolderPath), StringComparison.Ordinal))
+                {
+                    continue;
+                }
+
                 string fileName = Path.GetFileName(ze.Name);
                 string unZipDir = Path.GetDirectoryName(ze.Name);
 
