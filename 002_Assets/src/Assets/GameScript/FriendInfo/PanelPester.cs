@@ -28,6 +28,14 @@ public class PanelPester : MonoBehaviour
     public void SetPesterGrid(List<FriendData> fd)
     {
         listFriendData = fd;
+        for (int i = gridPester.transform.childCount - 1; i >= 0; i--)
+        {
+            Transform child = gridPester.transform.GetChild(i);
+            if (child.gameObject == pesterItemObj)
+                continue;
+            child.parent = null;
+            Destroy(child.gameObject);
+        }
         for (int i = 0; i < listFriendData.Count; i++)
         {
             FriendData listFrinedData = listFriendData[i];
