@@ -147,8 +147,9 @@ public class PanelRanking : MonoBehaviour
 			{
 				return;
 			}
-			PacketHandler.Instance.SendReqTotalUserInfo(Managers.FriendsData.myData.nTotalRank, 
-				Managers.FriendsData.myData.nTotalRank + rankingAllCount);
+			reqStart = Managers.FriendsData.myData.nTotalRank;
+			reqEnd   = Managers.FriendsData.myData.nTotalRank + rankingAllCount;
+			PacketHandler.Instance.SendReqTotalUserInfo(reqStart, reqEnd);
 		}
 		else
 		{
