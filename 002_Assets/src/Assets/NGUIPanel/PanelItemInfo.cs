@@ -315,6 +315,8 @@ public class PanelItemInfo : MonoBehaviour {
 
 		labelAddOption1.text = null;
 		labelAddOption2.text = null;
+		labelAddOption3.text = null;
+		labelAddOption4.text = null;
 
 		vPos = labelAddOption1.transform.localPosition;
 		labelAddOption1.transform.localPosition = new Vector3(vPos.x, 0, vPos.z);
