@@ -92,6 +92,14 @@ public class AssetbundleVersion
 
                 dicABVersion.Add(info.szName, info);
             }
+            else
+            {
+                int v;
+
+                int.TryParse(array[0], out v);
+
+                dicABVersion[array[1]].nVersion = v;
+            }
         }
         reader.Close();
         file.Close();
@@ -173,6 +181,7 @@ public class AssetbundleVersion
     // 패치리스트를 받아 바뀐 파일은 다시 받게 하고, 다시 읽을 json 경로를 돌려준다
     public List<string> GetPathList()
     {
+        List<string> failedAddr = new List<string>();
         foreach (string url in patchListAddr)
         {
             WWW www = new WWW(url);
@@ -180,8 +189,11 @@ public class AssetbundleVersion
                 System.Threading.Thread.Sleep(1);
             if (www.error == null)
                 ParsePatchList(((TextAsset)www.assetBundle.mainAsset).text);
+            else
+                failedAddr.Add(url);
         }
         patchListAddr.Clear();
+        patchListAddr.AddRange(failedAddr);
 
         List<string> list = new List<string>();
         foreach (string path in patchFileList)
