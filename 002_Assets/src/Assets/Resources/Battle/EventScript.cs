@@ -172,7 +172,7 @@ public class EventScript
 		}
 		else if(szValue == "NPC_NAME")
 		{
-			if(Managers.eventMgr.m_Excuter.m_ExcuteEvent != null)
+			if(Managers.eventMgr.m_Excuter.m_ExcuteEvent != null && Managers.eventMgr.m_Excuter.m_ExcuteEvent.m_EventInfo != null)
 				return TableHelper.GetNPCName(Managers.eventMgr.m_Excuter.m_ExcuteEvent.m_EventInfo.dwNPCID);
 		
             return TEMP_NPC_NAME;
@@ -192,7 +192,7 @@ public class EventScript
                 ADDITIVE_INDEX++;
                 s_bUseAdditiveIdx = true;
 
-                return Managers.eventMgr.m_Excuter.m_ExcuteEvent.m_EventInfo.dwNPCID;
+                return (Managers.eventMgr.m_Excuter.m_ExcuteEvent != null && Managers.eventMgr.m_Excuter.m_ExcuteEvent.m_EventInfo != null) ? Managers.eventMgr.m_Excuter.m_ExcuteEvent.m_EventInfo.dwNPCID : 0;
             }
         case "RANDTALK":
             {
@@ -578,14 +578,14 @@ public class EventScript
 				else if(dropItemResult.dwAddItem != 0)
 				{
 					// 아이템 수령 
-					if(Managers.eventMgr.m_Excuter.m_ExcuteEvent != null && Managers.eventMgr.m_Excuter.m_ExcuteEvent.m_EventInfo.dwEventIndex != 18)
+					if(Managers.eventMgr.m_Excuter.m_ExcuteEvent != null && Managers.eventMgr.m_Excuter.m_ExcuteEvent.m_EventInfo != null && Managers.eventMgr.m_Excuter.m_ExcuteEvent.m_EventInfo.dwEventIndex != 18)
 					{
 						UIManager.Inst.ngReward.AddItem(dropItemResult.dwAddItem);
 						bShow = true;
 					}
 				}
 				
-				if(Managers.eventMgr.m_Excuter.m_ExcuteEvent != null && Managers.eventMgr.m_Excuter.m_ExcuteEvent.m_EventInfo.dwEventIndex == 13)
+				if(Managers.eventMgr.m_Excuter.m_ExcuteEvent != null && Managers.eventMgr.m_Excuter.m_ExcuteEvent.m_EventInfo != null && Managers.eventMgr.m_Excuter.m_ExcuteEvent.m_EventInfo.dwEventIndex == 13)
 				{
 					gold = -TableHelper.GetItemPrice(Managers.eventMgr.m_Excuter.m_ExcuteEvent.m_EventChoicePck.dwAddItem);
 				}
