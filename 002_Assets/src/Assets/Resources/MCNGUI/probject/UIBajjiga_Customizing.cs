@@ -707,12 +707,12 @@ public class NGCustomizing : MonoBehaviour
 
 		if(param == NGMessageBox.eMessageBoxType.okey)
 		{
-			SelCustomize[5] = Color_To_DWORD(SelColor[0], (byte)SelCustomize[5]);
-			SelCustomize[6] = Color_To_DWORD(SelColor[1], (byte)SelCustomize[6]);
-			SelCustomize[7] = Color_To_DWORD(SelColor[2], (byte)SelCustomize[7]);
-			SelCustomize[8] = Color_To_DWORD(SelColor[3], (byte)SelCustomize[8]);
+			int nEyeShadow = Color_To_DWORD(SelColor[0], (byte)SelCustomize[5]);
+			int nEyelashes = Color_To_DWORD(SelColor[1], (byte)SelCustomize[6]);
+			int nBrush = Color_To_DWORD(SelColor[2], (byte)SelCustomize[7]);
+			int nLib = Color_To_DWORD(SelColor[3], (byte)SelCustomize[8]);
 
-			sendPckChangeFace((byte)SelCustomize[0], (byte)SelCustomize[1], (byte)SelCustomize[2], (byte)SelCustomize[3], (byte)SelCustomize[4], SelCustomize[5], SelCustomize[6], SelCustomize[7], SelCustomize[8], nFaceType);
+			sendPckChangeFace((byte)SelCustomize[0], (byte)SelCustomize[1], (byte)SelCustomize[2], (byte)SelCustomize[3], (byte)SelCustomize[4], nEyeShadow, nEyelashes, nBrush, nLib, nFaceType);
 		}
 	}
 }
