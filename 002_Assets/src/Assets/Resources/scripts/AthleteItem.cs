@@ -71,7 +71,8 @@ public class AthleteItem : MonoBehaviour
 		}
 		else if (spriteFace)
 		{
-			textureFace.mainTexture = null;
+			if (textureFace)
+				textureFace.mainTexture = null;
 			spriteFace.spriteName = athlete.faceName;
 			if (athlete.dead == 0)
 				spriteFace.color = Color.white;
