@@ -264,7 +264,12 @@ public class NGChatting : MonoBehaviour
 			Managers.Audio.PushButtonSnd();
 
 		UILabel label	= MessageInput.GetComponentInChildren<UILabel> ();
-		int nChannel 	= Convert.ToInt32 (label.text);
+		int nChannel;
+		if (!int.TryParse (label.text, out nChannel))
+		{
+			label.text = "";
+			return ;
+		}
 
 		switch (nInputType)
 		{
