@@ -44,6 +44,7 @@ public class NGFestival : MonoBehaviour
 			uiFestivalSubject = uiFestivalSubjects[3];
 			break;
 		case FestivalType.FESTIVAL_ALRIMI:
+			uiFestivalSubject = null;
 			break;
 		}
 
