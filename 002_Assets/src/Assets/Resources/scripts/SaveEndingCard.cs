@@ -96,7 +96,7 @@ public class SaveEndingCard : MonoBehaviour
 		cam.farClipPlane = 0.01f;
 		cam.nearClipPlane = 0f;
 		cam.orthographic = true;
-		cam.cullingMask = cam.cullingMask << LayerMask.NameToLayer("RTS");	//<- layer 설정		카메라 Culling Mask 설정.
+		cam.cullingMask = 1 << LayerMask.NameToLayer("RTS");	//<- layer 설정		카메라 Culling Mask 설정.
 		cam.targetTexture = targetRT;
 		cam.Render();
 		RenderTexture.active = targetRT;
