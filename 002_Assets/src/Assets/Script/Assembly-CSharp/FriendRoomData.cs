@@ -384,6 +384,7 @@ public class FriendRoomData
             }
         }
 
+        this.gameroom = (GameRoom)Managers.Procedure.CurrentComponent;
         this.StartFade((int)RoomType.FriendInAlbum);
         this.dataInAlbum = data;
 
@@ -472,7 +473,7 @@ public class FriendRoomData
         this.byDietType = this.dataInAlbum.byDietType;
         this.byBodyType = this.dataInAlbum.byBodyType;
         this.byDisease = this.dataInAlbum.byDisease;
-        if (!DateTime.TryParse("1200-" + this.dataInAlbum.byMonth + "-" + this.dataInAlbum.byDay, out this.dtBirthday))
+        if (!DateTime.TryParse("1200-" + this.dataInAlbum.byCMonth + "-" + this.dataInAlbum.byCDay, out this.dtBirthday))
         {
             this.dtBirthday = new DateTime(1200, 1, 1);
         }
@@ -1089,7 +1090,7 @@ public class FriendRoomData
         }
 
         dicFriendCloth.Clear();
-        foreach (SimpleItemData simpleItemData in this.data.equipItem)
+        foreach (SimpleItemData simpleItemData in (this.szDaughterName == this.dataInAlbum.szDName ? this.dataInAlbum.equipItem : this.data.equipItem))
         {
             int itemID;
             if (0 < simpleItemData.dwINFO)
