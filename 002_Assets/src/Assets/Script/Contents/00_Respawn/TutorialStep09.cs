@@ -55,7 +55,7 @@ public class TutorialStep09 : MonoBehaviour
     {
         objCursor.SetActive(false);
 
-        objResult.SetActive(false);
+        objRank.SetActive(false);
         UIManager.Inst.ngEndingRank.onClose(null);
 
         Managers.uiDialog.NextData();
