@@ -453,7 +453,7 @@ public class FriendsData
             UIManager.Inst.ngFriendInfo.panelMyFriendKakao.UpdateFriend(myData);
             UIManager.Inst.ngFriendInfo.panelMyFriendGame.UpdateFriend(myData);
         }
-        FriendData fdMyData = new FriendData();
+        FriendData fdMyData = null;
         for (int i = 0; i < listRankData.Count; i++)
         {
             if (listRankData[i].szUserID == Managers.FamilyData.Userid)
@@ -464,6 +464,9 @@ public class FriendsData
                 break;
             }
         }
+
+        if (fdMyData == null)
+            return;
 
         listRankData.Remove(fdMyData);
 
