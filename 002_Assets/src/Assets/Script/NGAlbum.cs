@@ -211,14 +211,14 @@ public class NGAlbum : MonoBehaviour {
         GameTableStruct.PMO_ENDING_TABLE tblB = null;
         if (Managers.table.m_tbl_Ending.TryGetValue(b.endingId, out tblB)) { }
 
-        if (tblB.EGroup == clickAlbumEGroup && tblB.bJobRank == clickAlbumJobRank)
+        if (tblB.EGroup == clickAlbumEGroup && tblB.bJobRank == clickAlbumJobRank && !(tblA.EGroup == clickAlbumEGroup && tblA.bJobRank == clickAlbumJobRank))
             return 1;
-        if (tblA.EGroup == clickAlbumEGroup && tblA.bJobRank == clickAlbumJobRank)
+        if (tblA.EGroup == clickAlbumEGroup && tblA.bJobRank == clickAlbumJobRank && !(tblB.EGroup == clickAlbumEGroup && tblB.bJobRank == clickAlbumJobRank))
             return -1;
 
-        if (tblB.EGroup == clickAlbumEGroup)
+        if (tblB.EGroup == clickAlbumEGroup && tblA.EGroup != clickAlbumEGroup)
             return 1;
-        if (tblA.EGroup == clickAlbumEGroup)
+        if (tblA.EGroup == clickAlbumEGroup && tblB.EGroup != clickAlbumEGroup)
             return -1;
 
         return a.endingId.CompareTo(b.endingId);
