@@ -100,19 +100,19 @@ public partial class PacketHandler : MonoBehaviour
 		
 		// 소통
 		DateTime dt = Managers.FamilyData.child.communicationDate.AddMonths(1);
-		Managers.FamilyData.child.bCommunication = (Managers.FamilyData.child.communicationDate.Year < Managers.FamilyData.child.curDate.Year || dt.Month <= Managers.FamilyData.child.curDate.Month) ? false : true;
+		Managers.FamilyData.child.bCommunication = (Managers.FamilyData.child.communicationDate.Year < Managers.FamilyData.child.curDate.Year || (dt.Year == Managers.FamilyData.child.curDate.Year && dt.Month <= Managers.FamilyData.child.curDate.Month)) ? false : true;
 
 		// 용돈
 		dt = Managers.FamilyData.child.moneyDate.AddMonths(1);	
-		Managers.FamilyData.child.bPocketMoney = (Managers.FamilyData.child.moneyDate.Year < Managers.FamilyData.child.curDate.Year || dt.Month <= Managers.FamilyData.child.curDate.Month) ? false : true;
+		Managers.FamilyData.child.bPocketMoney = (Managers.FamilyData.child.moneyDate.Year < Managers.FamilyData.child.curDate.Year || (dt.Year == Managers.FamilyData.child.curDate.Year && dt.Month <= Managers.FamilyData.child.curDate.Month)) ? false : true;
 		
 		// 설교
 		dt = Managers.FamilyData.child.preachingDate.AddMonths(1);
-		Managers.FamilyData.child.bPreaching = (Managers.FamilyData.child.preachingDate.Year < Managers.FamilyData.child.curDate.Year || dt.Month <= Managers.FamilyData.child.curDate.Month) ? false : true;
+		Managers.FamilyData.child.bPreaching = (Managers.FamilyData.child.preachingDate.Year < Managers.FamilyData.child.curDate.Year || (dt.Year == Managers.FamilyData.child.curDate.Year && dt.Month <= Managers.FamilyData.child.curDate.Month)) ? false : true;
 		
 		// 좌담회
 		dt = Managers.FamilyData.child.manConnectionDate.AddMonths(1);
-		Managers.FamilyData.child.bManConnection = (Managers.FamilyData.child.manConnectionDate.Year < Managers.FamilyData.child.curDate.Year || dt.Month <= Managers.FamilyData.child.curDate.Month) ? false : true;
+		Managers.FamilyData.child.bManConnection = (Managers.FamilyData.child.manConnectionDate.Year < Managers.FamilyData.child.curDate.Year || (dt.Year == Managers.FamilyData.child.curDate.Year && dt.Month <= Managers.FamilyData.child.curDate.Month)) ? false : true;
 	}
 	
 	public void ParserScheduleRestMenu(revPacket packet)
