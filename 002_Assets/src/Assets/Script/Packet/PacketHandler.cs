@@ -190,7 +190,10 @@ public partial class PacketHandler : MonoBehaviour
 			entityPlayer.nHipType = revPck_CharacterStatusUpdate.dwHip;
 			entityPlayer.nHeight = revPck_CharacterStatusUpdate.dwHeight;
 			entityPlayer.nWeight = revPck_CharacterStatusUpdate.dwWeight;
-			Managers.FamilyData.child.ability.SetAbility(10, revPck_CharacterStatusUpdate.sStress);
+			if (EntityMgr.Instance.MySocketID == revPck_CharacterStatusUpdate.dwSID)
+			{
+				Managers.FamilyData.child.ability.SetAbility(10, revPck_CharacterStatusUpdate.sStress);
+			}
 		}
 		if (EntityMgr.Instance.MySocketID == revPck_CharacterStatusUpdate.dwSID)
 		{
@@ -492,13 +495,13 @@ public partial class PacketHandler : MonoBehaviour
 			MenuMgr.Check2MonthManTalkFlag();
 		}
 		DateTime dateTime = Managers.FamilyData.child.communicationDate.AddMonths(1);
-		Managers.FamilyData.child.bCommunication = (Managers.FamilyData.child.communicationDate.Year >= Managers.FamilyData.child.curDate.Year && dateTime.Month > Managers.FamilyData.child.curDate.Month);
+		Managers.FamilyData.child.bCommunication = (Managers.FamilyData.child.communicationDate.Year >= Managers.FamilyData.child.curDate.Year && dateTime.Year * 12 + dateTime.Month > Managers.FamilyData.child.curDate.Year * 12 + Managers.FamilyData.child.curDate.Month);
 		dateTime = Managers.FamilyData.child.moneyDate.AddMonths(1);
-		Managers.FamilyData.child.bPocketMoney = (Managers.FamilyData.child.moneyDate.Year >= Managers.FamilyData.child.curDate.Year && dateTime.Month > Managers.FamilyData.child.curDate.Month);
+		Managers.FamilyData.child.bPocketMoney = (Managers.FamilyData.child.moneyDate.Year >= Managers.FamilyData.child.curDate.Year && dateTime.Year * 12 + dateTime.Month > Managers.FamilyData.child.curDate.Year * 12 + Managers.FamilyData.child.curDate.Month);
 		dateTime = Managers.FamilyData.child.preachingDate.AddMonths(1);
-		Managers.FamilyData.child.bPreaching = (Managers.FamilyData.child.preachingDate.Year >= Managers.FamilyData.child.curDate.Year && dateTime.Month > Managers.FamilyData.child.curDate.Month);
+		Managers.FamilyData.child.bPreaching = (Managers.FamilyData.child.preachingDate.Year >= Managers.FamilyData.child.curDate.Year && dateTime.Year * 12 + dateTime.Month > Managers.FamilyData.child.curDate.Year * 12 + Managers.FamilyData.child.curDate.Month);
 		dateTime = Managers.FamilyData.child.manConnectionDate.AddMonths(1);
-		Managers.FamilyData.child.bManConnection = (Managers.FamilyData.child.manConnectionDate.Year >= Managers.FamilyData.child.curDate.Year && dateTime.Month > Managers.FamilyData.child.curDate.Month);
+		Managers.FamilyData.child.bManConnection = (Managers.FamilyData.child.manConnectionDate.Year >= Managers.FamilyData.child.curDate.Year && dateTime.Year * 12 + dateTime.Month > Managers.FamilyData.child.curDate.Year * 12 + Managers.FamilyData.child.curDate.Month);
 	}
 
 	public void ParserScheduleProgress(revPacket packet)
