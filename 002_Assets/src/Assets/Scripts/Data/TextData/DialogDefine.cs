@@ -149,8 +149,7 @@ public static class DialogDefine
             string type = GetDialogType(rec.szType);
             if (curType != type)
             {
-                if (!listDialogs.ContainsKey(curType))
-                    listDialogs.Add(curType, list);
+                StoreList(curType, list);
 				curType = type;
 				list = new List<Dialog>();					
             }
@@ -181,8 +180,7 @@ public static class DialogDefine
             string type = GetDialogType(rec.szType);
             if (curType != type)
             {
-                if (!listDialogs.ContainsKey(curType))
-                    listDialogs.Add(curType, list);
+                StoreList(curType, list);
 				curType = type;
 				list = new List<Dialog>();					
             }
@@ -200,8 +198,7 @@ public static class DialogDefine
             string type = GetDialogType(rec.szType);
             if (curType != type)
             {
-                if (!listDialogs.ContainsKey(curType))
-                    listDialogs.Add(curType, list);
+                StoreList(curType, list);
 				curType = type;
 				list = new List<Dialog>();					
             }
@@ -219,8 +216,7 @@ public static class DialogDefine
             string type = GetDialogType(rec.szType);
             if (curType != type)
             {
-                if (!listDialogs.ContainsKey(curType))
-                    listDialogs.Add(curType, list);
+                StoreList(curType, list);
 				curType = type;
 				list = new List<Dialog>();					
             }
@@ -238,8 +234,7 @@ public static class DialogDefine
             string type = GetDialogType(rec.szType);
             if (curType != type)
             {
-                if (!listDialogs.ContainsKey(curType))
-                    listDialogs.Add(curType, list);
+                StoreList(curType, list);
 				curType = type;
 				list = new List<Dialog>();					
             }
@@ -257,8 +252,7 @@ public static class DialogDefine
             string type = GetDialogType(rec.szType);
             if (curType != type)
             {
-                if (!listDialogs.ContainsKey(curType))
-                    listDialogs.Add(curType, list);
+                StoreList(curType, list);
 				curType = type;
 				list = new List<Dialog>();					
             }
@@ -292,8 +286,7 @@ public static class DialogDefine
             string type = GetDialogType(rec.szType);
             if (curType != type)
             {
-                if (!listDialogs.ContainsKey(curType))
-                    listDialogs.Add(curType, list);
+                StoreList(curType, list);
 				curType = type;
 				list = new List<Dialog>();					
             }
@@ -327,8 +320,7 @@ public static class DialogDefine
             string type = GetDialogType(rec.szType);
             if (curType != type)
             {
-                if (!listDialogs.ContainsKey(curType))
-                    listDialogs.Add(curType, list);
+                StoreList(curType, list);
 				curType = type;
 				list = new List<Dialog>();					
             }
@@ -362,8 +354,7 @@ public static class DialogDefine
             string type = GetDialogType(rec.szType);
             if (curType != type)
             {
-                if (!listDialogs.ContainsKey(curType))
-                    listDialogs.Add(curType, list);
+                StoreList(curType, list);
 				curType = type;
 				list = new List<Dialog>();					
             }
@@ -392,11 +383,20 @@ public static class DialogDefine
         Managers.table.m_tbl_PersonalDialog.Clear();
         Managers.table.m_tbl_PersonalDialog = null;
         
-		if(list.Count != 0 && !listDialogs.ContainsKey(curType))
+		if(list.Count != 0)
 		{
-            listDialogs.Add(curType, list);
+            StoreList(curType, list);
 		}
 	}
+
+    private static void StoreList(string type, List<Dialog> list)
+    {
+        List<Dialog> stored;
+        if (!listDialogs.TryGetValue(type, out stored))
+            listDialogs.Add(type, list);
+        else if (stored != list)
+            stored.AddRange(list);
+    }
 
     public static string GetDialogType(string strType)        
     {
