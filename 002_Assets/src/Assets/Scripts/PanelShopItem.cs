@@ -106,12 +106,13 @@ public class PanelShopItem : MonoBehaviour {
 	//==============================================
 	public void SetTapList(List<GameTableStruct.STORE_TABLE> tapList, UIEventListener.VoidDelegate onClick)
 	{
-		for (int i = 0; i < grid.transform.childCount; ++i)
+		for (int i = grid.transform.childCount - 1; i >= 0; --i)
         {
             if (grid.transform.GetChild(i).gameObject.activeSelf)
                 DestroyImmediate(grid.transform.GetChild(i).gameObject);
         }
         this.tapList.Clear();
+        items.Clear();
 
         this.tapList.AddRange(tapList);
 
