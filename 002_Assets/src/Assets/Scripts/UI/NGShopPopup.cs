@@ -166,6 +166,10 @@ public class NGShopPopup : MonoBehaviour {
 			AddMaxInvenSlot(eAddInvenSlotType.Gold);
 			break;
 			
+		case ePopupMode.MaxInven:
+			gameObject.SetActive(false);
+			break;
+			
 		case ePopupMode.SelectRubyRefill:
 			{
 				if(UIManager.Inst.ngStorage.gameObject.activeSelf == true)
@@ -319,8 +323,6 @@ public class NGShopPopup : MonoBehaviour {
 			// 확인 버튼 위치 보정
 			Vector3 p = btnOK.gameObject.transform.localPosition;
 			btnOK.gameObject.transform.localPosition = new Vector3(0, p.y, p.z);
-
-			gameObject.SetActive(false);
 			break;
 			
 		case ePopupMode.FatNotice:	// 과식금지!
