@@ -39,7 +39,7 @@ public class NGRankingItem : MonoBehaviour
 
 	void Update()
 	{
-		if(btnTiara.isEnabled == false) 
+		if(btnTiara.isEnabled == false && (friendData == null || friendData.bSendTiara == false || KakaoManager.GetRemainTime(friendData.dwSendTiaraTime + 3600) < 0)) 
 		{		
 			if(Time.time > btnTiaraClickTime + 5f)
 			{
