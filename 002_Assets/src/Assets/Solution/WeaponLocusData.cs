@@ -20,8 +20,8 @@ public class WeaponLocusData
 			if (v.Length < 7)
 				continue;
 			locusData[v[0]] = new Vector3[] {
-				new Vector3(float.Parse(v[1]), float.Parse(v[2]), float.Parse(v[3])),
-				new Vector3(float.Parse(v[4]), float.Parse(v[5]), float.Parse(v[6])) };
+				new Vector3(float.Parse(v[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(v[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(v[3], System.Globalization.CultureInfo.InvariantCulture)),
+				new Vector3(float.Parse(v[4], System.Globalization.CultureInfo.InvariantCulture), float.Parse(v[5], System.Globalization.CultureInfo.InvariantCulture), float.Parse(v[6], System.Globalization.CultureInfo.InvariantCulture)) };
 		}
 	}
 }
