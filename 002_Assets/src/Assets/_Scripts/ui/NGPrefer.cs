@@ -44,7 +44,7 @@ public class NGPrefer : MonoBehaviour {
 		case "Texture3": delta += 3; break;
 		}
 		nPos[bIsGirl?1:0] += delta;
-		nPos[bIsGirl?1:0] %= mList.Count;
+		nPos[bIsGirl?1:0] %= (bIsGirl?gList.Count:mList.Count);
 		DataUpdate();
 	}
 	
@@ -87,7 +87,7 @@ public class NGPrefer : MonoBehaviour {
 			Managers.Audio.PushButtonSnd();
 		
 		int n = bIsGirl?1:0;
-		if( nPos[n] >= mList.Count-1 )
+		if( nPos[n] >= (bIsGirl?gList.Count:mList.Count)-1 )
 			nPos[n] = 0;
 		else
 			nPos[n]++;
