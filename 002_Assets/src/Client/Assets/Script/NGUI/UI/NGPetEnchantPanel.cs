@@ -291,7 +291,15 @@ public class NGPetEnchantPanel : MonoBehaviour
 		if (ngPetSrc != null)
 		{
 			GameTableStruct.PETUPGRADE_TABLE data = null;
-			if (Managers.table.m_tbl_PetUpgrade.TryGetValue(ngPetSrc.nEnchant + 1, out data))
+			foreach (GameTableStruct.PETUPGRADE_TABLE petUpgrade in Managers.table.m_tbl_PetUpgrade.Values)
+			{
+				if (ngPetSrc.dwIndex == (long)petUpgrade.dwPetID &&
+					ngPetSrc.nEnchant + 1 == petUpgrade.bUpgradeValue)
+				{
+					data = petUpgrade;
+				}
+			}
+			if (data != null)
 			{
 				money = data.wUpgradeMoney;
 			}
