@@ -167,7 +167,7 @@ public class PetContainer
 			}
 		}
 
-        if (dicPetInfo[slot] != null)
+        if (dicPetInfo.ContainsKey(slot) && dicPetInfo[slot] != null)
         {
             if (dicPetInfo[slot].petObj)
             {
