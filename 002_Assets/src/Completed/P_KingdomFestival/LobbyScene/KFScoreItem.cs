@@ -41,6 +41,8 @@ public class KFScoreItem : MonoBehaviour
     {
         yield return new WaitForSeconds(0.5f);
 
+        viewCameraTf = viewCamera.transform;
+
         if (Mathf.Abs(transform.position.y - 55f - (viewCameraTf.position.y)) <= viewSize)
         {
             if (KakaoManager.Instance.dicProfileImg.ContainsKey(friendData.szUserID))
