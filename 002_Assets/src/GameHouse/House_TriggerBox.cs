@@ -20,6 +20,9 @@ public class House_TriggerBox : MonoBehaviour
 		else
 			myself = EntityMgr.Instance.GetEntityMySelf();
 		
+		if (myself == null || myself.m_Collider != collider)
+			return;
+		
 		bOutside = !bOutside;
 		
 		if (bOutside == true)
