@@ -28,22 +28,22 @@ public class revPacket  {
 		compressSize = ReadWORD();
 		originalSize = ReadWORD();		
 				
-		byte[] resultBuffer = new byte[originalSize];
+		byte[] resultBuffer = new byte[(ushort)originalSize];
 		if(compressSize == 0) {
 			Managers.DebugLog("compress size 0");
-			System.Buffer.BlockCopy( packetBuffer, readPos, resultBuffer, 0, originalSize);
-			readPos += originalSize;
+			System.Buffer.BlockCopy( packetBuffer, readPos, resultBuffer, 0, (ushort)originalSize);
+			readPos += (ushort)originalSize;
 		} else {
-			byte[] originalBuffer = new byte[compressSize];
-			System.Buffer.BlockCopy( packetBuffer, readPos, originalBuffer, 0, compressSize);
-			readPos += compressSize;
+			byte[] originalBuffer = new byte[(ushort)compressSize];
+			System.Buffer.BlockCopy( packetBuffer, readPos, originalBuffer, 0, (ushort)compressSize);
+			readPos += (ushort)compressSize;
 			
 			resultBuffer = CLZF.Decompress(originalBuffer);
 		}
 
 		int idx = 0;
 		while(idx < resultBuffer.Length) {
-			byte[] buffer = new byte[System.BitConverter.ToInt16(resultBuffer, idx)];
+			byte[] buffer = new byte[System.BitConverter.ToUInt16(resultBuffer, idx)];
 			idx += 2;
 			System.Buffer.BlockCopy( resultBuffer, idx, buffer, 0, buffer.Length);
 			idx += buffer.Length;
