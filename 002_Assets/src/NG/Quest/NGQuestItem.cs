@@ -113,7 +113,7 @@ public class NGQuestItem : MonoBehaviour
             {
                 SetReweadType(_data.rewardData[0].byDropType);
                 labelRewardItem.text = _data.rewardData[0].wDropQuantity.ToString();
-                if (_data.byRewordType == (byte)eQUEST_REWARD_TYPE.Item)
+                if (_data.rewardData[0].byDropType == (byte)eQUEST_REWARD_TYPE.Item)
                 {
                     if (textureItem != null)
                     {
@@ -124,9 +124,9 @@ public class NGQuestItem : MonoBehaviour
                         labelRewardItem.text = purpose;
                     }
                 }
-                else if (_data.byRewordType == (byte)eQUEST_REWARD_TYPE.Abl)
+                else if (_data.rewardData[0].byDropType == (byte)eQUEST_REWARD_TYPE.Abl)
                 {
-                    labelRewardItem.text = Ability.GetAbilityString((int)_data.dwRewordIdx) + " " + _data.dwRewordCnt;
+                    labelRewardItem.text = Ability.GetAbilityString((int)_data.rewardData[0].dwDropValue) + " " + _data.rewardData[0].wDropQuantity;
                 }
             }
             else
