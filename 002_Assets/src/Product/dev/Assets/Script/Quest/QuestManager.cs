@@ -1519,7 +1519,7 @@ public class QuestManager
             if (_info.Value.bQuestType == 5)
             {
                 if (completedQuestDataList.Contains(_info.Key))
-                    return;
+                    continue;
                 
                 int current = 0;
                 int cnt = 0;
