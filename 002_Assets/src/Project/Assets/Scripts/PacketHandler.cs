@@ -22,8 +22,10 @@ public partial class PacketHandler : MonoBehaviour
             {
                 if (s_name == "GameFestival")
                 {
-                    GameBattle Inst_Battle = (GameBattle)(GameObject.Find("GameBattle").GetComponent(typeof(GameBattle)));
-                    Inst_Battle.ParserBattleEnd(pck.byResult);
+                    GameObject inst_Battle = GameObject.Find("GameBattle");
+                    GameBattle Inst_Battle = inst_Battle != null ? (GameBattle)(inst_Battle.GetComponent(typeof(GameBattle))) : null;
+                    if (Inst_Battle != null)
+                        Inst_Battle.ParserBattleEnd(pck.byResult);
                     if (UIManager.Inst.ngFestival)
                     {
                         UIManager.Inst.ngFestival.ParserFestivalBattleEnd(pck.byResult);
@@ -70,8 +72,10 @@ public partial class PacketHandler : MonoBehaviour
                 }
                 else if (s_name == "GameFestival")
                 {
-                    GameBattle Inst_Battle = (GameBattle)(GameObject.Find("GameBattle").GetComponent(typeof(GameBattle)));
-                    Inst_Battle.ParserBattleItemUse(pck);
+                    GameObject inst_Battle = GameObject.Find("GameBattle");
+                    GameBattle Inst_Battle = inst_Battle != null ? (GameBattle)(inst_Battle.GetComponent(typeof(GameBattle))) : null;
+                    if (Inst_Battle != null)
+                        Inst_Battle.ParserBattleItemUse(pck);
                 }
             }
         }
@@ -101,8 +105,10 @@ public partial class PacketHandler : MonoBehaviour
                 }
                 else if (s_name == "GameFestival")
                 {
-                    GameBattle Inst_Battle = (GameBattle)(GameObject.Find("GameBattle").GetComponent(typeof(GameBattle)));
-                    Inst_Battle.ParserBattleAction(pck, AttackType);
+                    GameObject inst_Battle = GameObject.Find("GameBattle");
+                    GameBattle Inst_Battle = inst_Battle != null ? (GameBattle)(inst_Battle.GetComponent(typeof(GameBattle))) : null;
+                    if (Inst_Battle != null)
+                        Inst_Battle.ParserBattleAction(pck, AttackType);
                 }
             }
         }
