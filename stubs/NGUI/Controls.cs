@@ -322,10 +322,12 @@ public class UIProgressBar : UIWidgetContainer
 {
 	public static UIProgressBar current;
 	[SerializeField] protected UIWidget mFG;
+	[SerializeField] protected UIWidget mBG;
 	[SerializeField] protected float mValue = 1f;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	public UIWidget foregroundWidget { get { return mFG; } set { mFG = value; } }
+	public UIWidget backgroundWidget { get { return mBG; } set { mBG = value; } }
 
 	public float value
 	{

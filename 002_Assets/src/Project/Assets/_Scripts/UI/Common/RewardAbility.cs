@@ -77,6 +77,6 @@ public class RewardAbility : MonoBehaviour
         int max, min;
         NGEstimate.AbilityMax(abilityType, out max, out min);
         slider.value = ((float)nValue / (float)max);
-        sliderThumb.width = (int)(nDelta / (float)max);
+        sliderThumb.width = (int)(Mathf.Abs(nDelta) / (float)max * slider.backgroundWidget.width);
     }
 }
