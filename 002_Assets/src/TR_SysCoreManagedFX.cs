@@ -243,7 +243,7 @@ public class TR_SysCoreManagedFX
 				fx.targetEntity = _fx.OwnerEntity.m_OwnerFSM.TargetFSM.OwnerEntity;
 			}
 			fx.targetOffset = ((TR_MISSILE)_fx).TargetOffset;
-			if (_fx.UseTargetPos)
+			if (_fx.UseTargetPos && _fx.OwnerEntity.m_OwnerFSM.TargetFSM != null)
 			{
                 fx.targetPos = _fx.OwnerEntity.m_OwnerFSM.TargetFSM.OwnerEntity.entityGO.transform.position + fx.targetOffset;
 			}
@@ -702,7 +702,7 @@ public class TR_SysCoreManagedFX
 
                 foreach (ParticleSystem ps in effectParticleSystems)
                 {
-                    ParticleSystem.Particle[] particleArr = new ParticleSystem.Particle[10];
+                    ParticleSystem.Particle[] particleArr = new ParticleSystem.Particle[ps.particleCount];
                     int totalParticle = ps.GetParticles(particleArr);
 
                     for (int i = 0; i < totalParticle; i++)
@@ -710,7 +710,7 @@ public class TR_SysCoreManagedFX
                         if (bScaleInit == false)
                         {
                             particleArr[i].size *= tr.localScale.x;
-                            fxScaleList.Add(ps.name + i.ToString(), particleArr[i].size);
+                            fxScaleList[ps.name + i.ToString()] = particleArr[i].size;
                         }
                         else
                         {
