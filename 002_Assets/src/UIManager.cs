@@ -377,6 +377,8 @@ public class UIManager : MonoBehaviour
 
 	private static LoadDone funcLoadDone;
 
+	private static bool skipPanelDepth;
+
 	public bool bShowUI;
 
 	private bool uiDialogActive;
@@ -1101,7 +1103,9 @@ public class UIManager : MonoBehaviour
 	{
 		if (dicLoadedUI.ContainsKey(name) && dicLoadedUI[name] != null)
 		{
+			skipPanelDepth = true;
 			SetUIProperties(dicLoadedUI[name], name);
+			skipPanelDepth = false;
 		}
 		else if (Application.platform == RuntimePlatform.WindowsEditor)
 		{
@@ -1702,7 +1706,7 @@ public class UIManager : MonoBehaviour
 
 	public static void SetPanelDepth(GameObject go, NGType ngType)
 	{
-		if (ngType > NGType.TYPE_END)
+		if (ngType > NGType.TYPE_END || skipPanelDepth)
 		{
 			return;
 		}
