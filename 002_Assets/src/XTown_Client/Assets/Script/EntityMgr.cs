@@ -544,7 +544,7 @@ public class EntityMgr : MonoBehaviour
 	public	void	SetChat(int sid, string strChat)
 	{
 		if (Mgr.ContainsKey(sid))
-			Mgr[sid].SetChat(skin.box, strChat);
+			Mgr[sid].SetChat(skin != null ? skin.box : new GUIStyle(), strChat);
 	}
 	
 	#region	MouseOverEntity
