@@ -69,6 +69,9 @@ public class NGFriendMenu : MonoBehaviour
 		if (Managers.Audio != null)
 			Managers.Audio.PushButtonSnd();
 
+		if (friendData == null)
+			return;
+
 		Managers.FamilyData.szPresentAccount = friendData.szUserID;
 		Managers.FamilyData.szPresentUserName = friendData.familyName;
 		
