@@ -138,7 +138,7 @@ public class InvenItem : MonoBehaviour {
 		}
 		else {
 			if(labelItemCount != null) {
-				labelItemCount.text = _item.sItemCount.ToString();
+				labelItemCount.text = (_item.sItemCount - count).ToString();
 			}
 		}
 		SetNew(false);
