@@ -410,6 +410,7 @@ public class EnvHouseCommon
 	public static void UpdateFurnitureEffect()
 	{
 		fxList.Clear();
+		s_CurrentSlot = 0;
 		if (!Managers.FriendRoomData.bIsFrienRoom)
 		{
 			GameTableStruct.ITEM_TABLE itemTable = null;
