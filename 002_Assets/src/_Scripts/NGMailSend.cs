@@ -67,7 +67,7 @@ public class NGMailSend : MonoBehaviour
 
 		if( Managers.FamilyData.dwMailCount > 0 )
 		{
-			Managers.Packet.sendSendLetter( To_sid, labelTo.text, inputMessage.value );
+			Managers.Packet.sendSendLetter( To_sid, labelTo.text.Substring(4), inputMessage.value );
 			NGMessageBox.Inst.Open(string.Empty, labelTo.text + "님에게 메세지를 전송 하였습니다.\n\n   하루에 10개의 메시지를 무료로 전송\n 할 수 있습니다.\n    이후에는 루비가 소모 됩니다." , 
 			                                NGMessageBox.eMessageBoxType.okey, null );
 		}
@@ -80,7 +80,7 @@ public class NGMailSend : MonoBehaviour
 							{
 								if( Managers.FamilyData.ruby > 0 )
 								{
-									Managers.Packet.sendSendLetter( To_sid, labelTo.text, inputMessage.value );
+									Managers.Packet.sendSendLetter( To_sid, labelTo.text.Substring(4), inputMessage.value );
 									NGMessageBox.Inst.Open(string.Empty, labelTo.text + "님에게 메세지를 전송 하였습니다.\n\n   하루에 10개의 메시지를 무료로 전송\n 할 수 있습니다.\n    이후에는 루비가 소모 됩니다." , 
 													NGMessageBox.eMessageBoxType.okey, null );
 								}
