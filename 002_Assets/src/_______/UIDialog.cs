@@ -567,6 +567,7 @@ public class UIDialog : MonoBehaviour
 				uv = TableHelper.GetAtlasInfo(bgPath[bgPath.Length - 1], false);
 			}
 
+			DialogDataType bgType = dialog[curIndex].datatype;
 			AssetBundleManager.ObjectLoader.LoadObject(atlasName + "_png", delegate(object res, object param)
 			{
 				Texture2D texture = res as Texture2D;
@@ -574,7 +575,10 @@ public class UIDialog : MonoBehaviour
 				{
 					UIManager.Inst.ngDialog.SetTexBG(texture, uv);
 				}
-				NextData();
+				if (bgType != DialogDataType.FadeOut)
+				{
+					NextData();
+				}
 			}, null);
 			return;
 		}
