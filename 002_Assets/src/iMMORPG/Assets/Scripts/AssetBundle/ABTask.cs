@@ -176,6 +176,12 @@ public class ABSceneTask : ABTaskBase
             case SceneLoadState.eLoadALL:
             #region LoadAll
             {
+                if (!m_CachedWWW.isDone)
+                {
+                    curDownloadPercent = m_CachedWWW.progress;
+                    m_State = ABTaskRet.eDownLoading;
+                    return m_State;
+                }
                 fStartTime = Time.realtimeSinceStartup;
                 m_SceneLoadState = SceneLoadState.eLoadLevel;
                 m_CachedWWW.assetBundle.LoadAll();
