@@ -806,7 +806,10 @@ public partial class PacketHandler : MonoBehaviour
 			switch(Managers.Procedure.CurrentState.name)
 			{
 				case "GameFestival":
-				GameBattle GBcomponent = (GameBattle)(GameObject.Find("GameBattle")
+				GameObject goBattle = GameObject.Find("GameBattle");
+				if (goBattle == null)
+					break;
+				GameBattle GBcomponent = (GameBattle)(goBattle
 					.GetComponent(typeof(GameBattle)));
 				GBcomponent.ResetBattle();
 				GBcomponent.ParserBattleStart(pck);

@@ -26,7 +26,10 @@ public partial class PacketHandler : MonoBehaviour {
                 ((GameFieldBattle)((object)currentComponent)).parserItemDropResult(pck);
                 break;
             case "GameFestival":
-                GameBattle GameBattle = (GameBattle)GameObject.Find("GameBattle").GetComponent(typeof(GameBattle));
+                GameObject goBattle = GameObject.Find("GameBattle");
+                if (goBattle == null)
+                    break;
+                GameBattle GameBattle = (GameBattle)goBattle.GetComponent(typeof(GameBattle));
                 GameBattle.parserItemDropResult(pck);
                 break;
             }
@@ -59,7 +62,10 @@ public partial class PacketHandler : MonoBehaviour {
                 ((GameRoom)((object)currentComponent)).parserItemUse(pck);
                 break;
             case "GameFestival":
-                GameBattle GameBattle = (GameBattle)GameObject.Find("GameBattle").GetComponent(typeof(GameBattle));
+                GameObject goBattle = GameObject.Find("GameBattle");
+                if (goBattle == null)
+                    break;
+                GameBattle GameBattle = (GameBattle)goBattle.GetComponent(typeof(GameBattle));
                 GameBattle.parserItemUse(pck);
                 break;
             }
