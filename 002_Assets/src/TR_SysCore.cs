@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public static class TR_SysCore
 {
@@ -6,6 +7,6 @@ public static class TR_SysCore
 	public static Vector3 strTovec3(string str)
 	{
 		string[] v = str.Trim('(', ')', ' ').Split(',');
-		return new Vector3(float.Parse(v[0]), float.Parse(v[1]), float.Parse(v[2]));
+		return new Vector3(float.Parse(v[0], CultureInfo.InvariantCulture), float.Parse(v[1], CultureInfo.InvariantCulture), float.Parse(v[2], CultureInfo.InvariantCulture));
 	}
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class TR_SysCoreManagedFX
 {
@@ -93,11 +94,11 @@ public class TR_SysCoreManagedFX
 			}
 			else if (commands[i].StartsWith("pt"))
 			{
-				temp.PlayTime = float.Parse(commands[i].Substring(2));
+				temp.PlayTime = float.Parse(commands[i].Substring(2), CultureInfo.InvariantCulture);
 			}
 			else if (commands[i].StartsWith("cd"))
 			{
-				temp.CamDist = float.Parse(commands[i].Substring(2));
+				temp.CamDist = float.Parse(commands[i].Substring(2), CultureInfo.InvariantCulture);
 			}
 			else if (commands[i].StartsWith("ul"))
 			{
@@ -157,7 +158,7 @@ public class TR_SysCoreManagedFX
             }
 			else if (commands[i].StartsWith("sc"))
 			{
-				temp.fFxScale = float.Parse(commands[i].Substring(2));
+				temp.fFxScale = float.Parse(commands[i].Substring(2), CultureInfo.InvariantCulture);
 			}
             else if (commands[i].StartsWith("mut"))
             {
@@ -169,7 +170,7 @@ public class TR_SysCoreManagedFX
 			}
 			else if (commands[i].StartsWith("ms"))
 			{
-                ((TR_MISSILE)temp).Speed = float.Parse(commands[i].Substring(2));
+                ((TR_MISSILE)temp).Speed = float.Parse(commands[i].Substring(2), CultureInfo.InvariantCulture);
 			}
 			else if (commands[i].StartsWith("mhf"))
 			{
@@ -181,11 +182,11 @@ public class TR_SysCoreManagedFX
 			}
 			else if (commands[i].StartsWith("mhd"))
 			{
-				((TR_MISSILE)temp).FireHitDist = float.Parse(commands[i].Substring(3));
+				((TR_MISSILE)temp).FireHitDist = float.Parse(commands[i].Substring(3), CultureInfo.InvariantCulture);
 			}
 			else if (commands[i].StartsWith("rs"))
 			{
-				((TR_MISSILE)temp).RotateSpeed = float.Parse(commands[i].Substring(2));
+				((TR_MISSILE)temp).RotateSpeed = float.Parse(commands[i].Substring(2), CultureInfo.InvariantCulture);
 			}
 
 			else if (commands[i].StartsWith("hf"))

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 // 튜토리얼 진행: 단계별 대사, 대사의 Tutorial/.. 함수, 안내 커서(TutorialStep09)
 // 단계: nTutorialStep 은 진행 중인 단계(1..LAST_STEP), 서버의 byTutorialStep 은 끝낸 단계 수 (LAST_STEP 이면 튜토리얼 끝)
@@ -67,7 +68,7 @@ public class NGTutorial : MonoBehaviour
 				target.SetActive(true);
 				Vector3 pos = target.transform.localPosition;
 				if (args.Length > 5)
-					pos = new Vector3(float.Parse(args[3]), float.Parse(args[4]), float.Parse(args[5]));
+					pos = new Vector3(float.Parse(args[3], CultureInfo.InvariantCulture), float.Parse(args[4], CultureInfo.InvariantCulture), float.Parse(args[5], CultureInfo.InvariantCulture));
 				step09.CursorMove(pos);
 				return;
 			}

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Xml.Serialization;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class NGCredit : MonoBehaviour 
 {
@@ -27,7 +28,7 @@ public class NGCredit : MonoBehaviour
 			set 
 			{ 
 				string[] split = value.Split(','); 
-				_color = new Color( Convert.ToSingle(split[0]), Convert.ToSingle(split[1]), Convert.ToSingle(split[2]), Convert.ToSingle(split[3]) );
+				_color = new Color( Convert.ToSingle(split[0], CultureInfo.InvariantCulture), Convert.ToSingle(split[1], CultureInfo.InvariantCulture), Convert.ToSingle(split[2], CultureInfo.InvariantCulture), Convert.ToSingle(split[3], CultureInfo.InvariantCulture) );
 			} 
 		}
 		Color _color;
