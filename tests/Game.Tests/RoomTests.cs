@@ -296,7 +296,8 @@ public class RoomTests : GameTest
 	[Fact]
 	public void PocketMoneyIsGivenFromTheFamilysGoldAndRefusedWithout()
 	{
-		EnterRoom(dataDir, a => { a.info.childAge = 12; a.state.arState4[9] = 60; });
+		EnterRoom(dataDir, a => { a.info.childAge = 12; a.state.arState4[9] = 60; a.dayIndex = 251; a.info.nMoneyDate = 241; });
+		Assert.True(Managers.FamilyData.child.bPocketMoney);		// given on the 1st of December: on the 11th it counts as given
 		int gold = Managers.FamilyData.gold;
 		Managers.FamilyData.gold = 100;
 		Managers.uiDialog.SetDialog("Communion_PocketMoney");

@@ -46,6 +46,7 @@ public class ScheduleTests : GameTest
 		Assert.True(Until(() => a.rewardOffer != null, 120f));
 		int[] box = a.rewardOffer[0];
 		Assert.True(MonthEnd());
+		Assert.Equal((int)UIManager.NGType.ScheduleResult * 1000, UIManager.Inst.ngScheduleResult.GetComponent<UIPanel>().depth);	// laid over the others once, however often the schedule is entered
 		// dance: grace +10, charm +5, stamina -5, stress +12; school goes well on 88% of its days (her stress 12): 9 days of
 		// intelligence +10, stamina -3; the farm job asks stamina 50 / strength 30 and she has 22 / 20 (44% and 66%: 6 days
 		// of 10 go well), so stamina and strength +5*6/10, grace -2

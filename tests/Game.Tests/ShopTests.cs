@@ -175,6 +175,15 @@ public class ShopTests : GameTest
 		Assert.Equal(new[] { 33, 0 }, new[] { (int)a.info.byMaxInvenSlot, a.info.dwRuby });
 		Assert.Equal("0/34", Text("Storage(Clone)/Top/Bag"));
 		Assert.NotNull(Player.Find("Storage(Clone)/Inven/Grid/033"));
+
+		a.info.byMaxInvenSlot = 199;		// at its limit the bag grows no more, and the popup says so
+		a.info.byTutorialStep = GameServer.TutorialLastStep;
+		Relaunch(dataDir);
+		Player.Click("RoomMenu(Clone)/Storage");
+		Player.Click("Storage(Clone)/Top/Bag");
+		Player.Click("ShopPopup(Clone)/MaxInven/OK");
+		Assert.True(Shown("ShopPopup(Clone)/MaxInven/Message"));
+		Assert.Equal(GameText(1116), Text("ShopPopup(Clone)/MaxInven/Message"));
 	}
 
 	// A random box (the random wallpaper, DropItem 1009001 or 1009002) bought with an option chosen: the wheel turns to

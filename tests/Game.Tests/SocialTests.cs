@@ -624,5 +624,7 @@ public class SocialTests : GameTest
 		Assert.True(Until(() => Managers.FriendRoomData.friendChildData.name != "" && Managers.FriendRoomData.friendMyself != null));
 		Assert.Equal("소피아", Managers.FriendRoomData.friendChildData.name);
 		Assert.Equal(12, Managers.FriendRoomData.friendChildData.age);
+		Assert.True(Until(UIManager.Inst.ngEventFade.IsEnd, 5f));
+		Assert.Equal(TableHelper.HoroscopeName(new DateTime(1200, 5, 20)), Label("Status_Anchor(Clone)/Friend/labelStar"));	// her birthday, not today
 	}
 }
