@@ -762,17 +762,17 @@ public class UIManager : MonoBehaviour
 
 	public bool LoadLogin()
 	{
-		UnityEngine.Object @object = Resources.Load("Data/Loader/NGPrefab/NGLogin");
-		if (@object != null)
+		UnityEngine.Object prefab = Resources.Load("Data/Loader/NGPrefab/NGLogin");
+		if (prefab != null)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(@object) as GameObject;
-			gameObject.transform.parent = camTransform;
-			Inst.ngLogin = gameObject.GetComponent<NGLogin>();
+			GameObject go = UnityEngine.Object.Instantiate(prefab) as GameObject;
+			go.transform.parent = camTransform;
+			Inst.ngLogin = go.GetComponent<NGLogin>();
 			if (Inst.ngLogin != null)
 			{
 				Inst.ngLogin.StartLogin();
 			}
-			SetAnchorCamera(gameObject);
+			SetAnchorCamera(go);
 			return true;
 		}
 		return false;
@@ -780,17 +780,17 @@ public class UIManager : MonoBehaviour
 
 	public bool LoadIntro()
 	{
-		UnityEngine.Object @object = Resources.Load("Data/Loader/NGPrefab/NGIntro");
-		if (@object != null)
+		UnityEngine.Object prefab = Resources.Load("Data/Loader/NGPrefab/NGIntro");
+		if (prefab != null)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(@object) as GameObject;
-			gameObject.transform.parent = camTransform;
-			Inst.ngIntro = gameObject.GetComponent<NGIntro>();
+			GameObject go = UnityEngine.Object.Instantiate(prefab) as GameObject;
+			go.transform.parent = camTransform;
+			Inst.ngIntro = go.GetComponent<NGIntro>();
 			if (Inst.ngIntro != null)
 			{
 				Inst.ngIntro.StartIntro();
 			}
-			SetAnchorCamera(gameObject);
+			SetAnchorCamera(go);
 			return true;
 		}
 		return false;
@@ -798,17 +798,17 @@ public class UIManager : MonoBehaviour
 
 	public bool LoadIntroMarketing()
 	{
-		UnityEngine.Object @object = Resources.Load("Data/Loader/NGPrefab/NGIntroMarketing");
-		if (@object != null)
+		UnityEngine.Object prefab = Resources.Load("Data/Loader/NGPrefab/NGIntroMarketing");
+		if (prefab != null)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(@object) as GameObject;
-			gameObject.transform.parent = camTransform;
-			Inst.ngIntroMarketing = gameObject.GetComponent<NGIntroMarketing>();
+			GameObject go = UnityEngine.Object.Instantiate(prefab) as GameObject;
+			go.transform.parent = camTransform;
+			Inst.ngIntroMarketing = go.GetComponent<NGIntroMarketing>();
 			if (Inst.ngIntroMarketing != null)
 			{
 				Inst.ngIntroMarketing.StartIntroMarketing();
 			}
-			gameObject.SetActive(false);
+			go.SetActive(false);
 			return true;
 		}
 		return false;
@@ -816,17 +816,17 @@ public class UIManager : MonoBehaviour
 
 	public bool LoadPrologueManager()
 	{
-		UnityEngine.Object @object = Resources.Load("Data/Loader/NGPrefab/Panel_Prologue_New");
-		if (@object != null)
+		UnityEngine.Object prefab = Resources.Load("Data/Loader/NGPrefab/Panel_Prologue_New");
+		if (prefab != null)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(@object) as GameObject;
-			gameObject.transform.parent = camTransform;
-			Inst.ngPrologueManager = gameObject.GetComponent<NGPrologueManager>();
+			GameObject go = UnityEngine.Object.Instantiate(prefab) as GameObject;
+			go.transform.parent = camTransform;
+			Inst.ngPrologueManager = go.GetComponent<NGPrologueManager>();
 			if (Inst.ngPrologueManager != null)
 			{
 				Inst.ngPrologueManager.StartPrologue();
 			}
-			SetAnchorCamera(gameObject);
+			SetAnchorCamera(go);
 			return true;
 		}
 		return false;
@@ -1112,8 +1112,8 @@ public class UIManager : MonoBehaviour
 			string text = bundleBaseDir + name;
 			if (text.IndexOf('/') != -1)
 			{
-				UnityEngine.Object @object = Resources.Load(text, typeof(GameObject));
-				GameObject go = UnityEngine.Object.Instantiate(@object) as GameObject;
+				UnityEngine.Object prefab = Resources.Load(text, typeof(GameObject));
+				GameObject go = UnityEngine.Object.Instantiate(prefab) as GameObject;
 				SetUIProperties(go, name);
 			}
 		}
@@ -1695,11 +1695,8 @@ public class UIManager : MonoBehaviour
 
 	public static void SetAnchorCamera(GameObject go)
 	{
-		UIAnchor[] componentsInChildren = go.GetComponentsInChildren<UIAnchor>(true);
-		UIAnchor[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		foreach (UIAnchor uIAnchor in go.GetComponentsInChildren<UIAnchor>(true))
 		{
-			UIAnchor uIAnchor = array[i];
 			uIAnchor.uiCamera = Inst.uiCamera.camera;
 		}
 	}
@@ -1710,11 +1707,8 @@ public class UIManager : MonoBehaviour
 		{
 			return;
 		}
-		UIPanel[] componentsInChildren = go.GetComponentsInChildren<UIPanel>(true);
-		UIPanel[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		foreach (UIPanel uIPanel in go.GetComponentsInChildren<UIPanel>(true))
 		{
-			UIPanel uIPanel = array[i];
 			uIPanel.depth += (int)ngType * 1000;
 		}
 	}
