@@ -1695,9 +1695,9 @@ public class UIManager : MonoBehaviour
 
 	public static void SetAnchorCamera(GameObject go)
 	{
-		foreach (UIAnchor uIAnchor in go.GetComponentsInChildren<UIAnchor>(true))
+		foreach (UIAnchor anchor in go.GetComponentsInChildren<UIAnchor>(true))
 		{
-			uIAnchor.uiCamera = Inst.uiCamera.camera;
+			anchor.uiCamera = Inst.uiCamera.camera;
 		}
 	}
 
@@ -1707,9 +1707,9 @@ public class UIManager : MonoBehaviour
 		{
 			return;
 		}
-		foreach (UIPanel uIPanel in go.GetComponentsInChildren<UIPanel>(true))
+		foreach (UIPanel panel in go.GetComponentsInChildren<UIPanel>(true))
 		{
-			uIPanel.depth += (int)ngType * 1000;
+			panel.depth += (int)ngType * 1000;
 		}
 	}
 
