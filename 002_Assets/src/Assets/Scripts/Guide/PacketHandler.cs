@@ -17,13 +17,13 @@ public partial class PacketHandler : MonoBehaviour {
         if (currentComponent != null) {
             switch (Managers.Procedure.CurrentState.name) {
             case "GameField":
-                ((GameField)((object)currentComponent)).parserItemDropResult(pck);
+                ((GameField)currentComponent).parserItemDropResult(pck);
                 break;
             case "GameBattle":
-                ((GameBattle)((object)currentComponent)).parserItemDropResult(pck);
+                ((GameBattle)currentComponent).parserItemDropResult(pck);
                 break;
             case "GameFieldBattle":
-                ((GameFieldBattle)((object)currentComponent)).parserItemDropResult(pck);
+                ((GameFieldBattle)currentComponent).parserItemDropResult(pck);
                 break;
             case "GameFestival":
                 GameObject goBattle = GameObject.Find("GameBattle");
@@ -50,16 +50,16 @@ public partial class PacketHandler : MonoBehaviour {
         if (currentComponent != null) {
             switch (Managers.Procedure.CurrentState.name) {
             case "GameBattle":
-                ((GameBattle)((object)currentComponent)).parserItemUse(pck);
+                ((GameBattle)currentComponent).parserItemUse(pck);
                 break;
             case "GameField":
-                ((GameField)((object)currentComponent)).parserItemUse(pck);
+                ((GameField)currentComponent).parserItemUse(pck);
                 break;
             case "GameFieldBattle":
-                ((GameFieldBattle)((object)currentComponent)).parserItemUse(pck);
+                ((GameFieldBattle)currentComponent).parserItemUse(pck);
                 break;
             case "GameRoom":
-                ((GameRoom)((object)currentComponent)).parserItemUse(pck);
+                ((GameRoom)currentComponent).parserItemUse(pck);
                 break;
             case "GameFestival":
                 GameObject goBattle = GameObject.Find("GameBattle");
