@@ -39,22 +39,22 @@ public class UIManagers
 
 	public T GetUI<T>() where T : UIWindow, new()
 	{
-		UIWindow uIWindow;
-		Type typeFromHandle = typeof(T);
-		if (this._dicUI.TryGetValue(typeFromHandle, out uIWindow))
+		UIWindow window;
+		Type type = typeof(T);
+		if (this._dicUI.TryGetValue(type, out window))
 		{
-			MethodInfo method = typeFromHandle.GetMethod("OnActive");
+			MethodInfo method = type.GetMethod("OnActive");
 			if (method != null)
 			{
-				object obj = method.Invoke(uIWindow, null);
+				method.Invoke(window, null);
 			}
 		}
 		else
 		{
-			uIWindow = (UIWindow)((T)((object)typeFromHandle.GetConstructor(new Type[]{typeof(int)}).Invoke(new object[]{this.GetNextWindowID()})));
-			this._dicUI[typeFromHandle] = uIWindow;
+			window = (UIWindow)type.GetConstructor(new Type[]{typeof(int)}).Invoke(new object[]{this.GetNextWindowID()});
+			this._dicUI[type] = window;
 		}
-		return uIWindow as T;
+		return window as T;
 	}
 
 	private int GetNextWindowID()
