@@ -209,14 +209,8 @@ public class MailItem : MonoBehaviour
 		}
 		this.labelTitle.text = title;
 		this.labelTime.text = KakaoManager.szRemainTime(letter.dwExpireTime);
-		TimeSpan timeSpan = new TimeSpan(0, (int)letter.dwExpireTime, 0);
-		this.labelTime.text = string.Concat(new object[]
-		{
-			timeSpan.Days,
-			"일 ",
-			timeSpan.Hours + ((timeSpan.Hours != 0) ? 0 : 1),
-			"시간"
-		});
+		TimeSpan timeSpan = new TimeSpan(0, letter.dwExpireTime, 0);
+		this.labelTime.text = timeSpan.Days + "일 " + (timeSpan.Hours + ((timeSpan.Hours != 0) ? 0 : 1)) + "시간";
 		base.Invoke("UpdateExpireTime", (float)((int)(letter.dwExpireTime * 60u % 3600u)));
 	}
 
@@ -228,16 +222,16 @@ public class MailItem : MonoBehaviour
 			if (this.letter.wType == 6 || this.letter.wType == 7)
 			{
 				NGMailSend mailSend = UIManager.Inst.ngMailSend;
-				int shopTab;
+				NGShop.eShopTab shopTab;
 				if (this.letter.wType == 6)
 				{
-					shopTab = 11;
+					shopTab = NGShop.eShopTab.GiftRuby;
 				}
 				else
 				{
-					shopTab = 10;
+					shopTab = NGShop.eShopTab.GiftTiara;
 				}
-				mailSend.ShowShop((NGShop.eShopTab)shopTab);
+				mailSend.ShowShop(shopTab);
 			}
 		}
 		UIManager.Inst.ngMail.DeleteLetter(this.letter.dwID);
@@ -245,15 +239,9 @@ public class MailItem : MonoBehaviour
 
 	public void UpdateExpireTime()
 	{
-		this.letter.dwExpireTime = Mathf.Clamp((int)this.letter.dwExpireTime - 60, 0, (int)this.letter.dwExpireTime);
-		TimeSpan timeSpan = new TimeSpan(0, (int)this.letter.dwExpireTime, 0);
-		this.labelTime.text = string.Concat(new object[]
-		{
-			timeSpan.Days,
-			"일 ",
-			timeSpan.Hours + ((timeSpan.Hours != 0) ? 0 : 1),
-			"시간"
-		});
+		this.letter.dwExpireTime = Mathf.Clamp(this.letter.dwExpireTime - 60, 0, this.letter.dwExpireTime);
+		TimeSpan timeSpan = new TimeSpan(0, this.letter.dwExpireTime, 0);
+		this.labelTime.text = timeSpan.Days + "일 " + (timeSpan.Hours + ((timeSpan.Hours != 0) ? 0 : 1)) + "시간";
 		if (this.letter.dwExpireTime != 0u)
 		{
 			base.Invoke("UpdateExpireTime", 3600f);
