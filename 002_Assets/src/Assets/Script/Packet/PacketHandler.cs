@@ -20,27 +20,7 @@ public partial class PacketHandler : MonoBehaviour
 		sendPck_ItemChangeFace.nCustomLib = nCustomLib;
 		sendPck_ItemChangeFace.nFaceType = nFaceType;
 		this.SendPacket("sendItemChangeFace", 89, 27, sendPck_ItemChangeFace);
-		Managers.DebugLog(string.Concat(new object[]
-		{
-			"[ChangeFace]hairType : ",
-			byHairType,
-			", hairColor : ",
-			byHairColor,
-			", eyeColor : ",
-			byEyeColor,
-			", skinColor : ",
-			bySkinColor,
-			", nCustomEyeShadow : ",
-			nCustomEyeShadow,
-			", nCustomEyelashes : ",
-			nCustomEyelashes,
-			", nCustomBrush : ",
-			nCustomBrush,
-			", nCustomLib : ",
-			nCustomLib,
-			", nFaceType : ",
-			nFaceType
-		}));
+		Managers.DebugLog("[ChangeFace]hairType : " + byHairType + ", hairColor : " + byHairColor + ", eyeColor : " + byEyeColor + ", skinColor : " + bySkinColor + ", nCustomEyeShadow : " + nCustomEyeShadow + ", nCustomEyelashes : " + nCustomEyelashes + ", nCustomBrush : " + nCustomBrush + ", nCustomLib : " + nCustomLib + ", nFaceType : " + nFaceType);
 	}
 
 	public void sendItemChangeOption(short fromSlot, int fromItemID, byte toType, short toSlot, int toItemID)
@@ -51,19 +31,7 @@ public partial class PacketHandler : MonoBehaviour
 		sendPck_ItemChangeOption.toType = toType;
 		sendPck_ItemChangeOption.toSlot = toSlot;
 		sendPck_ItemChangeOption.toItemID = toItemID;
-		this.SendPacket("sendItemChangeOption" + string.Concat(new object[]
-		{
-			"fromItem : ",
-			fromSlot,
-			", ",
-			fromItemID,
-			" ToItem :",
-			toType,
-			", ",
-			toSlot,
-			", ",
-			toItemID
-		}), 89, 28, sendPck_ItemChangeOption);
+		this.SendPacket("sendItemChangeOption" + "fromItem : " + fromSlot + ", " + fromItemID + " ToItem :" + toType + ", " + toSlot + ", " + toItemID, 89, 28, sendPck_ItemChangeOption);
 	}
 
 	public void sendItemBuyGambleCoin()
