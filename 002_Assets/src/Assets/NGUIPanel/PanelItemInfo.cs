@@ -172,7 +172,7 @@ public class PanelItemInfo : MonoBehaviour {
 						uint discountPrice = _tblItem.dwBuyPrice;
 
 						float discountPercent = 0f;
-						discountPercent = (short)Managers.FamilyData.child.ability.GetAbility(75);
+						discountPercent = (short)Managers.FamilyData.child.ability.GetAbility(AbilityType.PersonalConnection);
 						discountPercent = (int)discountPercent / 100 * 100;
 						discountPercent *= 0.05f;
 						float multypleValue = 1f - (0.01f * discountPercent);
@@ -404,7 +404,7 @@ public class PanelItemInfo : MonoBehaviour {
 
 		if( _tblItem.bReqBody != 0 )
 		{
-			if( _tblItem.bReqBody < (byte)Managers.FamilyData.child.ability.GetAbility(77) ) colorRed = "[FF5E5E]";
+			if( _tblItem.bReqBody < (byte)Managers.FamilyData.child.ability.GetAbility(AbilityType.Obesity) ) colorRed = "[FF5E5E]";
 			else colorRed = "[FFFFFF]";
 
 			labelAge.text += string.Format("\n[FFFFFF]{0}: {1}{2}", StringDefine.Get(209), colorRed, _tblItem.BodyName());
@@ -420,7 +420,7 @@ public class PanelItemInfo : MonoBehaviour {
 					uint discountPrice = _tblItem.dwBuyPrice;
 					
 					float discountPercent = 0f;
-					discountPercent = (short)Managers.FamilyData.child.ability.GetAbility(75);
+					discountPercent = (short)Managers.FamilyData.child.ability.GetAbility(AbilityType.PersonalConnection);
 					discountPercent = (int)discountPercent / 100 * 100;
 					discountPercent *= 0.05f;
 					float multypleValue = 1f - (0.01f * discountPercent);

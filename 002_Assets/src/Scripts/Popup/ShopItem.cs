@@ -161,7 +161,7 @@ public class ShopItem : MonoBehaviour
 			sprPrice.spriteName = "MUI_shopicon01";
 			uint gold = _tblItem.dwBuyPrice;
 			float per = 0.0f;
-			per = (short)Managers.FamilyData.child.ability.GetAbility(75);
+			per = (short)Managers.FamilyData.child.ability.GetAbility(AbilityType.PersonalConnection);
 			per = (int)per / 100 * 100;
 			per *= 0.05f;
 			float total = (1.0f - 0.01f * per);

@@ -160,7 +160,7 @@ public partial class PacketHandler : MonoBehaviour
 			entityPlayer.nWeight = revPck_CharacterStatusUpdate.dwWeight;
 			if (EntityMgr.Instance.MySocketID == revPck_CharacterStatusUpdate.dwSID)
 			{
-				Managers.FamilyData.child.ability.SetAbility(10, revPck_CharacterStatusUpdate.sStress);
+				Managers.FamilyData.child.ability.SetAbility(AbilityType.Stress, revPck_CharacterStatusUpdate.sStress);
 			}
 		}
 		if (EntityMgr.Instance.MySocketID == revPck_CharacterStatusUpdate.dwSID)

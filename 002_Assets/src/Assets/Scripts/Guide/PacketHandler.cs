@@ -515,12 +515,12 @@ public partial class PacketHandler : MonoBehaviour {
             Managers.FamilyData.child.ability.SetAbility(i + 46, pck.arState3[i]);
         }
 
-        Managers.FamilyData.child.ability.SetAbility(75, pck.arState[pck.arState.Length - 1]);
+        Managers.FamilyData.child.ability.SetAbility(AbilityType.PersonalConnection, pck.arState[pck.arState.Length - 1]);
         for (int i = 0; i < pck.arState4.Length; i++) {
             Managers.FamilyData.child.ability.SetAbility(i + 1, pck.arState4[i]);
         }
 
-        Managers.FamilyData.child.ability.SetAbility(77, pck.byObesity);
+        Managers.FamilyData.child.ability.SetAbility(AbilityType.Obesity, pck.byObesity);
         Managers.FamilyData.child.Disease = pck.byDisease;
         Managers.FamilyData.child.Misdeed = pck.byMisdeed;
         Managers.FamilyData.child.Love = pck.byLove;

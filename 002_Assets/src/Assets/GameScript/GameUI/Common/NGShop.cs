@@ -191,7 +191,7 @@ public class NGShop : MonoBehaviour
 		else
 		{
 			//착용몸값
-			if (item.bReqBody != 0 && item.bReqBody < (byte)Managers.FamilyData.child.ability.GetAbility(77))
+			if (item.bReqBody != 0 && item.bReqBody < (byte)Managers.FamilyData.child.ability.GetAbility(AbilityType.Obesity))
 			{
 				if (UIManager.Inst.ngShopPopup)
 				{

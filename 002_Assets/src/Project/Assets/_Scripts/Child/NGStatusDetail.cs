@@ -183,7 +183,7 @@ public class NGStatusDetail : MonoBehaviour
         labelBlood.text = child.BloodName();
         labelHope.text = child.GetHopeSelect();
 
-        itemPersonalConnection.Set(StringDefine.Get(10075), (short)child.ability.GetAbility(75), 999);  // 내연
+        itemPersonalConnection.Set(StringDefine.Get(10075), (short)child.ability.GetAbility(AbilityType.PersonalConnection), 999);  // 내연
         itemDisease.Set("질병", (int)child.Disease, 100);      // 질병
         itemMisdeed.Set("불량", (int)child.Misdeed, 100);      // 불량
 

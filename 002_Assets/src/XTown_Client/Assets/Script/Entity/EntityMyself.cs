@@ -93,7 +93,7 @@ public class EntityMyself : EntityPlayer
 	protected override bool IsSick() { return m_nInviteNum > -1 ? base.IsSick() : Managers.FamilyData.child.Disease != 0; }
 	protected override bool IsBad() { return m_nInviteNum > -1 ? base.IsBad() : Managers.FamilyData.child.Misdeed != 0; }
 	protected override bool IsLove() { return m_nInviteNum > -1 ? base.IsLove() : Managers.FamilyData.child.Love != 0; }
-	protected override int GetStress() { return m_nInviteNum > -1 ? base.GetStress() : System.Convert.ToInt32(Managers.FamilyData.child.ability.GetAbility(10)); }
+	protected override int GetStress() { return m_nInviteNum > -1 ? base.GetStress() : System.Convert.ToInt32(Managers.FamilyData.child.ability.GetAbility(AbilityType.Stress)); }
 
 	public override bool EntityCharBuild(UserIn userinfo)
 	{
