@@ -377,8 +377,6 @@ public class UIManager : MonoBehaviour
 
 	private static LoadDone funcLoadDone;
 
-	private static bool skipPanelDepth;
-
 	public bool bShowUI;
 
 	private bool uiDialogActive;
@@ -1103,9 +1101,7 @@ public class UIManager : MonoBehaviour
 	{
 		if (dicLoadedUI.ContainsKey(name) && dicLoadedUI[name] != null)
 		{
-			skipPanelDepth = true;
 			SetUIProperties(dicLoadedUI[name], name);
-			skipPanelDepth = false;
 		}
 		else if (Application.platform == RuntimePlatform.WindowsEditor)
 		{
@@ -1703,7 +1699,7 @@ public class UIManager : MonoBehaviour
 
 	public static void SetPanelDepth(GameObject go, NGType ngType)
 	{
-		if (ngType > NGType.TYPE_END || skipPanelDepth)
+		if (ngType > NGType.TYPE_END || Inst.dicLoadedUI.ContainsValue(go))
 		{
 			return;
 		}
