@@ -22,8 +22,8 @@ public partial class PacketHandler : MonoBehaviour
             {
                 if (s_name == "GameFestival")
                 {
-                    GameObject inst_Battle = GameObject.Find("GameBattle");
-                    GameBattle Inst_Battle = inst_Battle != null ? (GameBattle)(inst_Battle.GetComponent(typeof(GameBattle))) : null;
+                    GameObject goBattle = GameObject.Find("GameBattle");
+                    GameBattle Inst_Battle = goBattle != null ? (GameBattle)(goBattle.GetComponent(typeof(GameBattle))) : null;
                     if (Inst_Battle != null)
                         Inst_Battle.ParserBattleEnd(pck.byResult);
                     if (UIManager.Inst.ngFestival)
@@ -72,8 +72,8 @@ public partial class PacketHandler : MonoBehaviour
                 }
                 else if (s_name == "GameFestival")
                 {
-                    GameObject inst_Battle = GameObject.Find("GameBattle");
-                    GameBattle Inst_Battle = inst_Battle != null ? (GameBattle)(inst_Battle.GetComponent(typeof(GameBattle))) : null;
+                    GameObject goBattle = GameObject.Find("GameBattle");
+                    GameBattle Inst_Battle = goBattle != null ? (GameBattle)(goBattle.GetComponent(typeof(GameBattle))) : null;
                     if (Inst_Battle != null)
                         Inst_Battle.ParserBattleItemUse(pck);
                 }
@@ -105,8 +105,8 @@ public partial class PacketHandler : MonoBehaviour
                 }
                 else if (s_name == "GameFestival")
                 {
-                    GameObject inst_Battle = GameObject.Find("GameBattle");
-                    GameBattle Inst_Battle = inst_Battle != null ? (GameBattle)(inst_Battle.GetComponent(typeof(GameBattle))) : null;
+                    GameObject goBattle = GameObject.Find("GameBattle");
+                    GameBattle Inst_Battle = goBattle != null ? (GameBattle)(goBattle.GetComponent(typeof(GameBattle))) : null;
                     if (Inst_Battle != null)
                         Inst_Battle.ParserBattleAction(pck, AttackType);
                 }
