@@ -79,12 +79,12 @@ public class AssetbundleVersion
         {
             string[] array = str.Split('|');
 
+            int v;
+
+            int.TryParse(array[0], out v);
+
             if (dicABVersion.ContainsKey(array[1]) == false)
             {
-                int v;
-
-                int.TryParse(array[0], out v);
-
                 ABVersion info = new ABVersion();
 
                 info.nVersion = v;
@@ -94,10 +94,6 @@ public class AssetbundleVersion
             }
             else
             {
-                int v;
-
-                int.TryParse(array[0], out v);
-
                 dicABVersion[array[1]].nVersion = v;
             }
         }
