@@ -43,6 +43,7 @@ public class EndingTests : GameTest
 		RaiseAgain(a, "새봄", "8");
 		lock (Player.server.world) { a.Age = 17; a.months = 92; a.dayIndex = Tables.Rows(Player.server.world.gameDir, "Calendar").Last(r => r.Int("byMonth") == 12 && r.Int("byDay") == 1).Int("dwID"); a.state.arState4[0] = a.state.arState4[1] = 600; }
 		ScheduleTests.Plan(20101, 20201, 10101);
+		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Assert.True(Until(() => Player.Show().Contains("UIMessageBox \"퀘스트가 완료 되었습니다.\""), 120f));	// 2:8, the IMGUI notice
 		Assert.True(Until(() => Shown("NGEndingSeq(Clone)/EndingButton"), 60f));		// 0:49, after its message

@@ -474,6 +474,7 @@ public class RoomTests : GameTest
 	{
 		Account a = EnterRoom(dataDir, me => me.info.byDietType = 2);
 		ScheduleTests.Plan(20101, 20201, 10101);
+		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Assert.True(MonthEnd());
 		string chat = string.Join("\n", Player.Find("Chat_Panel(Clone)").GetComponentsInChildren<UILabel>(true).Select(l => l.text));
@@ -492,6 +493,7 @@ public class RoomTests : GameTest
 	{
 		EnterRoom(dataDir);
 		ScheduleTests.Plan(20101, 20201, 10101);
+		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Func<string, int> bar = name => Enumerable.Range(1, 7).Select(k => Player.Find("Status_Anchor(Clone)/Other/O" + k))
 			.Where(o => o != null && o.transform.Find("Label").GetComponent<UILabel>().text == name)

@@ -39,6 +39,8 @@ public class ScheduleTests : GameTest
 		Account a = EnterRoom(dataDir);
 		int gold = int.Parse(Label("StatusGold_text"), System.Globalization.NumberStyles.AllowThousands);
 		Plan(20101, 20201, 10101);
+		Assert.Equal(string.Format(GameText(15053), gold), Label("MonthlySchedule_Popup(Clone)/NoMoney/Top"));	// lessons and a job on little gold: warned
+		Player.Click("MonthlySchedule_Popup(Clone)/OK");
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Assert.True(Until(() => Label("StatusTiarra_text").StartsWith("09:5"), 5f));
 		lock (Player.server.world) a.tiaraAt = DateTime.Now;		// ten minutes on

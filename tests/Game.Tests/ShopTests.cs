@@ -467,6 +467,7 @@ public class ShopTests : GameTest
 	{
 		Account a = EnterRoom(dataDir);
 		ScheduleTests.Plan(20101, 20201, 10101);
+		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
 		Player.Click("MonthlySchedule_Panel(Clone)/Start");
 		Assert.True(Until(() => !string.IsNullOrEmpty(Label("RewardBox(Clone)/Box2/Label")) && !Shown("Reward(Clone)"), 120f));
 		int[] offer = Held(() => a.rewardOffer[1]);

@@ -203,8 +203,8 @@ public class TownTests : GameTest
 			{
 				Assert.Equal(string.Format(GameText(15050), a.info.childName), Label("MonthlySchedule_Popup(Clone)/Sick/Top"));
 				Player.Click("MonthlySchedule_Popup(Clone)/OK");		// go on all the same
-				if (Shown("MonthlySchedule_Popup(Clone)/OK")) Player.Click("MonthlySchedule_Popup(Clone)/OK");		// with little gold (unless the month's box gave gold)
 			}
+			if (Shown("MonthlySchedule_Popup(Clone)/OK")) Player.Click("MonthlySchedule_Popup(Clone)/OK");		// with little gold (unless the month's box gave gold)
 			Player.Click("MonthlySchedule_Panel(Clone)/Start");
 			if (month == 2)
 			{

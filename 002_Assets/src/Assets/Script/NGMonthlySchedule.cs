@@ -536,11 +536,11 @@ public class NGMonthlySchedule : MonoBehaviour
 					if( ngCalendar.listSchedule[index].nIndex / 10000 != (int)NetDefine.SchCate.Edu && 
 						ngCalendar.listSchedule[index].nIndex / 10000 != (int)NetDefine.SchCate.Alba )
 					{
-						continue;
+						return false;
 					}
 					else
 					{
-						return false;
+						continue;
 					}
 				}
 			}
