@@ -226,7 +226,7 @@ public partial class GameServer
 		foreach (revPck_MainQuestInfo m in c.account.mainQuests) Reply(c, 0x65, 0x21, m);
 	}
 
-	// The month's growth report was seen: main quests reached are completed, pay out and leave.
+	// The month's growth report was seen: main quests reached are completed, pay out and leave; the others are told again.
 	[Packet(0x65, 0x23)]
 	void MainQuestCompleteReward(Conn c, revPacket packet)
 	{
@@ -240,6 +240,11 @@ public partial class GameServer
 			m.byCompleteQuestCont = (byte)a.mainQuestsDone;
 			Reply(c, 0x65, 0x21, m);
 			Reply(c, 0x65, 0x21, new revPck_MainQuestInfo { bySlot = m.bySlot, byType = 0, byState = 1, byCompleteQuestCont = m.byCompleteQuestCont });
+		}
+		foreach (revPck_MainQuestInfo m in a.mainQuests)		// the client cleared its main quests (DeleteMainQuestItemAll): those still open, again
+		{
+			m.byCompleteQuestCont = (byte)a.mainQuestsDone;
+			Reply(c, 0x65, 0x21, m);
 		}
 	}
 

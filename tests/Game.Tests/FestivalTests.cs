@@ -169,7 +169,7 @@ public class FestivalTests : GameTest
 	[Fact]
 	public void ARubyRunMakesEveryDayOfTheMonthGoWell()
 	{
-		Account a = EnterRoom(dataDir, x => x.info.dwRuby = 2);
+		Account a = EnterRoom(dataDir, x => { x.info.dwRuby = 2; x.mainQuests.Add(new revPck_MainQuestInfo { bySlot = 1, byType = 2, byState = 1, dwTargetIndex = 20201, dwTargetCnt = 1 }); });
 		ScheduleTests.Plan(10101);
 		Player.Click("MonthlySchedule_Popup(Clone)/OK");		// little gold: go on all the same
 		Player.Click("MonthlySchedule_Panel(Clone)/RubyStart");
@@ -179,6 +179,20 @@ public class FestivalTests : GameTest
 		Assert.Equal(1, a.info.dwRuby);
 		Assert.Equal("1", Label("Status_Anchor(Clone)/My/StatusRuby_text"));
 		Assert.False(a.rubySchedule);		// the month is over: the next one runs as usual
+		Assert.True(MonthEnd());
+		Player.Click("NGMonthlyResult(Clone)/Close");
+		Player.Wait(3f);
+		Player.Click("RoomMenu(Clone)/Quest");		// the next month, planned from the quest's shortcut and started as usual
+		Player.Click("Grid/MQ_1");
+		Player.Click("Panel_Quest(Clone)/UI/ShortCut");
+		Player.Click(ScheduleTests.Card(20201));
+		Player.Click("MonthlySchedule_Panel(Clone)/Back");
+		Player.Click("Menu/Confirm");
+		if (Shown("MonthlySchedule_Popup(Clone)/OK")) Player.Click("MonthlySchedule_Popup(Clone)/OK");		// with little gold (unless the month's box gave gold)
+		Player.Click("MonthlySchedule_Panel(Clone)/Start");
+		Player.Wait(1f);
+		Assert.False(GameSchedule.s_bRubySchedule);
+		Assert.Equal(1, a.info.dwRuby);		// no ruby taken for it
 	}
 
 	// Her room on 1 October of a year she may enter (11 to 17): the butler tells of her father's salary, which is paid,

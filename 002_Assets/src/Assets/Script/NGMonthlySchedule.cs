@@ -253,6 +253,8 @@ public class NGMonthlySchedule : MonoBehaviour
 	
 	public void ShortCut(byte type,int schType)
 	{
+		bRubyRun = false;
+
 		if(ngCalendar != null)
 		{
 			ngCalendar.InitCalendar();
