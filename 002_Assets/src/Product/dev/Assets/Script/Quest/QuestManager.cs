@@ -186,7 +186,7 @@ public class QuestManager
         int zoneType = Managers.Procedure.sCurZoneID / 1000;
         if (zoneType == 0)
         {
-            int zoneIdx = Managers.Procedure.sCurZoneID / 100 - 100;
+            int zoneIdx = Managers.Procedure.sCurZoneID % 1000 / 100;
             if (zoneIdx == 0)
                 return true;
         }
@@ -199,7 +199,7 @@ public class QuestManager
         int zoneType = Managers.Procedure.sCurZoneID / 1000;
         if (zoneType == 1)
         {
-            int zoneIdx = Managers.Procedure.sCurZoneID / 100 - 100;
+            int zoneIdx = Managers.Procedure.sCurZoneID % 1000 / 100;
             if (zoneIdx == 0)
                 return true;
         }
@@ -212,7 +212,7 @@ public class QuestManager
         int zoneType = Managers.Procedure.sCurZoneID / 1000;
         if (zoneType == 2)
         {
-            int zoneIdx = Managers.Procedure.sCurZoneID / 100 - 100;
+            int zoneIdx = Managers.Procedure.sCurZoneID % 1000 / 100;
             if (zoneIdx == 0)
                 return true;
         }
@@ -225,7 +225,7 @@ public class QuestManager
         int zoneType = Managers.Procedure.sCurZoneID / 1000;
         if (zoneType == 3)
         {
-            int zoneIdx = Managers.Procedure.sCurZoneID / 100 - 100;
+            int zoneIdx = Managers.Procedure.sCurZoneID % 1000 / 100;
             if (zoneIdx == 0)
                 return true;
         }
@@ -239,7 +239,7 @@ public class QuestManager
         int zoneType = Managers.Procedure.sCurZoneID / 1000;
         if (zoneType == 0)
         {
-            int zoneIdx = Managers.Procedure.sCurZoneID / 100 - 100;
+            int zoneIdx = Managers.Procedure.sCurZoneID % 1000 / 100;
             if (zoneIdx == 1)
                 return true;
         }
@@ -252,7 +252,7 @@ public class QuestManager
         int zoneType = Managers.Procedure.sCurZoneID / 1000;
         if (zoneType == 1)
         {
-            int zoneIdx = Managers.Procedure.sCurZoneID / 100 - 100;
+            int zoneIdx = Managers.Procedure.sCurZoneID % 1000 / 100;
             if (zoneIdx == 1)
                 return true;
         }
@@ -265,7 +265,7 @@ public class QuestManager
         int zoneType = Managers.Procedure.sCurZoneID / 1000;
         if (zoneType == 2)
         {
-            int zoneIdx = Managers.Procedure.sCurZoneID / 100 - 100;
+            int zoneIdx = Managers.Procedure.sCurZoneID % 1000 / 100;
             if (zoneIdx == 1)
                 return true;
         }
@@ -278,7 +278,7 @@ public class QuestManager
         int zoneType = Managers.Procedure.sCurZoneID / 1000;
         if (zoneType == 3)
         {
-            int zoneIdx = Managers.Procedure.sCurZoneID / 100 - 100;
+            int zoneIdx = Managers.Procedure.sCurZoneID % 1000 / 100;
             if (zoneIdx == 1)
                 return true;
         }
@@ -291,7 +291,7 @@ public class QuestManager
         int zoneType = Managers.Procedure.sCurZoneID / 1000;
         if (zoneType == 0)
         {
-            int zoneIdx = Managers.Procedure.sCurZoneID / 100 - 100;
+            int zoneIdx = Managers.Procedure.sCurZoneID % 1000 / 100;
             if (zoneIdx == 2)
                 return true;
         }
@@ -304,7 +304,7 @@ public class QuestManager
         int zoneType = Managers.Procedure.sCurZoneID / 1000;
         if (zoneType == 1)
         {
-            int zoneIdx = Managers.Procedure.sCurZoneID / 100 - 100;
+            int zoneIdx = Managers.Procedure.sCurZoneID % 1000 / 100;
             if (zoneIdx == 2)
                 return true;
         }
@@ -317,7 +317,7 @@ public class QuestManager
         int zoneType = Managers.Procedure.sCurZoneID / 1000;
         if (zoneType == 2)
         {
-            int zoneIdx = Managers.Procedure.sCurZoneID / 100 - 100;
+            int zoneIdx = Managers.Procedure.sCurZoneID % 1000 / 100;
             if (zoneIdx == 2)
                 return true;
         }
@@ -330,7 +330,7 @@ public class QuestManager
         int zoneType = Managers.Procedure.sCurZoneID / 1000;
         if (zoneType == 3)
         {
-            int zoneIdx = Managers.Procedure.sCurZoneID / 100 - 100;
+            int zoneIdx = Managers.Procedure.sCurZoneID % 1000 / 100;
             if (zoneIdx == 2)
                 return true;
         }
