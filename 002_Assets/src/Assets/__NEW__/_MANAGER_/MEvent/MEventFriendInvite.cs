@@ -64,6 +64,7 @@ public class MEventFriendInvite : MonoBehaviour
 			return false;
 		}
 		
+		go = gameObject;
 		return true;
 	}
 }
