@@ -33,6 +33,7 @@ public class MEventPathImage : MonoBehaviour
 	
 	public static IEnumerator LoadEvent()
 	{
+		yield return PatchData.Load();
 		foreach( XmlClass.Popup popup in PatchData.BannerData.data.popupQueue .popup)
 		{
 			WWW www = new WWW(popup.Path);
