@@ -64,7 +64,7 @@ public class EntityPet : Entity
 		entityGO.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
 		IsShapeLoad = true;
 
-		string szAni = entityGO.name.Replace("_00_00(Clone)", string.Empty);
+		string szAni = m_strModelName.Replace("_00_00", string.Empty);
 		ActionChange(szAni + "_IdleAll", WrapMode.Loop);
 	}
 
