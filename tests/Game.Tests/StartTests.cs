@@ -322,7 +322,12 @@ public class StartTests : GameTest
 			Assert.Contains("Text \"" + GameText(15029) + "\"", Player.Show());
 			Player.Click("MessageBox(Clone)/Cancel");
 			Assert.Contains("GPS (off)", Player.Show());
+			Application.platform = RuntimePlatform.IPhonePlayer;		// on an iPhone with the location on, the toggle offers to share it
+			Input.location.isEnabledByUser = true;
+			Player.Click("Recommend/GPS");
+			Player.Wait(1f);
+			Assert.Contains("Text \"" + GameText(20066) + "\"", Player.Show());
 		}
-		finally { KakaoJavaSide.gpsOn = true; }
+		finally { KakaoJavaSide.gpsOn = true; Input.location.isEnabledByUser = false; }
 	}
 }

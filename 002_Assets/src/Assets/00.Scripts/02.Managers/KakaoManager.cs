@@ -1115,6 +1115,10 @@ public class KakaoManager : MonoBehaviour
 		{
 			return _plugins.Call<int>("CallCheckGps2");
 		}
+		if (Application.platform == RuntimePlatform.IPhonePlayer)
+		{
+			return Input.location.isEnabledByUser ? 1 : 0;
+		}
 		return 2;
 	}
 
