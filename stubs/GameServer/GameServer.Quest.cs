@@ -220,10 +220,15 @@ public partial class GameServer
 		Reply(c, 0x57, 8, new revPck_EventStart { dwEventIndex = MonthEndEvent, dwNPCID = 0, byEventNPCType = 0 });
 	}
 
+	// The main quests still open, each with the count of main quests done (the quest box's count).
 	[Packet(0x65, 0x21)]
 	void MainQuestReq(Conn c, revPacket packet)
 	{
-		foreach (revPck_MainQuestInfo m in c.account.mainQuests) Reply(c, 0x65, 0x21, m);
+		foreach (revPck_MainQuestInfo m in c.account.mainQuests)
+		{
+			m.byCompleteQuestCont = (byte)c.account.mainQuestsDone;
+			Reply(c, 0x65, 0x21, m);
+		}
 	}
 
 	// The month's growth report was seen: main quests reached are completed, pay out and leave; the others are told again.
@@ -241,11 +246,7 @@ public partial class GameServer
 			Reply(c, 0x65, 0x21, m);
 			Reply(c, 0x65, 0x21, new revPck_MainQuestInfo { bySlot = m.bySlot, byType = 0, byState = 1, byCompleteQuestCont = m.byCompleteQuestCont });
 		}
-		foreach (revPck_MainQuestInfo m in a.mainQuests)		// the client cleared its main quests (DeleteMainQuestItemAll): those still open, again
-		{
-			m.byCompleteQuestCont = (byte)a.mainQuestsDone;
-			Reply(c, 0x65, 0x21, m);
-		}
+		MainQuestReq(c, packet);		// the client cleared its main quests (DeleteMainQuestItemAll): those still open, again
 	}
 
 	// Completing a main quest at once costs a ruby.
