@@ -118,7 +118,7 @@ public class EndingTests : GameTest
 		Assert.Equal("새봄", Label("NGAlbum(Clone)/DaughterName"));
 		Player.Click("NGAlbum(Clone)/Select");
 		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => InTheRoom("새봄") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == "새봄", 20f));
+		Assert.True(Until(() => InTheRoom("새봄") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == "새봄" && Shown("Status_Anchor(Clone)/Back"), 20f));
 		Assert.Equal("사자자리", Label("Status_Anchor(Clone)/My/StatusStar_name"));		// her own star sign, not 다온's
 		Player.Click("Status_Anchor(Clone)/Back");
 		Assert.True(Until(() => InTheRoom("다온") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == "다온", 20f));
@@ -170,7 +170,7 @@ public class EndingTests : GameTest
 
 		Player.Click("NGAlbum(Clone)/Select");
 		Player.Click("MessageBox(Clone)/OK");
-		Assert.True(Until(() => InTheRoom("하나") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == "하나", 20f));
+		Assert.True(Until(() => InTheRoom("하나") && Label("Status_Anchor(Clone)/My/StatusRank_userName") == "하나" && Shown("Status_Anchor(Clone)/Back"), 20f));
 		Assert.Equal(new[] { "하나", raised }, a.albums.Select(x => x.name));		// a grown daughter stays in the album
 		Player.Click("Status_Anchor(Clone)/Back");		// an album daughter's room has the way back to the growing one
 		Assert.True(Until(() => InTheRoom(raised) && Label("Status_Anchor(Clone)/My/StatusRank_userName") == raised, 20f));
